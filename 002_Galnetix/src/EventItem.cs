@@ -1,0 +1,86 @@
+using GalvaTor;
+using GalvaTor.Data.Script;
+using UnityEngine;
+
+/// <summary>
+/// Runs script lines whose target is an item. The target holds the serial number, page and object
+/// index.
+/// </summary>
+public class EventItem
+{
+    public void RunEvent(LineEvent eventline)
+    {
+        int nSerialnum = (int)eventline.m_Target[0];
+        int nPage = (int)eventline.m_Target[1];
+        int m_Target_index = (int)eventline.m_Target[2];
+
+        switch (eventline.m_Action.info.eInfoEnum)
+        {
+            case Script_Action.Spawn:
+                int customIndex0 = (int)eventline.m_Action[0];
+                int count1 = (int)eventline.m_Action[1];
+                MScriptManager.Instance.Spawn(ObjectManager.ObjectType.Item, nSerialnum, nPage, m_Target_index, customIndex0, count1);
+                // Item spawn reports completion immediately, unlike the bubble, block and boss
+                // spawns.
+                ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Item, Script_Action.Spawn, nSerialnum, nPage, m_Target_index, customIndex0, count1);
+                break;
+
+            case Script_Action.Die:
+                // Die, Move, Speech, Emoticon and Spray do not report completion from here.
+                MScriptManager.Instance.Die( nSerialnum, nPage, m_Target_index);
+                break;
+
+            case Script_Action.Move:
+                int sub1 = (int)eventline.m_Action[0];
+                int sub2 = (int)eventline.m_Action[1];
+                MScriptManager.Instance.Move( nSerialnum, nPage, m_Target_index, sub1, sub2);
+                break;
+
+            case Script_Action.Speech:
+                int speechIdx = (int)eventline.m_Action[0];
+                float speechValue = (float)eventline.m_Action[1];
+                MScriptManager.Instance.Speech( nSerialnum, nPage, m_Target_index, speechIdx, speechValue);
+                break;
+
+            case Script_Action.Emoticon:
+                int emoticonIdx = (int)eventline.m_Action[0];
+                float emoticonValue = (float)eventline.m_Action[1];
+                MScriptManager.Instance.Emoticon( nSerialnum, nPage, m_Target_index, emoticonIdx, emoticonValue);
+                break;
+
+            case Script_Action.CameraFollow:
+                {
+                    int shotEffect = (int)eventline.m_Action[0];
+                    // Only a value of 1 turns camera following on; any other value turns it off.
+                    bool bTrue = shotEffect == 1 ? true : false;
+
+                    MScriptManager.Instance.ScreenSetTarget(m_Target_index, bTrue);
+
+                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Item, Script_Action.CameraFollow, nSerialnum, nPage, m_Target_index, shotEffect);
+                }
+                break;
+
+            case Script_Action.SetTakenEffect:
+                {
+                    int shopEffect = (int)eventline.m_Action[0];
+
+                    // Only the object index is passed here, not the serial number or page.
+                    MScriptManager.Instance.SetTakenEffect(m_Target_index, shopEffect);
+
+					ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Item, Script_Action.SetTakenEffect, nSerialnum, nPage, m_Target_index, shopEffect);
+                }
+                break;
+
+            case Script_Action.Spray:
+                int itemIndex = (int)eventline.m_Action[0];
+                int spawnCount = (int)eventline.m_Action[1];
+                // Action order is item index, spawn count, maximum delay, then minimum delay, with
+                // the maximum coming before the minimum.
+                int delayMax = (int)eventline.m_Action[2];
+                int delayMin = (int)eventline.m_Action[3];
+
+                MScriptManager.Instance.ItemSpray(nSerialnum, nPage, m_Target_index, itemIndex, spawnCount, delayMax, delayMin);
+                break;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Communication.PVP;
+using MVP;
+using UniRx;
+using UnityEngine;
+
+namespace Galnetix
+{
+	/// <summary>
+	/// Only the base scene behaviour, with no extra setup.
+	/// </summary>
+	public class PlayScene : SceneBase
+	{
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using GalvaTor;
+
+namespace GalvaTor
+{
+    /// <summary>
+    /// Empty placeholder with only a constructor.
+    /// </summary>
+    public class EnumMapOption
+    {
+        public EnumMapOption()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UI;
+
+/// <summary>
+/// Empty component; it only marks the tutorial object.
+/// </summary>
+public class InGameTutorial : MonoBehaviour
+{
+
+}

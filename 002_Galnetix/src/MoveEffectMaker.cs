@@ -1,0 +1,9 @@
+using UnityEngine;
+using PririRix;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class MoveEffectMaker : MonoBehaviour
+{
+}

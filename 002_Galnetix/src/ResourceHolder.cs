@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+using MVP;
+
+public class ResourceHolder<T> : DisposableBase
+	where T : UnityEngine.Object
+{
+	public ResourceHolder()
+	{
+	}
+
+	/// <summary>
+	/// Always returns true; a missing resource still gives a null stuff.
+	/// </summary>
+	public bool TryGet(string path, out T stuff)
+	{
+		stuff = Resources.Load<T>(path);
+		return true;
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply carrying the rewards granted for a chapter.
+		/// </summary>
+		public class ChapterRewardAck : Ack
+		{	
+			public UserItemRecord[] rewarditems;
+            public TreasureRecord[] treasures;
+            public int chapter;
+            public int reward;
+		}
+}

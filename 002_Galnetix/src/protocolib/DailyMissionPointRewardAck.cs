@@ -1,0 +1,19 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the rewards granted for mission points.
+		/// </summary>
+		public class DailyMissionPointRewardAck : Ack
+		{	
+			public DailyMissionInfoRecord daily_missioninfo;
+			public UserItemRecord[] rewarditems;
+			public TreasureRecord[] treasures;
+			
+			
+		}
+}

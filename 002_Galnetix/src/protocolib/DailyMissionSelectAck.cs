@@ -1,0 +1,15 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the mission that was selected.
+		/// </summary>
+		public class DailyMissionSelectAck : Ack
+		{	
+			public DailyMissionRecord daily_mission;	
+		}
+}

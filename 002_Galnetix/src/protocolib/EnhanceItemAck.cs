@@ -1,0 +1,20 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the result, the mileage and the lucci of an enhancement.
+		/// </summary>
+		public class EnhanceItemAck : Ack
+		{	
+			public int enhance_mileage;
+			public bool success;
+			public int enhance_lucci;
+			
+			
+			
+		}
+}

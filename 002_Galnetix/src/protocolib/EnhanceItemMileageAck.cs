@@ -1,0 +1,18 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the enhancement mileage only.
+		/// </summary>
+		public class EnhanceItemMileageAck : Ack
+		{	
+			public int enhance_mileage;
+			
+			
+			
+		}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the friend who was accepted.
+		/// </summary>
+		public class FriendRequestAcceptAck : Ack
+		{	
+			public FriendInfoRecord friend;
+		}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the player the request went to.
+		/// </summary>
+		public class FriendRequestAck : Ack
+		{	
+			public FriendInfoRecord friend;
+		}
+}

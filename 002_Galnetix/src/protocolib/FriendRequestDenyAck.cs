@@ -1,0 +1,14 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Carries no data beyond the base reply.
+		/// </summary>
+		public class FriendRequestDenyAck : Ack
+		{	
+		}
+}

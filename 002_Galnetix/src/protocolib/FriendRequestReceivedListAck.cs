@@ -1,0 +1,15 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the requests received.
+		/// </summary>
+		public class FriendRequestReceivedListAck : Ack
+		{	
+			public FriendInfoRecord[] list;
+		}
+}

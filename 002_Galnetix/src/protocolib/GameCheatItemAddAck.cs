@@ -1,0 +1,16 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the granted inventory rows and the updated item record.
+		/// </summary>
+		public class GameCheatItemAddAck : Ack
+		{	
+			 public InventoryRecord[] getitems;
+             public UserItemRecord useritem;
+		}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Carries no data beyond the base reply.
+		/// </summary>
+		public class GameCheatLevelAck : Ack
+		{	
+		}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Developer command that targets a stage for a user.
+		/// </summary>
+		public class GameCheatStageReq
+		{	
+			public string uid;
+			public int stage_id;
+		}
+}

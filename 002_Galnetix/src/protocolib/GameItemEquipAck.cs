@@ -1,0 +1,18 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Both parts start as empty records, not null.
+		/// </summary>
+		public class GameItemEquipAck : Ack
+		{	
+
+			public InventoryRecord inven = new InventoryRecord();
+			public CharacterStatusRecord character = new CharacterStatusRecord();
+			
+		}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the items made and the lucci spent.
+		/// </summary>
+		public class GameItemManufactureAck : Ack
+		{	
+			public int uselucci;
+			public InventoryRecord[] getitems;
+		}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the lucci earned and the index of the sold item.
+		/// </summary>
+		public class GameItemSellAck : Ack
+		{	
+			 public int getlucci;
+			 public int sell_itemidx;
+		}
+}

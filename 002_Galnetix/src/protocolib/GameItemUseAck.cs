@@ -1,0 +1,15 @@
+using UnityEngine;
+using bnb;
+using LitJson;
+using MessagePack;
+
+namespace protocolib
+{
+		/// <summary>
+		/// Reply with the id of the item used.
+		/// </summary>
+		public class GameItemUseAck : Ack
+		{	
+			public int item_id;
+		}
+}

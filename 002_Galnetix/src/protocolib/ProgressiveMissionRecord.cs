@@ -1,0 +1,9 @@
+namespace protocolib {
+  /// <summary>
+  /// Progress count of one progressive mission.
+  /// </summary>
+  public class ProgressiveMissionRecord {
+    public int id;
+    public int count;
+  }
+}
