@@ -4,7 +4,6 @@ using UnityEngine;
 using UniRx;
 using MVP;
 using protocolib;
-using EnumUtil = Fun.EnumUtil;
 using Galnetix;
 using UnityEngine.UI;
 using UnityEngine.Events;

@@ -1,5 +1,3 @@
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using UniLinq;
 using UnityEngine;
 using LitJson;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using UniLinq;
 using UnityEngine;
 using LitJson;

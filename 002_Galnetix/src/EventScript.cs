@@ -1,4 +1,3 @@
-using Holoville.HOTween;
 
 /// <summary>
 /// Switches other script lines on or off, or changes their delay; t1 picks the list (1 conditional,

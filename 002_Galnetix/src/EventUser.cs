@@ -1,4 +1,3 @@
-using Holoville.HOTween;
 
 /// <summary>
 /// Dispatches script lines aimed at the player; the target fields are never read, and calls use the

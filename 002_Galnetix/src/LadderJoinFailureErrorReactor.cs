@@ -19,7 +19,7 @@ public class LadderJoinFailureErrorReactor : MonoBehaviour
         // listen remote error
         MonoSingleton<NetworkManager>.Instance
                                     .ObservePacket(MonoSingleton<NetworkManager>.Instance.MainServerConnection,
-                                                    Fun.MessageType.SC_MATCH_JOIN_FAILURE)
+                                                    Fun.MessageType.sc_match_join_failure)
                                     .Select(ack => ack as ixtaro.SCMatchJoinFailure)
                                     .Subscribe(ack =>
                                     {

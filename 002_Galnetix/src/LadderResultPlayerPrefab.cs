@@ -10,7 +10,6 @@ using UnityEngine.UI;
 using TMPro;
 using GalvaTor;
 using BnbMVP.Model;
-using SmoothMoves;
 
 public class LadderResultPlayerPrefab : MonoBehaviour
 {

@@ -491,7 +491,7 @@ public class MsdkManager : MVP.MonoSingleton<MsdkManager>
 	public IDisposable SendTssAntiData(ixtaro.CSTssAntiData req, Action<ixtaro.SCTssAntiData> onLoad, Action<Exception> onError, bool withRetryOnFailure = true)
 	{
 		return MVP.NetworkManager.Instance.SimpleTcpExpectPacketBnb<ixtaro.CSTssAntiData, ixtaro.SCTssAntiData>(
-			Fun.MessageType.MTYPE_CS_TSS_ANTI_DATA, Fun.MessageType.MTYPE_SC_TSS_ANTI_DATA, req, SendTssAntiData, onLoad, onError, true, withRetryOnFailure);
+			Fun.MessageType.cs_tss_anti_data, Fun.MessageType.sc_tss_anti_data, req, SendTssAntiData, onLoad, onError, true, withRetryOnFailure);
 	}
 
 

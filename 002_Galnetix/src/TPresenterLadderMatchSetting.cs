@@ -1,5 +1,4 @@
 using UnityEngine;
-using FunapiSDK;
 using Galnetix;
 using MVP;
 using GalvaTor;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Galnetix;
 using MVP;
 using UI;
-using MTween;
 
 /// <summary>
 /// Tutorial pointing hand that shows at a fixed spot, at a map cell, or follows a space each frame.

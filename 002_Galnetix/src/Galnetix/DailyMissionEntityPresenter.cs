@@ -1,5 +1,4 @@
 using ixtaro;
-using I2.Loc;
 using MVP;
 using System.Collections;
 using System.Collections.Generic;

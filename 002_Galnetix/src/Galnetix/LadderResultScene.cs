@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using UniRx;
-using DG.Tweening;
 using MVP;
 using Galnetix;
 using ixtaro;

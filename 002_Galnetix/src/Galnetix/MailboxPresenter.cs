@@ -1,6 +1,5 @@
 using galnetix.Scene;
 using ixtaro;
-using I2.Loc;
 using protocolib;
 using System;
 using System.Collections;

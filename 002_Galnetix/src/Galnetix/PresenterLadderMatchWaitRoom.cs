@@ -21,13 +21,11 @@ namespace Galnetix {
 	using ServerCommonData;
 	using ixtaro;
 
-	using CodeStage.AntiCheat.ObscuredTypes;
 
 	using GalvaTor;
 	using GalvaTor.Graphic;
 	using GalvaTor.Graphic.NaAtlas;
 	using GalvaTor.Graphic.NaFrames;
-	using SmoothMoves;
 
 	public class PresenterLadderMatchWaitRoom : UIPresenter<LobbyScene>, ILayoutBeforeDeployHandler {
 		private GameObject _GameObject;

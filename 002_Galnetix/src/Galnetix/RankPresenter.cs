@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using HedgehogTeam.EasyTouch;
 using MVP;
 using UniRx;
 using UnityEngine;

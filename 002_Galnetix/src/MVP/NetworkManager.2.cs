@@ -11,7 +11,6 @@ using protocolib;
 using Fun;
 using LitJson;
 using MVP;
-using MiniJSON;
 using Support;
 using hive;
 
@@ -19,7 +18,7 @@ namespace MVP
 {
     public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
-        [PacketBind(Fun.MessageType.BNB_SC_MATCH_UPDATE, Fun.TransportProtocol.kTcp)]
+        [PacketBind(Fun.MessageType.sc_match_update, Fun.TransportProtocol.kTcp)]
         void OnPacketReceived(ixtaro.SCMatchUpdate ack)
         {
             if (Singleton<ModelManager>.Instance.PVPRoomMatchInfo.Value == null)
@@ -158,7 +157,7 @@ namespace MVP
             }
         }
 
-        [PacketBind(Fun.MessageType.BNB_SC_MATCH_RESULT, Fun.TransportProtocol.kTcp)]
+        [PacketBind(Fun.MessageType.sc_match_result, Fun.TransportProtocol.kTcp)]
         public void OnPacketReceived(ixtaro.SCMatchResult ack)
         {
             // A value of -1 clears the result wait time once the result has arrived.
@@ -280,7 +279,7 @@ namespace MVP
             Models.UserStatusRecord.ladder_buff_gacha_id.Value = 0;
         }
         
-        [PacketBind(Fun.MessageType.BNB_SC_MATCH_INVITATION, Fun.TransportProtocol.kTcp)]
+        [PacketBind(Fun.MessageType.sc_match_invitation, Fun.TransportProtocol.kTcp)]
         public void OnPacketReceived(ixtaro.SCMatchInvitation ack)
         {
             var matchName = ack.match_id;
@@ -301,7 +300,7 @@ namespace MVP
             Singleton<ModelManager>.Instance.PVPFriendInvitations[matchName] = ack;
         }
 
-        [PacketBind(Fun.MessageType.BNB_SC_MATCH_INVITATION_CANCEL, Fun.TransportProtocol.kTcp)]
+        [PacketBind(Fun.MessageType.sc_match_invitation_cancel, Fun.TransportProtocol.kTcp)]
         public void OnPacketReceived(ixtaro.SCMatchInvitationCancel ack)
         {
             var matchName = ack.match_id;
@@ -322,8 +321,8 @@ namespace MVP
             request.rank_type = ixtaro.RankingType.MY_GLOBAL;
 
             return this.SimpleTcpExpectPacketBnb<ixtaro.CSMatchRanking, ixtaro.SCMatchRanking>(
-                Fun.MessageType.BNB_CS_MATCH_RANKING,
-                Fun.MessageType.BNB_SC_MATCH_RANKING,
+                Fun.MessageType.cs_match_ranking,
+                Fun.MessageType.sc_match_ranking,
                 request,
                 MatchGlobalRankList,
                 (ixtaro.SCMatchRanking ack) =>
@@ -346,8 +345,8 @@ namespace MVP
             request.rank_type = ixtaro.RankingType.GLOBAL;
 
             return this.SimpleTcpExpectPacketBnb<ixtaro.CSMatchRanking, ixtaro.SCMatchRanking>(
-                Fun.MessageType.BNB_CS_MATCH_RANKING,
-                Fun.MessageType.BNB_SC_MATCH_RANKING,
+                Fun.MessageType.cs_match_ranking,
+                Fun.MessageType.sc_match_ranking,
                 request,
                 MatchGlobalRankList,
                 (ixtaro.SCMatchRanking ack) =>
@@ -370,8 +369,8 @@ namespace MVP
             request.rank_type = ixtaro.RankingType.GAME_FRIENDS;
 
             return this.SimpleTcpExpectPacketBnb<ixtaro.CSMatchRanking, ixtaro.SCMatchRanking>(
-                Fun.MessageType.BNB_CS_MATCH_RANKING,
-                Fun.MessageType.BNB_SC_MATCH_RANKING,
+                Fun.MessageType.cs_match_ranking,
+                Fun.MessageType.sc_match_ranking,
                 request,
                 MatchGlobalRankList,
                 (ixtaro.SCMatchRanking ack) =>

@@ -949,8 +949,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	public IDisposable ShopBuy(ixtaro.CSShopBuy req, System.Action<ixtaro.SCShopBuy> onResponse, System.Action<System.Exception> onError, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnb<ixtaro.CSShopBuy, ixtaro.SCShopBuy>(
-			MessageType.CSShopBuy,
-			MessageType.SCShopBuy,
+			MessageType.cs_shop_buy,
+			MessageType.sc_shop_buy,
 			req,
 			this.ShopBuy,
 			(ixtaro.SCShopBuy ack) => {
@@ -1008,8 +1008,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	/// </summary>
 	public IDisposable GachaShopBuy(ixtaro.CSGachaShopBuy req, System.Action<ixtaro.SCGachaShopBuy> onResponse, System.Action<System.Exception> onError, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnb<ixtaro.CSGachaShopBuy, ixtaro.SCGachaShopBuy>(
-			MessageType.CSGachaShopBuy,
-			MessageType.SCGachaShopBuy,
+			MessageType.cs_gachashop_buy,
+			MessageType.sc_gachashop_buy,
 			req,
 			this.GachaShopBuy,
 			(ixtaro.SCGachaShopBuy ack) => {
@@ -1088,8 +1088,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 		}
 
 		return SimpleTcpExpectPacketBnb<ixtaro.CSUserProfile, ixtaro.SCUserProfile>(
-			MessageType.CSUserProfile,
-			MessageType.SCUserProfile,
+			MessageType.cs_user_profile,
+			MessageType.sc_user_profile,
 			request,
 			this.UserProfile,
 			(ixtaro.SCUserProfile ack) => {

@@ -20,7 +20,7 @@ public partial class NetworkManager
 	public IDisposable Login(ixtaro.CSLogin req, Action<ixtaro.SCLogin> onResponse, Action<Exception> onError, bool withRetryOnFailure = false)
 	{
 		return SimpleTcpExpectPacketBnb<ixtaro.CSLogin, ixtaro.SCLogin>(
-			Fun.MessageType.kCSLogin, Fun.MessageType.kSCLogin, req, Login,
+			Fun.MessageType.cs_login, Fun.MessageType.sc_login, req, Login,
 			delegate (ixtaro.SCLogin ack) {
 				// Records are reset before the ack is mapped, so models left over from an earlier
 				// session cannot mix with the new profile.
@@ -45,7 +45,7 @@ public partial class NetworkManager
 	public IDisposable Signup(ixtaro.CSSignup req, Action<ixtaro.SCSignup> onResponse, Action<Exception> onError, bool withRetryOnFailure = false)
 	{
 		return SimpleTcpExpectPacketBnb<ixtaro.CSSignup, ixtaro.SCSignup>(
-			Fun.MessageType.kCSSignup, Fun.MessageType.kSCSignup, req, Signup,
+			Fun.MessageType.cs_signup, Fun.MessageType.sc_signup, req, Signup,
 			delegate (ixtaro.SCSignup ack) {
 				ModelManager.Instance.InitializeRecords();
 				_onSignedUpTcp(ack);
@@ -238,7 +238,7 @@ public partial class NetworkManager
 		// The retry flag is passed on as ignoreTransient.
 		var ignoreTransient = withRetryOnFailure;
 		return SimpleTcpDontExpectPacket<ixtaro.CSLogout>(
-			Fun.MessageType.kCSLogout, req, Logout,
+			Fun.MessageType.cs_logout, req, Logout,
 			delegate {
 				// The connection is disposed whether the logout succeeds or fails, so the client
 				// never stays half logged in.
@@ -259,7 +259,7 @@ public partial class NetworkManager
 		Action<Exception> onError, bool withRetryOnFailure = true)
 	{
 		return SimpleTcpExpectPacketBnb<ixtaro.CSApplicationResume, ixtaro.SCApplicationResume>(
-			Fun.MessageType.kCSApplicationResume, Fun.MessageType.kSCApplicationResume, req, NotifyApplicationResume,
+			Fun.MessageType.cs_app_resume, Fun.MessageType.sc_app_resume, req, NotifyApplicationResume,
 			delegate (ixtaro.SCApplicationResume ack) {
 				ServerTime.SetCurrentUtcServerTime(ack.now_ts.FromUtcTimestamp());
 				if (onResponse != null) {
@@ -270,10 +270,10 @@ public partial class NetworkManager
 
 #region Event Handlers Regarded to the "PbMessages"
 
-	[PacketBind(Fun.MessageType.kSCLogin, Fun.TransportProtocol.kTcp)]
+	[PacketBind(Fun.MessageType.sc_login, Fun.TransportProtocol.kTcp)]
 	public void OnPacketReceived(ixtaro.SCLogin ack) {}
 
-	[PacketBind(Fun.MessageType.kSCCheckAlive, Fun.TransportProtocol.kTcp)]
+	[PacketBind(Fun.MessageType.sc_check_alive, Fun.TransportProtocol.kTcp)]
 	void OnPacketReceived(ixtaro.SCCheckAlive ack)
 	{
 		// The server's check_type is echoed back unchanged. Failures are only logged, so a failed
@@ -293,11 +293,11 @@ public partial class NetworkManager
 	{
 		var ignoreTransient = withRetryOnFailure;
 		return SimpleTcpDontExpectPacket<ixtaro.CSCheckAlive>(
-			Fun.MessageType.kCSCheckAlive, req, CheckAlive,
+			Fun.MessageType.cs_check_alive, req, CheckAlive,
 			onComplete, onError, true, ignoreTransient);
 	}
 
-	[PacketBind(Fun.MessageType.kSCForceQuit, Fun.TransportProtocol.kTcp)]
+	[PacketBind(Fun.MessageType.sc_force_quit, Fun.TransportProtocol.kTcp)]
 	void OnPacketReceived(ixtaro.SCForceQuit packet)
 	{
 		// The reason is stored before the event fires, so subscribers can read
@@ -544,7 +544,7 @@ public partial class NetworkManager
 	public IDisposable DummyTcpEcho()
 	{
 		return SendTcpMessage(
-			Fun.MessageType.kCSDummy,
+			Fun.MessageType.cs_dummy,
 			new ixtaro.CSDummy(), null, null, false);
 	}
 
@@ -673,7 +673,7 @@ public partial class NetworkManager
 	{
 		var ignoreTransient = withRetryOnFailure;
 		return SendTcpMessage(
-			Fun.MessageType.kCSChatJoin,
+			Fun.MessageType.cs_chat_join,
 			request, onSent, onError,
 			true, ignoreTransient);
 	}
@@ -682,7 +682,7 @@ public partial class NetworkManager
 	{
 		var ignoreTransient = withRetryOnFailure;
 		return SendTcpMessage(
-			Fun.MessageType.kCSChatLeave,
+			Fun.MessageType.cs_chat_leave,
 			request, onSent, onError,
 			true, ignoreTransient);
 	}
@@ -691,12 +691,12 @@ public partial class NetworkManager
 	{
 		var ignoreTransient = withRetryOnFailure;
 		return SendTcpMessage(
-			Fun.MessageType.kCSChatMessage,
+			Fun.MessageType.cs_chat_message,
 			request, onSent, onError,
 			true, ignoreTransient);
 	}
 
-	[PacketBind(Fun.MessageType.kSCChatMessage, Fun.TransportProtocol.kTcp)]
+	[PacketBind(Fun.MessageType.sc_chat_message, Fun.TransportProtocol.kTcp)]
 	public void OnPacketReceived(ixtaro.SCChatMessage ack)
 	{
 			// Packet handlers may run off the main thread. Model and UI updates are posted to
@@ -728,7 +728,7 @@ public partial class NetworkManager
 			});
 	}
 
-	[PacketBind(Fun.MessageType.kSCNotice, Fun.TransportProtocol.kTcp)]
+	[PacketBind(Fun.MessageType.sc_notice, Fun.TransportProtocol.kTcp)]
 	public void OnPacketReceived(ixtaro.SCNotice ack)
 	{
 			MainThreadDispatcher.Post(() => {
@@ -748,7 +748,7 @@ public partial class NetworkManager
 	{
 		if (MainServerConnection != null)
 		{
-			MainServerConnection.SendMessageTcp(Fun.MessageType.kCSMatchLoadingComplete, new ixtaro.CSMatchLoadingComplete(), Fun.FunEncoding.kProtobuf)
+			MainServerConnection.SendMessageTcp(Fun.MessageType.cs_match_loading_complete, new ixtaro.CSMatchLoadingComplete(), Fun.FunEncoding.kProtobuf)
 			.Subscribe((Unit sentReq) => {
 			});
 		}

@@ -22,7 +22,7 @@ namespace MVP
 	#region Responsers - in match
 		// 매칭 완료
 		// 충분한 정보가 모이면 게임이 시작된다.
-		[PacketBind(MessageType.kScMatchLoadingComplete, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_loading_complete, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchLoadingComplete ack)
 		{
 			if (ack.completed)
@@ -39,7 +39,7 @@ namespace MVP
 
 			if (MainServerConnection != null) {
 				MainServerConnection.SendMessageTcp(
-					MessageType.kCsMatchUseItem,
+					MessageType.cs_match_use_item,
 					packet,
 					FunEncoding.kProtobuf
 				).Subscribe(sentReq => {
@@ -47,7 +47,7 @@ namespace MVP
 			}
 		}
 
-		[PacketBind(MessageType.kScMatchUseItem, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_use_item, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchUseItem ack)
 		{
 			// Each match handler first takes the server timestamp, truncated to int, so later
@@ -85,7 +85,7 @@ namespace MVP
 
 			if (MainServerConnection != null) {
 				MainServerConnection.SendMessageTcp(
-					MessageType.kCsMatchMove,
+					MessageType.cs_match_move,
 					packet,
 					FunEncoding.kProtobuf
 				).Subscribe(sentReq => {
@@ -95,7 +95,7 @@ namespace MVP
 		#endregion
 
 		#region Responsers - in match
-		[PacketBind(MessageType.kScMatchMove, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_move, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchMove ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -123,7 +123,7 @@ namespace MVP
 
 			if (MainServerConnection != null) {
 				MainServerConnection.SendMessageTcp(
-					MessageType.kCsMatchPutBubble,
+					MessageType.cs_match_put_bubble,
 					packet,
 					FunEncoding.kProtobuf
 				).Subscribe(sentReq => {
@@ -132,7 +132,7 @@ namespace MVP
 		}
 		#endregion
 
-		[PacketBind(MessageType.kScMatchPutBubble, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_put_bubble, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchPutBubble ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -156,7 +156,7 @@ namespace MVP
 
 			if (MainServerConnection != null) {
 				MainServerConnection.SendMessageTcp(
-					MessageType.kCsMatchThrowBubble,
+					MessageType.cs_match_throw_bubble,
 					packet,
 					FunEncoding.kProtobuf
 				).Subscribe(sentReq => {
@@ -164,7 +164,7 @@ namespace MVP
 			}
 		}
 
-		[PacketBind(MessageType.kScMatchThrowBubble, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_throw_bubble, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchThrowBubble ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -180,7 +180,7 @@ namespace MVP
 				direction, ack.secondary);
 		}
 
-		[PacketBind(MessageType.kScMatchPushBubble, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_push_bubble, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchPushBubble ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -194,7 +194,7 @@ namespace MVP
 		}
 
 		// 버블이 터진 직후
-		[PacketBind(MessageType.kScMatchExplodeBubble, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_explode_bubble, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchExplodeBubble ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -221,7 +221,7 @@ namespace MVP
 			}
 		}
 
-		[PacketBind(MessageType.kScMatchUserStatusUpdate, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_user_status_update, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchUserStatusUpdate ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -239,7 +239,7 @@ namespace MVP
 
 			if (MainServerConnection != null) {
 				MainServerConnection.SendMessageTcp(
-					MessageType.kCsMatchPushBlock,
+					MessageType.cs_match_push_block,
 					packet,
 					FunEncoding.kProtobuf
 				).Subscribe(sentReq => {
@@ -248,7 +248,7 @@ namespace MVP
 		}
 		#endregion
 
-		[PacketBind(MessageType.kScMatchPushBlock, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_push_block, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchPushBlock ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -261,7 +261,7 @@ namespace MVP
 			MGameManager.Instance.ReceiveBlockPush(block, direction);
 		}
 
-		[PacketBind(MessageType.kScMatchItemSpawn, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_item_spawn, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchItemSpawn ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -283,7 +283,7 @@ namespace MVP
 			}
 		}
 
-		[PacketBind(MessageType.kScMatchAirplane, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_airplane, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchAirplane ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -312,7 +312,7 @@ namespace MVP
 			MGameManager.Instance.m_airplane.InitServer();
 		}
 
-		[PacketBind(MessageType.kScMatchItemEffect, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_item_effect, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchItemEffect ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -339,7 +339,7 @@ namespace MVP
 		}
 		// 캐릭터가 버블 안에 갇히면 알림
 		// 단, EscapBubble, PushBubble 이벤트 에서는 발생하지 않음
-		[PacketBind(MessageType.kScMatchInBubble, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_in_bubble, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchInBubble ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -348,7 +348,7 @@ namespace MVP
 			player.SetState(MUnit.State.Balloon_lock);
 		}
 
-		[PacketBind(MessageType.kScMatchDead, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_dead, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchDead ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -416,7 +416,7 @@ namespace MVP
 			#endregion
 		}
 
-		[PacketBind(MessageType.kScMatchEscapeBubble, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_escape_bubble, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchEscapeBubble ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -425,7 +425,7 @@ namespace MVP
 			player.SetState(MUnit.State.Balloon_escape);
 		}
 
-		[PacketBind(MessageType.kScMatchBalloonFire, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_balloon_fire, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchBalloonFire ack)
 		{
 			MGameManager.Instance.m_serverTime = (int)ack.ts;
@@ -441,7 +441,7 @@ namespace MVP
 			}
 		}
 
-		[PacketBind(MessageType.kScMatchPing, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_match_ping, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCMatchPing ack)
 		{
 			// Ping is only recorded; it does not touch the server time.
@@ -505,8 +505,8 @@ namespace MVP
             bool _withRetryOnFailure = withRetryOnFailure;
             return
                 SimpleTcpExpectPacketBnb<CSTutorial, SCTutorial>(
-                    MessageType.kCsTutorial
-                    , MessageType.kScTutorial
+                    MessageType.cs_tutorial
+                    , MessageType.sc_tutorial
                     , req
                     , TcpSendTutorialNumber
                     , (ack) =>
@@ -572,12 +572,12 @@ namespace MVP
 				Req.device_id = SystemInfo.deviceUniqueIdentifier;
 
 			MonoSingleton<NetworkManager>.Instance.SendTcpMessage(
-				MessageType.kCsController,
+				MessageType.cs_controller,
 				Req
 			);
 		}
 
-		[PacketBind(MessageType.kScController, TransportProtocol.kTcp)]
+		[PacketBind(MessageType.sc_controller, TransportProtocol.kTcp)]
 		void OnPacketReceived(SCController ack)
 		{
 			Debug.Log("sc_controller OnPacketReceived : " + ack.controller_type);
@@ -599,7 +599,7 @@ namespace MVP
 			Req.stage_id = tutorialStage;
 
 			MonoSingleton<NetworkManager>.Instance.SendTcpMessage(
-				MessageType.kCsTutorialLog,
+				MessageType.cs_tutorial_log,
 				Req
 			);
 		}

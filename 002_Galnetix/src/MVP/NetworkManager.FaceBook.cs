@@ -187,7 +187,7 @@ namespace MVP
 		#region Payment
 		public IDisposable InvenSize(CSShopBuyInvenSize request, Action<SCShopBuyInvenSize> onResponse = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
         {
-            return SimpleTcpExpectPacketBnb<CSShopBuyInvenSize, SCShopBuyInvenSize>(Fun.MessageType.CS_SHOP_BUY_INVEN_SIZE, Fun.MessageType.SC_SHOP_BUY_INVEN_SIZE, request, InvenSize,
+            return SimpleTcpExpectPacketBnb<CSShopBuyInvenSize, SCShopBuyInvenSize>(Fun.MessageType.cs_shop_buy_inven_size, Fun.MessageType.sc_shop_buy_inven_size, request, InvenSize,
             ((SCShopBuyInvenSize ack) =>
             {
                 // Capacity is always taken from the reply. Cash is only overwritten when the
@@ -204,7 +204,7 @@ namespace MVP
 
         public IDisposable EquipItem(CSItemEquip request, Action<SCItemEquip> onLoad = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
         {
-            return SimpleTcpExpectPacketBnb<CSItemEquip, SCItemEquip>(Fun.MessageType.CS_ITEM_EQUIP, Fun.MessageType.SC_ITEM_EQUIP, request, EquipItem,
+            return SimpleTcpExpectPacketBnb<CSItemEquip, SCItemEquip>(Fun.MessageType.cs_item_equip, Fun.MessageType.sc_item_equip, request, EquipItem,
                 (SCItemEquip ack) =>
                 {
                     Debug.Log( JsonConvert.SerializeObject(ack) );
@@ -240,7 +240,7 @@ namespace MVP
 
 		public IDisposable SellItem(CSItemSell request, Action<SCItemSell> onLoad = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
         {
-            return SimpleTcpExpectPacketBnb<CSItemSell, SCItemSell>(Fun.MessageType.CS_ITEM_SELL, Fun.MessageType.SC_ITEM_SELL, request, SellItem,
+            return SimpleTcpExpectPacketBnb<CSItemSell, SCItemSell>(Fun.MessageType.cs_item_sell, Fun.MessageType.sc_item_sell, request, SellItem,
                 (SCItemSell ack) =>
                 {
                     // A missing index is only logged. The inventory is left untouched in that
@@ -260,7 +260,7 @@ namespace MVP
 
         public IDisposable ManufactureItem(CSItemManufacture request, Action<SCItemManufacture> onLoad = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
 		{
-            return SimpleTcpExpectPacketBnb<CSItemManufacture, SCItemManufacture>(Fun.MessageType.CS_ITEM_MANUFACTURE, Fun.MessageType.SC_ITEM_MANUFACTURE, request, ManufactureItem,
+            return SimpleTcpExpectPacketBnb<CSItemManufacture, SCItemManufacture>(Fun.MessageType.cs_item_manufacture, Fun.MessageType.sc_item_manufacture, request, ManufactureItem,
                 (SCItemManufacture ack) =>
 				{
                     if(onLoad != null)
@@ -270,7 +270,7 @@ namespace MVP
 
 		public IDisposable UpdateItemEnhanceBonusMileage(CSEnhanceItemMileage request, Action<SCEnhanceItemMileage> onLoad = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
 		{
-			return SimpleTcpExpectPacketBnb<CSEnhanceItemMileage, SCEnhanceItemMileage>(Fun.MessageType.CS_ENHANCE_ITEM_MILEAGE, Fun.MessageType.SC_ENHANCE_ITEM_MILEAGE, request, UpdateItemEnhanceBonusMileage,
+			return SimpleTcpExpectPacketBnb<CSEnhanceItemMileage, SCEnhanceItemMileage>(Fun.MessageType.cs_enhance_item_mileage, Fun.MessageType.sc_enhance_item_mileage, request, UpdateItemEnhanceBonusMileage,
 				(SCEnhanceItemMileage ack) =>
 				{
 					// The mileage is assigned even when the field is not specified, so it then
@@ -286,7 +286,7 @@ namespace MVP
 
 		public IDisposable EnhanceItem(CSEnhanceItem request, Action<SCEnhanceItem> onLoad = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
 		{
-			return SimpleTcpExpectPacketBnb<CSEnhanceItem, SCEnhanceItem>(Fun.MessageType.CS_ENHANCE_ITEM, Fun.MessageType.SC_ENHANCE_ITEM, request, EnhanceItem,
+			return SimpleTcpExpectPacketBnb<CSEnhanceItem, SCEnhanceItem>(Fun.MessageType.cs_enhance_item, Fun.MessageType.sc_enhance_item, request, EnhanceItem,
 				(SCEnhanceItem ack) =>
 				{
 					// A successful enhance resets mileage to 0 and raises the target's level by
@@ -322,7 +322,7 @@ namespace MVP
 		public IDisposable MailList( CSMailList req, Action<SCMailList> onResponse, Action<Exception> onError, bool withRetryOnFailure = true )
 		{
 			return SimpleTcpExpectPacketBnb(
-			Fun.MessageType.CS_MAIL_LIST, Fun.MessageType.SC_MAIL_LIST,
+			Fun.MessageType.cs_mail_list, Fun.MessageType.sc_mail_list,
 			req,
 			MailList,
 			( SCMailList ack ) =>
@@ -367,7 +367,7 @@ namespace MVP
 		public IDisposable ReceiveMail( CSMailReceive req, Action<SCMailReceive> onResponse, Action<Exception> onError, bool withRetryOnFailure = true )
 		{
 			return SimpleTcpExpectPacketBnb(
-					Fun.MessageType.CS_MAIL_RECEIVE, Fun.MessageType.SC_MAIL_RECEIVE,
+					Fun.MessageType.cs_mail_receive, Fun.MessageType.sc_mail_receive,
 					req,
 					ReceiveMail,
 					( SCMailReceive ack ) => {
@@ -422,7 +422,7 @@ namespace MVP
 				Models.MailsRecord.Clear();
 		}
 
-		[PacketBind( Fun.MessageType.SC_MAIL_NOTIFICATION, Fun.TransportProtocol.kTcp )]
+		[PacketBind( Fun.MessageType.sc_mail_notify, Fun.TransportProtocol.kTcp )]
 		public void OnPacketReceived( SCMailNotification notify )
 		{
 			// Server push: replaces the local mail count outright rather than adjusting it.
@@ -432,7 +432,7 @@ namespace MVP
 
 		public IDisposable MissionList(CSMissionList request, Action<SCMissionList> onLoad, Action<Exception> onError = null, bool withRetryOnFailure = true)
 		{
-			return SimpleTcpExpectPacketBnb<CSMissionList, SCMissionList>(Fun.MessageType.CS_MISSION_LIST, Fun.MessageType.SC_MISSION_LIST, request, MissionList,
+			return SimpleTcpExpectPacketBnb<CSMissionList, SCMissionList>(Fun.MessageType.cs_mis_list, Fun.MessageType.sc_mis_list, request, MissionList,
 				(SCMissionList ack) => {
 					// Only this list is touched. A reply without missions leaves the local records
 					// as they were.
@@ -447,7 +447,7 @@ namespace MVP
 
 		public IDisposable DailyMissionList(CSDailyMissionList request, Action<SCDailyMissionList> onLoad, Action<Exception> onError = null, bool withRetryOnFailure = true)
 		{
-			return SimpleTcpExpectPacketBnb<CSDailyMissionList, SCDailyMissionList>(Fun.MessageType.CS_DAILY_MISSION_LIST, Fun.MessageType.SC_DAILY_MISSION_LIST, request, DailyMissionList,
+			return SimpleTcpExpectPacketBnb<CSDailyMissionList, SCDailyMissionList>(Fun.MessageType.cs_day_mis_list, Fun.MessageType.sc_day_mis_list, request, DailyMissionList,
 				(SCDailyMissionList ack) => {
 					
 					if(ack.daily_missions != null)
@@ -468,7 +468,7 @@ namespace MVP
 		public IDisposable DailyMissionSelect( CSDailyMissionSelect req, Action<SCDailyMissionSelect> onResponse, Action<Exception> onError, bool withRetryOnFailure = true )
 		{
 			return SimpleTcpExpectPacketBnb(
-				Fun.MessageType.CS_DAILY_MISSION_SELECT, Fun.MessageType.SC_DAILY_MISSION_SELECT,
+				Fun.MessageType.cs_day_mis_select, Fun.MessageType.sc_day_mis_select,
 				req,
 				DailyMissionSelect,
 				( SCDailyMissionSelect ack ) => {
@@ -486,7 +486,7 @@ namespace MVP
 		public IDisposable DailyMissionGiveUp( CSDailyMissionGiveup req, Action<SCDailyMissionGiveup> onResponse, Action<Exception> onError, bool withRetryOnFailure = true )
 		{
 			return SimpleTcpExpectPacketBnb(
-				Fun.MessageType.CS_DAILY_MISSION_GIVEUP,Fun.MessageType.SC_DAILY_MISSION_GIVEUP,
+				Fun.MessageType.cs_day_mis_giveup,Fun.MessageType.sc_day_mis_giveup,
 				req,
 				DailyMissionGiveUp,
 				( SCDailyMissionGiveup ack ) => {

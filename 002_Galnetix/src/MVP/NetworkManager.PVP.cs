@@ -10,8 +10,8 @@ namespace MVP {
 public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	public IDisposable DailyMissionComplete(CSDailyMissionComplete req, Action<SCDailyMissionComplete> onResponse, Action<Exception> onError, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnb<CSDailyMissionComplete,SCDailyMissionComplete>(
-            MessageType.CS_DailyMissionComplete,
-			MessageType.SC_DailyMissionComplete,
+            MessageType.cs_day_mis_comp,
+			MessageType.sc_day_mis_comp,
 			req,
 			DailyMissionComplete,
 			(ack) => {
@@ -46,8 +46,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	}
 	public IDisposable DailyMissionPointReward(CSMissionPointReward req, Action<SCMissionPointReward> onResponse, Action<Exception> onError, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnb<CSMissionPointReward,SCMissionPointReward>(
-			MessageType.CS_MissionPointReward,
-			MessageType.SC_MissionPointReward,
+			MessageType.cs_mis_point_reward,
+			MessageType.sc_mis_point_reward,
 			req,
 			DailyMissionPointReward,
 			(ack) => {
@@ -77,8 +77,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	}       
 	public IDisposable DailyMissionRefresh(CSDailyMissionRefresh req, Action<SCDailyMissionRefresh> onResponse, Action<Exception> onError, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnb<CSDailyMissionRefresh,SCDailyMissionRefresh>(
-			MessageType.CS_DailyMissionRefresh,
-			MessageType.SC_DailyMissionRefresh,
+			MessageType.cs_day_mis_refresh,
+			MessageType.sc_day_mis_refresh,
 			req,
 			DailyMissionRefresh,
 	        (ack) => {
@@ -111,8 +111,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	    public IDisposable ProgressiveMissionReward(CSProgressMissionReward req, Action<SCProgressMissionReward> onResponse, Action<Exception> onError, bool withRetryOnFailure = true) {
 		    return SimpleTcpExpectPacketBnb<CSProgressMissionReward,SCProgressMissionReward>(
-			    MessageType.CS_ProgressMissionReward,
-			    MessageType.SC_ProgressMissionReward,
+			    MessageType.cs_mis_reward,
+			    MessageType.sc_mis_reward,
 			    req,
 			    ProgressiveMissionReward,
 			    (ack) => {
@@ -136,8 +136,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	public IDisposable BuyRevive(CSGameBuyRevive request, Action<SCGameBuyRevive> onResponse = null, Action<Exception> onError = null, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnb<CSGameBuyRevive, SCGameBuyRevive>(
-			MessageType.CS_GameBuyRevive,
-			MessageType.SC_GameBuyRevive,
+			MessageType.cs_game_buy_revive,
+			MessageType.sc_game_buy_revive,
 			request,
 			BuyRevive,
 			ack => {
@@ -189,8 +189,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	public IDisposable SeasonReward(CSSeasonReward req, Action<SCSeasonReward> onResponse, Action<Exception> onError, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnb<CSSeasonReward,SCSeasonReward>(
-            MessageType.CS_SeasonReward,
-            MessageType.SC_SeasonReward,
+            MessageType.cs_season_reward,
+            MessageType.sc_season_reward,
             req,
             SeasonReward,
             (ack) => {
@@ -213,8 +213,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	
 	public IDisposable ShowSeasonReward(CSSeasonRewardShow req, Action<SCSeasonRewardShow> onResponse, Action<Exception> onError, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnb<CSSeasonRewardShow,SCSeasonRewardShow>(
-            MessageType.CS_SeasonRewardShow,
-            MessageType.SC_SeasonRewardShow,
+            MessageType.cs_season_reward_show,
+            MessageType.sc_season_reward_show,
             req,
             ShowSeasonReward,
             (ack) => {
@@ -230,9 +230,9 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	public IDisposable PVPCreateMatch(CSCreateMatch req, Action<SCMatchUpdate> onResponse = null, Action<Exception> onError = null, bool withRetryOnFailure = true) {
         // Success arrives as SC_MatchUpdate, while a refusal arrives as SC_MatchJoinFailure.
         return SimpleTcpExpectPacketBnbWithErrorNotify<CSCreateMatch,SCMatchUpdate,SCMatchJoinFailure>(
-            MessageType.CS_CreateMatch,
-            MessageType.SC_MatchUpdate,
-			MessageType.SC_MatchJoinFailure,
+            MessageType.cs_create_match,
+            MessageType.sc_match_update,
+			MessageType.sc_match_join_failure,
 			req,
 			PVPCreateMatch,
 			(ack) => {
@@ -248,9 +248,9 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	public IDisposable PVPJoinMatch(CSJoinMatch req, Action<SCJoinMatch> onResponse = null, Action<Exception> onError = null, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnbWithErrorNotify<CSJoinMatch,SCJoinMatch,SCMatchJoinFailure>(
-            MessageType.CS_JoinMatch,
-            MessageType.SC_JoinMatch,
-			MessageType.SC_MatchJoinFailure,
+            MessageType.cs_join_match,
+            MessageType.sc_join_match,
+			MessageType.sc_match_join_failure,
 			req,
 			PVPJoinMatch,
 			(ack) => {
@@ -269,7 +269,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	/// PVPMatchStart default to retrying.
 	/// </summary>
 	public IDisposable PVPStayInMatch(CSStayInMatch req, Action onComplete, Action<Exception> onError, bool withRetryOnFailure = false) {
-		return SimpleTcpDontExpectPacket<CSStayInMatch>(MessageType.CS_StayInMatch, req, PVPStayInMatch, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
+		return SimpleTcpDontExpectPacket<CSStayInMatch>(MessageType.cs_stay_in_match, req, PVPStayInMatch, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
 	}
 	
 	public IObservable<Unit> PVPStayInMatchAsync() {
@@ -279,7 +279,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	}
 	
 	public IDisposable PVPQuitMatch(CSQuitMatch req, Action onComplete, Action<Exception> onError, bool withRetryOnFailure = false) {
-		return SimpleTcpDontExpectPacket<CSQuitMatch>(MessageType.CS_QuitMatch, req, PVPQuitMatch, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
+		return SimpleTcpDontExpectPacket<CSQuitMatch>(MessageType.cs_quit_match, req, PVPQuitMatch, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
 	}
 	
 	public IObservable<Unit> PVPQuitMatchAsync() {
@@ -287,7 +287,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	}
 	
 	public IDisposable PVPToggleMatchSlot(CSToggleMatchSlot req, Action onComplete, Action<Exception> onError, bool withRetryOnFailure = false) {
-		return SimpleTcpDontExpectPacket<CSToggleMatchSlot>(MessageType.CS_ToggleMatchSlot, req, PVPToggleMatchSlot, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
+		return SimpleTcpDontExpectPacket<CSToggleMatchSlot>(MessageType.cs_toggle_match_slot, req, PVPToggleMatchSlot, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
 	}
 	
 	public IObservable<Unit> PVPToggleMatchSlotAsync(CSToggleMatchSlot req) {
@@ -295,7 +295,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	}
 	
 	public IDisposable PVPMoveMatchSlot(CSMoveMatchSlot req, Action onComplete, Action<Exception> onError, bool withRetryOnFailure = false) {
-		return SimpleTcpDontExpectPacket<CSMoveMatchSlot>(MessageType.CS_MoveMatchSlot, req, PVPMoveMatchSlot, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
+		return SimpleTcpDontExpectPacket<CSMoveMatchSlot>(MessageType.cs_move_match_slot, req, PVPMoveMatchSlot, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
 	}
 
 	public IObservable<Unit> PVPMoveMatchSlotAsync(CSMoveMatchSlot req) {
@@ -303,7 +303,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	}
 
 	public IDisposable PVPToggleMatchReady(CSToggleMatchReady req, Action onComplete = null, Action<Exception> onError = null, bool withRetryOnFailure = false) {
-		return SimpleTcpDontExpectPacket<CSToggleMatchReady>(MessageType.CS_ToggleMatchReady, req, PVPToggleMatchReady, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
+		return SimpleTcpDontExpectPacket<CSToggleMatchReady>(MessageType.cs_toggle_match_ready, req, PVPToggleMatchReady, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
 	}
 	
 	public IObservable<Unit> PVPToggleMatchReadyAsync(CSToggleMatchReady req) {
@@ -311,7 +311,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	}
 	
 	private IDisposable _PVPCancelInvitation(CSMatchInvitationCancel req, Action onComplete = null, Action<Exception> onError = null, bool withRetryOnFailure = false) {
-		return SimpleTcpDontExpectPacket<CSMatchInvitationCancel>(MessageType.CS_MatchInvitationCancel, req, _PVPCancelInvitation, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
+		return SimpleTcpDontExpectPacket<CSMatchInvitationCancel>(MessageType.cs_match_invitation_cancel, req, _PVPCancelInvitation, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
 	}
 	
 	public IObservable<Unit> PVPDenyInvitationAsync(string i_match_id) {
@@ -325,17 +325,17 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	}
 	
 	public IDisposable PVPToggleMatchShopping(CSToggleMatchShopping req, Action onComplete = null, Action<Exception> onError = null, bool withRetryOnFailure = true) {
-		return SimpleTcpDontExpectPacket<CSToggleMatchShopping>(MessageType.CS_ToggleMatchShopping, req, PVPToggleMatchShopping, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
+		return SimpleTcpDontExpectPacket<CSToggleMatchShopping>(MessageType.cs_toggle_match_shopping, req, PVPToggleMatchShopping, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
 	}
 	
 	public IDisposable PVPMatchStart(CSMatchStart req, Action onComplete = null, Action<Exception> onError = null, bool withRetryOnFailure = true) {
-		return SimpleTcpDontExpectPacket<CSMatchStart>(MessageType.CS_MatchStart, req, PVPMatchStart, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
+		return SimpleTcpDontExpectPacket<CSMatchStart>(MessageType.cs_match_start, req, PVPMatchStart, onComplete: onComplete, onError: onError, withRetryOnFailure: withRetryOnFailure);
 	}
 
 	public IDisposable MatchAvailableModes(CSMatchAvailableModes req, Action<SCMatchAvailableModes> onLoad = null, Action<Exception> onError = null, bool withRetryOnFailure = true) {
 		return SimpleTcpExpectPacketBnb<CSMatchAvailableModes,SCMatchAvailableModes>(
-            MessageType.CS_MatchAvailableModes,
-            MessageType.SC_MatchAvailableModes,
+            MessageType.cs_match_available_modes,
+            MessageType.sc_match_available_modes,
             req,
             MatchAvailableModes,
             (ack) => {
@@ -355,8 +355,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 		// The server answers a cancel with SC_MatchJoinFailure, so a successful cancel arrives as
 		// that type.
 		return SimpleTcpExpectPacketBnb<CSCancelJoinMatch,SCMatchJoinFailure>(
-            MessageType.CS_CancelJoinMatch,
-            MessageType.SC_MatchJoinFailure,
+            MessageType.cs_cancel_join_match,
+            MessageType.sc_match_join_failure,
             req,
             PVPCancelJoinMatch,
             (ack) => {
@@ -374,7 +374,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	/// and cancel-join requests. Error codes not listed in the switch are ignored here and change
 	/// no state.
 	/// </summary>
-	[PacketBind(MessageType.SC_MatchJoinFailure, TransportProtocol.kTcp)]
+	[PacketBind(MessageType.sc_match_join_failure, TransportProtocol.kTcp)]
 	private void OnPacketReceived(SCMatchJoinFailure ack) {
 		var code = (ErrorNum)ack.error_code;
 
@@ -412,7 +412,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 		}
 	}
 
-	[PacketBind(MessageType.SC_JoinMatch, TransportProtocol.kTcp)]
+	[PacketBind(MessageType.sc_join_match, TransportProtocol.kTcp)]
 	private void OnPacketReceived(SCJoinMatch ack) {
         // The join reply is stored before the state changes to MATCHING_JOIN, so observers of that
         // state can read it.
@@ -420,7 +420,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
         ReactivePVPGameStateController.Set(Singleton<ModelManager>.Instance.PVPGameState, PVPGameState.MATCHING_JOIN);
 	}
 	
-	[PacketBind(MessageType.SC_QuitMatch, TransportProtocol.kTcp)]
+	[PacketBind(MessageType.sc_quit_match, TransportProtocol.kTcp)]
 	public void OnPacketReceived(SCQuitMatch ack) {
 		// The end info is stored before the state change, so it is already set when the state
 		// reads OUT_OF_GAME. The room info is cleared only after that change.
@@ -430,7 +430,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
         _unsetLadderGachaItems();
 	}
 
-	[PacketBind(MessageType.SC_MatchStart, TransportProtocol.kTcp)]
+	[PacketBind(MessageType.sc_match_start, TransportProtocol.kTcp)]
 	private void OnPacketReceived(SCMatchStart ack) {
         // The start info is stored before the state changes to IN_THE_GAME, for the same reason.
         Singleton<ModelManager>.Instance.PVPGameStartInfo.Value = ack;

@@ -71,8 +71,8 @@ namespace MVP
             }
 
             return SimpleTcpExpectPacketBnb<CSGameStart, SCGameStart>(
-                Fun.MessageType.START_GAME,
-                Fun.MessageType.START_GAME_RESULT,
+                Fun.MessageType.cs_game_start,
+                Fun.MessageType.sc_game_start,
                 req, StartGame, (ack)=> {
                     Models.PlayingAdventureModeInfo.Value = ack;
                     Models.PlayingGameID.Value = ack.stage.stage_id;
@@ -120,8 +120,8 @@ namespace MVP
                 throw new ArgumentException("Invalid Stage Id has requested for sending EndGame : " + req.stage_id);
 
             return SimpleTcpExpectPacketBnb<CSGameEnd, SCGameEnd>(
-                Fun.MessageType.END_GAME,
-                Fun.MessageType.END_GAME_RESULT,
+                Fun.MessageType.cs_game_end,
+                Fun.MessageType.sc_game_end,
                 req, EndGame, (ack) =>
                 {
                     var ackEx = new SCGameEndEx(ack);
@@ -240,8 +240,8 @@ namespace MVP
         public IDisposable GameItemUse(CSGameItemUse req, Action<SCGameItemUse> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
         {
             return SimpleTcpExpectPacketBnb<CSGameItemUse, SCGameItemUse>(
-                Fun.MessageType.GAME_ITEM_USE,
-                Fun.MessageType.GAME_ITEM_USE_RESULT,
+                Fun.MessageType.cs_game_item_use,
+                Fun.MessageType.sc_game_item_use,
                 req, GameItemUse, onResponse, onError, require_async_response_process: true, withRetryOnFailure:withRetryOnFailure);
         }
         #endregion
@@ -251,8 +251,8 @@ namespace MVP
         public IDisposable ChangeCharacter(CSCharChange req, Action<SCCharChange> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
         {
             return SimpleTcpExpectPacketBnb<CSCharChange, SCCharChange>(
-                Fun.MessageType.CHAR_CHANGE,
-                Fun.MessageType.CHAR_CHANGE_RESULT,
+                Fun.MessageType.cs_char_change,
+                Fun.MessageType.sc_char_change,
                 req, ChangeCharacter, (ack)=> {
                     Models.ActiveCharacterSlot.Value = ack.char_slot;
                     Models.ActiveCharacterId.Value = ack.char_id;
@@ -268,8 +268,8 @@ namespace MVP
         public IDisposable LevelUpCharacter(CSCharLevelup req, Action<SCCharLevelup> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
         {
             return SimpleTcpExpectPacketBnb<CSCharLevelup, SCCharLevelup>(
-                Fun.MessageType.CHAR_LEVELUP,
-                Fun.MessageType.CHAR_LEVELUP_RESULT,
+                Fun.MessageType.cs_char_levelup,
+                Fun.MessageType.sc_char_levelup,
                 req, LevelUpCharacter, (ack) => {
                     // The puzzle count is set from the server value, not adjusted locally.
                     ixtaro.ReactivePbUserController.SetPuzzleCount(Models.UserStatusRecord, ack.character.char_id, ack.puzzle_count);
@@ -297,8 +297,8 @@ namespace MVP
         public IDisposable PlaytimeAcquireReward(CSPlaytimeAcquireReward req, Action<SCPlaytimeAcquireReward> onLoad, Action<Exception> onError, bool withRetryOnFailure = true)
         {
             return SimpleTcpExpectPacketBnb<CSPlaytimeAcquireReward, SCPlaytimeAcquireReward>(
-                Fun.MessageType.PLAYTIME_ACQUIRE_REWARD,
-                Fun.MessageType.PLAYTIME_ACQUIRE_REWARD_RESULT,
+                Fun.MessageType.cs_playtime_acquire_reward,
+                Fun.MessageType.sc_playtime_acquire_reward,
                 req, PlaytimeAcquireReward, (ack) => {
                     Galnetix.ConnectionTimeRewardMaster lpTimerRewardMaster;
                     // The next reward id changes only when the reply names a reward that exists in
@@ -333,7 +333,7 @@ namespace MVP
         public IDisposable ExampleDailyMission(CSDailyMissionList request, Action<SCDailyMissionList> onLoad, Action<Exception> onError, bool withRetryOnFailure = true)
         {
             return SimpleTcpExpectPacketBnb<CSDailyMissionList, SCDailyMissionList>(
-                Fun.MessageType.CSDAILY_MISSION_LIST, Fun.MessageType.SCDAILY_MISSION_LIST, request, ExampleDailyMission,
+                Fun.MessageType.cs_day_mis_list, Fun.MessageType.sc_day_mis_list, request, ExampleDailyMission,
                 ack =>
                 {
                     // The candidate list is rebuilt from scratch on each reply, so the local list
@@ -382,7 +382,7 @@ namespace MVP
         public IDisposable FriendList(CSFriendList req, Action<SCFriendList> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
         {
             return SimpleTcpExpectPacketBnb<CSFriendList, SCFriendList>(
-                Fun.MessageType.FRIEND_LIST, Fun.MessageType.FRIEND_LIST_RESULT,
+                Fun.MessageType.cs_friend_list, Fun.MessageType.sc_friend_list,
                 req, FriendList, ack =>
                 {
                     // Each list is mapped only when the request both set and enabled that flag, so

@@ -26,7 +26,7 @@ namespace MVP
 
 		public IObservable<SCGameEnd> GameEnd (CSGameEnd arg, Action<SCGameEnd> onResponse = null, Action<Exception> onError = null)
 		{
-			var request = connection.Request(new Message(MessageType.CS_GAME_END, arg))
+			var request = connection.Request(new Message(MessageType.cs_game_end, arg))
 				.Select(result => (SCGameEnd)result);
 
 			return request
@@ -194,7 +194,7 @@ namespace MVP
 
 		public IObservable<SCItemManufacture> ItemManufacture (CSItemManufacture arg, Action<SCItemManufacture> onLoad)
 		{
-			var obs = connection.Request(new Message(MessageType.CS_ITEM_MANUFACTURE, arg))
+			var obs = connection.Request(new Message(MessageType.cs_item_manufacture, arg))
 				.Select(result => (SCItemManufacture)result);
 			
 			return obs
@@ -315,7 +315,7 @@ namespace MVP
 		
 		public IObservable<SCDailyMissionList> SCDailyMissionList(CSDailyMissionList arg, Action<SCDailyMissionList> onLoad)
 		{
-			var obs = connection.Request(new Message(MessageType.CS_DAILY_MISSION_LIST, arg))
+			var obs = connection.Request(new Message(MessageType.cs_day_mis_list, arg))
 				.Select(result => (SCDailyMissionList)result);
 			
 			
@@ -358,7 +358,7 @@ namespace MVP
 		
 		public IObservable<SCMissionPointReward> SCMissionPointReward (CSMissionPointReward arg, Action<SCMissionPointReward> onResponse)
 		{
-			var obs = connection.Request(new Message(MessageType.CS_MISSION_POINT_REWARD, arg))
+			var obs = connection.Request(new Message(MessageType.cs_mis_point_reward, arg))
 				.Select(msg => (SCMissionPointReward)msg);
 			
 			return obs
@@ -396,7 +396,7 @@ namespace MVP
 		public IObservable<SCShopBuy> ShopBuy(CSShopBuy arg, Action<SCShopBuy> onResponse = null)
 		{
 
-			var obs = connection.Request(new Message(MessageType.CS_SHOP_BUY, arg))
+			var obs = connection.Request(new Message(MessageType.cs_shop_buy, arg))
 				.Select(msg => (SCShopBuy)msg);
 
 			return obs

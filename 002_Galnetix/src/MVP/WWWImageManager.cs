@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UniLinq;
-using UniGif;
 using UniRx;
 using System;
 

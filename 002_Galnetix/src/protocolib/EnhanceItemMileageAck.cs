@@ -1,7 +1,6 @@
 using UnityEngine;
 using bnb;
 using LitJson;
-using MessagePack;
 
 namespace protocolib
 {

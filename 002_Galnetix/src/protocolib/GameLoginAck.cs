@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using bnb;
 using LitJson;
-using MessagePack;
 
 namespace protocolib
 {

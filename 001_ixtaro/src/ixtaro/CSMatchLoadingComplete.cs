@@ -1,0 +1,10 @@
+namespace ixtaro
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"CSMatchLoadingComplete")]
+    public class CSMatchLoadingComplete : global::ProtoBuf.IExtensible
+    {
+        private global::ProtoBuf.IExtension extensionObject;
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+            => global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+    }
+}
