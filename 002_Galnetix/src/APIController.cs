@@ -1474,7 +1474,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     }
     private void _cheatSpecifiedItemByMail(int[] ids)
     {
-        var validItemCandidates = new List<UniRx.IObservable<string>>();
+        var validItemCandidates = new List<System.IObservable<string>>();
         var ids_in_candidates = new List<int>();
         foreach (var id in ids)
         {
@@ -2739,7 +2739,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         }
     }
 
-    UniRx.IObservable<string> _getAnyNick()
+    System.IObservable<string> _getAnyNick()
     {
         // Immediate scheduler: the nickname is produced synchronously on subscribe.
         return Observable.Return(ModelManager.Instance.GetAnyAutonick(), Scheduler.Immediate);
@@ -2916,7 +2916,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     /// Adapts Application.logMessageReceived into an observable of LogCallback. The handler is
     /// attached on subscribe and detached on dispose.
     /// </summary>
-    public static UniRx.IObservable<LogCallback> LogCallbackAsObservable()
+    public static System.IObservable<LogCallback> LogCallbackAsObservable()
     {
         return Observable.FromEvent<Application.LogCallback, LogCallback>(
             h => (condition, stackTrace, type) => h(new LogCallback {
@@ -3395,7 +3395,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     /// silent error, when the queue runs dry, or on cancellation.
     /// </summary>
     public System.Collections.IEnumerator _tryRetryRequenstSequentlyRoutine(
-        UniRx.IObserver<object> observer,
+        System.IObserver<object> observer,
         UniRx.CancellationToken canceller,
         System.Collections.Generic.Queue<FailedRequestQueueEntity> queue
     )

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEditor;
 #endif
 using GokitUtil;
-using Common.JSON;
 
 public class AssetsVersionTable : XMLTable<string, AssetBundleVersionData>
     {

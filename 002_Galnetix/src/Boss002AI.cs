@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using MessageProtocol;
 
 /// <summary>
 /// One step of the second boss's pattern. How m_param is read depends on m_type, and nothing here

@@ -1,5 +1,5 @@
 using GalvaTor;
-using GalvaTor.Data.Script;
+using static GalvaTor.Data.Script;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using GalvaTor;
-using GalvaTor.Data.Script;
+using static GalvaTor.Data.Script;
 using System.Collections.Generic;
 using UniLinq;
 using UnityEngine;

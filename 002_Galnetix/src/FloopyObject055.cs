@@ -1,5 +1,4 @@
 using UnityEngine;
-using HighPriestess;
 using PririRix;
 
 //055. 화살로 파괴하는 문

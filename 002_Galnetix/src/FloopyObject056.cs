@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using HighPriestess;
 using PririRix;
 
 //056. 폭탄이 자석같이 가는 당근

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using HighPriestess;
 using PririRix;
 
 //045. 저주당근

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HighPriestess;
 using PririRix;
 
 //101. 아이템 상자

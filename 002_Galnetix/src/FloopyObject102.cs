@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using HighPriestess;
 using PririRix;
 
 //101. 아이템 상자

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using HighPriestess;
 using PririRix;
 
 //105. 152 포신 어댑터

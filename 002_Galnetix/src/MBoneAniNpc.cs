@@ -3,7 +3,6 @@ using SmoothMoves;
 using System.Collections;
 using System.Collections.Generic;
 using PririRix;
-using MaMessageSet;
 
 public class MBoneAniNpc : MNpc
 {

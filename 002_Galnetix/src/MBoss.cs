@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PririRix;
-using cytabex;
-using cytabex.manager;
-using GalvaTor.Data;
+using static GalvaTor.Data;
 using SmoothMoves;
 using GalvaTor;
 
@@ -208,7 +206,7 @@ public class MBoss : MUnit {
 
 			int lastIndex = Mathf.Min(points.Count, dropItemList.Count);
 			for (int i = 0; i < lastIndex; i++) {
-				MItem item = cytabex.manager.ObjectManager.Instance.MakeItem (new GalvaTor.Data.Map.Space.Item(dropItemList[i], 0));
+				MItem item = ObjectManager.Instance.MakeItem (new GalvaTor.Data.Map.Space.Item(dropItemList[i], 0));
 				item.SetPosition (points [i]);
 				item.OnOutToObject (null);
 				item.OnSpray (m_position);
@@ -234,7 +232,7 @@ public class MBoss : MUnit {
 	/// In states where the boss cannot take damage, a hit still calls DecreaseHP with a null
 	/// attack. Pattern and death checks are skipped.
 	/// </summary>
-	public override void OnDamage (cytabex.MAttack attack)
+	public override void OnDamage (MAttack attack)
 	{
 		if (!IsCanDamageState ()) {
 			return;

@@ -1,4 +1,3 @@
-using MessageProtocol;
 
 using UnityEngine;
 using System.Collections;

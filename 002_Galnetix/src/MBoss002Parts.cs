@@ -1,5 +1,4 @@
 using UnityEngine;
-using MNetwork;
 using PririRix;
 using System.Collections;
 

@@ -1,4 +1,3 @@
-using Message.Type;
 using SmoothMoves;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using MVP;
-using UI;
 
 /// <summary>
 /// Shows the info text and a button labelled for garbage collection whose click does nothing.

@@ -6,12 +6,10 @@ using Galnetix;
 using ixtaro;
 using PririRix;
 using MVP;
-using MVP.UserData;
 using GalvaTor;
 using protocolib;
 using UniLinq;
 using Random = UnityEngine.Random;
-using Type = PririRix.Type;
 using UniRx;
 using UnityEngine.UI;
 

@@ -2,15 +2,10 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using NetStructures;
 using GalvaTor;
-using GalvaTor.Data;
-using GalvaTor.Data.Share;
-using GalvaTor.Data.Map;
-using GalvaTor.Inventory;
-using GalvaTor.Item;
+using static GalvaTor.Data;
+using static GalvaTor.Data.Map;
 
-using MsgNetwork;
 using PririRix;
 
 /// <summary>

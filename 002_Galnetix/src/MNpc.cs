@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using GalvaTor.Item;
 
-using MsgNetwork;
 using PririRix;
 
 //npc

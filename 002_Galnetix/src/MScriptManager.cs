@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GalvaTor;
-using GalvaTor.Data.Map;
+using static GalvaTor.Data.Map;
 
 public class MScriptManager : MonoBehaviour{
 	private static MScriptManager m_instance;

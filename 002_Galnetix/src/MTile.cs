@@ -1,9 +1,8 @@
 using UnityEngine;
 
 using GalvaTor;
-using GalvaTor.Data.Map.Space;
+using static GalvaTor.Data.Map.Space;
 
-using MsgNetwork;
 using PririRix;
 
 public class MTile : MSpace

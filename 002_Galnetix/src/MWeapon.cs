@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utility;
 
 public class MWeapon : MonoBehaviour {
 	public delegate void OnRecycleDelegate(MWeapon weapon);

@@ -1,6 +1,3 @@
-using Mabi;
-using Mabi.Action.Alphabet;
-using Mabi.Structure;
 using System.Collections;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using Mabi;
-using Mabi.Structure;
 using System.Collections;
 using UnityEngine;
 

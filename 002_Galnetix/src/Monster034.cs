@@ -1,4 +1,3 @@
-using Mabi;
 using System.Collections;
 using UnityEngine;
 

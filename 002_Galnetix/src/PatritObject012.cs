@@ -1,5 +1,4 @@
 using UnityEngine;
-using HighPriestess;
 using PririRix;
 
 //031. 구릉을 바라보는 벽

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HighPriestess;
 using PririRix;
 
 //026. 탈출구

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HighPriestess;
 using PririRix;
 
 //029. 발판 (1회용)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using HighPriestess;
 using PririRix;
 
 //032. 포신 교체 장치

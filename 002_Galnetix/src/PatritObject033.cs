@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using HighPriestess;
 using PririRix;
 
 //033. 탱크 회전형 쏘는 대포

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using MVP;
 using TMPro;
 using Galnetix;
-using Sound;
 using ixtaro;
 
 public class PresenterLadderMatchSetting_Item_Map : GalvaTor.Custom_Scrollrect_Item

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Galnetix;
-using UI;
 using System.Collections.Generic;
 using PririRix;
 

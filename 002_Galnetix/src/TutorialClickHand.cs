@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Galnetix;
 using MVP;
-using UI;
 
 /// <summary>
 /// Tutorial pointing hand that shows at a fixed spot, at a map cell, or follows a space each frame.

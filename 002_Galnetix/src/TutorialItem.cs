@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MItem;
+using static MItem;
 using Galnetix;
 
 /// <summary>

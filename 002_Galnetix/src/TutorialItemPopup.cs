@@ -1,5 +1,5 @@
 using UnityEngine;
-using MItem;
+using static MItem;
 using UnityEngine.UI;
 
 public class TutorialItemPopup : MonoBehaviour

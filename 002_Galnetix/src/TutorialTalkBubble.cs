@@ -3,7 +3,7 @@ using GalvaTor;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GalvaTor.Data;
+using static GalvaTor.Data;
 
 public class TutorialTalkBubble : MonoBehaviour
 {

@@ -32,8 +32,8 @@ public class Tutorial_GoPatcher : GoPatcher
 
     public void OnChangeState(GoPatcher.PatchState state)
     {
-        // NotDefine asks the player to confirm before patching, and StartPatch only runs on Yes.
-        if (state == GoPatcher.PatchState.NotDefine)
+        // Ready asks the player to confirm before patching, and StartPatch only runs on Yes.
+        if (state == GoPatcher.PatchState.Ready)
         {
             GoMessageBox.Show(GoMessageBox.ButtonType.YesNo, "업데이트가 있습니다 Wi-Fi 연결을 확인하세요,패치를 진행할까요?", (result) =>
             {

@@ -9,7 +9,6 @@ using GalvaTor;
 using MVP;
 using PririRix;
 using Galnetix;
-using Bnb.Table;
 
 public class UITutorial : MonoBehaviour
 {
@@ -206,7 +205,7 @@ public class UITutorial : MonoBehaviour
         }
     }
 
-    public UniRx.IObservable<bool> ObserveConfirm(string message,
+    public System.IObservable<bool> ObserveConfirm(string message,
             UniRx.CancellationToken canceller = null, string confirmButtonText = null, string denyButtonText = null)
     {
         // Whatever button text callers pass is replaced here; the buttons always use the localized

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Galnetix;
-using EnhancedEditorUtility;
 using LitJson;
 using UniLinq;
 using Newtonsoft.Json;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using MVP;
 using GalvaTor;
-using NaMethod;
 
 namespace Galnetix
 {

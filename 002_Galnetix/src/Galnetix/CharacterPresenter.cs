@@ -3,9 +3,7 @@ namespace Galnetix
     using System.Collections;
     using System.Collections.Generic;
     using MVP;
-    using protobuf;
     using ixtaro;
-    using Bnb.Command;
     using UniRx;
     using UnityEngine;
     using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using LMessage = global::ixtaro;
-using GameInfo = GalvaTor.GameInfo;
 using UnityEngine;
 
 namespace Galnetix {

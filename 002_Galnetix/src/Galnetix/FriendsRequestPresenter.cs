@@ -122,7 +122,7 @@ namespace Galnetix
 				// First() takes only one ack, and Delay holds the re-enable for 10 seconds after
 				// it. If the request fails, the error skips the handler and both controls stay
 				// disabled until the layout is rebuilt.
-				Observable.Create<UserSearchAck>((UniRx.IObserver<UserSearchAck> ob) => MonoSingleton<NetworkManager>.Instance.SearchUser(new UserSearchReq(this.userSearchInput.text), new Action<UserSearchAck>(ob.OnNext), new Action<Exception>(ob.OnError), true)).First<UserSearchAck>().Delay(TimeSpan.FromSeconds(10.0)).Subscribe(delegate(UserSearchAck ack)
+				Observable.Create<UserSearchAck>((System.IObserver<UserSearchAck> ob) => MonoSingleton<NetworkManager>.Instance.SearchUser(new UserSearchReq(this.userSearchInput.text), new Action<UserSearchAck>(ob.OnNext), new Action<Exception>(ob.OnError), true)).First<UserSearchAck>().Delay(TimeSpan.FromSeconds(10.0)).Subscribe(delegate(UserSearchAck ack)
 				{
 					this.reloadRecommendListButton.interactable = true;
 					this.userSearchInput.interactable = true;
@@ -135,7 +135,7 @@ namespace Galnetix
 				// The page counter is incremented before it is sent, so each reload asks for the
 				// next page. Starting from page 0, the first click requests page 1. The unsigned
 				// value is cast to int for the request.
-				Observable.Create<FriendRecommendListAck>((UniRx.IObserver<FriendRecommendListAck> ob) => MonoSingleton<NetworkManager>.Instance.FriendRecommendList(new FriendRecommendListReq((int)(Singleton<ModelManager>.Instance.FriendRecommendsPage += 1U)), new Action<FriendRecommendListAck>(ob.OnNext), new Action<Exception>(ob.OnError), true)).First<FriendRecommendListAck>().Delay(TimeSpan.FromSeconds(10.0)).Subscribe(delegate(FriendRecommendListAck ack)
+				Observable.Create<FriendRecommendListAck>((System.IObserver<FriendRecommendListAck> ob) => MonoSingleton<NetworkManager>.Instance.FriendRecommendList(new FriendRecommendListReq((int)(Singleton<ModelManager>.Instance.FriendRecommendsPage += 1U)), new Action<FriendRecommendListAck>(ob.OnNext), new Action<Exception>(ob.OnError), true)).First<FriendRecommendListAck>().Delay(TimeSpan.FromSeconds(10.0)).Subscribe(delegate(FriendRecommendListAck ack)
 				{
 					this.reloadRecommendListButton.interactable = true;
 					this.userSearchInput.interactable = true;

@@ -6,7 +6,6 @@ namespace Galnetix
 	using System.Collections.Generic;
 	using System.Linq;
 	using TMPro;
-	using UIExtentions;
 	using UniRx;
 	using UnityEngine;
 	using UnityEngine.UI;

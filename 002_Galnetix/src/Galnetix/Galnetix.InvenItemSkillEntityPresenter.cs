@@ -2,7 +2,6 @@ namespace Galnetix
 {
 	using MVP;
 	using TMPro;
-	using UIExtentions;
 	using UniRx;
 	using UnityEngine;
 	using UnityEngine.UI;

@@ -8,7 +8,6 @@ using ixtaro;
 
 
 using MVP;
-using MVP.CrossDomain;
 using GalvaTor;
 
 using Text = TMPro.TextMeshProUGUI;

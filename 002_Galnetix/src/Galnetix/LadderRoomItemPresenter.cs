@@ -7,7 +7,6 @@ using UniRx;
 using UniRx.Triggers;
 using MVP;
 using ixtaro;
-using Layout;
 
 
 namespace Galnetix

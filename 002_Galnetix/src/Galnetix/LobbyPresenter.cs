@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UniLinq;
 using UniRx;
 using UniRx.Triggers;
-using I18N_FIXTURE = I18NFixtureAttribute;
+using I18N_FIXTURE = Galnetix.I18NFixture;
 using TMPro;
 using MVP;
 

@@ -1,9 +1,5 @@
 using System.Collections;
-using Communication.Packet.Request;
-using Communication.Packet.Response;
-using LLGUI.Scripts.GlobalErrorHandler;
 using MVP;
-using GalvaTor.MVP;
 using UniLinq;
 using Unity.Linq;
 using UniRx;

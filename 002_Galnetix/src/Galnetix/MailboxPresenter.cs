@@ -1,4 +1,3 @@
-using galnetix.Scene;
 using ixtaro;
 using protocolib;
 using System;

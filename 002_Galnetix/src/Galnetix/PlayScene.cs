@@ -1,4 +1,3 @@
-using Communication.PVP;
 using MVP;
 using UniRx;
 using UnityEngine;

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 
 using GalvaTor;
 
-using MonoProtoType = global::ProtoType;
 
 namespace Galnetix {
     public class PlayerLevelMaster : MVP.Model {

@@ -8,7 +8,6 @@ using UnityEngine.Events;
 using ixtaro;
 using System.Linq;
 using MVP;
-using MVP.Singleton;
 using UniRx;
 
 namespace Galnetix

@@ -4,7 +4,6 @@ namespace Galnetix {
 	using System.Collections.Generic;
 	using System.Linq;
 
-	using UIKit;
 
 	using UnityEngine;
 	using UnityEngine.EventSystems;
@@ -18,14 +17,10 @@ namespace Galnetix {
 
 	using protocolib;
 
-	using ServerCommonData;
 	using ixtaro;
 
 
 	using GalvaTor;
-	using GalvaTor.Graphic;
-	using GalvaTor.Graphic.NaAtlas;
-	using GalvaTor.Graphic.NaFrames;
 
 	public class PresenterLadderMatchWaitRoom : UIPresenter<LobbyScene>, ILayoutBeforeDeployHandler {
 		private GameObject _GameObject;

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using UniLinq;
 using MVP;
-using messages;
 using ixtaro;
 using protocolib;
 using UniRx;
@@ -181,11 +180,11 @@ namespace Galnetix {
 
 				// 再クエリ前のお知らせループバックを recv してから遷移
 				if ( _timeState != PVP_RESULT_WAIT_TIME.OUT_TIME) {
-					// Waits for both the PVP_RESULT_NEXT packet and the quit acknowledgement
+					// Waits for both the sc_match_update packet and the quit acknowledgement
 					// before going on. A failure is only logged, and the transition continues
 					// anyway.
 					yield return new[] {
-						NetworkManager.Instance.ObservePacket(NetworkManager.Instance.MainServerConnection, Fun.MessageType.PVP_RESULT_NEXT, TransportProtocol.kTcp)
+						NetworkManager.Instance.ObservePacket(NetworkManager.Instance.MainServerConnection, Fun.MessageType.sc_match_update, TransportProtocol.kTcp)
 						.First()
 						.Select(ack => ack)
 						,
@@ -222,9 +221,9 @@ namespace Galnetix {
 
 				if ( _timeState != PVP_RESULT_WAIT_TIME.OUT_TIME ) {
 					// Stays in the match instead of quitting, and waits for the same
-					// PVP_RESULT_NEXT packet before loading the lobby.
+					// sc_match_update packet before loading the lobby.
 					yield return new[] {
-						NetworkManager.Instance.ObservePacket(NetworkManager.Instance.MainServerConnection, Fun.MessageType.PVP_RESULT_NEXT, TransportProtocol.kTcp)
+						NetworkManager.Instance.ObservePacket(NetworkManager.Instance.MainServerConnection, Fun.MessageType.sc_match_update, TransportProtocol.kTcp)
 						.First()
 						.Select(ack => ack)
 						,
@@ -264,7 +263,7 @@ namespace Galnetix {
 					// Quits the match only while still in time. After a timeout, the lobby loads
 					// without telling the server.
 					yield return new[] {
-						NetworkManager.Instance.ObservePacket(NetworkManager.Instance.MainServerConnection, Fun.MessageType.PVP_RESULT_NEXT, TransportProtocol.kTcp)
+						NetworkManager.Instance.ObservePacket(NetworkManager.Instance.MainServerConnection, Fun.MessageType.sc_match_update, TransportProtocol.kTcp)
 						.First()
 						.Select(ack => ack)
 						,

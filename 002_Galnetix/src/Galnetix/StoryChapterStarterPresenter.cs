@@ -5,7 +5,6 @@ using UniRx;
 using System.Collections;
 using System;
 using MVP;
-using MVP.Models;
 using ixtaro;
 using UniLinq;
 using System.Collections.Generic;

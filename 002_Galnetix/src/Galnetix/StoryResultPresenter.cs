@@ -7,7 +7,7 @@ using UniRx;
 using Galnetix;
 using UnityEngine;
 using UnityEngine.UI;
-using MCharacterAnimation;
+using static MCharacterAnimation;
 using UnityEngine.Events;
 using ixtaro;
 

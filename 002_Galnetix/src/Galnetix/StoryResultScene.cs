@@ -1,8 +1,5 @@
 using System.Collections;
-using Communication.Packet.Request;
-using Communication.Packet.Response;
 using MVP;
-using MVP.Models;
 using UniLinq;
 using UniRx;
 using UnityEngine;

@@ -11,19 +11,6 @@ using ixtaro;
 
 namespace Galnetix
 {
-	public partial class ItemEnhanceProbabilityMaster{
-		public struct Key {
-			public int baseItemType;
-			public int materialItemType;
-			
-			public Key(int a, int b) { baseItemType = a; materialItemType = b; }
-		} 
-	}
-}
-
-
-namespace Galnetix
-{
     /// <summary>
     /// 基準とするアイテムの等級 / 素材アイテムの等級
     /// </summary>

@@ -10,19 +10,6 @@ using MVP;
 
 namespace Galnetix
 {
-	public partial class ItemEnhanceRequiredLucciMaster{
-		public struct Key {
-			public int itemType;
-			public int nextEnhancedLevel;
-			
-			public Key(int a, int b) { itemType = a; nextEnhancedLevel = b; }
-		} 
-	}
-}
-
-
-namespace Galnetix
-{
     /// <summary>
     /// アイテムの等級 / アイテムの次の段階
     /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Controller.Option;
 
 namespace GalvaTor
 {
@@ -48,7 +47,7 @@ namespace GalvaTor
 		{
 			Vector2 newPosition = position;
 
-			if( m_Follow.m_Type != Controller.Option.EnumController.Follow.None)
+			if( m_Follow.m_Type != EnumController.Follow.None)
 			{
 				// A negative limit means the target is not clamped. Otherwise the target stays
 				// within limit plus maintain of the anchor; for example, limit 50 and maintain 10

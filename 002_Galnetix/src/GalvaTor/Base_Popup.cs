@@ -1,8 +1,6 @@
 using UnityEngine;
 using PririRix;
 using GalvaTor;
-using Controller.Script.MenuWindow;
-using Controller.Script.ItemWindow;
 
 namespace GalvaTor
 {

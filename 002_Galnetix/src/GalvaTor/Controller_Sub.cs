@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using Data;
+using static GalvaTor.Data;
 using MVP;
 using Galnetix;
 using ixtaro;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using GalvaTor;
-using GalvaTor.Data.Script;
+using static GalvaTor.Data.Script;
 
 namespace GalvaTor
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using U = TutorialUtility;
 using System.Collections;
 using System.Collections.Generic;
 using MVP;
-using Extensions.VibrationManager;
 using UniRx;
 using System;
 using Fun;
@@ -58,7 +56,7 @@ namespace GalvaTor
             .Instance.ObservePacket(
                 MonoSingleton<
                     NetworkManager>.Instance.MainServerConnection,
-                    MessageType.SERVER_PROGRESSTIME,
+                    MessageType.sc_match_result,
                     TransportProtocol.kTcp)
             .First()
             .Subscribe(

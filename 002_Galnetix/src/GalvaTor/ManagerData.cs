@@ -3,7 +3,7 @@ using UnityEngine;
 using UniLinq;
 using MVP;
 using ixtaro;
-using Graphic;
+using static GalvaTor.Graphic;
 
 namespace GalvaTor
 {

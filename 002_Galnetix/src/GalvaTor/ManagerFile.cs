@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using GalvaTor;
 using UnityEngine;
-using GalvaTor.Data;
+using static GalvaTor.Data;
 using Action = GalvaTor.Data.Script.Action;
 using Data = GalvaTor.Data;
 

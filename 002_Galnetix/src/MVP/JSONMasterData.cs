@@ -1,4 +1,3 @@
-using MVP.Factory;
 using System;
 
 namespace MVP

@@ -19,7 +19,7 @@ namespace MVP
     using GalvaTor;
 	#endregion
 
-	public class ModelManager : Galnetix.Singleton<ModelManager>
+	public class ModelManager : Singleton<ModelManager>
 	{
         private const string KeyVolumeBGM = "Volume_BGM";
         private const string KeyVolumeSound = "Volume_Sound";
@@ -77,7 +77,7 @@ namespace MVP
             return ModelManager.Instance.AdventureModeStarCounts.Sum(pair => pair.Value);
         }
 
-        public UniRx.IObservable<int> ObserveTotalAdventureModeStars()
+        public System.IObservable<int> ObserveTotalAdventureModeStars()
         {
             // This includes Max, unlike the update methods, so Max is observed even though it is
             // never written.
@@ -173,7 +173,7 @@ namespace MVP
             // as available.
             return StageProceedRecords.ContainsKey(GetUnleveledStageID(stage_id));
 		}
-        public UniRx.IObservable<bool> ObserveChapterRewardAvailable(GalvaTor.Map_Mapset mapset, int index)
+        public System.IObservable<bool> ObserveChapterRewardAvailable(GalvaTor.Map_Mapset mapset, int index)
         {
             return UniRx.Observable.Merge(ChapterRewardReceivedRecords.ObserveTouchWithCurrent((int)mapset + 1).AsUnitObservable(), AdventureModeStarCounts.ObserveTouchWithCurrent(mapset).AsUnitObservable())
                 .Select(_ => IsChapterRewardAvailable(mapset, index))
@@ -231,7 +231,7 @@ namespace MVP
         {
             get
             {
-                return ModelManager.Instance.CharacterStatusRecords.Keys.Select(key => Galnetix.Singleton<ModelManager>.Instance.GetCharacterIdFromSlotIndex(key));
+                return ModelManager.Instance.CharacterStatusRecords.Keys.Select(key => Singleton<ModelManager>.Instance.GetCharacterIdFromSlotIndex(key));
             }
         }
 
@@ -258,27 +258,27 @@ namespace MVP
 			}
 		}
 
-		public UniRx.IObservable<Galnetix.CharacterPuzzleGrowthMaster> ObserveCurrentCharacterJSONInfo(int level = 0)
+		public System.IObservable<Galnetix.CharacterPuzzleGrowthMaster> ObserveCurrentCharacterJSONInfo(int level = 0)
 		{
 			return (from char_id in this.ActiveCharacterId
 					select Galnetix.CharacterPuzzleGrowthMasterController.Get(this.CharactersPuzzleGrowthsMaster, char_id, level));
 		}
 
-		public UniRx.IObservable<ReactivePbCharacter> ObserveCurrentCharacterInfo()
+		public System.IObservable<ReactivePbCharacter> ObserveCurrentCharacterInfo()
 		{
             return (from slot in this.ActiveCharacterSlot
                     where this.CharacterStatusRecords.ContainsKey(slot) 
                     select this.CharacterStatusRecords[slot]);
 		}
 
-        public UniRx.IObservable<int> ObserveCurrentCharacterPuzzleCount()
+        public System.IObservable<int> ObserveCurrentCharacterPuzzleCount()
         {
             // Puzzle counts are keyed by character id, so the slot is shifted by one here. The
             // current count is emitted first, and switching slots adds a new inner stream.
             return this.ActiveCharacterSlot.SelectMany(slot => ReactivePbUserController.ObservePuzzleCount(this.UserStatusRecord, slot + 1).StartWith(ReactivePbUserController.GetPuzzleCount(this.UserStatusRecord, slot + 1)));
         }
 
-        public UniRx.IObservable<int> ObserveCharacterPuzzleCount(int character_id)
+        public System.IObservable<int> ObserveCharacterPuzzleCount(int character_id)
         {
             return ReactivePbUserController.ObservePuzzleCount(this.UserStatusRecord, character_id).StartWith(ReactivePbUserController.GetPuzzleCount(this.UserStatusRecord, character_id));
         }
@@ -815,7 +815,7 @@ namespace MVP
             {
                 // Match mode unlocks once stage 5 of the Floopy story mapset has a progress
                 // record.
-                return Galnetix.Singleton<ModelManager>.Instance.IsStageAvailable(Galnetix.Singleton<ModelManager>.Instance.GetStageID(GalvaTor.Map_Mode.Story, GalvaTor.Map_Mapset.Floopy, 5, 1)); 
+                return Singleton<ModelManager>.Instance.IsStageAvailable(Singleton<ModelManager>.Instance.GetStageID(GalvaTor.Map_Mode.Story, GalvaTor.Map_Mapset.Floopy, 5, 1)); 
             }
         }
 
@@ -960,7 +960,7 @@ namespace MVP
         #endregion
 
         #endregion
-        public UniRx.IObservable<float> ObservePVPBanTimeDue()
+        public System.IObservable<float> ObservePVPBanTimeDue()
 		{
 			// This polls every 0.2 s. The default DateTime means no deadline and reports
 			// float.MaxValue; a past deadline gives a negative number of seconds.
@@ -976,7 +976,7 @@ namespace MVP
 				return (float)(date - DateTime.Now).TotalSeconds;
 			});
 		}
-		public UniRx.IObservable<ReactiveMatchSlotInfo> ObserveMyMatchingRoomSlot()
+		public System.IObservable<ReactiveMatchSlotInfo> ObserveMyMatchingRoomSlot()
 		{
 			return this.PVPMyMatchingSlotIndex.SelectMany(index => {
 				// A negative index, meaning no cached slot, emits nothing for that index.
@@ -992,7 +992,7 @@ namespace MVP
 			});
 		}
 
-		public UniRx.IObservable<ReactiveMatchSlotInfo> ObserveSpecifiedMatchingRoomSlot(int slotIndex)
+		public System.IObservable<ReactiveMatchSlotInfo> ObserveSpecifiedMatchingRoomSlot(int slotIndex)
 		{
 			return this.PVPRoomMatchInfo
 				.Where(match => match != null)
@@ -1016,7 +1016,7 @@ namespace MVP
 			}
 		}
         
-		public UniRx.IObservable<bool> ObservePVPReadyToGo()
+		public System.IObservable<bool> ObservePVPReadyToGo()
 		{
 			return Observable.EveryUpdate().Select(_ =>
 			{
@@ -1109,7 +1109,7 @@ namespace MVP
             }
 		}
 
-        public UniRx.IObservable<bool> ObserveUserIsBeingInvitedToPVPRoom(string loginId)
+        public System.IObservable<bool> ObserveUserIsBeingInvitedToPVPRoom(string loginId)
         {
 			// An entry means an invite is pending; removing it emits a null value, which is read
 			// as false.

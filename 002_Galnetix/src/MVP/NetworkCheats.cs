@@ -8,12 +8,9 @@ using UnityEditor;
 #endif
 using System.Text.RegularExpressions;
 using UniRx;
-using Base.Collections;
 using System.Runtime.InteropServices;
 
 using ProtoBuf;
-using Base.Server.SDK.Messages.Mail;
-using Base.Server.SDK.Messages.Mission;
 using protocolib;
 
 

@@ -11,8 +11,6 @@ using protocolib;
 using Fun;
 using LitJson;
 using MVP;
-using Support;
-using hive;
 
 namespace MVP
 {

@@ -10,7 +10,7 @@ using Fun;
 namespace MVP {
 
 public partial class NetworkManager : MonoSingleton<NetworkManager> {
-	public delegate IObservable<bool> ObserveConfirmDelegate(string message, string closeLabel, string confirmLabel, string cancelLabel);
+	public delegate IObservable<bool> ObserveConfirmLabelledDelegate(string message, string closeLabel, string confirmLabel, string cancelLabel);
 
 	private System.Collections.IEnumerator _simpleHttpRequestRoutine<TReq, TAck>(
 		IObserver<TAck> observer,
@@ -1220,11 +1220,6 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 	}
 
 #region Helper Class
-	private class CachedUserProfile
-	{
-		public ixtaro.SCUserProfile cachedAck;
-		public float unityRealtime;
-	}
 #endregion
 }
 

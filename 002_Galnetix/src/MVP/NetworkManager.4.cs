@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Collections.Generic;
 using funapi.network.fun_message;
 using protocolib;
-using Ralraro;
 using funapi.management;
 using Galnetix;
 using UniRx;

@@ -6,12 +6,9 @@ using Fun;
 using ixtaro;
 using UniRx;
 using GalvaTor;
-using NaLib;
 using PririRix;
 using Newtonsoft.Json;
 
-using PushNotification = NaLib.NotificationManager;
-using playground_GeneratedSource;
 using ProtoBuf;
 
 namespace MVP

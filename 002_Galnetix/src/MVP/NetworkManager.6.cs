@@ -47,7 +47,7 @@ public class FunapiConnection : DisposableBase
     }
     private UniRx.Subject<System.Exception> _errorNotifier = new UniRx.Subject<System.Exception>();
 
-    public UniRx.IObservable<System.Exception> ObserveErrors()
+    public System.IObservable<System.Exception> ObserveErrors()
     {
         // The stream merges the adapters that exist when ObserveErrors is called. Adapters rebuilt
         // by a later Connect are not included, so callers must subscribe again after reconnecting.
@@ -60,7 +60,7 @@ public class FunapiConnection : DisposableBase
             _errorNotifier.ObserveOnMainThread()
         );
     }
-    public UniRx.IObservable<bool> ObserveTcpConnection()
+    public System.IObservable<bool> ObserveTcpConnection()
     {
         FunapiTransportAdapter tcp_adapter = null;
         // The lookup key must match the one built in Connect: protobuf, TCP, no HTTPS. With no
@@ -152,7 +152,7 @@ public class FunapiConnection : DisposableBase
     /// <summary>
     /// 通信前にかならず呼び出す、 Attach if not yet connected
     /// </summary>
-    public UniRx.IObservable<UniRx.Unit> SolveConnection()
+    public System.IObservable<UniRx.Unit> SolveConnection()
     {
         // The work runs on the main thread, so Connect and the state change in the catch block
         // happen on Unity's thread whichever thread subscribed.
@@ -365,9 +365,9 @@ public class FunapiConnection : DisposableBase
         }
     }
 
-    public UniRx.IObservable<FunMessageRes> SendMessageWithMessageType(MessageType msgType, object request,
+    public System.IObservable<FunMessageRes> SendMessageWithMessageType(MessageType msgType, object request,
             TransportProtocol protocol = TransportProtocol.kHttp, bool isHttps = false,
-            FunEncoding bufferType = FunEncoding.kJson, MessageType expectReplyMsgType = MessageType.MESSAGE_TYPE_ASK_ARENA_TOP, float expectReplyTime = 30.0f)
+            FunEncoding bufferType = FunEncoding.kJson, MessageType expectReplyMsgType = MessageType.cs_match_ranking, float expectReplyTime = 30.0f)
     {
         if (request == null)
             throw new System.ArgumentNullException("request");
@@ -389,7 +389,7 @@ public class FunapiConnection : DisposableBase
             return this.SendMessage(responseTypeString, fun_message, protocol, isHttps, bufferType, expectReplyMsgString, expectReplyTime);
         });
     }
-    public UniRx.IObservable<FunMessageRes> SendMessage(string msgType, object request,
+    public System.IObservable<FunMessageRes> SendMessage(string msgType, object request,
             TransportProtocol protocol = TransportProtocol.kHttp, bool isHttps = false,
             FunEncoding bufferType = FunEncoding.kJson, string expectReplyMsgType = null, float expectReplyTime = -1.0f)
     {
@@ -427,11 +427,11 @@ public class FunapiConnection : DisposableBase
         }).First();
     }
 
-    public UniRx.IObservable<UniRx.Unit> SendMessageTcp(MessageType msgType, object request, FunEncoding bufferType = FunEncoding.kProtobuf)
+    public System.IObservable<UniRx.Unit> SendMessageTcp(MessageType msgType, object request, FunEncoding bufferType = FunEncoding.kProtobuf)
     {
         return this.SendMessageWithoutReply(msgType, request, TransportProtocol.kTcp, false, bufferType).AsUnitObservable();
     }
-    public UniRx.IObservable<UniRx.Unit> SendMessageUdp(MessageType msgType, object request, FunEncoding bufferType = FunEncoding.kProtobuf)
+    public System.IObservable<UniRx.Unit> SendMessageUdp(MessageType msgType, object request, FunEncoding bufferType = FunEncoding.kProtobuf)
     {
         return this.SendMessageWithoutReply(msgType, request, TransportProtocol.kUdp, false, bufferType).AsUnitObservable();
     }
@@ -439,7 +439,7 @@ public class FunapiConnection : DisposableBase
     /// <summary>
     /// 直接sendWithoutReplyする場合はこちらを使用する
     /// </summary>
-    public UniRx.IObservable<object> SendMessageWithoutReply(MessageType msgType, object request,
+    public System.IObservable<object> SendMessageWithoutReply(MessageType msgType, object request,
             TransportProtocol protocol = TransportProtocol.kHttp, bool isHttps = false,
             FunEncoding bufferType = FunEncoding.kJson)
     {
@@ -461,7 +461,7 @@ public class FunapiConnection : DisposableBase
     /// <summary>
     /// For send message with string msgType
     /// </summary>
-    public UniRx.IObservable<object> SendMessageWithoutReply(string msgType, object request,
+    public System.IObservable<object> SendMessageWithoutReply(string msgType, object request,
             TransportProtocol protocol = TransportProtocol.kHttp, bool isHttps = false,
             FunEncoding bufferType = FunEncoding.kJson)
     {
@@ -615,10 +615,10 @@ public abstract class FunapiTransportAdapter : DisposableBase
 #region interface
 
     public abstract UniRx.ReadOnlyReactiveProperty<FunTransportState> State { get; protected set; }
-    public abstract UniRx.IObservable<FunMessageRes> SendMessage(string msgType, object request,
+    public abstract System.IObservable<FunMessageRes> SendMessage(string msgType, object request,
         string expectReplyMsgType, float expectReplyTime);
 
-    public abstract UniRx.IObservable<object> SendMessageWithoutReply(string msgType, object request);
+    public abstract System.IObservable<object> SendMessageWithoutReply(string msgType, object request);
 
     public abstract void OnSessionInitiated(string sid);
     public abstract void OnSessionClosed();
@@ -631,7 +631,7 @@ public abstract class FunapiTransportAdapter : DisposableBase
     /// <summary>
     /// Rx hot observable fail when connecting or calling. TCP UDP connection are also supported.
     /// </summary>
-    public abstract UniRx.IObservable<System.Exception> ObserveErrors();
+    public abstract System.IObservable<System.Exception> ObserveErrors();
 #endregion
 }
 }

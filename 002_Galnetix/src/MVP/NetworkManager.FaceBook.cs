@@ -220,14 +220,14 @@ namespace MVP
                         int index_on_storage = ReactivePbCharacterController.GetEquipmentItemIndex(character, (int)request.equipslot);
                         var originalEquipment = ReactivePbItemController.Get(Models.InventoryRecords, index_on_storage);
                         if(originalEquipment != null)
-                            originalEquipment.item_slot.Value = SlotType.SLOT_INVENTORY;
+                            originalEquipment.item_slot.Value = SlotType.ST_UNEQUIPPED;
                         // A missing part in the ack is passed as index 0, which clears that slot.
                         // Every slot is rewritten from the reply, not just the requested one.
-                        ReactivePbCharacterController.EquipItem(character, ack.hat == null ? 0 : ack.hat.item_idx, SlotType.SLOT_EQUIP_HAT);
-                        ReactivePbCharacterController.EquipItem(character, ack.wing == null ? 0 : ack.wing.item_idx, SlotType.SLOT_EQUIP_WING);
-                        ReactivePbCharacterController.EquipItem(character, ack.bubble == null ? 0 : ack.bubble.item_idx, SlotType.SLOT_EQUIP_BUBBLE);
-                        ReactivePbCharacterController.EquipItem(character, ack.background == null ? 0 : ack.background.item_idx, SlotType.SLOT_EQUIP_BACKGROUND);
-                        ReactivePbCharacterController.EquipItem(character, ack.sha == null ? 0 : ack.sha.item_idx, SlotType.SLOT_EQUIP_SHA);
+                        ReactivePbCharacterController.EquipItem(character, ack.hat == null ? 0 : ack.hat.item_idx, SlotType.ST_HAT);
+                        ReactivePbCharacterController.EquipItem(character, ack.wing == null ? 0 : ack.wing.item_idx, SlotType.ST_WING);
+                        ReactivePbCharacterController.EquipItem(character, ack.bubble == null ? 0 : ack.bubble.item_idx, SlotType.ST_BUBBLE);
+                        ReactivePbCharacterController.EquipItem(character, ack.background == null ? 0 : ack.background.item_idx, SlotType.ST_BACKGROUND);
+                        ReactivePbCharacterController.EquipItem(character, ack.sha == null ? 0 : ack.sha.item_idx, SlotType.ST_SHA);
                     }
                     var inven = ReactivePbItemController.Get(Models.InventoryRecords, ack.inven.item_idx);
                     if(inven != null)

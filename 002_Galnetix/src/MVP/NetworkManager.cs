@@ -1,23 +1,18 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MessageSpace;
 using UniRx;
 using System.Diagnostics;
 using UnityEngine.UI;
 using System.Net.Sockets;
-using bnb.util;
 using ProtoBuf;
 using Debug = UnityEngine.Debug;
 using ProtoBuf.Meta;
 using ixtaro;
 using LitJson;
 using UniLinq;
-using projAQ_message;
 using System.Net.NetworkInformation;
 using protocolib;
-using bnb;
-using Various;
 using GalvaTor;
 namespace MVP
 {
@@ -44,13 +39,13 @@ namespace MVP
         /// <summary>
         /// 接続を確認するボタン(気持ち的なものです)
         /// </summary>
-        public delegate void ObserveConfirmDelegate(Action OnConfirm, Action OnError, params System.IDisposable[] disposable);
+        public delegate void ObserveConfirmCallbackDelegate(Action OnConfirm, Action OnError, params System.IDisposable[] disposable);
         public ObserveConfirmDelegate ObserveConfirm;
 
         /// <summary>
         /// iOSのプッシュ通知確認用
         /// </summary>
-        public delegate void ObserveNotificationAcceptedDelegate(Action OnAccepted, Action OnRejected);
+        public delegate void ObserveNotificationAcceptedCallbackDelegate(Action OnAccepted, Action OnRejected);
         public ObserveNotificationAcceptedDelegate ObserveNotificationAccepted;
 
         public Action QuitToLoginScreenAction;

@@ -6,7 +6,6 @@ using ixtaro;
 using funapi.network.fun_message;
 using Newtonsoft.Json;
 using UniRx;
-using EnhancedEditorUtility;
 using LitJson;
 using UniLinq;
 

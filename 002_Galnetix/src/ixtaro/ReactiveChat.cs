@@ -1,8 +1,6 @@
 using LMessage = global::ixtaro;
-using MonoProtoType = global::ProtoType;
 using UnityEngine;
 using UniRx;
-using ScrollMapper;
 
 namespace ixtaro {
     /// <summary>

@@ -5,8 +5,6 @@ using UniRx;
 using ixtaro;
 using MVP;
 using Galnetix;
-using Bnb.Wrapper;
-using CommonModule;
 
 namespace ixtaro
 {
@@ -46,7 +44,7 @@ namespace ixtaro
 		/// <param name="slot_type">Slot type you change</param>
         public static void EquipItem(this ReactivePbCharacter self, int item_index, SlotType slot_type)
         {
-            // Returns null only for slot types outside the five cosmetic slots, including NONE;
+            // Returns null only for slot types outside the five cosmetic slots, including ST_UNEQUIPPED;
             // the call then logs and changes nothing.
             var item = _getItem(self, slot_type);
             if (item == null)
@@ -61,9 +59,9 @@ namespace ixtaro
             	// The outgoing item goes back into inventory before the new one is looked up, so
             	// passing the index of the item already worn finds it again and re-equips it.
             	ModelManager.Instance.InventoryRecords.Add(item.Value.item_idx, item.Value);
-            	// Equipping to SlotType.NONE marks the outgoing item as unequipped on this
+            	// Equipping to SlotType.ST_UNEQUIPPED marks the outgoing item as unequipped on this
             	// character slot.
-            	ReactivePbItemController.Equip(item.Value, self.char_slot.Value, SlotType.NONE);
+            	ReactivePbItemController.Equip(item.Value, self.char_slot.Value, SlotType.ST_UNEQUIPPED);
             }
 
             // An index not in inventory leaves the slot empty after the old item was returned, so
@@ -85,18 +83,18 @@ namespace ixtaro
         }
 
         /// <summary>
-        /// Maps a slot type to its reactive field; BACK is the background field and EFFECT is the
+        /// Maps a slot type to its reactive field; ST_BACKGROUND is the background field and ST_BUBBLE is the
         /// bubble field.
         /// </summary>
         static IReactiveProperty<ReactivePbItem> _getItem(this ReactivePbCharacter self, SlotType slot_type)
         {
             switch (slot_type)
             {
-            case SlotType.BACK: return self.background;
-            case SlotType.EFFECT: return self.bubble;
-            case SlotType.HAT: return self.hat;
-            case SlotType.SHA: return self.sha;
-            case SlotType.WING: return self.wing;
+            case SlotType.ST_BACKGROUND: return self.background;
+            case SlotType.ST_BUBBLE: return self.bubble;
+            case SlotType.ST_HAT: return self.hat;
+            case SlotType.ST_SHA: return self.sha;
+            case SlotType.ST_WING: return self.wing;
             default: return null;
             }
         }
@@ -109,13 +107,13 @@ namespace ixtaro
         public static SlotType GetItemUsage(this ReactivePbCharacter self, int item_index)
         {
             // Checks run in this fixed order and the first match wins; index 0 also matches any
-            // empty slot, so 0 returns HAT when no hat is worn.
-            if (self.GetHatItemIndex() == item_index) return SlotType.HAT;
-            if (self.GetWingItemIndex() == item_index) return SlotType.WING;
-            if (self.GetBackgroundItemIndex() == item_index) return SlotType.BACK;
-            if (self.GetBubbleItemIndex() == item_index) return SlotType.EFFECT;
-            if (self.GetShashashaItemIndex() == item_index) return SlotType.SHA;
-            return SlotType.NONE;
+            // empty slot, so 0 returns ST_HAT when no hat is worn.
+            if (self.GetHatItemIndex() == item_index) return SlotType.ST_HAT;
+            if (self.GetWingItemIndex() == item_index) return SlotType.ST_WING;
+            if (self.GetBackgroundItemIndex() == item_index) return SlotType.ST_BACKGROUND;
+            if (self.GetBubbleItemIndex() == item_index) return SlotType.ST_BUBBLE;
+            if (self.GetShashashaItemIndex() == item_index) return SlotType.ST_SHA;
+            return SlotType.ST_UNEQUIPPED;
         }
 
 

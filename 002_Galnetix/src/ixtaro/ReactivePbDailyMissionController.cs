@@ -1,7 +1,6 @@
 using UniRx;
 using ixtaro;
 using MVP;
-using CommonModule;
 
 namespace ixtaro
 {

@@ -47,12 +47,12 @@ namespace ixtaro {
 
 
 		/// <summary>
-		/// Ownership lives in ItemOwner keyed by item_idx; NONE clears the slot and the ownership
+		/// Ownership lives in ItemOwner keyed by item_idx; ST_UNEQUIPPED clears the slot and the ownership
 		/// entry together.
 		/// </summary>
 		public static void Equip(this ReactivePbItem self, int character_slot, SlotType equip_slot)
 		{
-			if (equip_slot == SlotType.NONE)
+			if (equip_slot == SlotType.ST_UNEQUIPPED)
 			{
 				self.item_slot.Value = equip_slot;
 				// The Specified flag has to follow the slot value, or protobuf-net would still

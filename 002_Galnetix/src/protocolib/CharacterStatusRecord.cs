@@ -1,7 +1,6 @@
 using Galnetix;
-using II2XUtility;
 using MVP;
-using protocolib.ixtaro;
+using ixtaro;
 using UniLinq;
 
 namespace protocolib {

@@ -1,6 +1,5 @@
 using System;
 
-using II2XUtility;
 
 namespace protocolib {
   using ixtaro;

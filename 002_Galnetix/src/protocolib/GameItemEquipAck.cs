@@ -1,5 +1,4 @@
 using UnityEngine;
-using bnb;
 using LitJson;
 
 namespace protocolib

@@ -1,6 +1,6 @@
 using System;
 
-using protocolib.ixtaro;
+using ixtaro;
 using Galnetix;
 using LitJson;
 using UniLinq;

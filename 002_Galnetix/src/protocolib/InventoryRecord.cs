@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Galnetix;
-using protocolib.ixtaro;
+using ixtaro;
 namespace protocolib {
   /// <summary>
   /// プレイヤーアイテム共通レコード
@@ -100,7 +100,7 @@ namespace protocolib {
     /// <summary>
     /// Exposes item_slot as the equip slot type.
     /// </summary>
-    public ItemEquipSlotType ItemEquipSlot { get { return this.item_slot; } }
+    public SlotType ItemEquipSlot { get { return this.item_slot; } }
 
     /// <summary>
     /// Builds the network message. The slot is marked as specified only when it is above 0, so slot

@@ -3,7 +3,7 @@ using System;
 using UniRx;
 
 using Galnetix;
-using protocolib.ixtaro;
+using ixtaro;
 
 namespace protocolib {
   /// <summary>

@@ -402,20 +402,20 @@ namespace protocolib
 		public  Byte  equipslot ; 
 		//+<GameItemEquipReq>
         public GameItemEquipReq() {}
-        public GameItemEquipReq(byte i_char_slot, int i_itemidx, int i_itemid, ItemEquipSlotType i_equpslot) {
+        public GameItemEquipReq(byte i_char_slot, int i_itemidx, int i_itemid, ixtaro.SlotType i_equpslot) {
 			char_slot = i_char_slot;
 			itemidx = i_itemidx;
 			itemid = i_itemid;
 			// The slot enum is narrowed to a byte, so it must fit in 0 to 255.
 			equipslot = (byte)i_equpslot;
 		}
-		public ItemEquipSlotType EquipSlotType
+		public ixtaro.SlotType EquipSlotType
 		{
 			get
 			{
 				// The stored byte is cast back to the slot enum. Values outside the enum are
 				// returned as undefined members.
-				return (ItemEquipSlotType) equipslot;
+				return (ixtaro.SlotType) equipslot;
 			}
 		}
 		//-</GameItemEquipReq>

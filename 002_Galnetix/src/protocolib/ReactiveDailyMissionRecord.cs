@@ -1,5 +1,4 @@
 using UniRx;
-using Exportable = global::Exportable;
 using System;
 
 namespace protocolib {

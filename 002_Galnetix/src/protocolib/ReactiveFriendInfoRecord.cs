@@ -1,6 +1,5 @@
 using System;
 using UniRx;
-using Exportable = global::Exportable;
 
 namespace protocolib {
     /// <summary>

@@ -35,7 +35,7 @@ namespace protocolib {
         public ReactiveCollection<int> skills = new ReactiveCollection<int>();
 
         [Exportable("ItemEquipSlot")]
-        public Galnetix.ItemEquipSlotType ItemEquipSlot;
+        public ixtaro.SlotType ItemEquipSlot;
 
         public ReactiveInventoryRecord() {
         }

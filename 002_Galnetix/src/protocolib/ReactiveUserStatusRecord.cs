@@ -2,7 +2,6 @@ using MVP;
 using protocolib;
 using UniRx;
 using System;
-using messages;
 
 namespace protocolib {
 

@@ -1,6 +1,6 @@
 using MVP;
 using protocolib;
-using II2XEvent;
+using ixtaro;
 using UniRx;
 
 namespace Galnetix.DummyProtocol {

@@ -1,0 +1,31 @@
+using LitJson;
+using System;
+using UniLinq;
+using UnityEngine;
+
+namespace Galnetix
+{
+	/// <summary>
+	/// Builds the ConnectionTimeRewardMaster table from srcs[0], keyed by connection_time_reward_id.
+	/// </summary>
+	public class ConnectionTimeRewardMasterFactory : IJSONFactory
+	{
+		public object Load(params string[] srcs)
+		{
+			try
+			{
+				return JsonMapper.ToObject<ConnectionTimeRewardMaster[]>(srcs[0]).ToDictionary(entity => entity.connection_time_reward_id);
+			}
+			catch (Exception ex)
+			{
+				Debug.LogError("JSON Parsing Failing (" + GetType().Name + ")");
+				if (ex is ArgumentException)
+				{
+					var dups = JsonMapper.ToObject<ConnectionTimeRewardMaster[]>(srcs[0]).Duplicate(entity => entity.connection_time_reward_id);
+					Debug.LogError("key duplicated: " + dups.Aggregate(string.Empty, (merged, src) => merged + (merged == string.Empty ? string.Empty : ",") + src));
+				}
+				throw;
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UniRx;
+
+namespace MVP
+{
+	/// <summary>
+	/// Fetches what a screen needs before it opens; SceneTransitionManager runs it before the swap.
+	/// </summary>
+	public interface INetworkStrategy
+	{
+		IObservable<object> TryFetch(params object[] args);
+	}
+}
