@@ -11,6 +11,7 @@ using UniRx;
 using UniRx.Diagnostics;
 
 using MVP;
+using Galnetix;
 
 using Msdk;
 
@@ -267,7 +268,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                 }
                 else if (GUILayout.Button("Select(Tcp)", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight)))
                 {
-					MainThreadDispatcher.Post(() => {
+					MainThreadDispatcher.Post(_ => {
 						querying = NetworkManager.Instance.ChangeCharacter(new CSCharChange{ char_slot = charSlot },
 							(ack) =>
 							{
@@ -281,7 +282,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 								querying = null;
 							},
 							true);
-					});
+					}, null);
                 }
             }
             else
@@ -340,7 +341,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
         if (GUILayout.Button("Example Mission Daily List Bring", GUILayout.Height(_buttonHeight)))
         {
-			MainThreadDispatcher.Post(() => {
+			MainThreadDispatcher.Post(_ => {
 				querying = NetworkManager
 					.Instance.ExampleDailyMission(
 						new ixtaro.CSDailyMissionList(),
@@ -355,7 +356,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 						},
 						true
 					);
-			});
+			}, null);
         }
     }
 
@@ -377,7 +378,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 	{
 		if (GUILayout.Button("Bring Friend List", GUILayout.Height(_buttonHeight)))
         {
-			MainThreadDispatcher.Post(() => {
+			MainThreadDispatcher.Post(_ => {
 					querying = MVP.MonoSingleton<MVP.NetworkManager>
 						.Instance.FriendList(new ixtaro.CSFriendList() {
 							need_friends = true, need_friendsSpecified = true,
@@ -394,7 +395,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                         }
                         , true
 					);
-			});
+			}, null);
         }
 
         foreach (var friend in MVP.ModelManager.Instance.GameFriends)
@@ -455,7 +456,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 	{
 		if (GUILayout.Button("Bring Acceptable List", GUILayout.Height(_buttonHeight)))
         {
-			MainThreadDispatcher.Post(() => {
+			MainThreadDispatcher.Post(_ => {
 				querying = MVP.MonoSingleton<MVP.NetworkManager>
 					.Instance.FriendRequestReceivedList(new protocolib.FriendRequestReceivedListReq()
 					, (ack) => {
@@ -469,7 +470,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, true
 				);
-			});
+			}, null);
 		}
 
 		foreach (var friend in MVP.ModelManager.Instance.AcceptableFriends)
@@ -482,7 +483,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 			if (GUILayout.Button("Accept", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight)))
 			{
 				string friendId = friend.login_id;
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					querying = MVP.MonoSingleton<MVP.NetworkManager>
 						.Instance.FriendRequestAccept(new protocolib.FriendRequestAcceptReq(friendId)
 						, (ack) => {
@@ -497,12 +498,12 @@ public class APIController : MVP.INetworkRetryConfirmer
 						}
 						, true
 					);
-				});
+				}, null);
 			}
 			if (GUILayout.Button("Deny", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight)))
 			{
 				string friendId = friend.login_id;
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					querying = MVP.MonoSingleton<MVP.NetworkManager>
 						.Instance.FriendRequestDeny(new protocolib.FriendRequestDenyReq(friendId)
 						, (ack) => {
@@ -516,7 +517,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 						}
 						, true
 					);
-				});
+				}, null);
 			}
 
 			GUILayout.EndHorizontal();
@@ -526,7 +527,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 	{
 		if (GUILayout.Button("Bring Awaiting List", GUILayout.Height(_buttonHeight)))
         {
-			MainThreadDispatcher.Post(() => {
+			MainThreadDispatcher.Post(_ => {
 				querying = MVP.MonoSingleton<MVP.NetworkManager>
 					.Instance.FriendRequestSentList(new protocolib.FriendRequestSentListReq()
 					, (ack) => {
@@ -540,7 +541,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, true
 				);
-			});
+			}, null);
 		}
 
 		foreach (var friend in MVP.ModelManager.Instance.AwaitingAcceptionFriends)
@@ -554,7 +555,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 			if (GUILayout.Button("Cancel", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight)))
 			{
 				string friendId = friend.login_id;
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					querying = MVP.MonoSingleton<MVP.NetworkManager>
 						.Instance.FriendRequestCancel(new protocolib.FriendRequestCancelReq(friendId)
 						, (ack) => {
@@ -568,7 +569,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 						}
 						, true
 					);
-				});
+				}, null);
 			}
 
 			GUILayout.EndHorizontal();
@@ -582,7 +583,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 		searchUserId = GUILayout.TextField(searchUserId);
 		if (GUILayout.Button("Search", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight)))
         {
-			MainThreadDispatcher.Post(() => {
+			MainThreadDispatcher.Post(_ => {
 				querying = MVP.MonoSingleton<MVP.NetworkManager>
 					.Instance.SearchUser(new protocolib.UserSearchReq(searchUserId)
 					, (ack) => {
@@ -596,14 +597,14 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, true
 				);
-			});
+			}, null);
         }
 
 		GUILayout.EndHorizontal();
 
 		if (GUILayout.Button("Bring Recommended List", GUILayout.Height(_buttonHeight)))
         {
-			MainThreadDispatcher.Post(() => {
+			MainThreadDispatcher.Post(_ => {
 				querying = MVP.MonoSingleton<MVP.NetworkManager>
 					.Instance.FriendRecommendList(new protocolib.FriendRecommendListReq(
 						(int)++ MVP.ModelManager.Instance.FriendRecommendsPage
@@ -619,7 +620,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, true
 				);
-			});
+			}, null);
         }
 
 		foreach (var friend in MVP.ModelManager.Instance.FriendCandidates)
@@ -632,7 +633,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 			if (GUILayout.Button("Request", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight)))
 			{
 				string friendId = friend.login_id;
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					querying = MVP.MonoSingleton<MVP.NetworkManager>
 						.Instance.FriendRequest(new protocolib.FriendRequestReq(friendId)
 						, (ack) => {
@@ -646,7 +647,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 						}
 						, true
 					);
-				});
+				}, null);
 			}
 
 			GUILayout.EndHorizontal();
@@ -696,7 +697,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         this.obtainedBossTreasureId = MVP.EditorTools.IntField("Obtained Boss Treasure ID", obtainedBossTreasureId);
         if (GUILayout.Button("Accomplish Done", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = NetworkManager.Instance.EndGame(
                     new CSGameEnd {
@@ -718,11 +719,11 @@ public class APIController : MVP.INetworkRetryConfirmer
                     },
                     true
                 );
-            });
+            }, null);
         }
         if (GUILayout.Button("Fail Done", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() => {
+            MainThreadDispatcher.Post(_ => {
                 querying = NetworkManager.Instance.EndGame(
                     new CSGameEnd {
                         stage_id = playingStage,
@@ -743,7 +744,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     },
                     true
                 );
-            });
+            }, null);
         }
     }
 
@@ -760,7 +761,7 @@ public class APIController : MVP.INetworkRetryConfirmer
             GUILayout.Label(stageId.ToString());
             if (GUILayout.Button("Start", GUILayout.Width(70), GUILayout.Height(_buttonHeight)))
             {
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					querying = NetworkManager
 						.Instance.StartGame(
 							new CSGameStart{stage_id = stageId + (difficulty + 1)},
@@ -778,11 +779,11 @@ public class APIController : MVP.INetworkRetryConfirmer
 							},
 							true
 						);
-				});
+				}, null);
             }
 			if (GUILayout.Button("InOut", GUILayout.Width(70), GUILayout.Height(_buttonHeight)))
             {
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					// Start and end in one chain. The end request is built only after the start
 					// ack has stored playingStage, so it ends the stage that actually started.
 					querying = Observable
@@ -829,7 +830,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                                 querying = null;
                             }
 						);
-				});
+				}, null);
             }
 
 			GUILayout.EndHorizontal();
@@ -840,7 +841,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
 		if (GUILayout.Button("(Cheat) Reset Tutorial", GUILayout.Height(_buttonHeight)))
 		{
-			MainThreadDispatcher.Post(() =>
+			MainThreadDispatcher.Post(_ =>
 			{
 				Debug.Log("NetworkManager.Instance.loginId : " + NetworkManager.Instance.loginId);
 				querying = NetworkCheats
@@ -854,11 +855,11 @@ public class APIController : MVP.INetworkRetryConfirmer
 						},
 						() => {querying = null;}
 					);
-			});
+			}, null);
 		}
 		if (GUILayout.Button("(Cheat) Reset Retentions", GUILayout.Height(_buttonHeight)))
 		{
-			MainThreadDispatcher.Post(() =>
+			MainThreadDispatcher.Post(_ =>
 			{
 				querying = NetworkCheats
 					.Instance.ResetRetention(NetworkManager.Instance.loginId)
@@ -872,11 +873,11 @@ public class APIController : MVP.INetworkRetryConfirmer
 							querying = null;
 						}
 					);
-			});
+			}, null);
 		}
 		if (GUILayout.Button("Buy Lucci", GUILayout.Height(_buttonHeight)))
 		{
-			MainThreadDispatcher.Post(() =>
+			MainThreadDispatcher.Post(_ =>
 			{
 				querying = MVP.MonoSingleton<MVP.NetworkManager>
 					.Instance.ShopBuy(new ixtaro.CSShopBuy {
@@ -892,11 +893,11 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, true
 				);
-			});
+			}, null);
 		}
 		if (GUILayout.Button("Buy Cash", GUILayout.Height(_buttonHeight)))
 		{
-			MainThreadDispatcher.Post(() =>
+			MainThreadDispatcher.Post(_ =>
 			{
 				querying = MVP.MonoSingleton<MVP.NetworkManager>
 					.Instance.ShopBuy(new ixtaro.CSShopBuy {
@@ -912,12 +913,12 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, true
 				);
-			});
+			}, null);
 		}
 
 		if (GUILayout.Button("Buy Clover", GUILayout.Height(_buttonHeight)))
 		{
-			MainThreadDispatcher.Post(() =>
+			MainThreadDispatcher.Post(_ =>
 			{
 				querying = MVP.MonoSingleton<MVP.NetworkManager>
 					.Instance.ShopBuy(new ixtaro.CSShopBuy {
@@ -933,7 +934,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, true
 				);
-			});
+			}, null);
 		}
 
         NoticeEditor();
@@ -1015,7 +1016,7 @@ public class APIController : MVP.INetworkRetryConfirmer
             // do not fit.
             double _timeStamp = ConvertToTimestamp(dt);
 
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = NetworkCheats.Instance
                     .SendNotice((uint)_timeStamp,
@@ -1040,7 +1041,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                             _timeStamp = 0;
                         }
                     );
-            });
+            }, null);
         }
     }
 
@@ -1080,7 +1081,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 
         if (GUILayout.Button("Extend Inventory", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = MVP.MonoSingleton<MVP.NetworkManager>
                     .Instance.InvenSize(
@@ -1095,12 +1096,12 @@ public class APIController : MVP.INetworkRetryConfirmer
                         }
                         , true
                     );
-            });
+            }, null);
         }
 
         if (GUILayout.Button("Buy HighGrade Gacha", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = MVP.MonoSingleton<MVP.NetworkManager>
                     .Instance.ShopBuy(new ixtaro.CSShopBuy {
@@ -1116,7 +1117,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     }
                     , true
                 );
-            });
+            }, null);
         }
 
         // The active slot is 0-based and the compare below uses 1-based numbers on both sides, so
@@ -1130,7 +1131,7 @@ public class APIController : MVP.INetworkRetryConfirmer
             {
                 if (GUILayout.Button(Models.CharacterDescriptionsMaster[charaPair.Value.char_id.Value].name, GUILayout.Height(_buttonHeight)))
                 {
-					MainThreadDispatcher.Post(() => {
+					MainThreadDispatcher.Post(_ => {
 						querying = NetworkManager.Instance.ChangeCharacter(new CSCharChange { char_slot = (int)charaPair.Key },
 							(ack) =>
 							{
@@ -1144,7 +1145,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 								querying = null;
 							},
 							true);
-					});
+					}, null);
                 }
             }
             else
@@ -1193,7 +1194,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     var usingCharacters = Models.CharacterStatusRecords.Where(
                         seek =>
                         {
-                            return ! (ReactivePbCharacterController.GetItemUsage(seek.Value, itemIndex) == ixtaro.SlotType.NONE);
+                            return ! (ReactivePbCharacterController.GetItemUsage(seek.Value, itemIndex) == ixtaro.SlotType.ST_UNEQUIPPED);
                         }
                     );
                     if (usingCharacters.Any())
@@ -1206,7 +1207,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                         if (GUILayout.Button("Sell", GUILayout.Width(70), GUILayout.Height(_buttonHeight)))
                         {
                             var itemIndexValue = itemIndex;
-                            MainThreadDispatcher.Post(() =>
+                            MainThreadDispatcher.Post(_ =>
                             {
                                 querying = NetworkManager.Instance.SellItem(
                                     new CSItemSell {
@@ -1224,7 +1225,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                                         querying = null;
                                     },
                                     true);
-                            });
+                            }, null);
                         }
 
                         int requiredLucci = 0;
@@ -1257,7 +1258,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                         {
                             var itemIndexValue = itemIndex;
                             var currentCharacterSlotValue = currentCharacterSlot;
-                            MainThreadDispatcher.Post(() =>
+                            MainThreadDispatcher.Post(_ =>
                             {
                                 querying = NetworkManager.Instance.EquipItem(
                                     new CSItemEquip {
@@ -1277,7 +1278,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                                         querying = null;
                                     },
                                     true);
-                            });
+                            }, null);
                         }
                     }
                 }
@@ -1291,110 +1292,110 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
         if (GUILayout.Button("Cheat HG Treasure box"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
                 5001,
                 1, 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat NG Treasure box"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
                 5003,
                 1, 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random Lucci Mail"))
         {
             // Integer Random.Range excludes the upper bound, so amounts run from 100 to 9999.
-            MainThreadDispatcher.Post(() => _cheatSpecifyItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
                 1001,
                 UnityEngine.Random.Range(_buttonWidth, 10000), 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random Clover Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
                 1101,
                 UnityEngine.Random.Range(_buttonWidth, 10000), 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random friendship coin Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
                 1003,
                 UnityEngine.Random.Range(_buttonWidth, 10000), 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random cash coin Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
                 1002,
                 UnityEngine.Random.Range(_buttonWidth, 10000), 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random ladder coin Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
                 1004,
                 UnityEngine.Random.Range(_buttonWidth, 10000), 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random bubble Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyTypedItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyTypedItemByMail(
                 "bubble", 1, 6, 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random hat Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyTypedItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyTypedItemByMail(
                 "hat", 1, 6, 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random wing Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyTypedItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyTypedItemByMail(
                 "wing", 1, 6, 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random shashasha Mail"))
         {
             // A base class of 0 accepts items of any class, and growth class 0 is passed through
             // as given.
-            MainThreadDispatcher.Post(() => _cheatSpecifyTypedItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyTypedItemByMail(
                 "sha", 0, 0, 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random material Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyTypedItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyTypedItemByMail(
                 "material", 1, 6, 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random 1->6 starred bubble Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyTypedItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyTypedItemByMail(
                 "bubble", 1, 6, 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random 1->6 starred hat Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyTypedItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyTypedItemByMail(
                 "hat", 1, 6, 1
-            ));
+            ), null);
         }
         if (GUILayout.Button("Cheat random 1->6 starred wing Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyTypedItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyTypedItemByMail(
                 "wing", 1, 6, 1
-            ));
+            ), null);
         }
 
         if (GUILayout.Button("Cheat random 1->6 starred material Mail"))
         {
-            MainThreadDispatcher.Post(() => _cheatSpecifyTypedItemByMail(
+            MainThreadDispatcher.Post(_ => _cheatSpecifyTypedItemByMail(
                 "material", 1, 6, 1
-            ));
+            ), null);
         }
 
         GUILayout.BeginHorizontal();
@@ -1405,14 +1406,14 @@ public class APIController : MVP.INetworkRetryConfirmer
         _cheatMailCandidates = GUILayout.TextArea(_cheatMailCandidates);
         if (GUILayout.Button("Cheat item mails"))
         {
-            MainThreadDispatcher.Post(() => {
+            MainThreadDispatcher.Post(_ => {
                 // Comma-separated ids. Any non-numeric piece throws inside the posted action and
                 // no mails are sent.
                 var ids = _cheatMailCandidates.Split(',')
                     .Select(id_string => int.Parse(id_string.Trim()))
                     .ToArray();
                 _cheatSpecifiedItemByMail(ids);
-            });
+            }, null);
         }
         GUILayout.EndHorizontal();
 
@@ -1523,7 +1524,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
 		if (GUILayout.Button("Bring List (Tcp)", GUILayout.Height(_buttonHeight)))
         {
-			MainThreadDispatcher.Post(() => {
+			MainThreadDispatcher.Post(_ => {
 				querying = NetworkManager
 					.Instance.MailList(
 						new CSMailList{
@@ -1541,7 +1542,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 						}
 						, true
 					);
-			});
+			}, null);
         }
 
 		var mails = ModelManager.Instance.MailsRecord;
@@ -1591,7 +1592,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         {
 			querying = NetworkManager
 				.Instance.ReceiveMailAll(
-					MailBoxType.SYSTEM,
+					ixtaro.MailBoxType.MBT_SYSTEM,
 					(SCMailReceive ack) => {
 						Debug.Log("all mail received from system");
 						querying = null;
@@ -1676,7 +1677,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 			if (GUILayout.Button("Make " + label, GUILayout.Height(_buttonHeight)))
 			{
 				var recipeId = recipePair.Key;
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					querying = NetworkManager.Instance.ManufactureItem(
 						new CSItemManufacture {
 							recipe_id = recipeId,
@@ -1694,7 +1695,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 							querying = null;
 						},
 						true);
-				});
+				}, null);
 			}
 		}
     }
@@ -1743,7 +1744,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     if (GUILayout.Button("Receive Mission Point reward : " + pointForGrade, GUILayout.Height(_buttonHeight)))
                     {
                         int iStored = i;
-                        MainThreadDispatcher.Post(() => {
+                        MainThreadDispatcher.Post(_ => {
                             querying = NetworkManager.Instance
                                 .DailyMissionPointReward(
                                     new ixtaro.CSMissionPointReward{
@@ -1760,7 +1761,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                                     }
                                     , true
                                 );
-                        });
+                        }, null);
                     }
                 }
                 else
@@ -1783,7 +1784,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         {
             if (GUILayout.Button("Bring list", GUILayout.Height(_buttonHeight)))
             {
-                MainThreadDispatcher.Post(() => {
+                MainThreadDispatcher.Post(_ => {
                     querying = MVP.MonoSingleton<MVP.NetworkManager>
                         .Instance.DailyMissionList(new CSDailyMissionList(), (ack) =>
                         {
@@ -1797,12 +1798,12 @@ public class APIController : MVP.INetworkRetryConfirmer
                         }
                         , true
                     );
-                });
+                }, null);
             }
 
 			if (GUILayout.Button("Refresh Daily Mission", GUILayout.Height(_buttonHeight)))
 			{
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					querying = MVP.MonoSingleton<MVP.NetworkManager>
 						.Instance.DailyMissionRefresh(new CSDailyMissionRefresh(), (ack) =>
 						{
@@ -1816,7 +1817,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 						}
 						, true
 						);
-				});
+				}, null);
 			}
 
             var availables = ModelManager.Instance.DailyMissionCandidateRecords;
@@ -1833,7 +1834,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 
 					if (GUILayout.Button("Receive", GUILayout.Height(_buttonHeight)))
 					{
-						MainThreadDispatcher.Post(() => {
+						MainThreadDispatcher.Post(_ => {
 							querying = MVP.MonoSingleton<MVP.NetworkManager>
 								.Instance.DailyMissionSelect(new CSDailyMissionSelect { mission_id = missionId }, (ack) =>
 								{
@@ -1847,7 +1848,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 								}
 								, true
 								);
-						});
+						}, null);
 					}
 				}
 				else
@@ -1872,7 +1873,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 				{
 					if (GUILayout.Button("Complete", GUILayout.Height(_buttonHeight)))
 					{
-						MainThreadDispatcher.Post(() => {
+						MainThreadDispatcher.Post(_ => {
 							querying = MVP.MonoSingleton<MVP.NetworkManager>
 								.Instance.DailyMissionComplete(new CSDailyMissionComplete(), (ack) =>
 								{
@@ -1886,13 +1887,13 @@ public class APIController : MVP.INetworkRetryConfirmer
 								}
 								, true
 							);
-						});
+						}, null);
 					}
 				}
 
 				if (GUILayout.Button("Giveup", GUILayout.Height(_buttonHeight)))
 				{
-					MainThreadDispatcher.Post(() => {
+					MainThreadDispatcher.Post(_ => {
 						querying = MVP.MonoSingleton<MVP.NetworkManager>
 							.Instance.DailyMissionGiveUp(new CSDailyMissionGiveup(), (ack) =>
 							{
@@ -1906,7 +1907,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 							}
 							, true
 						);
-					});
+					}, null);
 				}
 
 				MVP.EditorTools.DrawFieldOnGUI(mission.mission_name, mission);
@@ -1922,7 +1923,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
         if (GUILayout.Button("Bring list", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() => {
+            MainThreadDispatcher.Post(_ => {
                 querying = MVP.MonoSingleton<MVP.NetworkManager>
                     .Instance.MissionList(
                         new CSMissionList(),
@@ -1937,7 +1938,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                         }
                         , true
                     );
-            });
+            }, null);
         }
 
         foreach (var entity in MVP.ModelManager.Instance.ProgressiveMissionRecords)
@@ -1962,7 +1963,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                 {
                     if (GUILayout.Button("Done", GUILayout.Height(_buttonHeight)))
                     {
-                        MainThreadDispatcher.Post(() => {
+                        MainThreadDispatcher.Post(_ => {
                             querying = MVP.MonoSingleton<MVP.NetworkManager>
                                 .Instance.ProgressiveMissionReward(new CSProgressMissionReward{ mission_id = missionId }, (ack) => {
                                     Debug.Log("Mission Reward Received");
@@ -1975,7 +1976,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                                 }
                                 , true
                             );
-                        });
+                        }, null);
                     }
                 }
 
@@ -2097,7 +2098,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         _drawPvpMaps();
 		if (GUILayout.Button("Update Available Mode", GUILayout.Height(_buttonHeight)))
 		{
-			MainThreadDispatcher.Post(() =>
+			MainThreadDispatcher.Post(_ =>
 			{
 				querying = NetworkManager.Instance.MatchAvailableModes(
 					new ixtaro.CSMatchAvailableModes {},
@@ -2109,23 +2110,23 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, true
 				);
-			});
+			}, null);
         }
 
 
         if (GUILayout.Button("Create Match", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 // No callbacks and querying is not set, so the panel is not locked while the match
                 // is created.
                 NetworkManager.Instance.PVPCreateMatch(new CSCreateMatch { type = PVPMatchType, stage_id = (uint)selectingMapId },
                     null, null, true);
-            });
+            }, null);
         }
         if (GUILayout.Button("Join Match", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 ixtaro.CSJoinMatch req = new CSJoinMatch
                 {
@@ -2137,7 +2138,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     (ex) => { Debug.LogException(ex); Debug.LogError(ex); },
                     true
                 );
-            });
+            }, null);
         }
     }
 
@@ -2158,18 +2159,18 @@ public class APIController : MVP.INetworkRetryConfirmer
             mySlot = mySlots.First();
             if (GUILayout.Button(mySlot.ready.Value && mySlot.readySpecified.Value ? "Make Not Ready" : "Ready", GUILayout.Height(_buttonHeight)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     NetworkManager.Instance.PVPToggleMatchReady(new CSToggleMatchReady { }, null, null, false);
-                });
+                }, null);
             }
         }
         if (GUILayout.Button(!ReactiveMatchSlotInfoController.IsShopping(mySlot) ? "Enable Shopping" : "Disable Shopping", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 NetworkManager.Instance.PVPToggleMatchShopping(new CSToggleMatchShopping { }, null, null, true);
-            });
+            }, null);
         }
         if (MVP.ModelManager.Instance.UserStatusRecord != null)
         {
@@ -2180,7 +2181,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         {
             if (GUILayout.Button("Gacha Active Item", GUILayout.Height(_buttonHeight)))
             {
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					querying = MVP.MonoSingleton<MVP.NetworkManager>
 						.Instance.GachaShopBuy(new ixtaro.CSGachaShopBuy()
 						{
@@ -2198,11 +2199,11 @@ public class APIController : MVP.INetworkRetryConfirmer
 						}
 						, true
 					);
-				});
+				}, null);
             }
             if (GUILayout.Button("Gacha Buff Item", GUILayout.Height(_buttonHeight)))
             {
-				MainThreadDispatcher.Post(() => {
+				MainThreadDispatcher.Post(_ => {
 					querying = MVP.MonoSingleton<MVP.NetworkManager>
 						.Instance.GachaShopBuy(new ixtaro.CSGachaShopBuy()
 						{
@@ -2220,7 +2221,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 						}
 						, true
 					);
-				});
+				}, null);
             }
         }
         // A nonnegative invitingFriendIndex swaps the slot list for the friend picker aimed at
@@ -2238,10 +2239,10 @@ public class APIController : MVP.INetworkRetryConfirmer
         if (ReactiveMatchSlotInfoController.IsLeader(mySlot) &&
             GUILayout.Button("Start", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 NetworkManager.Instance.PVPMatchStart(new CSMatchStart { }, null, null, true);
-            });
+            }, null);
         }
         if (GUILayout.Button("Quit", GUILayout.Height(_buttonHeight)))
         {
@@ -2336,10 +2337,10 @@ public class APIController : MVP.INetworkRetryConfirmer
                 {
                     if (GUILayout.Button(slot.locked.Value ? "Unlock" : "Lock", GUILayout.Height(_buttonHeight)))
                     {
-                        MainThreadDispatcher.Post(() =>
+                        MainThreadDispatcher.Post(_ =>
                         {
                             NetworkManager.Instance.PVPToggleMatchSlotAsync(new CSToggleMatchSlot { slot = (uint)slotIndex }).Subscribe();
-                        });
+                        }, null);
                     }
                 }
             }
@@ -2363,7 +2364,7 @@ public class APIController : MVP.INetworkRetryConfirmer
             if (GUILayout.Button("Invite", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight)))
             {
                 var friendLoginId = friend.login_id;
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     MVP.MonoSingleton<MVP.NetworkManager>
                         .Instance.PVPMatchInvitationRequest(new protocolib.MatchInvitationRequestReq { friend_login_id = friendLoginId, slot_index = invitingFriendIndex }
@@ -2379,7 +2380,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     // Reset right after sending, without waiting for the reply, so the room view
                     // returns at once.
                     invitingFriendIndex = -1;
-                });
+                }, null);
             }
             // The Send Heart button has no handler.
             GUILayout.Button("Send Heart", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight));
@@ -2411,7 +2412,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 
         if (GUILayout.Button("Pull Season reward", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = NetworkManager.Instance.ShowSeasonReward(
                     new CSSeasonRewardShow { },
@@ -2428,12 +2429,12 @@ public class APIController : MVP.INetworkRetryConfirmer
                     }
                     , true
                 );
-            });
+            }, null);
         }
 
         if (MVP.ModelManager.Instance.PVPAvailableSeasonReward.Value > 0 && GUILayout.Button("Receive Season reward", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = NetworkManager.Instance.SeasonReward(
                     new CSSeasonReward { },
@@ -2450,7 +2451,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     }
                     , true
                 );
-            });
+            }, null);
         }
         
         switch(rankingCategoryViewIndex)
@@ -2477,11 +2478,11 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
 		if (GUILayout.Button("Pull Entire ranks", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() => {
+            MainThreadDispatcher.Post(_ => {
                 var factory = new CSMatchRankingFactory();
                 // Requests entire-ranking positions 0 through 19.
                 var req = factory.Create(
-                    ixtaro.RankingType.ENTIRE, false,
+                    ixtaro.RankingType.RT_GLOBAL, false,
                     0, 19
                 );
                 querying = MVP.MonoSingleton<MVP.NetworkManager>
@@ -2494,7 +2495,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                         querying = null;
                     }
                     , true);
-            });
+            }, null);
         }
 
 		foreach (var rank in Models.EntireLadderRankingListRecord)
@@ -2513,12 +2514,12 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
         if (GUILayout.Button("Update game friend ranks", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() => {
+            MainThreadDispatcher.Post(_ => {
                 var factory = new CSMatchRankingFactory();
                 // Game-friend ranking, positions 0 through 99. The true flag in the platform
                 // version selects platform friends.
                 var req = factory.Create(
-                    ixtaro.RankingType.FRIEND, false,
+                    ixtaro.RankingType.RT_FRIENDS, false,
                     0, 99
                 );
                 querying = MVP.MonoSingleton<MVP.NetworkManager>
@@ -2535,7 +2536,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     }
                     , true
                 );
-            });
+            }, null);
         }
 
         switch (this.rankingLookupViewIndex)
@@ -2562,10 +2563,10 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
         if (GUILayout.Button("Update platform friend ranks", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() => {
+            MainThreadDispatcher.Post(_ => {
                 var factory = new CSMatchRankingFactory();
                 var req = factory.Create(
-                    ixtaro.RankingType.FRIEND, true,
+                    ixtaro.RankingType.RT_FRIENDS, true,
                     0, 99
                 );
                 querying = MVP.MonoSingleton<MVP.NetworkManager>
@@ -2582,7 +2583,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     }
                     , true
                 );
-            });
+            }, null);
         }
         switch (this.rankingLookupViewIndex)
         {
@@ -2605,7 +2606,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
         if (GUILayout.Button("Bring Profile", GUILayout.Width(150)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 MVP.MonoSingleton<MVP.NetworkManager>.Instance
                     .UserProfile(new ixtaro.CSUserProfile
@@ -2621,7 +2622,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     }
                     , true
                     );
-            });
+            }, null);
         }
     }
     void _onDrawShop()
@@ -2643,7 +2644,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                 continue;
             if (GUILayout.Button(shopInfo.Value.shop_name, GUILayout.Height(_buttonHeight)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     querying = MVP.MonoSingleton<MVP.NetworkManager>
                         .Instance.ShopBuy(new CSShopBuy { id = shopInfo.Value.id }, (ack) =>
@@ -2658,7 +2659,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                         }
                         , true
                     );
-                });
+                }, null);
             }
         }
     }
@@ -2721,10 +2722,10 @@ public class APIController : MVP.INetworkRetryConfirmer
             GUILayout.BeginHorizontal();
             if (GUILayout.Button("Accept", GUILayout.Height(_buttonHeight)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     NetworkManager.Instance.PVPMatchInvitationAccept(new protocolib.MatchInvitationAcceptReq { match_id = matchId }, null, null, true);
-                });
+                }, null);
             }
             if (GUILayout.Button("Deny", GUILayout.Height(_buttonHeight)))
             {
@@ -2749,14 +2750,14 @@ public class APIController : MVP.INetworkRetryConfirmer
 	{
         if (GUILayout.Button("(test) echo without login"))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 MVP.MonoSingleton<MVP.NetworkManager>.Instance.DummyTcpEcho();
-            });
+            }, null);
         }
 		if (GUILayout.Button("Signup (Tcp)", GUILayout.Height(_buttonHeight)))
 		{
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 // A random auto nickname is used, so repeated signups get different names.
                 var autoNick = MVP.ModelManager.Instance.GetAnyAutonick();
@@ -2777,11 +2778,11 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, false
 				);
-			});
+			}, null);
 		}
 		if (GUILayout.Button("Login (Tcp)", GUILayout.Height(_buttonHeight)))
 		{
-			MainThreadDispatcher.Post(() =>
+			MainThreadDispatcher.Post(_ =>
 			{
 				var builder = new CSLoginFactory();
 				// Uses the current NetworkManager loginId. The MSDK routines overwrite it with the
@@ -2798,11 +2799,11 @@ public class APIController : MVP.INetworkRetryConfirmer
 					}
 					, false
 				);
-			});
+			}, null);
 		}
         if (GUILayout.Button("Login Or Signup", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() => {
+            MainThreadDispatcher.Post(_ => {
                 querying = MVP.MonoSingleton<MVP.NetworkManager>
                     .Instance.LoginOrSignup(
                         MVP.MonoSingleton<MVP.NetworkManager>.Instance.loginId,
@@ -2821,7 +2822,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                             querying = null;
                         }
                     );
-            });
+            }, null);
         }
 	}
 
@@ -3022,7 +3023,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         {
             if (GUILayout.Button("Login To QQ", GUILayout.Height(_buttonHeight)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     querying = MVP.MonoSingleton<MsdkManager>.Instance.QQLogin(
                         (LoginRet ack) => {
@@ -3035,11 +3036,11 @@ public class APIController : MVP.INetworkRetryConfirmer
                             querying = null;
                         }
                     );
-                });
+                }, null);
             }
             if (GUILayout.Button("Login To QQ and the game", GUILayout.Height(_buttonHeight)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     // throwOnError is false, so a failure inside the routine is logged there and
                     // does not reach this onError. querying is still cleared by the OnNext or
@@ -3058,7 +3059,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                             querying = null;
                         }
                     );
-                });
+                }, null);
             }
         }
         else
@@ -3071,17 +3072,17 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
         if (GUILayout.Button("Logout", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 // The message is cleared after logout so the previous account's text is not left
                 // shown.
                 MVP.MonoSingleton<MsdkManager>.Instance.Logout();
                 this._msdkMessage = string.Empty;
-            });
+            }, null);
         }
         if (GUILayout.Button("Query My QQ Info", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = MVP.MonoSingleton<MsdkManager>.Instance.QueryMyQQInfo(
                     (info) => {
@@ -3094,11 +3095,11 @@ public class APIController : MVP.INetworkRetryConfirmer
                         querying = null;
                     }
                 );
-            });
+            }, null);
         }
         if (GUILayout.Button("Query My QQ Friends Info", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = MVP.MonoSingleton<MsdkManager>.Instance.QueryQQGameFriendsInfo(
                     (info) => {
@@ -3111,7 +3112,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                         querying = null;
                     }
                 );
-            });
+            }, null);
         }
     }
 
@@ -3177,7 +3178,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         {
             if (GUILayout.Button("Login To Wechat", GUILayout.Height(_buttonHeight)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     querying = MVP.MonoSingleton<MsdkManager>.Instance.WXLogin(
                         (LoginRet ack) => {
@@ -3190,11 +3191,11 @@ public class APIController : MVP.INetworkRetryConfirmer
                             querying = null;
                         }
                     );
-                });
+                }, null);
             }
             if (GUILayout.Button("Login To Wechat and the game", GUILayout.Height(_buttonHeight)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     querying = Observable.ToObservable(
                         wxAndGameLoginRoutine(),
@@ -3210,7 +3211,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                             querying = null;
                         }
                     );
-                });
+                }, null);
             }
         }
         else
@@ -3223,15 +3224,15 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
         if (GUILayout.Button("Logout", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 MVP.MonoSingleton<MsdkManager>.Instance.Logout();
                 this._msdkMessage = string.Empty;
-            });
+            }, null);
         }
         if (GUILayout.Button("Query My Wechat Info", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = MVP.MonoSingleton<MsdkManager>.Instance.QueryMyWXInfo(
                     (info) => {
@@ -3244,11 +3245,11 @@ public class APIController : MVP.INetworkRetryConfirmer
                         querying = null;
                     }
                 );
-            });
+            }, null);
         }
         if (GUILayout.Button("Query My Wechat Friends Info", GUILayout.Height(_buttonHeight)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 querying = MVP.MonoSingleton<MsdkManager>.Instance.QueryWXGameFriendsInfo(
                     (info) => {
@@ -3261,7 +3262,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                         querying = null;
                     }
                 );
-            });
+            }, null);
         }
     }
 
@@ -3335,7 +3336,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     public class FailedRequestQueueEntity
     {
         public DelegateRetry retryDelegate;
-        public UniRx.CancellationToken canceller;
+        public System.Threading.CancellationToken canceller;
         public int operationId;
         public string summary;
     }
@@ -3396,7 +3397,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     /// </summary>
     public System.Collections.IEnumerator _tryRetryRequenstSequentlyRoutine(
         System.IObserver<object> observer,
-        UniRx.CancellationToken canceller,
+        System.Threading.CancellationToken canceller,
         System.Collections.Generic.Queue<FailedRequestQueueEntity> queue
     )
     {
@@ -3459,7 +3460,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     /// </summary>
     public void PushFailedRequest(
         int operationId,
-        UniRx.CancellationToken cancellationToken,
+        System.Threading.CancellationToken cancellationToken,
         MVP.DelegateRetry retryDelegate,
         string summary
     )
@@ -3487,7 +3488,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         {
             // Send rather than Post, so the retry sequence is started synchronously when already
             // on the main thread instead of being deferred to a later frame.
-            MainThreadDispatcher.Send(() =>
+            MainThreadDispatcher.Send(_ =>
             {
                 this.retryQuerying = this._tryRetryRequestSequently(
                     this._failedRequestQueue,
@@ -3503,7 +3504,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                         this.retryQuerying = null;
                     }
                 );
-            });
+            }, null);
         }
         // The list is 1-based for display, so the first queued request shows as "[1]".
         int i = 1;

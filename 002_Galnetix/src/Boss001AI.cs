@@ -38,7 +38,7 @@ public struct Boss001AI
 	/// </summary>
 	public object m_param;
 	
-	public Boss001AI(AIType type, object param)
+	public Boss001AI(AIType type, object param = null)
 	{
 		this.m_type = type;
 		this.m_param = param;

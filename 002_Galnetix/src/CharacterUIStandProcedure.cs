@@ -15,7 +15,7 @@ using ixtaro;
 /// </summary>
 public class CharacterUIStandProcedure : DisposableBase
 {
-    CancellationToken _cancelToken;
+    System.Threading.CancellationToken _cancelToken;
     CompositeDisposable _disposables = new CompositeDisposable();
 
     public CharacterUIStandProcedure()
@@ -25,11 +25,11 @@ public class CharacterUIStandProcedure : DisposableBase
 
     public void Begin(MPlayer character)
     {
-        var disposable = new BooleanDisposable();
+        var cancellation = new System.Threading.CancellationTokenSource();
         // Each Begin makes a fresh token tied to a disposable owned by this object, so Dispose
         // stops every pending callback from this run.
-        this._cancelToken = new CancellationToken(disposable);
-        this._disposables.Add(disposable);
+        this._cancelToken = cancellation.Token;
+        this._disposables.Add(Disposable.Create(cancellation.Cancel));
 
         // Weighted pool of 9 entries: Stand 5/9, Stand_front 2/9, Stand_look 1/9, Stand_smile 1/9.
         var randomList = new MCharacterAnimation.BodyMotion[]
@@ -55,7 +55,7 @@ public class CharacterUIStandProcedure : DisposableBase
             this._disposables.Dispose();
     }
 
-    void _recursiveRandomPlayCharacterAnimation(MPlayer character, MCharacterAnimation.BodyMotion[] randomList, CancellationToken canceller)
+    void _recursiveRandomPlayCharacterAnimation(MPlayer character, MCharacterAnimation.BodyMotion[] randomList, System.Threading.CancellationToken canceller)
     {
         // Random.Range with int bounds excludes the maximum, so the index stays in 0..Length-1.
         var randomNum = UnityEngine.Random.Range(0, randomList.Length);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SmoothMoves;
-using GalvaTor.Core;
 
 //---------------------------------------------------------------
 // ----- 인게임 클리어 Ani  ----- 리괄라,Ani 합침 

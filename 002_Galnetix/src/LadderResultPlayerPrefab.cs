@@ -1,15 +1,12 @@
-using BnbMVP;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UniRx;
-using BnbMVP.ControllerSerialization;
 using UnityEngine.UI;
 using TMPro;
 using GalvaTor;
-using BnbMVP.Model;
 
 public class LadderResultPlayerPrefab : MonoBehaviour
 {

@@ -23,7 +23,7 @@ public class LoginJumper : MonoBehaviour
     LOGIN_WECHAT,
   }
 
-  private IObservable<string> _getAnyNick()
+  private System.IObservable<string> _getAnyNick()
   {
     // Evaluated at once on the calling thread, so the nick is picked when the observable is built.
     return Observable.Return(ModelManager.Instance.GetAnyAutonick(), Scheduler.Immediate);

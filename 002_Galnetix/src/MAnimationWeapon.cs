@@ -40,7 +40,7 @@ public class MAnimationWeapon : MWeapon
         onCompleteDelegate.Invoke();
     }
 
-    public void PlayAnimation(string clipName, OnMotionCompleteDelegate onCompleteDelegate, float time = 0)
+    public void PlayAnimation(string clipName, OnMotionCompleteDelegate onCompleteDelegate = null, float time = 0)
     {
         int clipNameHash = Animator.StringToHash(clipName);
         m_animator.Play(clipNameHash, 0, 0);

@@ -34,7 +34,7 @@ public class MBoneAniMonster : MMonster {
     /// <summary>
     /// Unknown clips are ignored silently and leave any earlier callback running.
     /// </summary>
-    public override void PlayAnimation(string clipName, OnMotionCompleteDelegate onMotionCompleteDelegate, float time = 0)
+    public override void PlayAnimation(string clipName, OnMotionCompleteDelegate onMotionCompleteDelegate = null, float time = 0)
     {
         if (!m_boneAni.AnimationClipExists(clipName))
         {

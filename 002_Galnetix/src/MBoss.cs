@@ -97,7 +97,7 @@ public class MBoss : MUnit {
 		return;
 	}
 
-	public Point2D GetAIPoint(MDirection.Direction direction){
+	public Point2D GetAIPoint(MDirection.Direction direction = MDirection.Direction.None){
 		return MMapManager.Instance.GetMapDirectionPoint (direction, m_margin_top, m_margin_bottom, m_margin_left, m_margin_right);
 	}
 
@@ -284,7 +284,7 @@ public class MBoss : MUnit {
 		return MGameManager.Instance.m_owner;
 	}
 		
-	public override void PlayAnimation (string clipName, OnMotionCompleteDelegate onMotionCompleteDelegate, float time = 0)
+	public override void PlayAnimation (string clipName, OnMotionCompleteDelegate onMotionCompleteDelegate = null, float time = 0)
 	{
 		if (!m_boneAni.AnimationClipExists (clipName)) {
 			Debug.Log ("없는 모션입니다. : " + clipName);

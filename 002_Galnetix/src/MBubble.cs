@@ -259,7 +259,7 @@ public class MBubble : MSpace
         }
     }
 
-    public void OnPush( PririRix.MDirection.Direction direction, bool isArrivedBurst, bool isCheckMonster )
+    public void OnPush( PririRix.MDirection.Direction direction, bool isArrivedBurst = false, bool isCheckMonster = false )
     {
         StartCoroutine( PushMove( direction, isArrivedBurst, isCheckMonster ) );
     }

@@ -255,7 +255,7 @@ public class MGameManager : MonoBehaviour
 
 	private float m_bossClearEndTime = 8f;//보스 트리거 클리어, 보스 처치후 실제로 클리어가 되는시간
 
-	public MatchType m_matchType = MatchType.Elimination;
+	public MatchType m_matchType = MatchType.MT_TEAM_SOLO;
 
 	public GameObject m_countDown;
 	public InGameEndAni m_inGameEndAni;
@@ -2747,7 +2747,7 @@ public class MGameManager : MonoBehaviour
 	{
 		isReal = false;
 		isPVP = true;
-		m_matchType = MatchType.Elimination;
+		m_matchType = MatchType.MT_TEAM_SOLO;
 
 		m_gameStateChangeDelegate += OnChangeGameSatePVPTutorial;
 
@@ -3117,17 +3117,17 @@ public class MGameManager : MonoBehaviour
 
 		switch (m_matchType)
 		{
-			case MatchType.Spear: //창 드루와!
+			case MatchType.MT_INDIVIDUAL_2: //창 드루와!
 				return true;
 
-			case MatchType.Elimination:                // 1:1	개인전
-			case MatchType.TeamElimination:            // 2:2	팀전
+			case MatchType.MT_TEAM_SOLO:                // 1:1	개인전
+			case MatchType.MT_TEAM_PAIR:            // 2:2	팀전
 				if (GetTeam(player) != GetTeam(other))
 					return true;
 				return false;
 
-			case MatchType.Arrow:                // 3:3	개인전
-			case MatchType.Battle:                // 4:4	개인전
+			case MatchType.MT_INDIVIDUAL_3:                // 3:3	개인전
+			case MatchType.MT_INDIVIDUAL_4:                // 4:4	개인전
 				return true;
 		}
 
@@ -3774,7 +3774,7 @@ public class MGameManager : MonoBehaviour
         {
             if (MItem.GetItemType(v.Key) == MItem.ItemType.Piece)
             {
-                var piece = gameEndReq.AddStoryModeItem(); piece.id = (int)v.Key; piece.count = v.Value;
+                gameEndReq.AddItem((int)v.Key, v.Value);
             }
         }
     }
@@ -3785,7 +3785,7 @@ public class MGameManager : MonoBehaviour
         {
             if (MItem.GetItemType(v.Key) == MItem.ItemType.Material)
             {
-                var item = gameEndReq.AddItem(); item.id = ((int)v.Key); item.count = v.Value;
+                gameEndReq.AddItem((int)v.Key, v.Value);
             }
         }
     }
@@ -3794,7 +3794,7 @@ public class MGameManager : MonoBehaviour
     {
         foreach (var v in m_useCashItemDictionary)
         {
-            var use_items = gameEndReq.AddUse_Item(); use_items.id = (int)v.Key; use_items.count = v.Value;
+            gameEndReq.AddUseItem((int)v.Key, v.Value);
         }
     }
 

@@ -1522,8 +1522,8 @@ public class MMapManager : MonoBehaviour
             MCollider.ColliderType type = collider.m_type;
             Point2D markPoint = point + collider.m_position;
 
-            // Colliders with type non or height 0 never touch the pathfinding grid.
-            if (type == MCollider.ColliderType.non)
+            // Colliders with type None or height 0 never touch the pathfinding grid.
+            if (type == MCollider.ColliderType.None)
             {
                 continue;
             }
@@ -1628,7 +1628,7 @@ public class MMapManager : MonoBehaviour
     }
 
 
-    public bool IsCanMoveDirection(Point2D origin, MDirection.Direction direction, int canMoveCollider, List<Point2D> forceMoveArea)
+    public bool IsCanMoveDirection(Point2D origin, MDirection.Direction direction, int canMoveCollider = 0, List<Point2D> forceMoveArea = null)
     {
         Point2D target = (origin + direction);
 
@@ -1859,7 +1859,7 @@ public class MMapManager : MonoBehaviour
         return false;
     }
 
-    public bool IsCanMovePoint(Point2D target, int canMoveCollider, List<Point2D> forceMoveArea)
+    public bool IsCanMovePoint(Point2D target, int canMoveCollider, List<Point2D> forceMoveArea = null)
     {
         if (!IsInWorld(target))
         {
@@ -1884,7 +1884,7 @@ public class MMapManager : MonoBehaviour
         return m_world.DirectionIsFree(origin, direction, canMoveCollider);
     }
 
-    public bool IsPositionFree(int x, int y, int canMoveCollider)
+    public bool IsPositionFree(int x, int y, int canMoveCollider = 0)
     {
         return m_world.PositionIsFree(x, y, canMoveCollider);
     }
@@ -1907,7 +1907,7 @@ public class MMapManager : MonoBehaviour
     }
 
 
-    public bool FindPath(ref MSearchNode path, Point2D origin, Point2D target, int canMoveCollider, List<Point2D> forceMoveArea)
+    public bool FindPath(ref MSearchNode path, Point2D origin, Point2D target, int canMoveCollider, List<Point2D> forceMoveArea = null)
     {
         path = MPathFinder.FindPath(m_world, origin, target, canMoveCollider, forceMoveArea);
 
@@ -2312,7 +2312,7 @@ public class MMapManager : MonoBehaviour
         return isCan;
     }
 
-    public bool GetCanMovePoint(ref List<Point2D> points, Point2D origin, int canMoveCollider, List<Point2D> canMovePoints)
+    public bool GetCanMovePoint(ref List<Point2D> points, Point2D origin, int canMoveCollider, List<Point2D> canMovePoints = null)
     {
         bool isCan = false;
 

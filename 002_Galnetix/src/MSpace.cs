@@ -222,8 +222,8 @@ public class MSpace : MonoBehaviour
 
 	public void StartAppearAni()
 	{
-		// The appear animation only plays while the game is in the Ready state.
-		if(MGameManager.Instance.m_gameState != MGameManager.GameState.Ready)
+		// The appear animation only plays while the game is in the Init state.
+		if(MGameManager.Instance.m_gameState != MGameManager.GameState.Init)
 		{
 			return;
 		}

@@ -30,7 +30,7 @@ public class MTalkManager : MonoBehaviour
     }
 
 
-    public void ShowHitPoint(MSpace target, int damage, float time)
+    public void ShowHitPoint(MSpace target, int damage, float time = 1f)
     {
         MHitPoint hitPoint = m_hitPointPool.Get();
         if (hitPoint == null)

@@ -1028,7 +1028,7 @@ public class MUnit : MSpace
 		Debug.Log("virtual OnEnterPlayer");
 	}
 
-	public void DecreaseHP(MAttack attack)
+	public void DecreaseHP(MAttack attack = null)
 	{
 		if(attack == null)
 		{
@@ -1102,7 +1102,7 @@ public class MUnit : MSpace
 		}
 	}
 	
-	public virtual void PlayAnimation(string clipName, OnMotionCompleteDelegate onMotionCompleteDelegate, float time = 0.0f)
+	public virtual void PlayAnimation(string clipName, OnMotionCompleteDelegate onMotionCompleteDelegate = null, float time = 0.0f)
 	{
 		Debug.Log("virtual PlayAnimation");
 	}
@@ -1322,7 +1322,7 @@ public class MUnit : MSpace
 	/// <summary>
 	/// A repeat call only resets the remaining time, so one coroutine runs at a time.
 	/// </summary>
-	public virtual void OnDamageEffect(float time)
+	public virtual void OnDamageEffect(float time = 1f)
 	{
 		if(m_isDamageEffect == true)
 		{

@@ -336,7 +336,7 @@ public class MUnitManager : MonoBehaviour
         OnDamageBoss(attack, point);
     }
 
-    public void OnDamage(MAttack attack, Point2D point, bool isPlayer, bool isMonster, bool isBoss)
+    public void OnDamage(MAttack attack, Point2D point, bool isPlayer, bool isMonster = false, bool isBoss = false)
     {
         if (isPlayer)
         {

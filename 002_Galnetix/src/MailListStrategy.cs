@@ -9,15 +9,15 @@ using MVP;
 /// </summary>
 public class MailListStrategy : INetworkStrategy
 {
-    public IObservable<object> TryFetch(params object[] args)
+    public System.IObservable<object> TryFetch(params object[] args)
     {
         return Observable
             .Create<SCMailList>(ob => 
             {
                 return NetworkManager.Instance.MailList(new CSMailList
                                                         {
-                                                            mail_type = MailType.MAIL_ALL,
-                                                            mailbox_type = MailBoxType.MAILBOX_INBOX
+                                                            mail_type = ixtaro.MailType.MT_ALL,
+                                                            mailbox_type = ixtaro.MailBoxType.MBT_ALL
                                                         }
                                                             , x => ob.OnNext(x), e => ob.OnError(e), true);
             })

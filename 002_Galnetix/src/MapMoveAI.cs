@@ -17,7 +17,7 @@ public struct MapMoveAI
 	public ForceMoveAIType m_forceType;
 	MovePath m_path;
 
-	public MapMoveAI( ForceMoveAIType type, List<Point2D> path )
+	public MapMoveAI( ForceMoveAIType type, List<Point2D> path = null )
 	{
 		m_forceType = type;
 

@@ -50,7 +50,7 @@ public class MsdkTestLauncher : MonoBehaviour {
                 Debug.Log("button clicked");
                 // The login call is deferred to the main thread dispatcher instead of running
                 // inside OnGUI.
-                MainThreadDispatcher.Post(()=>
+                MainThreadDispatcher.Post(_=>
                 {
                     Debug.Log("button clicked and passed to main thread");
                     querying = MVP.MonoSingleton<MsdkManager>.Instance.QQLogin(ack =>
@@ -64,12 +64,12 @@ public class MsdkTestLauncher : MonoBehaviour {
                         Debug.LogException(ex);
                         querying = null;
                     });
-                });
+                }, null);
             }
             if (GUILayout.Button("Login To WX", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight)))
             {
                 Debug.Log("button clicked");
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     Debug.Log("button clicked and passed to main thread");
                     querying = MVP.MonoSingleton<MsdkManager>.Instance.WXLogin(ack =>
@@ -82,19 +82,19 @@ public class MsdkTestLauncher : MonoBehaviour {
                         Debug.LogException(ex);
                         querying = null;
                     });
-                });
+                }, null);
             }
         }
         else
         {
             if (GUILayout.Button("Logout", GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight)))
             {
-                MainThreadDispatcher.Post(()=> {
+                MainThreadDispatcher.Post(_=> {
                     // Logout shows through CurrentLoginInfo becoming null, which switches this
                     // view back to the login buttons.
                     MVP.MonoSingleton<MsdkManager>.Instance.Logout();
                     _gameMessage = string.Empty;
-                });
+                }, null);
             }
         }
     }

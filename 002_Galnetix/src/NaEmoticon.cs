@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Valnolix;
 
 /// <summary>
 /// Plays an emoticon animation above a player and deactivates itself when done. The object is

@@ -65,7 +65,7 @@ public class NicknameConfigurePresenter : AnimatorPresenterBase
     /// Completes with the entered text on the first valid OK press, or when the canceller fires.
     /// Either way the popup closes.
     /// </summary>
-    public IObservable<string> ObserveGetNicknameAndBeingClosed(CancellationToken canceller = null)
+    public IObservable<string> ObserveGetNicknameAndBeingClosed(System.Threading.CancellationToken canceller = default)
     {
         return okayButton.OnClickAsObservable()
             .Select(_ =>

@@ -41,10 +41,10 @@ public class PVPDummyStarter : MonoBehaviour {
             // A slot counts as ready only when both ready and readySpecified are true.
             if (GUILayout.Button((selfSlot.ready.Value && selfSlot.readySpecified.Value) ? "Make Not Ready" : "Ready", GUILayout.Height(50)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     MonoSingleton<NetworkManager>.Instance.PVPToggleMatchReady(new CSToggleMatchReady(), null, null, false);
-                });
+                }, null);
             }
         }
 
@@ -52,10 +52,10 @@ public class PVPDummyStarter : MonoBehaviour {
         // that case.
         if (GUILayout.Button(ReactiveMatchSlotInfoController.IsShopping(selfSlot) ? "Disable Shopping" : "Enable Shopping", GUILayout.Height(50)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 MonoSingleton<NetworkManager>.Instance.PVPToggleMatchShopping(new CSToggleMatchShopping(), null, null, true);
-            });
+            }, null);
         }
 
         // Gacha ids are shown only once the user status record has been loaded.
@@ -69,7 +69,7 @@ public class PVPDummyStarter : MonoBehaviour {
         {
             if (GUILayout.Button("Gacha Active Item", GUILayout.Height(50)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     MonoSingleton<NetworkManager>.Instance.GachaShopBuy(new CSGachaShopBuy { active = true, mode=Galnetix.ShopMaster.ShopType.ladder.ToString() }, 
                         (ack)=>
@@ -82,11 +82,11 @@ public class PVPDummyStarter : MonoBehaviour {
                             Debug.LogException(ex);
                         },
                         true);
-                });
+                }, null);
             }
             if (GUILayout.Button("Gacha Buff Item", GUILayout.Height(50)))
             {
-                MainThreadDispatcher.Post(() =>
+                MainThreadDispatcher.Post(_ =>
                 {
                     MonoSingleton<NetworkManager>.Instance.GachaShopBuy(new CSGachaShopBuy { active = false, mode=Galnetix.ShopMaster.ShopType.ladder.ToString() }, 
                         (ack)=>
@@ -99,7 +99,7 @@ public class PVPDummyStarter : MonoBehaviour {
                             Debug.LogException(ex);
                         },
                         true);
-                });
+                }, null);
             }
         }
 
@@ -155,10 +155,10 @@ public class PVPDummyStarter : MonoBehaviour {
             {
                 if (GUILayout.Button(slot.locked.Value == false ? "Lock" : "Unlock", GUILayout.Height(50)))
                 {
-                    MainThreadDispatcher.Post(() =>
+                    MainThreadDispatcher.Post(_ =>
                     {
                         MonoSingleton<NetworkManager>.Instance.PVPToggleMatchSlotAsync(new CSToggleMatchSlot { slot = (uint)slotIndex }).Subscribe();
-                    });
+                    }, null);
                 }
             }
 
@@ -168,10 +168,10 @@ public class PVPDummyStarter : MonoBehaviour {
         // IsLeader is called with the self slot, which may be null when no self slot was found.
         if (ReactiveMatchSlotInfoController.IsLeader(selfSlot) && GUILayout.Button("Start", GUILayout.Height(50)))
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 MonoSingleton<NetworkManager>.Instance.PVPMatchStart(new CSMatchStart(), null, null, true);
-            });
+            }, null);
         }
 
         if (GUILayout.Button("Quit", GUILayout.Height(50)))
@@ -192,8 +192,8 @@ public class PVPDummyStarter : MonoBehaviour {
         MonoSingleton<NetworkManager>.Instance.loginId = GUILayout.TextField(MonoSingleton<NetworkManager>.Instance.loginId, GUILayout.Height(100));
         if (GUILayout.Button("Quick Match start", GUILayout.Height(50)))
         {
-            MainThreadDispatcher.Post(()=> {
-            });
+            MainThreadDispatcher.Post(_=> {
+            }, null);
         }
     }
 

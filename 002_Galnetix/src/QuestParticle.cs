@@ -1,6 +1,4 @@
 using UnityEngine;
-using GalvaTor.Network.Packet;
-using NaInput;
 
 public class QuestParticle : MonoBehaviour 
 {

@@ -9,7 +9,7 @@ public static class ReactiveMapperTools
     /// src does not have. Keys are removed after the loop so dst is not changed while it is
     /// enumerated.
     /// </summary>
-    public static void MapDictionary<TKey, TValue>(IDictionary<TKey, TValue> src, IDictionary<TKey, TValue> dst)
+    public static void MapDictionary<TKey, TValue>(this IDictionary<TKey, TValue> src, IDictionary<TKey, TValue> dst)
     {
         foreach (var kv in src)
         {
@@ -34,7 +34,7 @@ public static class ReactiveMapperTools
     /// Values are updated in place with Map, so existing reactive instances are kept. A new
     /// instance is created only for a new key, which requires a public parameterless constructor.
     /// </summary>
-    public static void MapDictionary<TKey, TValue, TDstValue>(IDictionary<TKey, TValue> src, IDictionary<TKey, TDstValue> dst) where TDstValue : IReactiveMapper<TValue>
+    public static void MapDictionary<TKey, TValue, TDstValue>(this IDictionary<TKey, TValue> src, IDictionary<TKey, TDstValue> dst) where TDstValue : IReactiveMapper<TValue>
     {
         foreach (var kv in src)
         {

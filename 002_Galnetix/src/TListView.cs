@@ -53,7 +53,7 @@ public class TListView : MonoBehaviour {
 
     public RectOffset m_Padding;		//아이템간 간의 패딩을 설정하는 클래스
     public Vector2 m_Spacing;							//아이템간 간의 스페이스를 설정하는 클래스
-    public Define.Axis m_Axis;							//대상
+    public GalvaTor.Define.Axis m_Axis;							//대상
     public int m_Axis_Number;	                    //대상		
 
 
@@ -144,11 +144,11 @@ public class TListView : MonoBehaviour {
         for (int i = 0; i < m_ItemPrefabs.Length; i++)
         {
             m_itemSizes[i] = m_ItemPrefabs[i].GetComponent<RectTransform>().sizeDelta;
-            if (m_Axis == Define.Axis.Horizontal)
+            if (m_Axis == GalvaTor.Define.Axis.Horizontal)
             {
                 m_itemSizes[i].y = 0;
             }
-            if (m_Axis == Define.Axis.Vertical)
+            if (m_Axis == GalvaTor.Define.Axis.Vertical)
             {
                 m_itemSizes[i].x = 0;
             }
@@ -240,11 +240,11 @@ public class TListView : MonoBehaviour {
         Vector2 itemSize = new Vector2(0, 0);
         switch (m_Axis)
         {
-            case Define.Axis.Horizontal:
+            case GalvaTor.Define.Axis.Horizontal:
                 Vector2 size = item.m_RectTransform.sizeDelta;
                 itemSize.x = size.x;
                 break;
-            case Define.Axis.Vertical:
+            case GalvaTor.Define.Axis.Vertical:
                 itemSize.y = item.m_RectTransform.sizeDelta.y;
                 break;
         }
@@ -253,11 +253,11 @@ public class TListView : MonoBehaviour {
 
     public void SetContentAnchoredPosition(Vector2 position)
     {
-        if(m_Axis == Define.Axis.Horizontal)
+        if(m_Axis == GalvaTor.Define.Axis.Horizontal)
         {
             position.y = 0;
         }
-        else if (m_Axis == Define.Axis.Vertical)    
+        else if (m_Axis == GalvaTor.Define.Axis.Vertical)    
         {
             position.x = 0;
         }

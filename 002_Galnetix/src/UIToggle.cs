@@ -113,12 +113,12 @@ public class UIToggle : MonoBehaviour, IPointerClickHandler, IPointerDownHandler
         }
     }
 
-    public IObservable<bool> OnValueChangedAsObservable() {
+    public System.IObservable<bool> OnValueChangedAsObservable() {
         // ReactiveProperty replays its current value to each new subscriber.
         return _isOn;
     }
 
-    public IObservable<Unit> OnClickAsObservable()
+    public System.IObservable<Unit> OnClickAsObservable()
     {
         return _onClickSubject;
     }

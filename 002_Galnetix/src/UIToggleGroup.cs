@@ -91,7 +91,7 @@ public class UIToggleGroup : MonoBehaviour
         }
     }
 
-    public IObservable<UIToggle> ObserveToggleChanged()
+    public System.IObservable<UIToggle> ObserveToggleChanged()
     {
         return _propToggleFocus;
     }

@@ -206,7 +206,7 @@ public class UITutorial : MonoBehaviour
     }
 
     public System.IObservable<bool> ObserveConfirm(string message,
-            UniRx.CancellationToken canceller = null, string confirmButtonText = null, string denyButtonText = null)
+            System.Threading.CancellationToken canceller = default, string confirmButtonText = null, string denyButtonText = null)
     {
         // Whatever button text callers pass is replaced here; the buttons always use the localized
         // OK and Cancel labels.
@@ -1100,7 +1100,7 @@ public class UITutorial : MonoBehaviour
 
         else
         {
-            yield return MVP.Singleton<MVP.SceneManager>.Instance.LoadLevelAsync<AnonymousScene>(new SceneArgs(SceneName), showLoading: true).StartAsCoroutine();
+            yield return MVP.Singleton<MVP.SceneManager>.Instance.LoadLevelAsync<AnonymousScene>(new SceneArgs(SceneName)).StartAsCoroutine();
         }
 
         if (onfinishDelegate != null)
@@ -2464,7 +2464,7 @@ public class UITutorial : MonoBehaviour
 
                 if (item.count == 2
                     && item.is_ffa == true
-                    && item.mode == ixtaro.MatchMode.LADDER)
+                    && item.mode == ixtaro.MatchMode.MM_LADDER)
                 {
                     // mode_idx is offset by one from the match_modes index. It stays -1 when no
                     // 2-player free-for-all ladder mode exists, and the logged error does not stop
@@ -2497,7 +2497,7 @@ public class UITutorial : MonoBehaviour
 
                 if (item.count == 2
                     && item.is_ffa == true
-                    && item.mode == ixtaro.MatchMode.LADDER)
+                    && item.mode == ixtaro.MatchMode.MM_LADDER)
                 {
                     // This uses the same lookup as the step above. It runs again because it is a
                     // separate step that rereads the model.
@@ -2559,7 +2559,7 @@ public class UITutorial : MonoBehaviour
             // server. Slots 0 and 1 are the player and the scripted enemy, and slots 2 and 3 are
             // locked.
             MVP.Singleton<MVP.ModelManager>.Instance.PVPRoomMatchInfo.Value.stage_id = 5000040;
-            MVP.Singleton<MVP.ModelManager>.Instance.PVPRoomMatchInfo.Value.type.Value = ixtaro.MatchType.LADDER;
+            MVP.Singleton<MVP.ModelManager>.Instance.PVPRoomMatchInfo.Value.type.Value = ixtaro.MatchType.MT_INDIVIDUAL_2;
 
             // Four slots are added before the loop, because the loop writes slots[0] to slots[3]
             // by index.

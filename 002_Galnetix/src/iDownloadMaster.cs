@@ -56,7 +56,7 @@ public class iDownloadMaster : MonoBehaviour
 		DownloadTable = new Dictionary<string, iDownload_AssetBundle>();
 		assetsVersionTable = gameObject.AddComponent (typeof(AssetsVersionTable)) as AssetsVersionTable;
 		// In offline mode the version table is read from streaming assets instead of the server.
-		if ((int)WWWPATH.Instance.wwwMODE == (int)WWWPATH.WWWMODE.OFFLINE) {
+		if ((int)WWWPATH.Instance.wwwMODE == (int)WWWPATH.WWW_MODE.FTP_OFF) {
 			assetsVersionTable.path_type = XML_Hader.PATH_TYPE.STREAMING;
 		}
 		

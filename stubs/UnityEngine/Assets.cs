@@ -66,7 +66,7 @@ namespace UnityEngine
             if (type == typeof(TextAsset)) return null;
             if (type == typeof(Object) && file == null) return null;
 
-            string key = path + "|" + (typeof(Component).IsAssignableFrom(type) || type == typeof(Object) ? "GameObject" : type.FullName);
+            string key = path + "|" + (typeof(Component).IsAssignableFrom(type) || type == typeof(Object) || type == typeof(GameObject) ? "GameObject" : type.FullName);
             s_Cache.TryGetValue(key, out Object cached);
             if (!Object.IsAlive(cached)) cached = s_Cache[key] = Placeholder(name, type);
             if (cached is GameObject go && typeof(Component).IsAssignableFrom(type))
@@ -254,7 +254,7 @@ namespace UnityEngine
         float m_PixelsPerUnit = 100f;
         Vector4 m_Border;
 
-        internal Sprite() { }
+        public Sprite() { }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
@@ -344,6 +344,10 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Properties[name] = value;
         public int GetInt(string name) => Get(name, 0);
         public void SetInt(string name, int value) => m_Properties[name] = value;
+        public void CopyPropertiesFromMaterial(Material mat)
+        {
+            foreach (var kv in mat.m_Properties) m_Properties[kv.Key] = kv.Value;
+        }
         public Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetTexture(string name, Texture value) => m_Properties[name] = value;
         public Vector4 GetVector(string name) => Get(name, Vector4.zero);

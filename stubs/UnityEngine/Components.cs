@@ -135,18 +135,16 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal int m_Name;
-        internal int m_Tag;
         internal float m_NormalizedTime;
-        internal float m_Length;
 
         public bool IsName(string name) => Animator.StringToHash(name) == m_Name || Animator.StringToHash(name.Substring(name.LastIndexOf('.') + 1)) == m_Name;
-        public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
+        public bool IsTag(string tag) => false;
         public int fullPathHash => m_Name;
         [Obsolete] public int nameHash => m_Name;
         public int shortNameHash => m_Name;
-        public int tagHash => m_Tag;
+        public int tagHash => 0;
         public float normalizedTime => m_NormalizedTime;
-        public float length => m_Length;
+        public float length => 0f;
         public float speed => 1f;
         public bool loop => false;
     }
@@ -326,6 +324,15 @@ namespace UnityEngine
         }
     }
 
+    public sealed class EdgeCollider2D : Collider2D
+    {
+        public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
+        public float edgeRadius { get; set; }
+        public int pointCount => points.Length;
+        internal override Vector2 LocalSize =>
+            points.Length == 0 ? Vector2.zero : new Vector2(points.Max(p => p.x) - points.Min(p => p.x), points.Max(p => p.y) - points.Min(p => p.y));
+    }
+
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
     public sealed class Rigidbody2D : Component
@@ -424,5 +431,38 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
+    }
+}
+
+namespace UnityEngine.Video
+{
+    public sealed class VideoClip : Object
+    {
+        public double length { get; set; }
+    }
+
+    /// <summary>Plays no picture: holds its clip and state.</summary>
+    public sealed class VideoPlayer : Behaviour
+    {
+        public VideoClip clip { get; set; }
+        public string url { get; set; }
+        public bool isLooping { get; set; }
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Pause() => isPlaying = false;
+        public void Stop() => isPlaying = false;
+    }
+}
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult { Ok = 0, NotInitialized = 1, AnalyticsDisabled = 2 }
+
+    /// <summary>No analytics service: events are dropped.</summary>
+    public static class Analytics
+    {
+        public static bool enabled { get; set; }
+        public static AnalyticsResult CustomEvent(string customEventName) => AnalyticsResult.AnalyticsDisabled;
+        public static AnalyticsResult CustomEvent(string customEventName, System.Collections.Generic.IDictionary<string, object> eventData) => AnalyticsResult.AnalyticsDisabled;
     }
 }

@@ -408,7 +408,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || !Serializable(f.FieldType)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !Serializable(f.FieldType)) continue;
                     if (!(t.Assembly == engine || f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
                 }
@@ -421,7 +421,7 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsPointer) return false;
             if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
-            return t.IsSerializable || (t.IsValueType && t.Assembly == typeof(Object).Assembly);
+            return t.IsDefined(typeof(SerializableAttribute), false) || (t.IsValueType && t.Assembly == typeof(Object).Assembly);
         }
 
         static object CopyValue(object v, Dictionary<object, object> map, int depth)

@@ -250,6 +250,7 @@ namespace UnityEngine.EventSystems
 
     public abstract class BaseInputModule : UIBehaviour { }
     public class StandaloneInputModule : BaseInputModule { }
+    public class TouchInputModule : BaseInputModule { }
     public abstract class BaseRaycaster : UIBehaviour { }
 
     public static class ExecuteEvents

@@ -846,4 +846,81 @@ namespace UnityEngine
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
     }
+
+    /// <summary>A 4x4 matrix, row by row (m[row, column]), applied to column vectors.</summary>
+    [Serializable]
+    public struct Matrix4x4
+    {
+        public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+
+        public float this[int row, int column]
+        {
+            get
+            {
+                switch (row * 4 + column)
+                {
+                    case 0: return m00; case 1: return m01; case 2: return m02; case 3: return m03;
+                    case 4: return m10; case 5: return m11; case 6: return m12; case 7: return m13;
+                    case 8: return m20; case 9: return m21; case 10: return m22; case 11: return m23;
+                    case 12: return m30; case 13: return m31; case 14: return m32; case 15: return m33;
+                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
+                }
+            }
+            set
+            {
+                switch (row * 4 + column)
+                {
+                    case 0: m00 = value; break; case 1: m01 = value; break; case 2: m02 = value; break; case 3: m03 = value; break;
+                    case 4: m10 = value; break; case 5: m11 = value; break; case 6: m12 = value; break; case 7: m13 = value; break;
+                    case 8: m20 = value; break; case 9: m21 = value; break; case 10: m22 = value; break; case 11: m23 = value; break;
+                    case 12: m30 = value; break; case 13: m31 = value; break; case 14: m32 = value; break; case 15: m33 = value; break;
+                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
+                }
+            }
+        }
+
+        public static Matrix4x4 zero => default;
+        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
+
+        public static Matrix4x4 Scale(Vector3 v) => new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1f };
+        public static Matrix4x4 Translate(Vector3 v)
+        {
+            Matrix4x4 m = identity;
+            m.m03 = v.x; m.m13 = v.y; m.m23 = v.z;
+            return m;
+        }
+        public static Matrix4x4 Rotate(Quaternion q)
+        {
+            Matrix4x4 m = identity;
+            Vector3 x = q * Vector3.right, y = q * Vector3.up, z = q * Vector3.forward;
+            m.m00 = x.x; m.m10 = x.y; m.m20 = x.z;
+            m.m01 = y.x; m.m11 = y.y; m.m21 = y.z;
+            m.m02 = z.x; m.m12 = z.y; m.m22 = z.z;
+            return m;
+        }
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => Translate(pos) * Rotate(q) * Scale(s);
+
+        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+        {
+            var r = new Matrix4x4();
+            for (int i = 0; i < 4; i++)
+                for (int j = 0; j < 4; j++)
+                {
+                    float sum = 0f;
+                    for (int k = 0; k < 4; k++) sum += a[i, k] * b[k, j];
+                    r[i, j] = sum;
+                }
+            return r;
+        }
+        public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
+            m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
+        public Vector3 MultiplyPoint(Vector3 p)
+        {
+            Vector3 v = MultiplyPoint3x4(p);
+            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
+            return w == 0f || w == 1f ? v : v / w;
+        }
+        public Vector3 MultiplyVector(Vector3 v) => new Vector3(
+            m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
+    }
 }

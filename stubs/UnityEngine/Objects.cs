@@ -163,7 +163,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
-            if (!isActiveAndEnabled && !(IsAlive(m_GameObject) && m_GameObject.activeInHierarchy))
+            if (!IsAlive(m_GameObject) || !m_GameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;

@@ -104,12 +104,10 @@ namespace UnityEngine
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public delegate void LowMemoryCallback();
 
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
         public static event Action quitting;
-        public static event LowMemoryCallback lowMemory;
 
         [Obsolete] public static void RegisterLogCallback(LogCallback handler) { logMessageReceived += handler; }
 
@@ -172,6 +170,26 @@ namespace UnityEngine
         internal static void RaiseQuitting() => quitting?.Invoke();
     }
 
+    /// <summary>Memory figures from the .NET runtime's garbage collector.</summary>
+    public static class Profiler
+    {
+        public static long GetMonoHeapSize() => GC.GetGCMemoryInfo().HeapSizeBytes;
+        public static long GetMonoUsedSize() => GC.GetTotalMemory(false);
+        public static long GetTotalAllocatedMemory() => GC.GetTotalMemory(false);
+        public static long GetTotalReservedMemory() => Environment.WorkingSet;
+        public static long GetTotalUnusedReservedMemory() => Math.Max(0, Environment.WorkingSet - GC.GetTotalMemory(false));
+        public static int GetRuntimeMemorySize(Object o) => 0;
+        public static void BeginSample(string name) { }
+        public static void EndSample() { }
+    }
+
+    /// <summary>The downloaded-bundle cache: WWW keeps none, so there is nothing to clean.</summary>
+    public static class Caching
+    {
+        public static bool ready => true;
+        public static bool CleanCache() => true;
+    }
+
     // ---- attributes ----------------------------------------------------------------------------------------------
 
     public class PropertyAttribute : Attribute { }
@@ -179,7 +197,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class HideInInspector : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -187,43 +205,6 @@ namespace UnityEngine
     {
         public readonly string tooltip;
         public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : PropertyAttribute
-    {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : PropertyAttribute
-    {
-        public readonly float height;
-        public SpaceAttribute() { height = 8f; }
-        public SpaceAttribute(float height) { this.height = height; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min;
-        public readonly float max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : PropertyAttribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class MultilineAttribute : PropertyAttribute
-    {
-        public MultilineAttribute() { }
-        public MultilineAttribute(int lines) { }
     }
 
     /// <summary>AddComponent adds the named components first when the object lacks them.</summary>
@@ -247,22 +228,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteAlways : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-        public AddComponentMenu(string menuName, int order) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName) { }
-    }
-
     [AttributeUsage(AttributeTargets.Method)]
     public class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
@@ -271,27 +236,35 @@ namespace UnityEngine
         public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute
-    {
-        public string menuName { get; set; }
-        public string fileName { get; set; }
-        public int order { get; set; }
-    }
 }
 
-namespace UnityEngine.Serialization
+namespace UnityEngine.Assertions
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
+    public class AssertionException : Exception
     {
-        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-        public string oldName { get; }
+        public AssertionException(string message, string userMessage) : base(userMessage == null ? message : message + "\n" + userMessage) { }
     }
-}
 
-namespace UnityEngine.Scripting
-{
-    [AttributeUsage(AttributeTargets.All)]
-    public class PreserveAttribute : Attribute { }
+    /// <summary>Assertions that throw AssertionException when they fail.</summary>
+    public static class Assert
+    {
+        public static bool raiseExceptions = true;
+        static void Fail(string message, string userMessage)
+        {
+            if (raiseExceptions) throw new AssertionException(message, userMessage);
+            Debug.LogAssertion(message + (userMessage == null ? "" : "\n" + userMessage));
+        }
+        public static void IsTrue(bool condition, string message = null) { if (!condition) Fail("Value was False", message); }
+        public static void IsFalse(bool condition, string message = null) { if (condition) Fail("Value was True", message); }
+        public static void IsNull(object value, string message = null) { if (!(value == null || value is Object o && o == null)) Fail("Value was not Null", message); }
+        public static void IsNotNull(object value, string message = null) { if (value == null || value is Object o && o == null) Fail("Value was Null", message); }
+        public static void AreEqual<T>(T expected, T actual, string message = null)
+        {
+            if (!System.Collections.Generic.EqualityComparer<T>.Default.Equals(expected, actual)) Fail("Values are not equal. Expected: " + expected + " Actual: " + actual, message);
+        }
+        public static void AreNotEqual<T>(T expected, T actual, string message = null)
+        {
+            if (System.Collections.Generic.EqualityComparer<T>.Default.Equals(expected, actual)) Fail("Values are equal: " + actual, message);
+        }
+    }
 }

@@ -58,6 +58,7 @@ namespace UnityEngine.SceneManagement
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> s_Pending = new List<(string, LoadSceneMode, AsyncOperation)>();
         static int s_NextHandle = 1;
         static SceneData s_Active;
+        static readonly SceneData s_Bootstrap;
         static readonly SceneData s_DontDestroy = Add("DontDestroyOnLoad", -1);
 
         /// <summary>The build's scene names by build index; names loaded that it lacks are appended.</summary>
@@ -69,7 +70,7 @@ namespace UnityEngine.SceneManagement
 
         static SceneManager()
         {
-            s_Active = Add("", -1);
+            s_Active = s_Bootstrap = Add("", -1);
         }
 
         static SceneData Add(string name, int buildIndex)
@@ -162,11 +163,16 @@ namespace UnityEngine.SceneManagement
         static void Load(string name, LoadSceneMode mode)
         {
             if (!BuildScenes.Contains(name)) BuildScenes.Add(name);
+            // What was made before the first load (by BeforeSceneLoad methods) goes into the first scene.
+            var early = s_Bootstrap.Loaded ? s_Bootstrap.Roots.ToList() : new List<Transform>();
+            s_Bootstrap.Roots.Clear();
             if (mode == LoadSceneMode.Single)
                 foreach (SceneData d in s_Scenes.Values.Where(d => d.Loaded && d != s_DontDestroy).ToArray()) Unload(d);
             Scene old = GetActiveScene();
             SceneData loaded = Add(name, BuildScenes.IndexOf(name));
             Scene scene = new Scene { m_Handle = loaded.Handle };
+            foreach (Transform root in early) { root.gameObject.m_Scene = scene; loaded.Roots.Add(root); }
+            s_Bootstrap.Loaded = false;
             if (mode == LoadSceneMode.Single || s_Active == null || !s_Active.Loaded)
             {
                 s_Active = loaded;

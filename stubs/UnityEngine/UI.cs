@@ -85,6 +85,35 @@ namespace UnityEngine
         };
     }
 
+    public struct UICharInfo
+    {
+        public Vector2 cursorPos;
+        public float charWidth;
+    }
+
+    /// <summary>Lays text out as the UI's estimate does: each character half the font size wide.</summary>
+    public class TextGenerator
+    {
+        readonly Func<string> m_Text;
+        readonly Func<int> m_FontSize;
+        internal TextGenerator(Func<string> text, Func<int> fontSize) { m_Text = text; m_FontSize = fontSize; }
+        public TextGenerator() : this(() => "", () => 14) { }
+        public int characterCount => (m_Text() ?? "").Length;
+        public UICharInfo[] GetCharactersArray()
+        {
+            string text = m_Text() ?? "";
+            float width = m_FontSize() * 0.5f, x = 0f;
+            var chars = new UICharInfo[text.Length];
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (text[i] == '\n') { chars[i] = new UICharInfo { cursorPos = new Vector2(x, 0f) }; x = 0f; continue; }
+                chars[i] = new UICharInfo { cursorPos = new Vector2(x, 0f), charWidth = width };
+                x += width;
+            }
+            return chars;
+        }
+    }
+
     public static class RectTransformUtility
     {
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) =>
@@ -282,6 +311,8 @@ namespace UnityEngine.UI
         public float lineSpacing { get; set; } = 1f;
         public float pixelsPerUnit => 1f;
         public override Texture mainTexture => font?.material?.mainTexture;
+        public TextGenerator cachedTextGenerator => new TextGenerator(() => m_Text, () => m_FontSize);
+        public TextGenerator cachedTextGeneratorForLayout => cachedTextGenerator;
 
         /// <summary>Estimates: half the font size per character, one font size per line.</summary>
         public virtual float preferredWidth => (m_Text ?? "").Split('\n').Select(l => l.Length).DefaultIfEmpty(0).Max() * m_FontSize * 0.5f;
@@ -832,7 +863,7 @@ namespace UnityEngine.UI
         public virtual int layoutPriority => -1;
         public virtual void SetLayoutHorizontal() { }
         public virtual void SetLayoutVertical() { }
-        protected void SetContentAnchoredPosition(Vector2 position)
+        protected virtual void SetContentAnchoredPosition(Vector2 position)
         {
             if (!m_Horizontal) position.x = m_Content.anchoredPosition.x;
             if (!m_Vertical) position.y = m_Content.anchoredPosition.y;

@@ -163,6 +163,9 @@ namespace UnityEngine
         public string[] GetAllAssetNames() => new string[0];
         public T LoadAsset<T>(string name) where T : Object => null;
         public Object LoadAsset(string name, Type type) => null;
+        public Object[] LoadAllAssets() => new Object[0];
+        public Object[] LoadAllAssets(Type type) => new Object[0];
+        public T[] LoadAllAssets<T>() where T : Object => new T[0];
         public void Unload(bool unloadAllLoadedObjects) => Destroy(this);
     }
 

@@ -33,6 +33,21 @@ namespace ixtaro
             get { return _ranks; }
         }
 
+        private int? _total_player_count;
+        [global::ProtoBuf.ProtoMember(4, IsRequired = false, Name=@"total_player_count", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int total_player_count
+        {
+            get { return _total_player_count ?? default(int); }
+            set { _total_player_count = value; }
+        }
+        [global::System.Xml.Serialization.XmlIgnore]
+        [global::System.ComponentModel.Browsable(false)]
+        public bool total_player_countSpecified
+        {
+            get { return _total_player_count != null; }
+            set { if (value == (_total_player_count == null)) _total_player_count = value ? this.total_player_count : (int?)null; }
+        }
+
         private global::ProtoBuf.IExtension extensionObject;
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
             => global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing);

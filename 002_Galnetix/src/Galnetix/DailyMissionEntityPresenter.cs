@@ -18,12 +18,12 @@ namespace Galnetix
     /// </summary>
     public class DailyMissionEntityGridController : PoolingGrid<DailyMissionEntityPresenter>
     {
-        public override IObservable<DailyMissionEntityPresenter> PopEntityAsync()
+        public override System.IObservable<DailyMissionEntityPresenter> PopEntityAsync()
         {
             return UIManager.Instance.GetAsync<DailyMissionEntityPresenter>(UIManager.UILayer.GROUND);
         }
 
-        public override IObservable<MonoPresenter> PushEntity(DailyMissionEntityPresenter entity)
+        public override System.IObservable<MonoPresenter> PushEntity(DailyMissionEntityPresenter entity)
         {
             return UIManager.Instance.RemoveAsync(entity, true, false);
         }

@@ -12,7 +12,7 @@ using ixtaro;
 
 namespace Galnetix
 {
-    public class EquipItemDirectPopUpPresenter : UIPresenter, ILayoutClosableHandler
+    public class EquipItemDirectPopUpPresenter : UIPresenter, MVP.ILayoutClosableHandler
     {
         public GameObject[] cardList = new GameObject[10];
         public GameObject[] cardDirectList = new GameObject[10];
@@ -347,7 +347,7 @@ namespace Galnetix
             // Buttons are dropped while the confirm dialog is open to block double purchases; both
             // outcomes resubscribe afterwards.
             this._unsubscribeButtons();
-            MVP.MonoSingleton<UIManager>.Instance.ObserveConfirm(I18N.Get("SHOP:WOULD_YOU_RETRY_SAME_GACHA?"), null, null, null).Subscribe(isAccepted => {
+            MVP.MonoSingleton<UIManager>.Instance.ObserveConfirm(I18N.Get("SHOP:WOULD_YOU_RETRY_SAME_GACHA?"), default, null, null).Subscribe(isAccepted => {
                     if (isAccepted == true) {
                         var _req = new CSShopBuy();
                         _req.id = id_back;
@@ -360,13 +360,13 @@ namespace Galnetix
                         }, ex =>
                         {
                             SoundManager.Instance.PlaySound("ef_032");
-                            MVP.MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString()), null, null).Subscribe();
+                            MVP.MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString()), default, null).Subscribe();
                         }, true );
                     }
                     // Runs right after the request is sent, not after the response, so buttons
                     // come back before the new cards arrive.
                     this.SetEventListner();
-                }, ex => { SoundManager.Instance.PlaySound("ef_032"); MVP.MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString()), null, null).Subscribe(); this.SetEventListner();});
+                }, ex => { SoundManager.Instance.PlaySound("ef_032"); MVP.MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString()), default, null).Subscribe(); this.SetEventListner();});
         }
 
         private int GetCardOrderValue(int num)

@@ -11,14 +11,14 @@ namespace Galnetix
     {
         public FriendEntityPresenter.EntityViewMode EntityMode { get; set; }
 
-        public override IObservable<FriendEntityPresenter> PopEntityAsync()
+        public override System.IObservable<FriendEntityPresenter> PopEntityAsync()
         {
             // The mode is applied as each entry arrives, so set EntityMode before entries are
             // requested.
             return MonoSingleton<UIManager>.Instance.GetAsync<FriendEntityPresenter>(UIManager.UILayer.GROUND).Do(p => p.mode.Value = EntityMode);
         }
 
-        public override IObservable<MonoPresenter> PushEntity(FriendEntityPresenter entity)
+        public override System.IObservable<MonoPresenter> PushEntity(FriendEntityPresenter entity)
         {
             return MonoSingleton<UIManager>.Instance.RemoveAsync(entity, true, false);
         }

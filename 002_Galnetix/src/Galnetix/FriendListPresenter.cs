@@ -13,7 +13,7 @@ namespace Galnetix {
 	/// fetched and bound on the first open only.
 	/// </summary>
 	[RequireComponent(typeof(FriendEntityGridController))]
-	[RequirePresenter(typeof(FriendEntityPresenter), order: 10)]
+	[RequirePresenter(typeof(FriendEntityPresenter))]
 	public class FriendListPresenter : UIPresenter {
 
 		FriendEntityGridController _gridController; // Y座標制御のためのグリッド管理クラス

@@ -11,8 +11,8 @@ using UniRx.Triggers;
 using TMPro;
 
 namespace Galnetix {
-	[RequirePresenter(typeof(FriendQQEntityPresenter), order: 10)]
-	[RequirePresenter(typeof(FriendEntityPresenter), order: 20)]
+	[RequirePresenter(typeof(FriendQQEntityPresenter))]
+	[RequirePresenter(typeof(FriendEntityPresenter))]
 	public class FriendsPresenter : AnimatorPresenterBase, ILayoutBeforeDeployHandler {
 #region AttachingUI / BindingWidget
 

@@ -683,13 +683,13 @@ namespace Galnetix
 			switch (type)
 			{
 				case ItemType.sha:
-					return SlotType.sya;
+					return SlotType.ST_SHA;
 				case ItemType.bubble:
-					return SlotType.bubble;
+					return SlotType.ST_BUBBLE;
 				case ItemType.wing:
-					return SlotType.wing;
+					return SlotType.ST_WING;
 				case ItemType.hat:
-					return SlotType.hat;
+					return SlotType.ST_HAT;
 				default:
 					return default(SlotType);
 			}

@@ -45,12 +45,12 @@ namespace Galnetix
             if (Singleton<ModelManager>.Instance.UserStatusRecord.inventory_capacity.Value >= 300)
             {
                 SoundManager.Instance.PlaySound("ef_001");
-                MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get("INVENTORY:SLOTISIZE_EXCESS"),null, null).Subscribe();
+                MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get("INVENTORY:SLOTISIZE_EXCESS"),default, null).Subscribe();
             }
             else if (Singleton<ModelManager>.Instance.UserStatusRecord.cash.Value < 10)
             {
                 SoundManager.Instance.PlaySound("ef_001");
-                MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get("NOT_ENOUGH_CASH"), null, null).Subscribe();
+                MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get("NOT_ENOUGH_CASH"), default, null).Subscribe();
             }
             else
             {
@@ -73,7 +73,7 @@ namespace Galnetix
                         SoundManager.Instance.PlaySound("ef_032");
                         // The exception message is used as a localization key.
                         MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString())      
-                                    , null, null).Subscribe();
+                                    , default, null).Subscribe();
                     },
                     true
                     );

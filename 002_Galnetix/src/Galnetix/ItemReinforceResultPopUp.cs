@@ -155,7 +155,7 @@ namespace Galnetix
                 // flow.
                 if (this.record.item_level.ToString() == "5") //lv5 일때 강화하려고 하면.
                 {
-                    UIManager.Instance.ObserveNotificationAccepted("아이템 강화가 최대치에 도달하여 더 이상 강화할 수 없습니다!", null, null).Subscribe();
+                    UIManager.Instance.ObserveNotificationAccepted("아이템 강화가 최대치에 도달하여 더 이상 강화할 수 없습니다!", default, null).Subscribe();
                     Destroy(transform.parent.gameObject);
                 }
                 Destroy(gameObject);

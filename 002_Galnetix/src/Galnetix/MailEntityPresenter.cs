@@ -112,7 +112,7 @@ namespace Galnetix
                 Debug.LogError(ex);
                 // The error message is used as a localisation key for the window text.
                 UIPresenter.UI.MessageWindow(I18N.Get(ex.Message), null, null);
-            }, null);
+            }, default);
         }
 
         public override void OnEntityChanged(int index)

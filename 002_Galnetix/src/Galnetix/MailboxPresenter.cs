@@ -14,7 +14,7 @@ namespace Galnetix
     /// Mail entries are opened by this presenter as non-stacking children; OnLayoutClose truncates
     /// all of them one frame after the mailbox closes.
     /// </summary>
-    [RequirePresenter(typeof(MailEntityPresenter), orderInLayer: 10, stacking: false)]
+    [RequirePresenter(typeof(MailEntityPresenter))]
     public class MailboxPresenter : AnimatorPresenterBase<LobbyScene>, ILayoutBeforeDeployHandler
     {
         [Watch][TransformPath("AniRoot/TabButtons")] public UIToggleGroup mailboxToggleGroup;

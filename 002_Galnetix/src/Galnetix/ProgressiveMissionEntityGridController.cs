@@ -10,12 +10,12 @@ namespace Galnetix
 	/// </summary>
 	public class ProgressiveMissionEntityGridController : PoolingGrid<ProgressiveMissionEntityPresenter>
 	{
-		public override IObservable<ProgressiveMissionEntityPresenter> PopEntityAsync()
+		public override System.IObservable<ProgressiveMissionEntityPresenter> PopEntityAsync()
 		{
 			return MonoSingleton<UIManager>.Instance.GetAsync<ProgressiveMissionEntityPresenter>(UIManager.UILayer.GROUND);
 		}
 
-		public override IObservable<MonoPresenter> PushEntity(ProgressiveMissionEntityPresenter entity)
+		public override System.IObservable<MonoPresenter> PushEntity(ProgressiveMissionEntityPresenter entity)
 		{
 			return MonoSingleton<UIManager>.Instance.RemoveAsync(entity, true, false);
 		}

@@ -119,7 +119,7 @@ namespace Galnetix
         public override IEnumerator OnLayoutBeforeDeploy()
         {
             var spots = new StoryChapterMapSpotPresenter[19];
-            var spotLoaders = new IObservable<StoryChapterMapSpotPresenter>[19];
+            var spotLoaders = new System.IObservable<StoryChapterMapSpotPresenter>[19];
             for (var i = 0; i < 19; i++)
             {
                 spotLoaders[i] = UI.GetAsync<StoryChapterMapSpotPresenter>(UIManager.UILayer.GROUND, this);

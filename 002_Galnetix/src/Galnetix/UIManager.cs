@@ -57,7 +57,7 @@ namespace Galnetix
                 .AddTo(target);
         }
 
-        private IObservable<MonoBehaviour> _getMonoBehaviourAsync(System.Type type, UILayer layer = UILayer.GROUND, string prefabPath = null)
+        private System.IObservable<MonoBehaviour> _getMonoBehaviourAsync(System.Type type, UILayer layer = UILayer.GROUND, string prefabPath = null)
         {
             return Singleton<MVP.MonoBehaviourLayoutManager>.Instance.InstantiateAsync(type, prefabPath)
                 .Do(presenter => MonoSingleton<UIManager>.Instance.Deploy(presenter, layer));
@@ -116,7 +116,7 @@ namespace Galnetix
             notice.OpenPopup(noticeText, viewTime);
         }
 
-        public IObservable<Unit> ObserveNotificationAccepted(string message, CancellationToken canceller = null, string buttonText = null)
+        public System.IObservable<Unit> ObserveNotificationAccepted(string message, System.Threading.CancellationToken canceller = default, string buttonText = null)
         {
             // Falls back to the localized OK label.
             buttonText = buttonText ?? I18N.Get("BUTTON_OK");
@@ -136,7 +136,7 @@ namespace Galnetix
                     .Do(_ => instance.Close()));
         }
 
-        public IObservable<Unit> ObserveItemListAccepted(string message, int[] itemListIds, int[] itemListamount, CancellationToken canceller = null, string buttonText = null)
+        public System.IObservable<Unit> ObserveItemListAccepted(string message, int[] itemListIds, int[] itemListamount, System.Threading.CancellationToken canceller = default, string buttonText = null)
         {
             buttonText = buttonText ?? I18N.Get("BUTTON_OK");
 
@@ -197,7 +197,7 @@ namespace Galnetix
                 });
         }
 
-        public IObservable<bool> ObserveConfirm(string message, CancellationToken canceller = null, string confirmButtonText = null, string denyButtonText = null)
+        public System.IObservable<bool> ObserveConfirm(string message, System.Threading.CancellationToken canceller = default, string confirmButtonText = null, string denyButtonText = null)
         {
             confirmButtonText = confirmButtonText ?? I18N.Get("BUTTON_OK");
             denyButtonText = denyButtonText ?? I18N.Get("BUTTON_CANCEL");
@@ -210,7 +210,7 @@ namespace Galnetix
                     instance.CancelButtonViewLabel.text = denyButtonText;
                     instance.MessageText = message;
                 })
-                .SelectMany(instance => Observable.Amb(new IObservable<bool>[]
+                .SelectMany(instance => Observable.Amb(new System.IObservable<bool>[]
                     {
                         instance.OkayButtonView.OnClickAsObservable().Select(_ => true),
                         instance.CancelButtonView.OnClickAsObservable().Select(_ => false),
@@ -341,7 +341,7 @@ namespace Galnetix
                 return;
             }
 
-            ((IObservable<bool>)Singleton<MVP.SceneManager>.Instance.IsInTransition)
+            ((System.IObservable<bool>)Singleton<MVP.SceneManager>.Instance.IsInTransition)
                 .Where(isInTransition => !isInTransition)
                 .Delay(System.TimeSpan.FromSeconds(1d))
                 .First()
@@ -615,13 +615,13 @@ namespace Galnetix
             }
         }
 
-        public IObservable<TPresenter> GetAsync<TPresenter>(UILayer layer, MonoPresenter relatedPresenter = null, string prefabPath = null, PresenterArgs args = null, bool runIntro = true) where TPresenter : MonoBehaviour
+        public System.IObservable<TPresenter> GetAsync<TPresenter>(UILayer layer, MonoPresenter relatedPresenter = null, string prefabPath = null, PresenterArgs args = null, bool runIntro = true) where TPresenter : MonoBehaviour
         {
             return GetAsync(typeof(TPresenter), layer, relatedPresenter, prefabPath, args, runIntro)
                 .Select(p => p as TPresenter);
         }
 
-        public IObservable<MonoBehaviour> GetAsync(System.Type type, UILayer layer, MonoPresenter relatedPresenter = null, string prefabPath = null, PresenterArgs args = null, bool runIntro = true)
+        public System.IObservable<MonoBehaviour> GetAsync(System.Type type, UILayer layer, MonoPresenter relatedPresenter = null, string prefabPath = null, PresenterArgs args = null, bool runIntro = true)
         {
             // MonoPresenter types go through the pooled deploy path. Other MonoBehaviours are
             // instantiated fresh by the layout manager.
@@ -634,7 +634,7 @@ namespace Galnetix
             return _getMonoBehaviourAsync(type, layer, prefabPath);
         }
 
-        private IObservable<MonoPresenter> _getMonoPresenterAsync(System.Type type, UILayer layer, MonoPresenter relatedPresenter = null, string prefabPath = null, PresenterArgs args = null, bool runIntro = true)
+        private System.IObservable<MonoPresenter> _getMonoPresenterAsync(System.Type type, UILayer layer, MonoPresenter relatedPresenter = null, string prefabPath = null, PresenterArgs args = null, bool runIntro = true)
         {
             // Takes an instance from the presenter pool on the iteration scheduler. If deployment
             // fails or yields null, the instance goes back to the pool so it is not lost.
@@ -698,15 +698,15 @@ namespace Galnetix
             yield return RemoveAsync(presenter, true, destroyImmediate).StartAsCoroutine();
         }
 
-        public IObservable<MonoPresenter> RemoveAsync(MonoPresenter presenter, bool runOutro = true, bool asDestroyImmediate = true)
+        public System.IObservable<MonoPresenter> RemoveAsync(MonoPresenter presenter, bool runOutro = true, bool asDestroyImmediate = true)
         {
             if (presenter == null)
             {
                 throw new System.ArgumentNullException("presenter");
             }
 
-            IObservable<MonoPresenter> source = null;
-            IEnumerable<IObservable<Unit>> beforeCloses = _getLayoutCloseBefores(presenter)
+            System.IObservable<MonoPresenter> source = null;
+            IEnumerable<System.IObservable<Unit>> beforeCloses = _getLayoutCloseBefores(presenter)
                 .Select(comp => comp.OnLayoutBeforeClose(!runOutro, asDestroyImmediate).ToObservable(false));
 
             if (beforeCloses.Any())

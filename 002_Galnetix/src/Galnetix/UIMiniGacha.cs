@@ -32,7 +32,7 @@ namespace Galnetix
 			new GachaPlayPhase(0.5f, 2)
 		};
 		
-		public IObservable<Sprite> PlayGachaRoll(Sprite lastSprite, int[] rollItemId)
+		public System.IObservable<Sprite> PlayGachaRoll(Sprite lastSprite, int[] rollItemId)
 		{
 			var rollSprites =
 					rollItemId.Select(item_id => MonoSingleton<MItemSpriteManager>.Instance.GetSpriteByItemId(item_id))
@@ -41,14 +41,14 @@ namespace Galnetix
 			return PlayGachaRoll(target, rollSprites, lastSprite, DEFAULT_DIRECTION_PHASE, null);
 		}
 
-		public IObservable<Sprite> PlayGachaRoll(Image target, Sprite[] rollSprites, Sprite lastSprite, GachaPlayPhase[] directionPhase = null, IProgress<float> progressNotifier = null)
+		public System.IObservable<Sprite> PlayGachaRoll(Image target, Sprite[] rollSprites, Sprite lastSprite, GachaPlayPhase[] directionPhase = null, System.IProgress<float> progressNotifier = null)
 		{
 			// A null phase list falls back to the default phases.
 			directionPhase = directionPhase ?? DEFAULT_DIRECTION_PHASE;
 			return Observable.FromCoroutine<Sprite>(ob => _playGachaRoll(ob, rollSprites, lastSprite, directionPhase, progressNotifier));
 		}
 
-		IEnumerator _playGachaRoll(IObserver<Sprite> observer, Sprite[] rollSprites, Sprite lastSprite, GachaPlayPhase[] directionPhase, IProgress<float> progressNotifier = null)
+		IEnumerator _playGachaRoll(System.IObserver<Sprite> observer, Sprite[] rollSprites, Sprite lastSprite, GachaPlayPhase[] directionPhase, System.IProgress<float> progressNotifier = null)
 		{
 			int iSprite = 0;
 			int maxSprite = rollSprites.Length;

@@ -100,7 +100,7 @@ namespace GalvaTor
 			// A following pad with a non-negative limit clamps the target to m_Limit + m_Maintain
 			// from the default position. Example: limit 100, maintain 20, default (0,0), touch
 			// (300,0) gives (120,0).
-			if(m_Follow.m_Type != EnumController.Follow.Fixed && m_Follow.m_Limit > -1)
+			if(m_Follow.m_Type != EnumController.Follow.None && m_Follow.m_Limit > -1)
 			{
 				target_position = Vector2.MoveTowards(m_Default_Position, target_position, m_Follow.m_Limit + m_Follow.m_Maintain);
 			}
@@ -140,14 +140,14 @@ namespace GalvaTor
 		{
 			switch(m_Follow.m_Type)
 			{
-				case EnumController.Follow.Fixed:
+				case EnumController.Follow.None:
 					break;
 				case EnumController.Follow.Limit:
 					break;
 				case EnumController.Follow.All:
 					// Once the pad is m_Out or farther from the target, it is pulled to within
 					// m_Maintain of it. Example: maintain 50, pad (0,0), target (200,0) gives
-					// (150,0). Fixed and Limit never move the pad.
+					// (150,0). None and Limit never move the pad.
 					if(Vector2.Distance(m_Transform.position, target_position) >= m_Follow.m_Out)
 					{
 						position = target_position + Vector2.ClampMagnitude(position - target_position, m_Follow.m_Maintain);

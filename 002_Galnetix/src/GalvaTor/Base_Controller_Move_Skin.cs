@@ -95,7 +95,7 @@ namespace GalvaTor
 			// Only the All follow type moves the skin; any other type leaves it where it is.
 			switch( m_Follow.m_Type)
 			{
-			case Controller.Option.EnumController.Follow.All:
+			case EnumController.Follow.All:
 				// Once the touch is at least m_Out away, the skin is pulled to within m_Maintain
 				// of it. For example, with maintain 10 it sits 10 units short along the line.
 				if (Vector2.Distance( m_Transform.position, target_position) >= m_Follow.m_Out)

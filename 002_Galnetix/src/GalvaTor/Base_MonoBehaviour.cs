@@ -317,7 +317,7 @@ namespace GalvaTor
 		/// ignored. m_Game_State is set before the listener runs so the listener can read it. Each
 		/// call adds a new anonymous delegate that no matching call can remove.
 		/// </summary>
-		public void AddListener_GameState(UnityAction listener_gamestate, MGameManager.GameState[] listening_state = null)
+		public void AddListener_GameState(UnityAction listener_gamestate, params MGameManager.GameState[] listening_state)
 		{
 			MGameManager.Instance.m_gameStateChangeDelegate += 
 				delegate(MGameManager.GameState state)

@@ -277,6 +277,7 @@ public static class Define
         Top		= 0x10,
         Right	= 0x100,
         Bottom	= 0x1000,
+        Direct	= 0x10000,
     }
     public enum Axis {
         Horizontal = 0x00,

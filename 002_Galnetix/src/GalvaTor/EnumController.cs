@@ -14,6 +14,7 @@ namespace GalvaTor
             All,
             Horizontal,
             Vertical,
+            Limit,
         }
         
         /// <summary>

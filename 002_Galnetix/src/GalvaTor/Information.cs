@@ -62,9 +62,9 @@ namespace GalvaTor {
 					// Team modes stack up to four counters at fixed heights. Outside Clover, the
 					// background index follows the order; in Clover it is 1 for the owner and 0
 					// for others.
-					case ixtaro.MatchType.TwoVSTwo:
-					case ixtaro.MatchType.ThreeVSThree:
-					case ixtaro.MatchType.FourVSFour:
+					case ixtaro.MatchType.MT_INDIVIDUAL_2:
+					case ixtaro.MatchType.MT_INDIVIDUAL_3:
+					case ixtaro.MatchType.MT_INDIVIDUAL_4:
 						if ( i == 0 ) {
 							vec2.Set(-380.0f, 322f);
 							src_idx = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 0 : MGameManager.Instance.IsOwner(p) == false ? 0 : 1;
@@ -85,8 +85,8 @@ namespace GalvaTor {
 							src_idx = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 3 : MGameManager.Instance.IsOwner(p) == false ? 0 : 1;
 						}
 						break ;
-					case ixtaro.MatchType.OneVSOne :
-					case ixtaro.MatchType.TwoVSTwo2 :
+					case ixtaro.MatchType.MT_TEAM_SOLO :
+					case ixtaro.MatchType.MT_TEAM_PAIR :
 						// Other player counts in these modes leave the position at zero and the
 						// background index at 0.
 						if ( MGameManager.Instance.m_players.Count == 2 ) {
@@ -234,7 +234,7 @@ namespace GalvaTor {
 			if ( MGameManager.Instance.isPVP == false ) return false; 
 			// The team counter appears only in PvP one-versus-one matches on Clover or Revival
 			// stages.
-			if ( MGameManager.Instance.m_matchType != ixtaro.MatchType.OneVSOne ) return false; 
+			if ( MGameManager.Instance.m_matchType != ixtaro.MatchType.MT_TEAM_SOLO ) return false; 
 			if ( ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover && ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Revival ) return false;
 			return true;
 		}

@@ -50,9 +50,9 @@ namespace GalvaTor
                 {
                     // Group modes give each of the four rows its own background index 0 to 3,
                     // spaced 70 units apart from 105 down to -105.
-                    case MatchType.kGroup2v2:
-                    case MatchType.kGroup3v3:
-                    case MatchType.kGroup4v4:
+                    case MatchType.MT_INDIVIDUAL_2:
+                    case MatchType.MT_INDIVIDUAL_3:
+                    case MatchType.MT_INDIVIDUAL_4:
                         {
                             if (index == 0)
                             {
@@ -82,8 +82,8 @@ namespace GalvaTor
                     // With two players each gets its own colour; with four, the first two share
                     // background 0 and the last two share 1, so colour marks the team by row
                     // order.
-                    case MatchType.k1v1:
-                    case MatchType.k2v2:
+                    case MatchType.MT_TEAM_SOLO:
+                    case MatchType.MT_TEAM_PAIR:
                         {
                             // Any other player count leaves every row at (0,0) with background 0,
                             // stacking them on top of each other.

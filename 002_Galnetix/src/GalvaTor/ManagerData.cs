@@ -727,7 +727,7 @@ namespace GalvaTor
             {
                 for (int nAiMove_Array = 0; nAiMove_Array < m_Data.m_Map.m_Array_AiMove[nAiMove].m_Array_MoaveType.Length; nAiMove_Array++)
                 {
-                    if (m_Data.m_Map.m_Array_AiMove[nAiMove].m_Array_MoaveType[nAiMove_Array].eMoveType == AiMove_MoveType.Pass)
+                    if (m_Data.m_Map.m_Array_AiMove[nAiMove].m_Array_MoaveType[nAiMove_Array].eMoveType == MapMoveAI.ForceMoveAIType.PathMove)
                     {
                         // Pass moves share the Point array of the path they refer to rather than a
                         // copy, so changing one changes the other.

@@ -612,8 +612,8 @@ namespace GalvaTor
             }
         
 
-            Data.Script.BundleConditional   bundleconditional;
-            Data.Script.BundleEvent         bundleevent;
+            Data.Script.Bundle<Data.Script.LineConditional> bundleconditional;
+            Data.Script.Bundle<Data.Script.LineEvent> bundleevent;
             Data.Script.LineConditional[]   linecoditionalarray;
             Data.Script.LineEvent[][]       lineeventarray;
             CheckMode                       checkMode;

@@ -83,7 +83,7 @@ namespace MVP
             var reqRes = new CompositeDisposable();
 			// The setup is posted to the main thread, so the returned observable is wired up
 			// later. PublishLast below keeps a result that arrives before anyone subscribes.
-			MainThreadDispatcher.Post(() =>
+			MainThreadDispatcher.Post(_ =>
             {
                 // If the transport stops before the request is sent, the call fails with a
                 // connection failure and the failure is also broadcast to ObserveErrors.
@@ -206,7 +206,7 @@ namespace MVP
                 
 				// message request, reply (if any) received => successfully completed, dispose all
                 msgRes.Subscribe(_ => { }, ex => { msgRes.OnError(ex); reqRes.Dispose(); }, () => reqRes.Dispose());
-            });
+            }, null);
             
             // First() completes after one reply. PublishLast with RefCount shares that result
             // among subscribers and replays it to late ones.
@@ -221,7 +221,7 @@ namespace MVP
         {
             var msgRes = new Subject<object>();
             var reqRes = new CompositeDisposable();
-            MainThreadDispatcher.Post(() => 
+            MainThreadDispatcher.Post(_ => 
             {
                 var dispToken1 =  State.Where(state => state == FunTransportState.STOP)
                     .First()
@@ -296,7 +296,7 @@ namespace MVP
                 reqRes.Add(dispToken1);
                 _disposable.Add(reqRes);
                 msgRes.Subscribe(_ => { }, ex => { msgRes.OnError(ex); reqRes.Dispose(); }, () => reqRes.Dispose());
-            });
+            }, null);
             return msgRes.First().PublishLast().RefCount().ObserveOnMainThread();
         }
 
@@ -407,7 +407,7 @@ namespace MVP
         /// </summary>
         public override void OnDisconnected()
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 lock (Connection.Lock)
                 {
@@ -417,12 +417,12 @@ namespace MVP
 
                     _errorNotifier.OnNext(ex);
                 }
-            });
+            }, null);
         }
 
         public override void OnConnectionFailure()
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 lock (Connection.Lock)
                 {
@@ -431,7 +431,7 @@ namespace MVP
                     _disposeAllQueuedRequests(ex);
                     _errorNotifier.OnNext(ex);
                 }
-            });
+            }, null);
         }
         /// <summary>
         /// A transport failure fails all queued requests and disposes the whole connection, not
@@ -439,7 +439,7 @@ namespace MVP
         /// </summary>
         protected void _onFailure(TransportProtocol protocol)
         {
-            MainThreadDispatcher.Post(() =>
+            MainThreadDispatcher.Post(_ =>
             {
                 Debug.Log("Funapi Network Request failure callbacks called");
                 lock (Connection.Lock)
@@ -451,7 +451,7 @@ namespace MVP
 
                     Connection.Dispose();
                 }
-            });
+            }, null);
         }
 
         /// <summary>

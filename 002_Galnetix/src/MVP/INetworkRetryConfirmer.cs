@@ -6,6 +6,6 @@ namespace MVP
 	/// </summary>
 	public interface INetworkRetryConfirmer
 	{
-		void PushFailedRequest(int operationId, UniRx.CancellationToken cancellationToken, DelegateRetry retryDelegate, string summary);
+		void PushFailedRequest(int operationId, System.Threading.CancellationToken cancellationToken, DelegateRetry retryDelegate, string summary);
 	}
 }

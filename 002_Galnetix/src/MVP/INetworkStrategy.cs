@@ -7,6 +7,6 @@ namespace MVP
 	/// </summary>
 	public interface INetworkStrategy
 	{
-		IObservable<object> TryFetch(params object[] args);
+		System.IObservable<object> TryFetch(params object[] args);
 	}
 }

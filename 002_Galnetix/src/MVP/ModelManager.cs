@@ -254,7 +254,7 @@ namespace MVP
         public Galnetix.CharacterPuzzleGrowthMaster CurrentCharacterJSONInfo {
 			get
 			{
-				return Galnetix.CharacterPuzzleGrowthMasterController.Get(this.CharactersPuzzleGrowthsMaster, this.ActiveCharacterId.Value);
+				return Galnetix.CharacterPuzzleGrowthMasterController.Get(this.CharactersPuzzleGrowthsMaster, this.ActiveCharacterId.Value, 0);
 			}
 		}
 
@@ -578,13 +578,13 @@ namespace MVP
             switch (mode)
             {
                 case GalvaTor.Map_Mode.User_Revival:
-                    return ixtaro.MatchMode.TYPE_REVIVAL;
+                    return ixtaro.MatchMode.MM_REVIVAL;
                 case GalvaTor.Map_Mode.User_Betting:
-                    return ixtaro.MatchMode.TYPE_GAMBLE;
+                    return ixtaro.MatchMode.MM_BETTING;
                 case GalvaTor.Map_Mode.User_Clover:
-                    return ixtaro.MatchMode.TYPE_CLOVER;
+                    return ixtaro.MatchMode.MM_CLOVER;
             }
-            return ixtaro.MatchMode.TYPE_NORMAL;
+            return ixtaro.MatchMode.MM_LADDER;
         }
 
         public Galnetix.RandomMapType GetMapRandomType(int stageId)
@@ -1126,9 +1126,9 @@ namespace MVP
         {
             switch (matchType)
             {
-                case ixtaro.MatchType.Match_2:
-                case ixtaro.MatchType.Match_3:
-                case ixtaro.MatchType.Match_4:
+                case ixtaro.MatchType.MT_INDIVIDUAL_2:
+                case ixtaro.MatchType.MT_INDIVIDUAL_3:
+                case ixtaro.MatchType.MT_INDIVIDUAL_4:
                     // In 2, 3 and 4 player matches each slot gets its own color, from slot 0 up.
                     // Any other match type pairs slots, as in teams: slots 0 and 1 give color 1,
                     // slots 2 and 3 give color 2.

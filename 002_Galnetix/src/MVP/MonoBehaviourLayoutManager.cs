@@ -10,7 +10,7 @@ namespace MVP
 		/// Instantiates from a prefab indicated by path.
 		/// it searches a script with a component by T and returns it.
 		/// </summary>
-		public IObservable<MonoBehaviour> InstantiateAsync(System.Type type, string prefabPath)
+		public System.IObservable<MonoBehaviour> InstantiateAsync(System.Type type, string prefabPath)
 		{
 			// Without a path, the prefab is looked up by the type's name in Resources.
 			prefabPath = prefabPath ?? type.Name;
@@ -36,7 +36,7 @@ namespace MVP
 		/// Instantiates from a prefab indicated by path.
 		/// it searches a script with a component by T and returns it.
 		/// </summary>
-		public IObservable<TBehaviour> InstantiateAsync<TBehaviour>(string prefabPath) where TBehaviour : MonoBehaviour
+		public System.IObservable<TBehaviour> InstantiateAsync<TBehaviour>(string prefabPath) where TBehaviour : MonoBehaviour
 		{
 			return InstantiateAsync (typeof(TBehaviour), prefabPath).Select (behaviour => ((TBehaviour)behaviour));
 		}

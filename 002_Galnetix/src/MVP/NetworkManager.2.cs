@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using UnityEngine.Analytics;
 using System.Linq;
 using UnityEngine;
 using UniRx;
-using UniRx.Async;
 using Galnetix;
 using protocolib;
 using Fun;
@@ -245,10 +243,10 @@ namespace MVP
 
                 // Exactly one of the win, draw, lose and out counters goes up by one, chosen by
                 // the result type. Any other result type leaves all four unchanged.
-                Singleton<ModelManager>.Instance.UserStatusRecord.ladder_win.Value += ((myResult.result == ixtaro.MatchResult.MatchResultType.WIN)  ? 1 : 0);
-                Singleton<ModelManager>.Instance.UserStatusRecord.ladder_draw.Value += ((myResult.result == ixtaro.MatchResult.MatchResultType.DRAW) ? 1 : 0);
-                Singleton<ModelManager>.Instance.UserStatusRecord.ladder_lose.Value += ((myResult.result == ixtaro.MatchResult.MatchResultType.LOSE) ? 1 : 0);
-                Singleton<ModelManager>.Instance.UserStatusRecord.ladder_out.Value  += ((myResult.result == ixtaro.MatchResult.MatchResultType.OUT) ? 1 : 0);
+                Singleton<ModelManager>.Instance.UserStatusRecord.ladder_win.Value += ((myResult.result == ixtaro.MatchResult.MatchResultType.MRT_WIN)  ? 1 : 0);
+                Singleton<ModelManager>.Instance.UserStatusRecord.ladder_draw.Value += ((myResult.result == ixtaro.MatchResult.MatchResultType.MRT_DRAW) ? 1 : 0);
+                Singleton<ModelManager>.Instance.UserStatusRecord.ladder_lose.Value += ((myResult.result == ixtaro.MatchResult.MatchResultType.MRT_LOSE) ? 1 : 0);
+                Singleton<ModelManager>.Instance.UserStatusRecord.ladder_out.Value  += ((myResult.result == ixtaro.MatchResult.MatchResultType.MRT_QUIT) ? 1 : 0);
 
                 // The streak count is always overwritten, even when the packet doesn't mark it as
                 // specified. The expiry is read from the mapped result stored above, so it must
@@ -316,7 +314,7 @@ namespace MVP
         public IDisposable MatchMyGlobalRank(ixtaro.CSMatchRanking request, System.Action<ixtaro.SCMatchRanking> onLoad, Action<Exception> onError = null,
             bool withRetryOnFailure = true)
         {
-            request.rank_type = ixtaro.RankingType.MY_GLOBAL;
+            request.rank_type = ixtaro.RankingType.RT_SELF;
 
             return this.SimpleTcpExpectPacketBnb<ixtaro.CSMatchRanking, ixtaro.SCMatchRanking>(
                 Fun.MessageType.cs_match_ranking,
@@ -340,7 +338,7 @@ namespace MVP
         public IDisposable MatchGlobalRankList(ixtaro.CSMatchRanking request, System.Action<ixtaro.SCMatchRanking> onLoad, Action<Exception> onError = null,
             bool withRetryOnFailure = true)
         {
-            request.rank_type = ixtaro.RankingType.GLOBAL;
+            request.rank_type = ixtaro.RankingType.RT_GLOBAL;
 
             return this.SimpleTcpExpectPacketBnb<ixtaro.CSMatchRanking, ixtaro.SCMatchRanking>(
                 Fun.MessageType.cs_match_ranking,
@@ -364,7 +362,7 @@ namespace MVP
         public IDisposable MatchFriendRankList(ixtaro.CSMatchRanking request, System.Action<ixtaro.SCMatchRanking> onResponse, Action<Exception> onError = null,
             bool withRetryOnFailure = true)
         {
-            request.rank_type = ixtaro.RankingType.GAME_FRIENDS;
+            request.rank_type = ixtaro.RankingType.RT_FRIENDS;
 
             return this.SimpleTcpExpectPacketBnb<ixtaro.CSMatchRanking, ixtaro.SCMatchRanking>(
                 Fun.MessageType.cs_match_ranking,
@@ -387,15 +385,15 @@ namespace MVP
 
         void UpdateMatchRank(ixtaro.SCMatchRanking ack, ixtaro.CSMatchRanking req)
         {
-            // The MY_GLOBAL response uses only its first entry, so an empty ranks list throws
+            // The RT_SELF response uses only its first entry, so an empty ranks list throws
             // here. Only the rank number is kept.
-            if (ack.rank_type == ixtaro.RankingType.MY_GLOBAL)
+            if (ack.rank_type == ixtaro.RankingType.RT_SELF)
             {
                 var myRankInfo = ack.ranks[0];
                 //MapList처리 하니까 그 하나의 Entry에만 정보가 입력되고 이대로 Models.PVPMyGlobalMatchRank 이쪽에 그대로 넘기면 랭킹을 확인하는게 Companion지정체크해제 상태에서는 제대로 안보이는 문제가 생겨서 임시 처리.
                 Models.PVPMyGlobalMatchRank.Value = myRankInfo.rank;
             }
-            else if (ack.rank_type == ixtaro.RankingType.GLOBAL)
+            else if (ack.rank_type == ixtaro.RankingType.RT_GLOBAL)
             {
                 // Global entries are keyed by rank, so a later page overwrites entries with the
                 // same rank, and the list is rebuilt in ascending rank order across every page
@@ -475,7 +473,7 @@ namespace MVP
                 observer.OnError, withRetryOnFailure)));
         }
 
-		public DelegateRetry CreateRetryHttpFunc<TReq, TAck>(DelegateHTTPRequest<TReq, TAck> requestMethod, TReq request, UniRx.CancellationToken canceller, System.Action<TAck> onResponse, System.Action<Exception> onError)
+		public DelegateRetry CreateRetryHttpFunc<TReq, TAck>(DelegateHTTPRequest<TReq, TAck> requestMethod, TReq request, System.Threading.CancellationToken canceller, System.Action<TAck> onResponse, System.Action<Exception> onError)
             where TReq : protocolib.Req where TAck : protocolib.Ack
 		{
             var stack_request = request;
@@ -534,7 +532,7 @@ namespace MVP
             return res;
 		}
 
-        public DelegateRetry CreateRetryTcpFunc<TReq, TAck>(DelegateBnbTCPRequest<TReq, TAck> requestMethod, TReq request, UniRx.CancellationToken canceller, System.Action<TAck> onResponse, System.Action<Exception> onError)
+        public DelegateRetry CreateRetryTcpFunc<TReq, TAck>(DelegateBnbTCPRequest<TReq, TAck> requestMethod, TReq request, System.Threading.CancellationToken canceller, System.Action<TAck> onResponse, System.Action<Exception> onError)
             where TReq : class, new() where TAck : class, new()
         {
             var stack_request = request;
@@ -584,7 +582,7 @@ namespace MVP
             ));
         }
         
-        public DelegateRetry CreateRetryTcpFunc<TReq>(DelegateTCPRequest<TReq> requestMethod, TReq request, UniRx.CancellationToken canceller, System.Action onComplete, System.Action<Exception> onError)
+        public DelegateRetry CreateRetryTcpFunc<TReq>(DelegateTCPRequest<TReq> requestMethod, TReq request, System.Threading.CancellationToken canceller, System.Action onComplete, System.Action<Exception> onError)
             where TReq : class, new()
         {
             var stack_request = request;
@@ -635,7 +633,7 @@ namespace MVP
             ));
         }
 
-        public DelegateRetry CreateRetryTcpFunc<TReq, TAck, TErrorAck>(DelegateBnbTCPRequestWithErrorAck<TReq, TAck, TErrorAck> requestMethod, TReq request, UniRx.CancellationToken canceller, System.Action<TAck> onResponse, System.Action<Exception> onError)
+        public DelegateRetry CreateRetryTcpFunc<TReq, TAck, TErrorAck>(DelegateBnbTCPRequestWithErrorAck<TReq, TAck, TErrorAck> requestMethod, TReq request, System.Threading.CancellationToken canceller, System.Action<TAck> onResponse, System.Action<Exception> onError)
             where TReq : class, new() where TAck : class, new() where TErrorAck : class, new()
         {
             var stack_request = request;

@@ -14,7 +14,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	private System.Collections.IEnumerator _simpleHttpRequestRoutine<TReq, TAck>(
 		IObserver<TAck> observer,
-		UniRx.CancellationToken canceller,
+		System.Threading.CancellationToken canceller,
 		protocolib.PacketType packetType,
 		TReq req,
 		DelegateHTTPRequest<TReq, TAck> retryDelegate,
@@ -228,7 +228,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	private System.Collections.IEnumerator _simpleTcpSendDontExpectPacketRoutine<TReq>(
 		IObserver<Unit> observer,
-		UniRx.CancellationToken canceller,
+		System.Threading.CancellationToken canceller,
 		Fun.MessageType reqMessageType,
 		TReq req,
 		DelegateTCPRequest<TReq> retryDelegate,
@@ -416,7 +416,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	private System.Collections.IEnumerator _simpleTcpRequestRoutine<TReq, TAck>(
 		IObserver<TAck> observer,
-		UniRx.CancellationToken canceller,
+		System.Threading.CancellationToken canceller,
 		Fun.MessageType reqMessageType,
 		Fun.MessageType ackMessageType,
 		TReq req,
@@ -641,7 +641,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	private IEnumerator _simpleTcpRequestWithErrorNotifyRoutine<TReq, TAck, TErrorAck>(
 		IObserver<TAck> observer,
-		UniRx.CancellationToken canceller,
+		System.Threading.CancellationToken canceller,
 		Fun.MessageType reqMessageType,
 		Fun.MessageType ackMessageType,
 		Fun.MessageType errorAckMessageType,
@@ -773,8 +773,8 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 					if(errorAck == null)
 					{
 						// The message matched neither the expected ack nor the error ack. It is
-						// reported with ErrorNum.NONE.
-						throw new BnbNetworkException("Not expacted result passed. But cannot understand and miss fatal exception", protocolib.ErrorNum.NONE);
+						// reported with ErrorNum.INVALD_PACKET.
+						throw new BnbNetworkException("Not expacted result passed. But cannot understand and miss fatal exception", protocolib.ErrorNum.INVALD_PACKET, null);
 					}
 					
 					var errorResult = (protocolib.ErrorNum)(this._extractResultCodeFromPacket(errorAck, resultMemberName));
@@ -885,7 +885,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 	private Exception _enqueueErrorIfRequireRetry<TReq, TAck>(
 		Exception ex, 
-		UniRx.CancellationToken canceller, 
+		System.Threading.CancellationToken canceller, 
 		DelegateRetry retryDelegate,
 		string summary
 	)
@@ -924,7 +924,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 		{
 			if(this.ObserveConfirm != null)
 			{
-			 	return ObserveConfirm(Galnetix.I18N.Get("NETWORK_ERROR_HAS_OCCOURED_WOULD_YOU_RETRY?"), null, null, null)
+			 	return ObserveConfirm(Galnetix.I18N.Get("NETWORK_ERROR_HAS_OCCOURED_WOULD_YOU_RETRY?"), default, null, null)
             		.SelectMany( 
 						(isConfirmed)=>{
 							if(isConfirmed)

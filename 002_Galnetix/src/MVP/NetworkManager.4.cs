@@ -372,7 +372,7 @@ public partial class NetworkManager
 						// Poping up that this account mentions devId already registered as another one.
 						if (ObserveNotificationAccepted != null) {
 							ObserveNotificationAccepted(
-								I18N.Get("EC_USER_KICKED_BY_ANOTHER_LOGIN"), null, null).Subscribe((_) => {
+								I18N.Get("EC_USER_KICKED_BY_ANOTHER_LOGIN"), default, null).Subscribe((_) => {
 									if (QuitToLoginScreenAction != null) {
 										QuitToLoginScreenAction();
 									}
@@ -423,7 +423,7 @@ public partial class NetworkManager
 		if (ex is Fun.FunapiNetworkException && ObserveConfirm != null) {
 			Debug.LogWarning(ex.ToString());
 			Debug.Log("Trying Relogging in : " + MainServerConnection.State);
-			return ObserveConfirm(I18N.Get("NETWORK_ERROR_HAS_OCCOURED_WOULD_YOU_RETRY?"), null, null, null).SelectMany(delegate (bool isConfirmed) {
+			return ObserveConfirm(I18N.Get("NETWORK_ERROR_HAS_OCCOURED_WOULD_YOU_RETRY?"), default, null, null).SelectMany(delegate (bool isConfirmed) {
 				if (!isConfirmed) {
 					return Observable.Throw<Unit>(ex, Scheduler.Immediate);
 				}
@@ -468,7 +468,7 @@ public partial class NetworkManager
 		// The session starting again or closing always invalidates the login, so SolveLogin relogs
 		// before the next send that needs a session.
 		MainServerConnection.State
-			.Where(state => state == FunNetworkState.SESSION_INITIATED || state == FunNetworkState.SESSION_CLOSED)
+			.Where(state => state == Fun.FunNetworkState.SESSION_INITIATED || state == Fun.FunNetworkState.SESSION_CLOSED)
 			.Subscribe(_ => {
 				ModelManager.Instance.IsLogin.Value = false;
 			});
@@ -487,7 +487,7 @@ public partial class NetworkManager
 			}).Where(info => info != null);
 		connection.SolveConnection();
 		connection.State.Where(
-			(FunNetworkState state) => state == FunNetworkState.SESSION_INITIATED || state == FunNetworkState.SESSION_CLOSED)
+			(Fun.FunNetworkState state) => state == Fun.FunNetworkState.SESSION_INITIATED || state == Fun.FunNetworkState.SESSION_CLOSED)
 			.Subscribe((_) => {
 				foreach (var __ in protocolMessages.Where(info => info.Attr.Protocol == Fun.TransportProtocol.kUdp)) {
 
@@ -519,7 +519,7 @@ public partial class NetworkManager
 					Debug.LogWarning("[BnbAPI] calling back from net register handler that able to duplicate messages");
 					// The raw FunMessage is unwrapped into the typed message before it is
 					// published.
-					buffer = connection.Network.GetMessage(buffer as FunMessage, msgType);
+					buffer = connection.Network.GetMessage(buffer as funapi.network.fun_message.FunMessage, msgType);
 					subj.OnNext(buffer);
 				});
 		}
@@ -701,9 +701,9 @@ public partial class NetworkManager
 			// Packet handlers may run off the main thread. Model and UI updates are posted to
 			// Unity's main thread, and exceptions are caught so that one bad packet cannot break
 			// the dispatcher.
-			MainThreadDispatcher.Post(() => {
+			MainThreadDispatcher.Post(_ => {
 				try {
-					if( ack.chat_type == ixtaro.ChatType.SERVER_NOTICE )
+					if( ack.chat_type == ixtaro.ChatType.CT_COUNTDOWN )
 					{
 						int result = 0;
 						// A notice body that does not parse as a number gives a wait time of 0.
@@ -724,13 +724,13 @@ public partial class NetworkManager
 					Debug.LogException(ex);
 					Debug.LogError(ex);
 				}
-			});
+			}, null);
 	}
 
 	[PacketBind(Fun.MessageType.sc_notice, Fun.TransportProtocol.kTcp)]
 	public void OnPacketReceived(ixtaro.SCNotice ack)
 	{
-			MainThreadDispatcher.Post(() => {
+			MainThreadDispatcher.Post(_ => {
 				try {
 					// Reactive notice
 					protocolib.ReactiveChatController.AddGruop( ModelManager.Instance.ReactiveChat, ack );
@@ -740,7 +740,7 @@ public partial class NetworkManager
 					Debug.LogException(ex);
 					Debug.LogError(ex);
 				}
-			});
+			}, null);
 	}
 
 	public void TcpSendLoadingComplete()

@@ -62,7 +62,7 @@ namespace MVP
 				// Only the local owner's inventory is charged, and only when the server did not
 				// mark the use free. A failed deduction is logged but the item effect still plays
 				// below.
-				if (doSpendItem && !ReactivePbUserController.UseItem(Singleton<ModelManager>.Instance.UserStatusRecord, (int)item))
+				if (doSpendItem && !ReactivePbUserController.UseItem(Singleton<ModelManager>.Instance.UserStatusRecord, (int)item, 1))
 					Debug.LogWarning( $"[PVP UseItem] sc_match_use_item passing invalid item_id range : {ack.item_id}x{1}" );
 			}
 
@@ -446,28 +446,28 @@ namespace MVP
 		}
 
 		/// <summary>
-		/// Values outside the five known directions map to kNone.
+		/// Values outside the five known directions map to NONE.
 		/// </summary>
 		ixtaro.Direction GetServerDirection(MDirection.Direction direction)
 		{
 			switch (direction) {
-			case MDirection.Direction.None:		return ixtaro.Direction.kNone;
-			case MDirection.Direction.Up:		return ixtaro.Direction.kUp;
-			case MDirection.Direction.Right:	return ixtaro.Direction.kRight;
-			case MDirection.Direction.Down:		return ixtaro.Direction.kDown;
-			case MDirection.Direction.Left:		return ixtaro.Direction.kLeft;
+			case MDirection.Direction.None:		return ixtaro.Direction.NONE;
+			case MDirection.Direction.Up:		return ixtaro.Direction.Up;
+			case MDirection.Direction.Right:	return ixtaro.Direction.Right;
+			case MDirection.Direction.Down:		return ixtaro.Direction.Down;
+			case MDirection.Direction.Left:		return ixtaro.Direction.Left;
 			}
-			return ixtaro.Direction.kNone;
+			return ixtaro.Direction.NONE;
 		}
 
 		MDirection.Direction GetClientDirection(ixtaro.Direction direction)
 		{
 			switch (direction) {
-			case ixtaro.Direction.kNone:		return MDirection.Direction.None;
-			case ixtaro.Direction.kUp:		return MDirection.Direction.Up;
-			case ixtaro.Direction.kRight:		return MDirection.Direction.Right;
-			case ixtaro.Direction.kDown:		return MDirection.Direction.Down;
-			case ixtaro.Direction.kLeft:		return MDirection.Direction.Left;
+			case ixtaro.Direction.NONE:		return MDirection.Direction.None;
+			case ixtaro.Direction.Up:		return MDirection.Direction.Up;
+			case ixtaro.Direction.Right:		return MDirection.Direction.Right;
+			case ixtaro.Direction.Down:		return MDirection.Direction.Down;
+			case ixtaro.Direction.Left:		return MDirection.Direction.Left;
 			}
 			return MDirection.Direction.None;
 		}
@@ -512,8 +512,8 @@ namespace MVP
                             onResponse(ack);
                     }
                     , onError
-                    , enableRetry: true
-                    , retryOnFailure: _withRetryOnFailure
+                    , isMustBeLoggedIn: true
+                    , withRetryOnFailure: _withRetryOnFailure
                 );
 		}
 		

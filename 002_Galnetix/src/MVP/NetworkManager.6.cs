@@ -319,7 +319,7 @@ public class FunapiConnection : DisposableBase
 
         // Posting defers the update loop to the dispatcher. If Dispose ran in the meantime, the
         // IsDisposed check stops a loop being created on a disposed container.
-        UniRx.MainThreadDispatcher.Post(() =>
+        UniRx.MainThreadDispatcher.Post(_ =>
         {
             if (!this._disposable.IsDisposed) //possibly reset called because of exception
             {
@@ -343,7 +343,7 @@ public class FunapiConnection : DisposableBase
                 }).Subscribe();
                 this._disposable.Add(s);
             }
-        });
+        }, null);
         // Start is called after every adapter has attached its transport in its constructor, so
         // all transports take part in the session.
         this.Network.Start();
@@ -381,7 +381,7 @@ public class FunapiConnection : DisposableBase
                 _state.Value = FunNetworkState.ERRORED;//Transportのハンドリング機構が行うが先回りして例外状態にする
                 throw new FunapiNetworkConnectionFailureException(string.Format("Network seems disposed of {0}", msgType));
             }
-            FunMessage fun_message = this.Network.CreateFunMessage(request, msgType);
+            funapi.network.fun_message.FunMessage fun_message = this.Network.CreateFunMessage(request, msgType);
             // The request type and the expected reply type are both turned into strings through
             // MessageTable before going to the string-based SendMessage.
             string responseTypeString = MessageTable.Lookup(msgType);
@@ -453,7 +453,7 @@ public class FunapiConnection : DisposableBase
                 _state.Value = FunNetworkState.ERRORED;//Transportのハンドリング機構が行うが先回りして例外状態にする
                 throw new FunapiNetworkConnectionFailureException(string.Format("Network seems disposed of {0}", msgType));
             }
-            FunMessage fun_message = this.Network.CreateFunMessage(request, msgType);
+            funapi.network.fun_message.FunMessage fun_message = this.Network.CreateFunMessage(request, msgType);
             string msgTypeString = MessageTable.Lookup(msgType);
             return this.SendMessageWithoutReply(msgTypeString, fun_message, protocol, isHttps, bufferType);
         });

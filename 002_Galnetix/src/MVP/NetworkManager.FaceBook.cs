@@ -329,8 +329,8 @@ namespace MVP
 			{
 					// User and system mails are merged into one list ordered by date. Each record
 					// keeps its box type, so a later receive-all can pick out one box.
-					var mails = ack.user_mails.Select(mail => new MailRecord(mail, MailBoxType.MAILBOX_USER, req.mail_type))
-					.Concat(ack.system_mails.Select(mail => new MailRecord(mail, MailBoxType.MAILBOX_SYSTEM, req.mail_type)))
+					var mails = ack.user_mails.Select(mail => new MailRecord(mail, ixtaro.MailBoxType.MBT_USER, req.mail_type))
+					.Concat(ack.system_mails.Select(mail => new MailRecord(mail, ixtaro.MailBoxType.MBT_SYSTEM, req.mail_type)))
 					.OrderBy(mail => mail.date);
 				
 					ReactiveMapperTools.MapList(mails.ToArray(), Models.MailsRecord);
@@ -350,7 +350,7 @@ namespace MVP
 		/// Collects every known mail id of the given box type, as loaded by the last mail list. An
 		/// empty box still sends a request with an empty id list.
 		/// </summary>
-		public IDisposable ReceiveMailAll( MailBoxType type, Action<SCMailReceive> onResponse, Action<Exception> onError, bool withRetryOnFailure = true )
+		public IDisposable ReceiveMailAll( ixtaro.MailBoxType type, Action<SCMailReceive> onResponse, Action<Exception> onError, bool withRetryOnFailure = true )
 		{
 			var allMails = Singleton<ModelManager>.Instance.MailsRecord;
 			var ids = allMails.Where( mail => mail.boxType == type )

@@ -14,6 +14,7 @@ using UniLinq;
 using System.Net.NetworkInformation;
 using protocolib;
 using GalvaTor;
+using Galnetix;
 namespace MVP
 {
     public partial class NetworkManager  : MonoSingleton<NetworkManager> {
@@ -97,7 +98,7 @@ namespace MVP
 
                     if (onResponse != null)
                         onResponse(ack);
-                }, onError, require_async_response_process: true, withRetryOnFailure: withRetryOnFailure);
+                }, onError, isMustBeLoggedIn: true, withRetryOnFailure: withRetryOnFailure);
         }
 
         public IDisposable EndGame(CSGameEnd req, Action<SCGameEnd> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
@@ -229,7 +230,7 @@ namespace MVP
                     Models.BuffGachaItemID.Value = 0;
                 if (onError != null)
                     onError(ex);
-            }, require_async_response_process: true, withRetryOnFailure:withRetryOnFailure);
+            }, isMustBeLoggedIn: true, withRetryOnFailure:withRetryOnFailure);
         }
 
         public IDisposable GameItemUse(CSGameItemUse req, Action<SCGameItemUse> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
@@ -237,7 +238,7 @@ namespace MVP
             return SimpleTcpExpectPacketBnb<CSGameItemUse, SCGameItemUse>(
                 Fun.MessageType.cs_game_item_use,
                 Fun.MessageType.sc_game_item_use,
-                req, GameItemUse, onResponse, onError, require_async_response_process: true, withRetryOnFailure:withRetryOnFailure);
+                req, GameItemUse, onResponse, onError, isMustBeLoggedIn: true, withRetryOnFailure:withRetryOnFailure);
         }
         #endregion
 
@@ -257,7 +258,7 @@ namespace MVP
 
                     if (onResponse != null)
                         onResponse(ack);
-                }, onError, require_async_response_process: true, withRetryOnFailure: withRetryOnFailure);
+                }, onError, isMustBeLoggedIn: true, withRetryOnFailure: withRetryOnFailure);
         }
 
         public IDisposable LevelUpCharacter(CSCharLevelup req, Action<SCCharLevelup> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
@@ -284,7 +285,7 @@ namespace MVP
 
                     if (onResponse != null)
                         onResponse(ack);
-                }, onError, require_async_response_process: true, withRetryOnFailure: withRetryOnFailure);
+                }, onError, isMustBeLoggedIn: true, withRetryOnFailure: withRetryOnFailure);
         }
         #endregion
 
@@ -319,7 +320,7 @@ namespace MVP
 
                     if (onError != null)
                         onError(ex);
-                }, require_async_response_process: true, withRetryOnFailure: withRetryOnFailure);
+                }, isMustBeLoggedIn: true, withRetryOnFailure: withRetryOnFailure);
         }
 
         #endregion
@@ -341,14 +342,14 @@ namespace MVP
                     // must pass one.
                     onLoad(ack);
                 },
-                onError, require_async_response_process: true, withRetryOnFailure:withRetryOnFailure);
+                onError, isMustBeLoggedIn: true, withRetryOnFailure:withRetryOnFailure);
         }
         #endregion
         #region Social
 
         public IDisposable SearchUser(UserSearchReq req, Action<UserSearchAck> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
         {
-            return SimpleHTTPRequest(
+            return SimpleHTTPRequest<UserSearchReq, UserSearchAck>(
                 PacketType.USER_SEARCH,
                 req, SearchUser, ack => {
                     // Cleared before adding so a search with no match leaves the candidate list
@@ -358,12 +359,12 @@ namespace MVP
                         Singleton<ModelManager>.Instance.FriendCandidates.Add(new ReactiveFriendInfo(ack.user.ToFriendInfo()));
                     if (onResponse != null)
                         onResponse(ack);
-                }, onError, require_async_response_process: true, withRetryOnFailure: withRetryOnFailure);
+                }, onError, isMustBeLoggedIn: true, withRetryOnFailure: withRetryOnFailure);
         }
 
         public IDisposable FriendRecommendList(FriendRecommendListReq req, Action<FriendRecommendListAck> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
         {
-            return SimpleHTTPRequest(
+            return SimpleHTTPRequest<FriendRecommendListReq, FriendRecommendListAck>(
                 PacketType.FRIEND_RECOMMEND_LIST,
                 req, FriendRecommendList, ack => {
                     Singleton<ModelManager>.Instance.FriendCandidates.Clear();
@@ -371,7 +372,7 @@ namespace MVP
 
                     if (onResponse != null)
                         onResponse(ack);
-                }, onError, require_async_response_process: true, withRetryOnFailure: withRetryOnFailure);
+                }, onError, isMustBeLoggedIn: true, withRetryOnFailure: withRetryOnFailure);
         }
 
         public IDisposable FriendList(CSFriendList req, Action<SCFriendList> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
@@ -389,12 +390,12 @@ namespace MVP
 
                     if (onResponse != null)
                         onResponse(ack);
-                }, onError, require_async_response_process: true, withRetryOnFailure: withRetryOnFailure);
+                }, onError, isMustBeLoggedIn: true, withRetryOnFailure: withRetryOnFailure);
         }
 
         public IDisposable FriendRequest(FriendRequestReq req, Action<FriendRequestAck> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
         {
-            return SimpleHTTPRequest(
+            return SimpleHTTPRequest<FriendRequestReq, FriendRequestAck>(
                 PacketType.FRIEND_REQUEST,
                 req, FriendRequest,
                 ack => {
@@ -410,12 +411,12 @@ namespace MVP
                     Debug.Log("Friend requested : " + Newtonsoft.Json.JsonConvert.SerializeObject(req));
                     if (onResponse != null)
                         onResponse(ack);
-                }, onError, require_async_response_process: true, withRetryOnFailure: withRetryOnFailure);
+                }, onError, isMustBeLoggedIn: true, withRetryOnFailure: withRetryOnFailure);
         }
 
         public IDisposable SendFriendCoin(SendFriendCoinReq req, Action<Ack> onResponse, Action<Exception> onError, bool withRetryOnFailure = true)
         {
-            return SimpleHTTPRequest(
+            return SimpleHTTPRequest<SendFriendCoinReq, Ack>(
                 PacketType.FRIEND_COIN_SEND,
                 req, SendFriendCoin,
                 ack => {
@@ -429,7 +430,7 @@ namespace MVP
                     if (onResponse != null)
                         onResponse(ack);
                     
-                }, onError, require_async_response_process: true, withRetryOnFailure: withRetryOnFailure);
+                }, onError, isMustBeLoggedIn: true, withRetryOnFailure: withRetryOnFailure);
         }
         #endregion
     }

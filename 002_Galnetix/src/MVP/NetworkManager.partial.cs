@@ -18,11 +18,17 @@ namespace MVP
 
 		public delegate void DelegatePVPResultWaitState(int slotNo, PLAYERSTATE state);
 
-		public delegate IObservable<bool> ObserveConfirmDelegate(string message, CancellationToken canceller, string confirmButtonText = null, string denyButtonText = null);
+		public delegate IObservable<bool> ObserveConfirmDelegate(string message, System.Threading.CancellationToken canceller = default, string confirmButtonText = null, string denyButtonText = null);
 
-		public delegate IObservable<Unit> ObserveNotificationAcceptedDelegate(string message, CancellationToken canceller, string buttonText);
+		public delegate IObservable<Unit> ObserveNotificationAcceptedDelegate(string message, System.Threading.CancellationToken canceller, string buttonText);
 
 
+		// GameEnd, ItemManufacture, GetMail, SCDailyMissionList, SCMissionPointReward and the
+		// two-argument ShopBuy below repeat EndGame, ManufactureItem, MailList, DailyMissionList,
+		// DailyMissionPointReward and ShopBuy of the other pieces, on a request API
+		// (connection.Request(new Message(...))) and mail records that the client does not have, so
+		// they are left out of the build (README, "Left out of the build").
+#if NETWORKMANAGER_MESSAGE_REQUESTS
 		public IObservable<SCGameEnd> GameEnd (CSGameEnd arg, Action<SCGameEnd> onResponse = null, Action<Exception> onError = null)
 		{
 			var request = connection.Request(new Message(MessageType.cs_game_end, arg))
@@ -461,5 +467,6 @@ namespace MVP
 						onResponse(ack);
 				});
 		}
+#endif
 	}
 }

@@ -98,8 +98,8 @@ namespace MVP
             gameObject.BroadcastMessage("OnPoolingGridRefresh", SendMessageOptions.DontRequireReceiver);
         }
 
-        public abstract IObservable<TEntity> PopEntityAsync();
-        public abstract IObservable<MonoPresenter> PushEntity(TEntity entity);
+        public abstract System.IObservable<TEntity> PopEntityAsync();
+        public abstract System.IObservable<MonoPresenter> PushEntity(TEntity entity);
         /// <summary>
         /// The entity arrives asynchronously, so it is placed and registered only once the pool
         /// delivers it.

@@ -23,7 +23,7 @@ namespace MVP
         public virtual IObservable<Unit> EnterSequence(TPresenter presenter, State<TPresenter> stateBefore, StateShiftArgs desc, IProgress<float> progressNotifier = null)
         {
             // Saves the shift arguments on the main thread while entering.
-            return Observable.Start(() => ShiftArgs = desc, Scheduler.MainThread);
+            return Observable.Start(() => { ShiftArgs = desc; }, Scheduler.MainThread);
         }
 
         public virtual IObservable<Unit> ExitSequence(TPresenter presenter, IProgress<float> progressNotifier = null)

@@ -119,7 +119,7 @@ namespace MVP
 			// once, so a fresh load can return null before the download finishes.
 			return Observable.Amb(
 				sprite.AsUnitObservable(),
-				_errors[url].AsUnitObservable().Do( ex => { throw ex; })
+				_errors[url].Do( ex => { throw ex; }).AsUnitObservable()
 			).SelectMany(_ =>
 				{
 					if (sprite.Value is Sprite)
@@ -181,7 +181,7 @@ namespace MVP
         /// Loops through the frames until cancelled; with a frame count of 3 the index wraps as 0,
         /// 1, 2, 0, and so on.
         /// </summary>
-        IEnumerator _animationRoutine(IObserver<Sprite> observer, AnimatedSprite[] sprites, CancellationToken canceller)
+        IEnumerator _animationRoutine(IObserver<Sprite> observer, AnimatedSprite[] sprites, System.Threading.CancellationToken canceller)
         {
             if (sprites == null || sprites.Length == 0)
             {

@@ -38,11 +38,37 @@ public class Point2D
 		get { return new Point2D(0, 0); }
 	}
 
+	public void Set(int x, int y)
+	{
+		X = x;
+		Y = y;
+	}
+
 	public int GetDistanceSquared(Point2D point)
 	{
 		int dx = X - point.X;
 		int dy = Y - point.Y;
 		return dx * dx + dy * dy;
+	}
+
+	/// <summary>
+	/// The point of points nearest to this one, leaving out those closer than minDistance; null
+	/// when none is left. Of equally near points the first in the list wins.
+	/// </summary>
+	public Point2D GetShortDistance(List<Point2D> points, int minDistance = 0)
+	{
+		Point2D nearest = null;
+		int nearestDistance = int.MaxValue;
+		for (int i = 0; i < points.Count; i++)
+		{
+			int distance = GetDistanceSquared(points[i]);
+			if (distance < minDistance * minDistance || distance >= nearestDistance)
+				continue;
+
+			nearest = points[i];
+			nearestDistance = distance;
+		}
+		return nearest;
 	}
 
 	public static Vector2 GetVector(Point2D point)
@@ -90,12 +116,25 @@ public class Point2D
 		return new Point2D(a.X - b.X, a.Y - b.Y);
 	}
 
+	public static Point2D operator *(Point2D a, int scale)
+	{
+		return new Point2D(a.X * scale, a.Y * scale);
+	}
+
 	/// <summary>
 	/// The neighbouring cell in that direction; None gives the same cell.
 	/// </summary>
 	public static Point2D operator +(Point2D a, MDirection.Direction direction)
 	{
 		return a + MDirection.GetPoint(direction);
+	}
+
+	/// <summary>
+	/// The neighbouring cell against that direction.
+	/// </summary>
+	public static Point2D operator -(Point2D a, MDirection.Direction direction)
+	{
+		return a - MDirection.GetPoint(direction);
 	}
 
 	public static bool operator ==(Point2D a, Point2D b)

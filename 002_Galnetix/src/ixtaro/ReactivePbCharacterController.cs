@@ -5,6 +5,7 @@ using UniRx;
 using ixtaro;
 using MVP;
 using Galnetix;
+using UnityEngine;
 
 namespace ixtaro
 {

@@ -140,7 +140,7 @@ namespace ixtaro {
 		/// <summary>
 		/// Recomputes attack on every item_level change; a bonus change alone does not emit.
 		/// </summary>
-		public static IObservable<int> ObserveAttack(this ReactivePbItem self)
+		public static System.IObservable<int> ObserveAttack(this ReactivePbItem self)
 		{
 			return self.item_level.Select(_ => GetAttack(self));
 		}
@@ -176,7 +176,7 @@ namespace ixtaro {
 		/// <summary>
 		/// Recomputes HP on every item_level change; a bonus change alone does not emit.
 		/// </summary>
-		public static IObservable<int> ObserveHp(this ReactivePbItem self)
+		public static System.IObservable<int> ObserveHp(this ReactivePbItem self)
 		{
 			return self.item_level.Select(_ => GetHp(self));
 		}

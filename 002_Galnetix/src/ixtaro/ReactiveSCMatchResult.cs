@@ -63,7 +63,7 @@ namespace ixtaro
 	            // In ladder mode the bet currency is read from the first slot: a specified
 	            // cash_delta means a cash bet, otherwise a lucci bet. At least one result is
 	            // required.
-	            if( this.mode.Value == MatchMode.LADDER ){
+	            if( this.mode.Value == MatchMode.MM_LADDER ){
 					this.gameMode.Value = this.results[0].cash_deltaSpecified.Value ? PVP_RESULT_GAME_MODE.BAT_CASH : PVP_RESULT_GAME_MODE.BAT_LUCCI;
 	            }
 			}

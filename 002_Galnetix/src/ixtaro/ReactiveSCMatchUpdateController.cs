@@ -10,8 +10,8 @@ namespace ixtaro {
 		/// A missing update or type counts as a random match.
 		/// </summary>
 		public static MatchType GetMatchType(this ReactiveSCMatchUpdate self) {
-			if (self == null) return MatchType.MT_RANDOM;
-			if (self.type == null) return MatchType.MT_RANDOM;
+			if (self == null) return MatchType.MT_TEAM_SOLO;
+			if (self.type == null) return MatchType.MT_TEAM_SOLO;
 
 			return self.type.Value;
 		}

@@ -12,13 +12,13 @@ namespace protocolib {
   public class MailRecord : PbMail {
 		public DateTime dt_date;
 		public DateTime dt_expire_date;
-		public MailBoxType boxType;
-		public MailType mailType;
+		public ixtaro.MailBoxType boxType;
+		public ixtaro.MailType mailType;
 
 		/// <summary>
 		/// A null mail throws. The timestamps are kept and also converted from UTC into DateTime.
 		/// </summary>
-		public MailRecord (PbMail i_mail, MailBoxType i_box_type, MailType i_mail_type)
+		public MailRecord (PbMail i_mail, ixtaro.MailBoxType i_box_type, ixtaro.MailType i_mail_type)
 		{
 			if (i_mail == null) {
 				throw new ArgumentNullException ("i_mail");
@@ -41,7 +41,7 @@ namespace protocolib {
     /// Builds from the HTTP form, going from DateTime back to timestamps. Item count and item id
     /// are always marked as specified, so a 0 count is sent explicitly.
     /// </summary>
-    public MailRecord(HttpMailRecord i_mail, MailBoxType i_box_type, MailType i_mail_type) {
+    public MailRecord(HttpMailRecord i_mail, ixtaro.MailBoxType i_box_type, ixtaro.MailType i_mail_type) {
       if (i_mail == null) {
         throw new ArgumentNullException ("i_mail");
       }

@@ -543,20 +543,20 @@ namespace protocolib
 		    mailbox_type = (int)i_box_type;
 		}
 		public MailReceiveReq(ixtaro.MailBoxType i_box_type, Int64 i_mail_id_list) {
-			// Each member of the other mailbox enum is mapped by name to this one. Any value not
+			// Each member of the other mailbox enum is mapped to the one of the same number. Any value not
 			// listed in the switch falls through and is sent as ALL.
 			MailBoxType boxType = MailBoxType.ALL;
 			switch (i_box_type) {
-			case ixtaro.MailBoxType.ALL:
+			case ixtaro.MailBoxType.MBT_ALL:
 				boxType = MailBoxType.ALL;
 				break;
-			case ixtaro.MailBoxType.ADMIN:
+			case ixtaro.MailBoxType.MBT_OPERATION:
 				boxType = MailBoxType.ADMIN;
 				break;
-			case ixtaro.MailBoxType.SYSTEM:
+			case ixtaro.MailBoxType.MBT_SYSTEM:
 				boxType = MailBoxType.SYSTEM;
 				break;
-			case ixtaro.MailBoxType.USER:
+			case ixtaro.MailBoxType.MBT_USER:
 				boxType = MailBoxType.USER;
 				break;
 			}
