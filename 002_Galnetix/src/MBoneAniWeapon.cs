@@ -15,7 +15,7 @@ public class MBoneAniWeapon : MWeapon
     /// An explicit time overrides the clip length; unknown clips return before any earlier callback
     /// is touched.
     /// </summary>
-    public void PlayAnimation(string clipName, OnMotionCompleteDelegate onMotionCompleteDelegate, float time = 0)
+    public void PlayAnimation(string clipName, OnMotionCompleteDelegate onMotionCompleteDelegate = null, float time = 0)
     {
         if (!m_boneAni.AnimationClipExists(clipName))
         {

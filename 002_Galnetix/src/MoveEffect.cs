@@ -86,7 +86,7 @@ public class MoveEffect : MonoBehaviour
             {
                 continue;
             }
-            if (m_player.m_currentVehicle != MPlayer.Vehicle.None)
+            if (m_player.m_currentVehicle != MPlayer.Vehicle.NONE)
             {
                 continue;
             }

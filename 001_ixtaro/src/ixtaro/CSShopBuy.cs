@@ -7,7 +7,7 @@ namespace ixtaro
     /// <summary>상점 구매</summary>
     [global::ProtoBuf.ProtoContract(Name=@"CSShopBuy")]
     [global::System.Serializable]
-    public class CSShopBuy : global::ProtoBuf.IExtensible
+    public partial class CSShopBuy : global::ProtoBuf.IExtensible
     {
         /// <summary>
         /// Required item id, always serialized, so 0 reaches the server as a real value.

@@ -5,7 +5,7 @@ using ProtoBuf;
 namespace ixtaro
 {
     [global::System.Serializable, ProtoContract(Name = @"PbDailyMissionCandidates")]
-    public class PbDailyMissionCandidates : global::ProtoBuf.IExtensible
+    public partial class PbDailyMissionCandidates : global::ProtoBuf.IExtensible
     {
         /// <summary>
         /// Readonly with no setter. Deserializing appends to this list and keeps entries in the

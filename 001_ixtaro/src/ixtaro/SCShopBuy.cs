@@ -6,7 +6,7 @@ namespace ixtaro
     /// unchanged; renumbering a tag breaks compatibility with existing senders and readers.
     /// </summary>
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"SCShopBuy")]
-    public class SCShopBuy : global::ProtoBuf.IExtensible
+    public partial class SCShopBuy : global::ProtoBuf.IExtensible
     {
         private int _result;
         /// <summary>
