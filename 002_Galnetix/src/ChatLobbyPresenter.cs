@@ -246,7 +246,7 @@ public class ChatLobbyPresenter : AnimatorPresenterBase, GalvaTor.ICustom_Scroll
         }
 
         // 외치기 메시지로 보내본다
-        protocolib.ChatManager.m_ChatManager.SendChatMessage(ixtaro.ChatType.CHAT_SHOUT, input_Chat.text);
+        ChatManager.m_ChatManager.SendChatMessage(ixtaro.ChatType.CT_SHOUT, input_Chat.text);
 
         // Text 내용을 삭제 시킨다.
         input_Chat.text = string.Empty;

@@ -19,7 +19,7 @@ public class LadderJoinFailureErrorReactor : MonoBehaviour
         // listen remote error
         MonoSingleton<NetworkManager>.Instance
                                     .ObservePacket(MonoSingleton<NetworkManager>.Instance.MainServerConnection,
-                                                    Fun.MessageType.sc_match_join_failure)
+                                                    Fun.MessageType.sc_match_join_failure, Fun.TransportProtocol.kTcp)
                                     .Select(ack => ack as ixtaro.SCMatchJoinFailure)
                                     .Subscribe(ack =>
                                     {

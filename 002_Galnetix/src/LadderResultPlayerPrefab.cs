@@ -110,7 +110,7 @@ public class LadderResultPlayerPrefab : MonoBehaviour
             case ixtaro.ReactiveSCMatchResult.PVP_RESULT_GAME_MODE.NORMAL:
                 // Team and random are grouped together here and in every other branch, so they
                 // share the team layout.
-                if (_playerType == ixtaro.MatchType.TEAM || _playerType == ixtaro.MatchType.RANDOM)
+                if (_playerType == ixtaro.MatchType.MT_TEAM_PAIR || _playerType == ixtaro.MatchType.MT_TEAM_SOLO)
                 {
                     SetNormalTeam(_data);
                 }
@@ -128,7 +128,7 @@ public class LadderResultPlayerPrefab : MonoBehaviour
                 break;
 
             case ixtaro.ReactiveSCMatchResult.PVP_RESULT_GAME_MODE.CLOVER:
-                if (_playerType == ixtaro.MatchType.TEAM || _playerType == ixtaro.MatchType.RANDOM)
+                if (_playerType == ixtaro.MatchType.MT_TEAM_PAIR || _playerType == ixtaro.MatchType.MT_TEAM_SOLO)
                 {
                     SetCloverTeam(_data);
                 }
@@ -141,7 +141,7 @@ public class LadderResultPlayerPrefab : MonoBehaviour
                 break;
 
             case ixtaro.ReactiveSCMatchResult.PVP_RESULT_GAME_MODE.REVIVAL:
-                if (_playerType == ixtaro.MatchType.TEAM || _playerType == ixtaro.MatchType.RANDOM)
+                if (_playerType == ixtaro.MatchType.MT_TEAM_PAIR || _playerType == ixtaro.MatchType.MT_TEAM_SOLO)
                 {
                     SetRevivalTeam(_data);
                 }
@@ -180,16 +180,16 @@ public class LadderResultPlayerPrefab : MonoBehaviour
         // The win, lose and draw icons appear only when no rank badge will be shown. That means
         // there is no grade, the match is team or random, or there is a tie. Otherwise the rank
         // below takes their place.
-        img_winIcon.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.WIN && (!_data.gradeSpecified.Value || _playerType == ixtaro.MatchType.RANDOM || _playerType == ixtaro.MatchType.TEAM || _isTie));
-        img_loseIcon.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.LOSE && (!_data.gradeSpecified.Value || _playerType == ixtaro.MatchType.RANDOM || _playerType == ixtaro.MatchType.TEAM || _isTie));
-        img_drawIcon.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.DRAW && (!_data.gradeSpecified.Value || _playerType == ixtaro.MatchType.RANDOM || _playerType == ixtaro.MatchType.TEAM || _isTie));
-        text_playing.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.LEAVE_MATCH);
-        text_out.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.ELIMINATED);
+        img_winIcon.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.MRT_WIN && (!_data.gradeSpecified.Value || _playerType == ixtaro.MatchType.MT_TEAM_SOLO || _playerType == ixtaro.MatchType.MT_TEAM_PAIR || _isTie));
+        img_loseIcon.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.MRT_LOSE && (!_data.gradeSpecified.Value || _playerType == ixtaro.MatchType.MT_TEAM_SOLO || _playerType == ixtaro.MatchType.MT_TEAM_PAIR || _isTie));
+        img_drawIcon.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.MRT_DRAW && (!_data.gradeSpecified.Value || _playerType == ixtaro.MatchType.MT_TEAM_SOLO || _playerType == ixtaro.MatchType.MT_TEAM_PAIR || _isTie));
+        text_playing.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.MRT_PLAYING);
+        text_out.gameObject.SetActive(_data.result.Value == ixtaro.MatchResult.MatchResultType.MRT_QUIT);
 
         // Players who left or were eliminated show only their status text, never a rank.
-        if (_data.result.Value != ixtaro.MatchResult.MatchResultType.LEAVE_MATCH && _data.result.Value != ixtaro.MatchResult.MatchResultType.ELIMINATED)
+        if (_data.result.Value != ixtaro.MatchResult.MatchResultType.MRT_PLAYING && _data.result.Value != ixtaro.MatchResult.MatchResultType.MRT_QUIT)
         {
-            if (_data.gradeSpecified.Value && _playerType != ixtaro.MatchType.RANDOM && _playerType != ixtaro.MatchType.TEAM)
+            if (_data.gradeSpecified.Value && _playerType != ixtaro.MatchType.MT_TEAM_SOLO && _playerType != ixtaro.MatchType.MT_TEAM_PAIR)
             {
                 if (_isTie == false)
                 {
@@ -207,8 +207,8 @@ public class LadderResultPlayerPrefab : MonoBehaviour
     {
         switch (_playerType)
         {
-            case ixtaro.MatchType.RANDOM:
-            case ixtaro.MatchType.TEAM:
+            case ixtaro.MatchType.MT_TEAM_SOLO:
+            case ixtaro.MatchType.MT_TEAM_PAIR:
                 // Team 0 gets the first background and every other team number gets the third, so
                 // only two team colours are distinguished.
                 img_background_01.SetActive(teamNo == 0);
@@ -216,9 +216,9 @@ public class LadderResultPlayerPrefab : MonoBehaviour
                 img_background_02.SetActive(false);
 
                 break;
-            case ixtaro.MatchType.SHUFFLE:
-            case ixtaro.MatchType.NORMAL:
-            case ixtaro.MatchType.MOBA:
+            case ixtaro.MatchType.MT_INDIVIDUAL_2:
+            case ixtaro.MatchType.MT_INDIVIDUAL_3:
+            case ixtaro.MatchType.MT_INDIVIDUAL_4:
                 // Individual modes alternate the first two backgrounds by row index, striping even
                 // and odd rows.
                 img_background_01.gameObject.SetActive(index % 2 == 0);

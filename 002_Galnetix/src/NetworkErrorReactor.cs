@@ -12,6 +12,7 @@ public class NetworkErrorReactor : MonoBehaviour
 #region MonoBehaviour
     void Start()
     {
+        _subscribe();
     }
 #endregion
 

@@ -17,4 +17,14 @@ public class ResourceHolder<T> : DisposableBase
 		stuff = Resources.Load<T>(path);
 		return true;
 	}
+
+	/// <summary>
+	/// The resource at path, or null when there is none.
+	/// </summary>
+	public T Get(string path)
+	{
+		T stuff;
+		TryGet(path, out stuff);
+		return stuff;
+	}
 }

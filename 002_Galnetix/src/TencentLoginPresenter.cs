@@ -90,8 +90,8 @@ public class TencentLoginPresenter : UIPresenter
         if (MsdkManager.Instance.IsNeedSelectAccountOnWakeup)
         {
             UI.ConfirmWindow(
-                text            : I18N.Get("LOGIN:YOU_MAY_LOGGED_IN_THIS_GAME_BEFORE_PLEASE_SELECT_ACCOUNT_TO_USE"),
-                onAccept        : () =>
+                message         : I18N.Get("LOGIN:YOU_MAY_LOGGED_IN_THIS_GAME_BEFORE_PLEASE_SELECT_ACCOUNT_TO_USE"),
+                onConfirm       : () =>
                 {
                     MainThreadDispatcher.StartCoroutine(
                         _tryUpSwitchUserWithLocalInfo(
@@ -103,7 +103,7 @@ public class TencentLoginPresenter : UIPresenter
                         )
                     );
                 },
-                onDecline       : () =>
+                onDeny          : () =>
                 {
                     MainThreadDispatcher.StartCoroutine(
                         _tryUpSwitchUserWithLocalInfo(
@@ -115,8 +115,8 @@ public class TencentLoginPresenter : UIPresenter
                         )
                     );
                 },
-                textAcceptButton    : I18N.Get("LOGIN:USE_PASSED_ACCOUNT"),
-                textDeclineButton   : I18N.Get("LOGIN:USE_LOCAL_ACCOUNT")
+                confirmButtonText   : I18N.Get("LOGIN:USE_PASSED_ACCOUNT"),
+                denyButtonText      : I18N.Get("LOGIN:USE_LOCAL_ACCOUNT")
             );
         }
         else
@@ -197,7 +197,7 @@ public class TencentLoginPresenter : UIPresenter
             Debug.LogException(ex);
             Debug.LogError(string.Format("NETWORK_ERROR_HAS_OCCOURED_WITH_ERROR_CODE_{0}", errorLocationIdentifier));
             UI.MessageWindow(
-                text: string.Format(I18N.Get("NETWORK_ERROR_HAS_OCCOURED_WITH_ERROR_CODE_{0}"), errorLocationIdentifier)
+                message: string.Format(I18N.Get("NETWORK_ERROR_HAS_OCCOURED_WITH_ERROR_CODE_{0}"), errorLocationIdentifier)
             );
         }
     }
@@ -308,7 +308,7 @@ public class TencentLoginPresenter : UIPresenter
             if (bnbEx != null)
             {
                 UI.MessageWindow(
-                    text: I18N.Get(takenEx.Message)
+                    message: I18N.Get(takenEx.Message)
                 );
             }
             else
@@ -345,7 +345,7 @@ public class TencentLoginPresenter : UIPresenter
         // Checked before any loader is shown, so returning here leaves nothing to clean up.
         if (MsdkManager.Instance.IsWXInstallated() == false)
         {
-            yield return UI.ObserveNotificationAccepted(messageText: I18N.Get("PLEASE_INSTALL_WECHAT_BEFORE_LOGIN_VIA_WECHAT")).ToYieldInstruction();
+            yield return UI.ObserveNotificationAccepted(message: I18N.Get("PLEASE_INSTALL_WECHAT_BEFORE_LOGIN_VIA_WECHAT")).ToYieldInstruction();
             yield break;
         }
 
@@ -443,7 +443,7 @@ public class TencentLoginPresenter : UIPresenter
             if (bnbEx != null)
             {
                 UI.MessageWindow(
-                    text: I18N.Get(takenEx.Message)
+                    message: I18N.Get(takenEx.Message)
                 );
             }
             else
@@ -493,7 +493,7 @@ public class TencentLoginPresenter : UIPresenter
             bool isConfirmedToKick = false;
 
             yield return UI.ObserveConfirm(
-                    text: string.Format(I18N.Get("YOUR_ACCOUNT_LOGGED_IN_BEFORE_WITH_DEVICE_THAT_NAMED_{0}"), deviceName)
+                    message: string.Format(I18N.Get("YOUR_ACCOUNT_LOGGED_IN_BEFORE_WITH_DEVICE_THAT_NAMED_{0}"), deviceName)
                 )
                 .ToYieldInstruction(isConfirmed => isConfirmedToKick = isConfirmed);
 
@@ -554,7 +554,7 @@ public class TencentLoginPresenter : UIPresenter
             if (bnbEx != null)
             {
                 UI.MessageWindow(
-                    text: I18N.Get(takenEx.Message)
+                    message: I18N.Get(takenEx.Message)
                 );
             }
             else
@@ -722,7 +722,7 @@ public class TencentLoginPresenter : UIPresenter
             if (bnbEx != null)
             {
                 UI.MessageWindow(
-                    text: I18N.Get(takenEx.Message)
+                    message: I18N.Get(takenEx.Message)
                 );
             }
             else
@@ -884,7 +884,7 @@ public class TencentLoginPresenter : UIPresenter
             if (bnbEx != null)
             {
                 UI.MessageWindow(
-                    text: I18N.Get(takenEx.Message)
+                    message: I18N.Get(takenEx.Message)
                 );
             }
             else

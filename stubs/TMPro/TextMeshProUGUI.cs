@@ -13,11 +13,18 @@ namespace TMPro
         public Color bottomRight;
     }
 
+    /// <summary>A font asset: a name only, as no glyphs are drawn.</summary>
+    public class TMP_FontAsset : ScriptableObject
+    {
+    }
+
     public class TextMeshProUGUI : MaskableGraphic
     {
         public string text { get; set; } = string.Empty;
 
         public float fontSize { get; set; } = 36f;
+
+        public TMP_FontAsset font { get; set; }
 
         public VertexGradient colorGradient { get; set; } = new VertexGradient { bottomLeft = Color.white, bottomRight = Color.white };
     }

@@ -24,14 +24,14 @@ public static class AbilityMasterController
         string description = null;
         switch(ability.type_enum) {
         case AbilityMaster.AbilityArgumentType.INTEGER:
-            description = string.Format(ability.desc, Mathf.FloorToInt(record.ability1_power));
+            description = string.Format(ability.desc, Mathf.FloorToInt((float)record.ability1_power));
             break;
         case AbilityMaster.AbilityArgumentType.SECOND:
             description = string.Format(ability.desc, record.ability1_power);
             break;
         case AbilityMaster.AbilityArgumentType.BASIS_POINT:
             // NOTE : basis point is percentage with 2 floating point precistion. Thereby we need to convert to percentage from basis point with dividing by 100 
-            description = string.Format(ability.desc, Mathf.FloorToInt(record.ability1_power * 0.01f));
+            description = string.Format(ability.desc, Mathf.FloorToInt((float)record.ability1_power * 0.01f));
             break;
         }
 

@@ -15,12 +15,12 @@ public static class CharacterLevelGrowthMasterController
 
     public static int GetLeveledHP(this Dictionary<int, CharacterLevelGrowthMaster> self, int character_id, int level) {
         var tableLevel = level - 1 < 0 ? 0 : level - 1;
-        return Mathf.RoundToInt(self.Get(character_id).level_hp * tableLevel);
+        return Mathf.RoundToInt((float)(self.Get(character_id).level_hp * tableLevel));
     }
 
     public static int GetLeveledAttack(this Dictionary<int, CharacterLevelGrowthMaster> self, int character_id, int level) {
         var tableLevel = level - 1 < 0 ? 0 : level - 1;
-        return Mathf.RoundToInt(self.Get(character_id).level_att * tableLevel);
+        return Mathf.RoundToInt((float)(self.Get(character_id).level_att * tableLevel));
     }
 
 }

@@ -32,7 +32,7 @@ public static class CharacterPuzzleGrowthMasterController
         if(MVP.Singleton<MVP.ModelManager>.Instance.AbilitiesMaster.TryGetValue(self.ability1, out r) &&
             r.type_enum == AbilityMaster.AbilityArgumentType.INTEGER)
         {
-            return Mathf.FloorToInt(self.ability1_power);
+            return Mathf.FloorToInt((float)self.ability1_power);
         }
         throw new InvalidOperationException("Invalid character ability power from character id : " + self.character_id);
     }
@@ -52,7 +52,7 @@ public static class CharacterPuzzleGrowthMasterController
         if(MVP.Singleton<MVP.ModelManager>.Instance.AbilitiesMaster.TryGetValue(self.ability1, out r) &&
             r.type_enum == AbilityMaster.AbilityArgumentType.SECOND)
         {
-            return self.ability1_power;
+            return (float)self.ability1_power;
         }
         throw new InvalidOperationException("Invalid character ability power from character id : " + self.character_id);
     }

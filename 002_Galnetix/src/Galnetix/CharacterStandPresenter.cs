@@ -39,7 +39,7 @@ namespace Galnetix
 				_onLoggedIn ();
 			}).DisposeLayoutWith (this);
 			// The gray backing is shown only when this layout sits on the resident layer.
-			if( UI.GetLayer(this) == UIManager.UILayer.RESIDENT ) {
+			if( UI.GetLayer(this) == UIManager.UILayer.GROUND ) {
 				this.grayBack.gameObject.SetActive(true);
 			}else {
 				this.grayBack.gameObject.SetActive(false);

@@ -6,6 +6,7 @@ using TMPro;
 using System.Collections.Generic;
 using System;
 using UniRx;
+using MVP;
 using Galnetix;
 using ixtaro;
 

@@ -113,7 +113,7 @@ namespace Galnetix
 		}
 		private void _deployLayoutOnExpected () {
 			var manager = UIManager.Instance;
-			int newIndex =  manager.GetSiblingIndexFromRoles (this, sameLayerRoles: PresenterConfigs.BASIC_PRIORITIZED_LAYOUT_TYPES);
+			int newIndex =  manager.GetSiblingIndexFromRoles (this, lowerTypes: PresenterConfigs.BASIC_PRIORITIZED_LAYOUT_TYPES);
 			this.transform.SetSiblingIndex (newIndex);
 		}
 	}

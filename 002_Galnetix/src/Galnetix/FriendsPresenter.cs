@@ -84,7 +84,7 @@ namespace Galnetix {
 			if(_hasError) { yield break; }
 
 			if(_characterLoader != null) {
-				yield return UI.RemoveAsync(_characterLoader, destroy: true, invokesDisposeOnDestroy: true).StartAsCoroutine();
+				yield return UI.RemoveAsync(_characterLoader, asDestroyImmediate: true).StartAsCoroutine();
 			}
 			_characterLoader = null;
 

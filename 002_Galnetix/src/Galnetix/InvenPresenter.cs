@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UniLinq;
 using UniRx;
+using MVP;
 using GalvaTor;
 using ixtaro;
 

@@ -42,7 +42,7 @@ namespace Galnetix
 		/// </summary>
 		protected override IEnumerator _onClickPurchase(int id)
 		{
-			IEnumerator e = MonoSingleton<UIManager>.Instance.ObserveConfirm (string.Format(I18N.Get ("SHOP:ARE_YOU_SURE_TO_PURCHASE?")))
+			Coroutine e = MonoSingleton<UIManager>.Instance.ObserveConfirm (string.Format(I18N.Get ("SHOP:ARE_YOU_SURE_TO_PURCHASE?")))
 				.StartAsCoroutine(
 					isAccepted =>
 					{

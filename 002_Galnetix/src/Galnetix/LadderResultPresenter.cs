@@ -184,8 +184,8 @@ namespace Galnetix
             _disposables.Add(Observable.Delay(Observable.NextFrame(), TimeSpan.FromSeconds(0.5))
                 .Subscribe(_ =>
                 {
-                    m_titleBarLose      .SetActive(_myResultData.result.Value == MatchResult.MatchResultType.LOSE);
-                    m_titleBarWin       .SetActive(_myResultData.result.Value != MatchResult.MatchResultType.LOSE);
+                    m_titleBarLose      .SetActive(_myResultData.result.Value == MatchResult.MatchResultType.MRT_LOSE);
+                    m_titleBarWin       .SetActive(_myResultData.result.Value != MatchResult.MatchResultType.MRT_LOSE);
                     ButtonSetActive(true);
                 }));
         }
@@ -209,7 +209,7 @@ namespace Galnetix
                     button_exit.interactable        = true;
                     // Strips the "{0}" placeholder so only the localized seconds suffix remains to
                     // append after the number.
-                    string stringSecond = GalvaTor.I18N.Get("{0}_SECOND").Replace("{0}", string.Empty);
+                    string stringSecond = I18N.Get("{0}_SECOND").Replace("{0}", string.Empty);
                     text_waitingRoom.text = string.Format("{0}<color=#7B3000FF>({1}{2})</color>", I18N.Get("LADDERRESULT:RESULT_WAITINGROOM"), wait_time, stringSecond);
 
                     if (wait_time < 1f)
@@ -299,7 +299,7 @@ namespace Galnetix
                 {
                     // The save column is shown only for FRIENDSHIP and INDIVIDUAL matches. The
                     // text is set either way.
-                    text_deathOrSave        .gameObject.SetActive(_playerType == MatchType.FRIENDSHIP || _playerType == MatchType.INDIVIDUAL);
+                    text_deathOrSave        .gameObject.SetActive(_playerType == MatchType.MT_TEAM_PAIR || _playerType == MatchType.MT_TEAM_SOLO);
                     text_cloverOrSoulstone  .gameObject.SetActive(false);
                     text_diviend            .gameObject.SetActive(false);
                     text_deathOrSave        .text = I18N.Get("LADDERRESULT:RESULT_INFO_SAVE");
@@ -316,7 +316,7 @@ namespace Galnetix
                 }
             case ReactiveSCMatchResult.PVP_RESULT_GAME_MODE.CLOVER:
                 {
-                    text_deathOrSave        .gameObject.SetActive(_playerType == MatchType.FRIENDSHIP || _playerType == MatchType.INDIVIDUAL);
+                    text_deathOrSave        .gameObject.SetActive(_playerType == MatchType.MT_TEAM_PAIR || _playerType == MatchType.MT_TEAM_SOLO);
                     text_cloverOrSoulstone  .gameObject.SetActive(true);
                     text_diviend            .gameObject.SetActive(false);
                     text_cloverOrSoulstone  .text = I18N.Get("LADDERRESULT:RESULT_INFO_CLOVER");
@@ -404,13 +404,13 @@ namespace Galnetix
             // individual, or everyone tied. Otherwise grade 0 plays the win sound and any other
             // grade plays the lose sound.
             if (_myResult.gradeSpecified.Value == false
-                || _playerType == MatchType.FRIENDSHIP || _playerType == MatchType.INDIVIDUAL || _isTie)
+                || _playerType == MatchType.MT_TEAM_PAIR || _playerType == MatchType.MT_TEAM_SOLO || _isTie)
             {
                 switch (_myResult.result.Value)
                 {
-                case MatchResult.MatchResultType.WIN:       SoundManager.Instance.PlaySound("ef_014"); break;
-                case MatchResult.MatchResultType.TIE:       SoundManager.Instance.PlaySound("ef_036"); break;
-                case MatchResult.MatchResultType.LOSE:      SoundManager.Instance.PlaySound("ef_015"); break;
+                case MatchResult.MatchResultType.MRT_WIN:       SoundManager.Instance.PlaySound("ef_014"); break;
+                case MatchResult.MatchResultType.MRT_DRAW:       SoundManager.Instance.PlaySound("ef_036"); break;
+                case MatchResult.MatchResultType.MRT_LOSE:      SoundManager.Instance.PlaySound("ef_015"); break;
                 }
             }
             else if (_myResult.grade.Value == 0)
@@ -423,8 +423,8 @@ namespace Galnetix
             }
 
             // The background follows the LOSE result only, independent of which sound was chosen.
-            m_loseBackground.SetActive(_myResult.result.Value == MatchResult.MatchResultType.LOSE);
-            img_background.color = _myResult.result.Value == MatchResult.MatchResultType.LOSE ? GalvaTor.Util.m_Instance.HexColor2RGBA("#406E9BFF") : GalvaTor.Util.m_Instance.HexColor2RGBA("#FFFFFFFF");
+            m_loseBackground.SetActive(_myResult.result.Value == MatchResult.MatchResultType.MRT_LOSE);
+            img_background.color = _myResult.result.Value == MatchResult.MatchResultType.MRT_LOSE ? GalvaTor.Util.m_Instance.HexColor2RGBA("#406E9BFF") : GalvaTor.Util.m_Instance.HexColor2RGBA("#FFFFFFFF");
         }
 
         private void RemovePlayerResultPrefab()

@@ -58,7 +58,7 @@ namespace Galnetix
 		}
 
 		//モーダルレイヤーの遷移周り
-		public void AddSwitchButton<TLayout>(Button button, UIPresenter target, UIManager.UILayer layer, string prefabPath = null, PresenterArgs args = null) where TLayout : MonoBehaviour
+		public void AddSwitchButton<TLayout>(Button button, UIPresenter target, UIManager.UILayer layer = UIManager.UILayer.MODAL_WINDOW, string prefabPath = null, PresenterArgs args = null) where TLayout : MonoBehaviour
 		{
 			// The button runs SwitchLayout as a coroutine, so each click closes the current modal
 			// before loading the new one.

@@ -96,7 +96,7 @@ namespace Galnetix
             // flag is not restored.
             CharacterObtainingReactor.IsAbleToShow.Value = false;
             CSMailReceive cs = new CSMailReceive {
-                mailbox_type = MailBoxType.MAILBOX_TYPE_LOBBY
+                mailbox_type = MailBoxType.MBT_ALL
             };
             cs.mail_id_list.Add(item_info.mail_id);
             // First takes only the first reply, so the callback runs at most once per click.

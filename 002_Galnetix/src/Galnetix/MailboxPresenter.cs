@@ -208,10 +208,10 @@ namespace Galnetix
         /// </summary>
         IEnumerator _onClickReceiveAll()
         {
-            var boxType = MailBoxType.MAILBOX_TYPE_SYSTEM;
+            var boxType = ixtaro.MailBoxType.MBT_SYSTEM;
             if(mailboxToggleGroup.Focus == friendMailToggle)
             {
-                boxType = MailBoxType.MAILBOX_TYPE_FRIEND;
+                boxType = ixtaro.MailBoxType.MBT_USER;
             }
 
             if (gridController.List == null || gridController.List.Count == 0)

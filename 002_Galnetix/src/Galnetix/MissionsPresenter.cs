@@ -104,7 +104,7 @@ namespace Galnetix
 			
 			if(_characterLoader != null)
 			{
-				yield return UI.RemoveAsync(_characterLoader, useTransition: true, destroyImmediately: true).StartAsCoroutine();
+				yield return UI.RemoveAsync(_characterLoader, runOutro: true, asDestroyImmediate: true).StartAsCoroutine();
 			}
 			_characterLoader = null;
 		}

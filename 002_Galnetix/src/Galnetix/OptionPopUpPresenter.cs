@@ -264,12 +264,11 @@ namespace Galnetix
                     {
                         return NetworkManager.Instance.Logout(
                             new ixtaro.CSLogout(),
-                            action: () =>
+                            onComplete: () =>
                             {
                                 ob.OnNext(Unit.Default);
                             },
-                            onError: ob.OnError,
-                            sendModelStatus: true
+                            onError: ob.OnError
                         );
                     })
                 .First()

@@ -196,7 +196,7 @@ namespace Galnetix {
 
 					//서버로 보냄.
 					var req = new CSChatMessage();
-					req.chat_type = ChatType.CHAT_TYPE_EMOTICON;
+					req.chat_type = ChatType.CT_EMOTICON;
 					req.chat_typeSpecified = true;
 					// The emoticon is sent as its file_id in text form, and the local echo below
 					// uses the same text.
@@ -206,7 +206,7 @@ namespace Galnetix {
 					//내가 보냈으니까 채팅창 갱신
 					var chat = Singleton<ModelManager>.Instance.ReactiveChat;
 					SCChatMessage _chat = new SCChatMessage();
-					_chat.chat_type = ChatType.CHAT_TYPE_EMOTICON;
+					_chat.chat_type = ChatType.CT_EMOTICON;
 					_chat.chat_typeSpecified = true;
 					_chat.from = Singleton<ModelManager>.Instance.UserStatusRecord.nick_name;
 					_chat.msg = Singleton<ModelManager>.Instance.EmoticonMaster[(m_Emoticon_Page * 5) + (index + 1)].file_id.ToString();
@@ -382,13 +382,13 @@ namespace Galnetix {
 			// ex) 매치 3인경우 -> [-350, 0,  350]
 			// ex) 매치 4인경우 -> [-450, -150, 150, 450]
 			switch( Singleton<ModelManager>.Instance.PVPRoomMatchInfo.Value.type.Value ) {
-				case MatchType.MATCH_TYPE_2:
+				case MatchType.MT_INDIVIDUAL_2:
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[0] );
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[1] );
 					Util.m_Instance.Set_RectTransform_Postion1( m_RectTransform_Parent_Slot[0], -350f, 0f, 0f );
 					Util.m_Instance.Set_RectTransform_Postion1( m_RectTransform_Parent_Slot[1], 350f, 0f, 0f );
 					break;
-				case MatchType.MATCH_TYPE_3:
+				case MatchType.MT_INDIVIDUAL_3:
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[0] );
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[1] );
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[2] );
@@ -396,7 +396,7 @@ namespace Galnetix {
 					Util.m_Instance.Set_RectTransform_Postion1( m_RectTransform_Parent_Slot[1], 0f, 0f, 0f );
 					Util.m_Instance.Set_RectTransform_Postion1( m_RectTransform_Parent_Slot[2], 350f, 0f, 0f );
 					break;
-				case MatchType.MATCH_TYPE_4:
+				case MatchType.MT_INDIVIDUAL_4:
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[0] );
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[1] );
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[2] );
@@ -408,8 +408,8 @@ namespace Galnetix {
 					break;
 				// Undefined and single-player types use all four parents; the inner two sit 11
 				// units lower than the outer two.
-				case MatchType.MATCH_TYPE_UNDEFINED:
-				case MatchType.MATCH_TYPE_1:
+				case MatchType.MT_TEAM_SOLO:
+				case MatchType.MT_TEAM_PAIR:
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[0] );
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[1] );
 					Util.m_Instance.Set_RectTransform_Default_Center( m_RectTransform_Parent_Slot[2] );

@@ -62,11 +62,11 @@ namespace Galnetix
 		/// </summary>
 		private IEnumerator _onClickButton(string profile_id) {
 			if (profile_id == MonoSingleton<NetworkManager>.Instance.loginId) {
-				yield return UIPresenter.UI.GetAsync<UserProfilePresenter>(UIManager.UILayer.MODAL_WINDOW, asInstant: true).StartAsCoroutine();
+				yield return UIPresenter.UI.GetAsync<UserProfilePresenter>(UIManager.UILayer.MODAL_WINDOW, runIntro: false).StartAsCoroutine();
 			} else {
 				yield return UIPresenter.UI.GetAsync<NeighbourProfilePresenter>(UIManager.UILayer.MODAL_WINDOW, 
 					args: new NeighbourProfilePresenterArgs(profile_id),
-					asInstant: true).StartAsCoroutine();
+					runIntro: false).StartAsCoroutine();
 			}
 		}
 

@@ -13,7 +13,7 @@ namespace Galnetix
 	public class RankGridController : PoolingGrid<RankEntityPresenter> {
 		public override IObservable<RankEntityPresenter> PopEntityAsync()
 		{
-			return MonoSingleton<UIManager>.Instance.GetAsync<RankEntityPresenter>(UIManager.UILayer.GROUND, asInstant: true);
+			return MonoSingleton<UIManager>.Instance.GetAsync<RankEntityPresenter>(UIManager.UILayer.GROUND, runIntro: false);
 		}
 
 		public override IObservable<MonoPresenter> PushEntity(RankEntityPresenter entity)

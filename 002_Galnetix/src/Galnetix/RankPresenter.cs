@@ -443,9 +443,9 @@ namespace Galnetix
 				// The numeric arguments are passed through unchanged to
 				// CSMatchRankingFactory.Create, which is not shown, so their meaning is not stated
 				// here.
-				var reqGlobal = msgFactory.Create(ixtaro.RankingType.GLOBAL, false, 0, 99);
-				var reqSelf = msgFactory.Create(ixtaro.RankingType.SELF, false, 0, 1);
-				var reqFriend = msgFactory.Create(ixtaro.RankingType.FRIEND, true, 0, 99);
+				var reqGlobal = msgFactory.Create(ixtaro.RankingType.RT_GLOBAL, false, 0, 99);
+				var reqSelf = msgFactory.Create(ixtaro.RankingType.RT_SELF, false, 0, 1);
+				var reqFriend = msgFactory.Create(ixtaro.RankingType.RT_FRIENDS, true, 0, 99);
 				// With a WeChat login, the friend request is replaced by one null element, and the
 				// Concat sequence still completes after three items.
 				_gatheringList.Value = 

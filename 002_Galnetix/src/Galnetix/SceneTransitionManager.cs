@@ -315,10 +315,10 @@ namespace Galnetix {
 			var winnerCount = results.Where(result => (result.gradeSpecified.Value && result.grade.Value == 0)).Count();
 			yield return UI.GetAsync<LadderResultPresenter>(UIManager.UILayer.GROUND).StartAsCoroutine(p => { ladderResultPresenter = p; });
 			// The ranking screen is used only when this player has a grade, the match type is not
-			// LADDER, and not all players share first place.
-			if(!my_result.gradeSpecified.Value || ReactiveSCMatchUpdateController.GetMatchType(ModelManager.Instance.PVPRoomMatchInfo.Value)  == MatchType.LADDER || winnerCount == results.Count()) {
+			// MT_TEAM_SOLO, and not all players share first place.
+			if(!my_result.gradeSpecified.Value || ReactiveSCMatchUpdateController.GetMatchType(ModelManager.Instance.PVPRoomMatchInfo.Value)  == MatchType.MT_TEAM_SOLO || winnerCount == results.Count()) {
 				switch (my_result.result.Value) {
-                case MatchResult.MatchResultType.DRAWING:
+                case MatchResult.MatchResultType.MRT_DRAW:
                 MGameManager.Instance.SetDraw();
                     //演出後に表示したい
                     yield return new WaitForSeconds(resultIntroUIDelay);
@@ -329,7 +329,7 @@ namespace Galnetix {
 					});
 
 					break;
-                case MatchResult.MatchResultType.LOSE:
+                case MatchResult.MatchResultType.MRT_LOSE:
                 MGameManager.Instance.SetLose();
                     yield return new WaitForSeconds(resultIntroUIDelay);
                     SoundManager.Instance.PlaySound("ef_010");
@@ -339,7 +339,7 @@ namespace Galnetix {
 					});
 
 					break;
-                case MatchResult.MatchResultType.WIN:
+                case MatchResult.MatchResultType.MRT_WIN:
                 MGameManager.Instance.SetWin();
 
                     yield return new WaitForSeconds(resultIntroUIDelay);

@@ -90,7 +90,7 @@ namespace Galnetix
                                         // no reward items the purchase ends silently.
                                         if (ack.reward_items != null && ack.reward_items.Count > 0)
                                         {
-                                            var item = ItemMasterController.Get(this.Models.ItemsMaster, ack.reward_items[0].item_id);
+                                            var item = ItemMasterController.Get(Models.ItemsMaster, ack.reward_items[0].item_id);
                                             var itemCount = ack.reward_items[0].item_count;
                                             string message = string.Format(I18N.Get("SHOP:YOU_HAVE_PURCHASED_{1}_OF_{0}"), item.name, itemCount.ToString("N0"));
                                             UI.ObserveNotificationAccepted(message).Subscribe();
@@ -128,7 +128,7 @@ namespace Galnetix
             // item window, and none shows nothing.
             if (ack.treasures.Count > 1)
             {
-                this.UI.GetAsync<EquipItemDirectPopUpPresenter>()
+                UI.GetAsync<EquipItemDirectPopUpPresenter>(UIManager.UILayer.MODAL_WINDOW)
                     .Subscribe(go =>
                     {
                         go.SetCardIcon(id, GetCardOrderValue(id), ack);

@@ -274,7 +274,7 @@ namespace Galnetix
 
             })
                 .WaitForOpen()
-                .StartAsCoroutine(presenter =>
+                .StartAsCoroutine(onResult: presenter =>
                 {
                     if (onLaunch != null)
                     {

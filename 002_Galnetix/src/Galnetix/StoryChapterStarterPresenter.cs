@@ -273,7 +273,7 @@ namespace Galnetix
             // The quest info popup reads StageId lazily, so it shows the difficulty that is
             // selected when it opens, not the one at setup.
             var args = new StoryQuestInfoPresenterArgs(() => this.StageId.Value);
-            this.AddModalPopupButton<StoryQuestInfoPresenter>(questButton, args: args, asUniqueness: true);
+            this.AddModalPopupButton<StoryQuestInfoPresenter>(questButton, args: args);
         }
 
         public IEnumerator _onClose()

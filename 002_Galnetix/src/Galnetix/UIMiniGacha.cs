@@ -35,7 +35,7 @@ namespace Galnetix
 		public System.IObservable<Sprite> PlayGachaRoll(Sprite lastSprite, int[] rollItemId)
 		{
 			var rollSprites =
-					rollItemId.Select(item_id => MonoSingleton<MItemSpriteManager>.Instance.GetSpriteByItemId(item_id))
+					rollItemId.Select(item_id => MVP.MonoSingleton<MItemSpriteManager>.Instance.GetSpriteByItemId(item_id))
 								.ToArray();
 
 			return PlayGachaRoll(target, rollSprites, lastSprite, DEFAULT_DIRECTION_PHASE, null);

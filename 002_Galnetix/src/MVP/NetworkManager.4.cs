@@ -464,6 +464,8 @@ public partial class NetworkManager
 		MainServerConnection = new FunapiConnection(host, false, 3f);
 		MainServerConnection.SetTransportIdentity(new FunapiConnection.FunapiTransportIdentity(
 			Fun.FunEncoding.kProtobuf, Fun.TransportProtocol.kTcp, false), tcpPort);
+		MainServerConnection.SetTransportIdentity(new FunapiConnection.FunapiTransportIdentity(
+			Fun.FunEncoding.kJson, Fun.TransportProtocol.kHttp, false), httpPort);
 
 		// The session starting again or closing always invalidates the login, so SolveLogin relogs
 		// before the next send that needs a session.
@@ -490,12 +492,25 @@ public partial class NetworkManager
 			(Fun.FunNetworkState state) => state == Fun.FunNetworkState.SESSION_INITIATED || state == Fun.FunNetworkState.SESSION_CLOSED)
 			.Subscribe((_) => {
 				foreach (var __ in protocolMessages.Where(info => info.Attr.Protocol == Fun.TransportProtocol.kUdp)) {
-
+					_bindPacketHandler(connection, __.Attr, __.Method);
 				}
 				foreach (var __ in protocolMessages.Where(info => info.Attr.Protocol == Fun.TransportProtocol.kTcp)) {
-
+					_bindPacketHandler(connection, __.Attr, __.Method);
 				}
 			});
+	}
+
+	/// <summary>
+	/// Calls the [PacketBind] method with each message of its kind that the connection receives,
+	/// decoded into the kind's class (a protobuf binding) or as received (a named one).
+	/// </summary>
+	void _bindPacketHandler(FunapiConnection connection, PacketBind attr, MethodInfo method)
+	{
+		var msgType = attr.IsProtobuf ? Fun.MessageTable.Lookup(attr.ProtobufMessageType) : attr.MsgType;
+		connection.RegisterHandlerWithProtocol(msgType, attr.Protocol, delegate (string recvMsgType, object body) {
+			var message = attr.IsProtobuf ? connection.Network.GetMessage(body as funapi.network.fun_message.FunMessage, attr.ProtobufMessageType) : body;
+			method.Invoke(this, new object[] { message });
+		});
 	}
 
 	public IObservable<object> ObserveLoginServerPacket(Fun.MessageType msgType, Fun.TransportProtocol protocol)
