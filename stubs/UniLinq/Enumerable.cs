@@ -61,6 +61,11 @@ namespace UniLinq
             return System.Linq.Enumerable.Distinct(source);
         }
 
+        public static IEnumerable<TSource> Distinct<TSource>(this IEnumerable<TSource> source, IEqualityComparer<TSource> comparer)
+        {
+            return System.Linq.Enumerable.Distinct(source, comparer);
+        }
+
         public static IEnumerable<TSource> Except<TSource>(this IEnumerable<TSource> first, IEnumerable<TSource> second)
         {
             return System.Linq.Enumerable.Except(first, second);

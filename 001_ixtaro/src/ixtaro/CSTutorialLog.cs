@@ -163,10 +163,82 @@ namespace ixtaro
             [global::ProtoBuf.ProtoEnum(Name=@"TS_MM_TUTORIAL_DONE", Value=40)]
             TS_MM_TUTORIAL_DONE = 40,
             /// <summary>
-            /// Highest value is 41; a new stage needs an unused number, normally 42 upward.
+            /// The client's own stages follow from 42, each with a new number.
             /// </summary>
             [global::ProtoBuf.ProtoEnum(Name=@"TS_MM_DONE", Value=41)]
-            TS_MM_DONE = 41
+            TS_MM_DONE = 41,
+            [global::ProtoBuf.ProtoEnum(Name=@"START_BASE_TUTORIAL", Value=42)]
+            START_BASE_TUTORIAL = 42,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEFORE_TUTORIAL", Value=43)]
+            BEFORE_TUTORIAL = 43,
+            [global::ProtoBuf.ProtoEnum(Name=@"SET_TUTORIAL_NUMBER", Value=44)]
+            SET_TUTORIAL_NUMBER = 44,
+            [global::ProtoBuf.ProtoEnum(Name=@"SHOW_CURRENT_CHAPTER_MAP", Value=45)]
+            SHOW_CURRENT_CHAPTER_MAP = 45,
+            [global::ProtoBuf.ProtoEnum(Name=@"SHOW_CHAPTER_STARTER", Value=46)]
+            SHOW_CHAPTER_STARTER = 46,
+            [global::ProtoBuf.ProtoEnum(Name=@"PURCHASE_ITEMSHOP_ITEM", Value=47)]
+            PURCHASE_ITEMSHOP_ITEM = 47,
+            [global::ProtoBuf.ProtoEnum(Name=@"CLICK_STAGE_START", Value=48)]
+            CLICK_STAGE_START = 48,
+            [global::ProtoBuf.ProtoEnum(Name=@"ENTER_FIRST_STAGE", Value=49)]
+            ENTER_FIRST_STAGE = 49,
+            [global::ProtoBuf.ProtoEnum(Name=@"CLOSE_3POINT_ITEM_POPUP", Value=50)]
+            CLOSE_3POINT_ITEM_POPUP = 50,
+            [global::ProtoBuf.ProtoEnum(Name=@"FIRST_STAGE_END", Value=51)]
+            FIRST_STAGE_END = 51,
+            [global::ProtoBuf.ProtoEnum(Name=@"FIRST_STAGE_RESULT", Value=52)]
+            FIRST_STAGE_RESULT = 52,
+            [global::ProtoBuf.ProtoEnum(Name=@"SHOW_CURRENT_CHAPTER_STAGE", Value=53)]
+            SHOW_CURRENT_CHAPTER_STAGE = 53,
+            [global::ProtoBuf.ProtoEnum(Name=@"SHOW_BLUE_BUBBLE_POPUP", Value=54)]
+            SHOW_BLUE_BUBBLE_POPUP = 54,
+            [global::ProtoBuf.ProtoEnum(Name=@"SHOW_LEG_IRON_POPUP", Value=55)]
+            SHOW_LEG_IRON_POPUP = 55,
+            [global::ProtoBuf.ProtoEnum(Name=@"STORY_4_CLEAR_SCENE_PVP_ITEM", Value=56)]
+            STORY_4_CLEAR_SCENE_PVP_ITEM = 56,
+            [global::ProtoBuf.ProtoEnum(Name=@"STORY_4_CLEAR_SCENE_PVP_ITEM_MATCH_START", Value=57)]
+            STORY_4_CLEAR_SCENE_PVP_ITEM_MATCH_START = 57,
+            [global::ProtoBuf.ProtoEnum(Name=@"FIRST_PVP_CLIENT_START", Value=58)]
+            FIRST_PVP_CLIENT_START = 58,
+            [global::ProtoBuf.ProtoEnum(Name=@"MAKE_BUBBLE", Value=59)]
+            MAKE_BUBBLE = 59,
+            [global::ProtoBuf.ProtoEnum(Name=@"MOVE", Value=60)]
+            MOVE = 60,
+            [global::ProtoBuf.ProtoEnum(Name=@"MOVE_MOVEMENT", Value=61)]
+            MOVE_MOVEMENT = 61,
+            [global::ProtoBuf.ProtoEnum(Name=@"MOVE_SELECT", Value=62)]
+            MOVE_SELECT = 62,
+            [global::ProtoBuf.ProtoEnum(Name=@"MOVE_END", Value=63)]
+            MOVE_END = 63,
+            [global::ProtoBuf.ProtoEnum(Name=@"EXPLAIN_BUBBLE", Value=64)]
+            EXPLAIN_BUBBLE = 64,
+            [global::ProtoBuf.ProtoEnum(Name=@"EXPLAIN_BUBBLE_THROW", Value=65)]
+            EXPLAIN_BUBBLE_THROW = 65,
+            [global::ProtoBuf.ProtoEnum(Name=@"USE_ITEM", Value=66)]
+            USE_ITEM = 66,
+            [global::ProtoBuf.ProtoEnum(Name=@"SPECIAL_ITEM_EXPLAIN", Value=67)]
+            SPECIAL_ITEM_EXPLAIN = 67,
+            [global::ProtoBuf.ProtoEnum(Name=@"CHADA", Value=68)]
+            CHADA = 68,
+            [global::ProtoBuf.ProtoEnum(Name=@"CHADA_COMPLETE", Value=69)]
+            CHADA_COMPLETE = 69,
+            [global::ProtoBuf.ProtoEnum(Name=@"TUTORIAL_END", Value=70)]
+            TUTORIAL_END = 70,
+            [global::ProtoBuf.ProtoEnum(Name=@"PVP_MONSTER_TRAP", Value=71)]
+            PVP_MONSTER_TRAP = 71,
+            [global::ProtoBuf.ProtoEnum(Name=@"PVP_MONSTER_TRAP_OK", Value=72)]
+            PVP_MONSTER_TRAP_OK = 72,
+            [global::ProtoBuf.ProtoEnum(Name=@"PVP_MONSTER_TRAP_SUCCESS", Value=73)]
+            PVP_MONSTER_TRAP_SUCCESS = 73,
+            [global::ProtoBuf.ProtoEnum(Name=@"GUILLOTINE", Value=74)]
+            GUILLOTINE = 74,
+            [global::ProtoBuf.ProtoEnum(Name=@"GUILLOTINE_SUCCESS", Value=75)]
+            GUILLOTINE_SUCCESS = 75,
+            [global::ProtoBuf.ProtoEnum(Name=@"ITEM_INFO", Value=76)]
+            ITEM_INFO = 76,
+            [global::ProtoBuf.ProtoEnum(Name=@"ALI_CHADA", Value=77)]
+            ALI_CHADA = 77
         }
   
     }

@@ -64,9 +64,15 @@ namespace GalvaTor {
 				}
 			}
 
+			/// <summary>
+			/// The length of the view along the scroll direction; without a RectTransform the
+			/// whole list counts as in view.
+			/// </summary>
 			private float m_ViewSize {
 				get {
-					Rect rect = GetComponent<RectTransform>().rect;
+					RectTransform rect_transform = GetComponent<RectTransform>();
+					if ( rect_transform == null ) return m_ContentSize;
+					Rect rect = rect_transform.rect;
 					return m_ScrollDirection == ScrollDirection.Vertical ? rect.height : rect.width;
 				}
 			}
