@@ -249,7 +249,7 @@ namespace GameServer
                 if (request.IsJson)
                 {
                     request.Json = JsonNode.Parse(Encoding.UTF8.GetString(payload)).AsObject();
-                    request.MsgType = (string)request.Json["_msgtype"];
+                    request.MsgType = (string)request.Json["_msgtype"] ?? "";
                     sid = (string)request.Json["_sid"];
                     request.Json.Remove("_msgtype");
                     request.Json.Remove("_sid");
@@ -281,6 +281,15 @@ namespace GameServer
                 if (sid != null)
                     sessions.TryGetValue(sid, out session);
 
+                if (request.MsgType == kSessionClose)
+                {
+                    if (session != null)
+                    {
+                        sessions.Remove(session.Id);
+                        Log("{0} session closed", session.Id);
+                    }
+                    return;
+                }
                 if (request.MsgType == kSessionOpen)
                 {
                     if (session == null)
@@ -296,12 +305,6 @@ namespace GameServer
                 {
                     Log("{0} <- {1} on no session: closed", sid, request.MsgType);
                     link.Send(Encode(request.IsJson, kSessionClosed, sid, 0, null));
-                    return;
-                }
-                if (request.MsgType == kSessionClose)
-                {
-                    sessions.Remove(session.Id);
-                    Log("{0} session closed", session.Id);
                     return;
                 }
 
