@@ -122,12 +122,6 @@ namespace Fun
                 decoded.Start();
         }
 
-        public FunapiTransport GetTransport(TransportProtocol protocol)
-        {
-            FunapiDecodedTransport transport;
-            return transports.TryGetValue(protocol, out transport) ? transport : null;
-        }
-
         public void Start()
         {
             Started = true;

@@ -9,6 +9,21 @@ using MVP;
 using ixtaro;
 
 
+#if ITEM_ENHANCE_MASTER_KEY_COPIES
+namespace Galnetix
+{
+	public partial class ItemEnhanceProbabilityMaster{
+		public struct Key {
+			public int baseItemType;
+			public int materialItemType;
+			
+			public Key(int a, int b) { baseItemType = a; materialItemType = b; }
+		} 
+	}
+}
+#endif
+
+
 namespace Galnetix
 {
     /// <summary>

@@ -8,6 +8,21 @@ using UniLinq;
 using MVP;
 
 
+#if ITEM_ENHANCE_MASTER_KEY_COPIES
+namespace Galnetix
+{
+	public partial class ItemEnhanceRequiredLucciMaster{
+		public struct Key {
+			public int itemType;
+			public int nextEnhancedLevel;
+			
+			public Key(int a, int b) { itemType = a; nextEnhancedLevel = b; }
+		} 
+	}
+}
+#endif
+
+
 namespace Galnetix
 {
     /// <summary>
