@@ -8,15 +8,15 @@ namespace Galnetix
 		public const string PPH_LAST_HOST = "NETWORK_DVP_LAST_HOST";
 
 		static bool s_isConfigureExported = false;
-		public UniRx.StringReactiveProperty host = new UniRx.StringReactiveProperty("203.0.113.32");
+		public UniRx.StringReactiveProperty host = new UniRx.StringReactiveProperty(ServerAddressSetting.Host);
 		public UniRx.StringReactiveProperty customHost = new UniRx.StringReactiveProperty("192.168.0.");
 		public bool isHostSwapperVisible = false;
 		public string[]  hostCandidates = new string[]{
 			"game-dev4.example",
 			"203.0.113.32"
 		};
-		public ushort httpPort = 8018;
-		public ushort tcpPort = 8012;
+		public ushort httpPort = ServerAddressSetting.HttpPort;
+		public ushort tcpPort = ServerAddressSetting.TcpPort;
 		public string loginId = "UnityEditor";
 		public bool asUseCustomLoginId = false;
 		bool isPanelVisible = false;

@@ -328,6 +328,9 @@ public partial class NetworkManager
 
 	public void Initialize()
 	{
+		host = ServerAddressSetting.Host;
+		tcpPort = ServerAddressSetting.TcpPort;
+		httpPort = ServerAddressSetting.HttpPort;
 	}
 
 	public IObservable<T> ThrowOnNotLoggedIn<T>()
