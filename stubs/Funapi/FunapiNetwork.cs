@@ -91,13 +91,11 @@ namespace Fun
 
         public FunapiNetwork(bool session_reliability)
         {
-            SessionReliability = session_reliability;
             DefaultProtocol = TransportProtocol.kTcp;
         }
 
         internal static double Now { get { return clock.Elapsed.TotalSeconds; } }
 
-        public bool SessionReliability { get; private set; }
         public TransportProtocol DefaultProtocol { get; private set; }
         public string SessionId { get; private set; }
         public bool Started { get; private set; }

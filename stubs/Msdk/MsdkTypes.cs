@@ -29,7 +29,6 @@ namespace Msdk
         /// <summary>The platform an account signs in through, as the results carry it.</summary>
         public enum eAppProtocol
         {
-            ePlatform_None = 0,
             ePlatform_Weixin = 1,
             ePlatform_QQ = 2,
             ePlatform_QQHall = 3,

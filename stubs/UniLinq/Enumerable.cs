@@ -101,11 +101,6 @@ namespace UniLinq
             return System.Linq.Enumerable.Any(source);
         }
 
-        public static bool Any<TSource>(this IEnumerable<TSource> source, Func<TSource, bool> predicate)
-        {
-            return System.Linq.Enumerable.Any(source, predicate);
-        }
-
         public static int Count<TSource>(this IEnumerable<TSource> source)
         {
             return System.Linq.Enumerable.Count(source);

@@ -95,7 +95,6 @@ namespace UnityEngine
         }
 
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         /// <summary>The assets of the type in the folder (and below it), or the one asset at the path.</summary>
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -115,7 +114,8 @@ namespace UnityEngine
         public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
         public static ResourceRequest LoadAsync(string path, Type type)
         {
-            var request = new ResourceRequest { m_Asset = Load(path, type) };
+            var request = new ResourceRequest();
+            Load(path, type);
             request.Complete();
             return request;
         }
@@ -147,11 +147,7 @@ namespace UnityEngine
         }
     }
 
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset => m_Asset;
-    }
+    public class ResourceRequest : AsyncOperation { }
 
     public class TextAsset : Object
     {
@@ -174,9 +170,9 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14, ETC_RGB4 = 34 }
+    public enum FilterMode { Point = 0, Bilinear = 1 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
     /// <summary>A texture holds its size and settings; nothing is drawn.</summary>
     public class Texture : Object
@@ -187,49 +183,24 @@ namespace UnityEngine
         public virtual int height { get => m_Height; set => m_Height = value; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize => new Vector2(1f / m_Width, 1f / m_Height);
     }
 
-    /// <summary>Keeps its pixels in memory, so SetPixel/GetPixel read back what was written.</summary>
+    /// <summary>Holds its size; nothing reads pixels back, so the pixels set are not kept.</summary>
     public class Texture2D : Texture
     {
-        Color32[] m_Pixels;
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             m_Width = Math.Max(1, width);
             m_Height = Math.Max(1, height);
-            format = textureFormat;
-            m_Pixels = new Color32[m_Width * m_Height];
         }
         internal Texture2D() : this(32, 32) { }
 
-        public TextureFormat format { get; private set; }
-        public static Texture2D whiteTexture => Filled(Color.white);
-        public static Texture2D blackTexture => Filled(Color.black);
-        static Texture2D Filled(Color c)
-        {
-            var t = new Texture2D(4, 4);
-            t.SetPixels(Enumerable.Repeat(c, 16).ToArray());
-            return t;
-        }
-
-        public Color GetPixel(int x, int y) => m_Pixels[Index(x, y)];
-        public void SetPixel(int x, int y, Color color) => m_Pixels[Index(x, y)] = color;
-        public Color[] GetPixels() => m_Pixels.Select(p => (Color)p).ToArray();
-        public Color32[] GetPixels32() => (Color32[])m_Pixels.Clone();
-        public void SetPixels(Color[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(Mathf.Repeat(u, 1f) * (m_Width - 1)), (int)(Mathf.Repeat(v, 1f) * (m_Height - 1)));
+        public void SetPixels32(Color32[] colors) { }
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
         public bool Resize(int width, int height)
         {
             m_Width = width; m_Height = height;
-            m_Pixels = new Color32[width * height];
             return true;
         }
         /// <summary>Takes the size from a PNG header; the picture stays blank.</summary>
@@ -239,12 +210,7 @@ namespace UnityEngine
             Resize((data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19], (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23]);
             return true;
         }
-        public bool LoadImage(byte[] data, bool markNonReadable) => LoadImage(data);
-
-        int Index(int x, int y) => Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1);
     }
-
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
 
     public sealed class Sprite : Object
     {
@@ -252,28 +218,15 @@ namespace UnityEngine
         Rect m_Rect;
         Vector2 m_Pivot;
         float m_PixelsPerUnit = 100f;
-        Vector4 m_Border;
 
         public Sprite() { }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) =>
-            Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) =>
-            Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border) =>
-            new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = Vector2.Scale(pivot, rect.size), m_PixelsPerUnit = pixelsPerUnit, m_Border = border };
+            new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = Vector2.Scale(pivot, rect.size), m_PixelsPerUnit = pixelsPerUnit };
 
         public Texture2D texture => m_Texture;
         public Rect rect => m_Rect;
-        public Rect textureRect => m_Rect;
-        public Vector2 textureRectOffset => Vector2.zero;
-        /// <summary>In pixels from the rect's bottom-left corner.</summary>
-        public Vector2 pivot => m_Pivot;
-        public float pixelsPerUnit => m_PixelsPerUnit;
-        public Vector4 border => m_Border;
         public Bounds bounds
         {
             get
@@ -294,16 +247,6 @@ namespace UnityEngine
         public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-        public bool Contains(Vector3 point) =>
-            point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y && point.z >= min.z && point.z <= max.z;
-        public bool Intersects(Bounds b) =>
-            min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-        public void Encapsulate(Vector3 point)
-        {
-            Vector3 lo = Vector3.Min(min, point), hi = Vector3.Max(max, point);
-            center = (lo + hi) * 0.5f;
-            extents = (hi - lo) * 0.5f;
-        }
         public override string ToString() => "Center: " + center + ", Extents: " + extents;
     }
 
@@ -312,7 +255,6 @@ namespace UnityEngine
         internal Shader() { }
         /// <summary>A shader by name; there is no renderer, so every name is found.</summary>
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) => name?.GetHashCode() ?? 0;
     }
 
     /// <summary>Holds the shader, colour, texture and named properties set on it.</summary>
@@ -330,80 +272,30 @@ namespace UnityEngine
         internal Material() { }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
         T Get<T>(string name, T fallback) => m_Properties.TryGetValue(name, out object v) && v is T t ? t : fallback;
-        public bool HasProperty(string name) => m_Properties.ContainsKey(name);
         public Color GetColor(string name) => Get(name, Color.white);
         public void SetColor(string name, Color value) => m_Properties[name] = value;
-        public float GetFloat(string name) => Get(name, 0f);
-        public void SetFloat(string name, float value) => m_Properties[name] = value;
-        public int GetInt(string name) => Get(name, 0);
-        public void SetInt(string name, int value) => m_Properties[name] = value;
         public void CopyPropertiesFromMaterial(Material mat)
         {
             foreach (var kv in mat.m_Properties) m_Properties[kv.Key] = kv.Value;
         }
         public Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetTexture(string name, Texture value) => m_Properties[name] = value;
-        public Vector4 GetVector(string name) => Get(name, Vector4.zero);
-        public void SetVector(string name, Vector4 value) => m_Properties[name] = value;
-        public void EnableKeyword(string keyword) => m_Properties["keyword:" + keyword] = true;
-        public void DisableKeyword(string keyword) => m_Properties.Remove("keyword:" + keyword);
-        public bool IsKeywordEnabled(string keyword) => m_Properties.ContainsKey("keyword:" + keyword);
     }
 
-    /// <summary>Holds vertices, triangles, uvs and colours as set.</summary>
     public sealed class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public Color32[] colors32 { get; set; } = new Color32[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-        public int vertexCount => vertices.Length;
-        public Bounds bounds { get; set; }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; normals = new Vector3[0]; }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = default; return; }
-            var b = new Bounds(vertices[0], Vector3.zero);
-            foreach (Vector3 v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals() { }
-        public void MarkDynamic() { }
-    }
-
-    public sealed class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
-        public Material material { get; set; }
-        public bool dynamic => true;
-        public int fontSize => 14;
     }
 
     public sealed class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
-        public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; }
     }
-
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 
     public sealed class AudioClip : Object
     {
-        public float length { get; set; }
-        public int samples { get; set; }
-        public int channels { get; set; } = 1;
-        public int frequency { get; set; } = 44100;
     }
 }

@@ -105,7 +105,7 @@ namespace UnityEngine
         public static void Click(GameObject target)
         {
             if (!Object.IsAlive(target) || !target.activeInHierarchy) return;
-            var data = new PointerEventData(EventSystem.current) { pointerPress = target, rawPointerPress = target, pointerEnter = target, clickCount = 1, clickTime = Time.unscaledTime };
+            var data = new PointerEventData(EventSystem.current) { clickCount = 1 };
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
@@ -461,17 +461,10 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float fixedTime => time;
-        public static float fixedUnscaledTime => unscaledTime;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static int frameCount { get; private set; }
-        public static int renderedFrameCount => frameCount;
         public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
-        public static float timeSinceLevelLoad => time - s_LevelLoadTime;
-        public static int captureFramerate { get; set; }
-        static float s_LevelLoadTime;
 
         internal static void Advance(float dt)
         {
@@ -482,8 +475,6 @@ namespace UnityEngine
             smoothDeltaTime = smoothDeltaTime == 0f ? deltaTime : smoothDeltaTime * 0.8f + deltaTime * 0.2f;
             frameCount++;
         }
-
-        internal static void LevelLoaded() => s_LevelLoadTime = time;
     }
 
     public class YieldInstruction { }
@@ -523,59 +514,19 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntil = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0f) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_WaitUntil;
-                if (!wait) m_WaitUntil = -1f;
-                return wait;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     /// <summary>Something loading in the background (a scene, a resource, a web request); yield it to wait.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        Action<AsyncOperation> m_Completed;
         bool m_Done;
 
         public bool isDone => m_Done;
         public float progress { get; internal set; }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_Done) value(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
 
         internal void Complete()
         {
             if (m_Done) return;
             progress = 1f;
             m_Done = true;
-            m_Completed?.Invoke(this);
         }
     }
 
@@ -583,18 +534,5 @@ namespace UnityEngine
     {
         public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception inner) : base(message, inner) { }
-    }
-
-    public class MissingReferenceException : Exception
-    {
-        public MissingReferenceException() { }
-        public MissingReferenceException(string message) : base(message) { }
-    }
-
-    public class MissingComponentException : Exception
-    {
-        public MissingComponentException() { }
-        public MissingComponentException(string message) : base(message) { }
     }
 }

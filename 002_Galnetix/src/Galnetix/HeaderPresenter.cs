@@ -6,7 +6,6 @@ using System.Linq;
 using TMPro;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 #pragma warning disable 0108

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using protocolib;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using UniRx;
 using MVP;
 using Galnetix;
