@@ -5,7 +5,7 @@
 # GALNETIX_HTTP_PORT (default 127.0.0.1, 8012, 8018), for both sides.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build Galnetix.sln --nologo -v q
+dotnet build Galnetix.sln --nologo -v q -clp:ErrorsOnly
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll > "${GALNETIX_SERVER_LOG:-/tmp/galnetix-server.log}" 2>&1 &
 server=$!
 trap 'kill -TERM "$server" 2>/dev/null; wait "$server" 2>/dev/null || true' EXIT

@@ -71,7 +71,7 @@ public class ProtocolTests
     [Fact]
     public void FunapiMessagesRoundTrip()
     {
-        var env = RoundTrip(new FunMessage { sid = "s-1", msgtype = "sc_login", seq = 5 });
+        var env = RoundTrip(new funapi.network.fun_message.FunMessage { sid = "s-1", msgtype = "sc_login", seq = 5 });
         Assert.Equal(("s-1", "sc_login", 5u, false), (env.sid, env.msgtype, env.seq, env.ackSpecified));
 
         var mc = (FunMulticastMessage)Read(MessageTable.GetType(MessageType.multicast), Write(new FunMulticastMessage { channel = "lobby", join = true }));

@@ -12,8 +12,12 @@ namespace UnityEngine
     /// Loads assets by path (no extension) under the Resources folder: GALNETIX_RESOURCES if set, else the
     /// AppContext setting "Galnetix.Resources", else a "Resources" folder beside the app, else the first
     /// "002_Galnetix/Resources" found going up from the app's folder. TextAsset comes from .json, .txt, .bytes, .xml,
-    /// .csv files (missing: null). A GameObject, component, Sprite, Texture or other asset with no file is a blank
-    /// placeholder, the same object each time it is loaded; one loaded by component type carries that component.
+    /// .csv files (missing: null). Paths match whatever their case, as in the engine. A GameObject, component, Sprite,
+    /// Texture or other asset with no file is a blank placeholder, the same object each time it is loaded; one loaded by
+    /// component type carries that component, and a prefab named after a script (the client names a presenter's prefab
+    /// after its type) carries that script. A script on a placeholder has its serialized references filled as a prefab
+    /// would hold them: each GameObject or component field by a blank child named after the field, each array or list
+    /// empty, each string empty.
     /// </summary>
     public static class Resources
     {
@@ -44,10 +48,18 @@ namespace UnityEngine
 
         static string FindFile(string path, Type type)
         {
-            string full = Path.Combine(RootFolder, path.Replace('\\', '/'));
-            string dir = Path.GetDirectoryName(full), name = Path.GetFileName(full);
+            string[] parts = path.Replace('\\', '/').Split('/', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return null;
+            string dir = RootFolder;
+            foreach (string part in parts.Take(parts.Length - 1))
+            {
+                if (!Directory.Exists(dir)) return null;
+                dir = Directory.GetDirectories(dir).FirstOrDefault(d => string.Equals(Path.GetFileName(d), part, StringComparison.OrdinalIgnoreCase));
+                if (dir == null) return null;
+            }
+            string name = parts[parts.Length - 1];
             if (!Directory.Exists(dir)) return null;
-            var files = Directory.GetFiles(dir, name + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta")).ToArray();
+            var files = Directory.GetFiles(dir).Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase) && !f.EndsWith(".meta")).ToArray();
             if (type == typeof(TextAsset)) return files.FirstOrDefault(f => TextExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()));
             return files.FirstOrDefault();
         }
@@ -64,13 +76,13 @@ namespace UnityEngine
             if (type == typeof(TextAsset) || (type == typeof(Object) && file != null && TextExtensions.Contains(Path.GetExtension(file).ToLowerInvariant())))
                 return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = name };
             if (type == typeof(TextAsset)) return null;
-            if (type == typeof(Object) && file == null) return null;
+            if (type == typeof(Object) && file == null && ScriptNamed(name) == null) return null;
 
             string key = path + "|" + (typeof(Component).IsAssignableFrom(type) || type == typeof(Object) || type == typeof(GameObject) ? "GameObject" : type.FullName);
             s_Cache.TryGetValue(key, out Object cached);
             if (!Object.IsAlive(cached)) cached = s_Cache[key] = Placeholder(name, type);
             if (cached is GameObject go && typeof(Component).IsAssignableFrom(type))
-                return go.GetComponent(type) ?? (type.IsAbstract ? null : go.AddComponent(type));
+                return go.GetComponent(type) ?? (type.IsAbstract ? null : Furnish(go.AddComponent(type), 0));
             return type.IsInstanceOfType(cached) ? cached : null;
         }
 
@@ -80,12 +92,64 @@ namespace UnityEngine
             {
                 var go = new GameObject(name, true);
                 Transform.ReplaceWithRect(go);
+                Type script = ScriptNamed(name);
+                if (script != null) Furnish(go.AddComponent(script), 0);
                 return go;
             }
             if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(32, 32) { name = name }, new Rect(0, 0, 32, 32), new Vector2(0.5f, 0.5f), 100f).Named(name);
             if (typeof(ScriptableObject).IsAssignableFrom(type)) return ScriptableObject.CreateInstance(type).Named(name);
             if (type.IsAbstract) return type.IsAssignableFrom(typeof(Texture2D)) ? new Texture2D(32, 32) { name = name } : null;
             return ((Object)Activator.CreateInstance(type, true)).Named(name);
+        }
+
+        static readonly Dictionary<string, Type> s_Scripts = new Dictionary<string, Type>();
+
+        /// <summary>The script (a MonoBehaviour of the loaded assemblies) of that name, or null.</summary>
+        internal static Type ScriptNamed(string name)
+        {
+            lock (s_Scripts)
+            {
+                if (s_Scripts.TryGetValue(name, out Type found)) return found;
+                found = AppDomain.CurrentDomain.GetAssemblies().Where(a => a != typeof(Object).Assembly && !a.IsDynamic)
+                    .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
+                    .FirstOrDefault(t => t.Name == name && !t.IsAbstract && !t.IsGenericTypeDefinition && typeof(MonoBehaviour).IsAssignableFrom(t));
+                s_Scripts[name] = found;
+                return found;
+            }
+        }
+
+        /// <summary>
+        /// Fills the script's serialized references that are unset, as a prefab or scene would hold them: a GameObject or
+        /// component field by a blank child named after the field (its own script fields filled in turn, two levels
+        /// deep), an array or list by an empty one, a string by "". The engine's own components are left as they are.
+        /// </summary>
+        internal static Component Furnish(Component script, int depth)
+        {
+            if (script == null || script.GetType().Assembly == typeof(Object).Assembly) return script;
+            for (Type t = script.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    if (f.GetValue(script) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(script, string.Empty);
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(script, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(script, Activator.CreateInstance(ft));
+                    else if (depth < 2 && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
+                        f.SetValue(script, BlankChild(script.transform, f.Name, ft, depth));
+                }
+            return script;
+        }
+
+        static Object BlankChild(Transform parent, string name, Type type, int depth)
+        {
+            var child = new GameObject(name, true);
+            if (parent is RectTransform) Transform.ReplaceWithRect(child);
+            child.transform.m_Parent = parent;
+            parent.m_Children.Add(child.transform);
+            if (type == typeof(GameObject)) return child;
+            if (type == typeof(Transform) || type == typeof(RectTransform)) return type.IsInstanceOfType(child.transform) ? child.transform : Transform.ReplaceWithRect(child);
+            return Furnish(child.AddComponent(type), depth + 1);
         }
 
         static T Named<T>(this T o, string name) where T : Object

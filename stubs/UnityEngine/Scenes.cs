@@ -1,5 +1,5 @@
-// Stands in for the Unity engine: scenes. There are no scene files: a loaded scene starts as an empty set of roots,
-// and what the client's code creates in it is what it holds.
+// Stands in for the Unity engine: scenes. There are no scene files: a loaded scene starts as an empty set of roots (or
+// the one root that holds the script the scene is named after), and what the client's code creates in it is what it holds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -118,7 +118,23 @@ namespace UnityEngine.SceneManagement
                 s_Active = loaded;
                 activeSceneChanged?.Invoke(old, scene);
             }
+            HoldScript(name);
             sceneLoaded?.Invoke(scene, mode);
+        }
+
+        /// <summary>
+        /// There are no scene files: a scene named after a script (the client's scenes are, as their scene classes)
+        /// holds one root of that name carrying the script, its references filled as a placeholder prefab's are.
+        /// </summary>
+        static void HoldScript(string name)
+        {
+            Type script = Resources.ScriptNamed(name);
+            if (script == null) return;
+            var root = new GameObject(name);
+            root.SetActive(false);
+            Resources.Furnish(root.AddComponent(script), 0);
+            foreach (Transform t in root.GetComponentsInChildren(typeof(Transform), true).Cast<Transform>()) t.m_GameObject.m_IsAsset = false;
+            root.SetActive(true);
         }
 
         static void Unload(SceneData d)
