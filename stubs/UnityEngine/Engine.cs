@@ -410,7 +410,14 @@ namespace UnityEngine
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !Serializable(f.FieldType)) continue;
                     if (!(t.Assembly == engine || f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
-                    f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
+                    object value = f.GetValue(from), current = f.GetValue(to);
+                    // A serializable object the new one already made for itself is filled in place, as the engine's
+                    // deserializer does, so that what its constructor bound to it stays bound.
+                    if (value != null && current != null && !ReferenceEquals(value, current) && current.GetType() == value.GetType()
+                        && !(value is Object) && !(value is string) && !(value is IList) && !value.GetType().IsValueType && depth < 7)
+                        CopyFields(value, current, map, depth + 1);
+                    else
+                        f.SetValue(to, CopyValue(value, map, depth));
                 }
         }
 

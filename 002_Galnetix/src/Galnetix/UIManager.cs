@@ -711,7 +711,7 @@ namespace Galnetix
 
             if (beforeCloses.Any())
             {
-                // Removal waits until every before-close handler below the presenter has finished.
+                // Removal waits until every before-close handler of the presenter has finished.
                 // OnLayoutBeforeClose gets the inverse of runOutro as its first argument.
                 source = Observable.WhenAll(beforeCloses).Select(_ => presenter);
             }
@@ -726,9 +726,9 @@ namespace Galnetix
 
         private IEnumerable<ILayoutBeforeCloseHandler> _getLayoutCloseBefores(MonoBehaviour root)
         {
-            // The root itself is excluded, so only descendants get before-close calls.
+            // The presenter and everything below it get before-close calls.
             foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>()
-                .Where(candidate => candidate != root && candidate is ILayoutBeforeCloseHandler))
+                .Where(candidate => candidate is ILayoutBeforeCloseHandler))
             {
                 yield return behaviour as ILayoutBeforeCloseHandler;
             }

@@ -50,7 +50,7 @@ namespace MVP
 		/// </summary>
 		public static IEnumerable<ILayoutBeforeDeployHandler> _getAllLayoutBeforeDeploy(MonoBehaviour root)
 		{
-			foreach(var behaviour in root.GetComponentsInChildren<MonoBehaviour>(true).Where(comp => comp != (Object) root && comp is ILayoutBeforeDeployHandler))
+			foreach(var behaviour in root.GetComponentsInChildren<MonoBehaviour>(true).Where(comp => comp is ILayoutBeforeDeployHandler))
 			{
 				yield return behaviour as ILayoutBeforeDeployHandler;
 			}
@@ -58,7 +58,7 @@ namespace MVP
 
 		public static IEnumerable<ILayoutBeforeOpenHandler> _getAllLayoutBeforeOpen(MonoBehaviour root)
 		{
-			foreach(var behaviour in root.GetComponentsInChildren<MonoBehaviour>(true).Where(comp => comp != (Object)root && comp is ILayoutBeforeOpenHandler))
+			foreach(var behaviour in root.GetComponentsInChildren<MonoBehaviour>(true).Where(comp => comp is ILayoutBeforeOpenHandler))
 			{
 				yield return behaviour as ILayoutBeforeOpenHandler;
 			}
