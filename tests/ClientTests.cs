@@ -18,6 +18,7 @@ using Xunit;
 public sealed class ClientFixture : IDisposable
 {
     public const string ModalRoot = "(singleton) Galnetix.UIManager/ModalWindowRoot/";
+    public const string Nickname = "Dana";
     readonly Process _server;
 
     public ClientFixture()
@@ -59,6 +60,34 @@ public sealed class ClientFixture : IDisposable
 
     public static GameObject Shown(string path) => GameObject.Find(path);
 
+    /// <summary>A tap on the control at the path, once it is shown.</summary>
+    public static void Press(string path)
+    {
+        Assert.True(RunUntil(() => Shown(path) != null), "not shown: " + path);
+        Engine.Click(Shown(path));
+    }
+
+    /// <summary>Signs the new player (Nickname) up from the login screen, as the player does, unless that is done.</summary>
+    public static void SignUp()
+    {
+        if (ModelManager.Instance.IsLogin.Value) return;
+        string login = ModalRoot + "TencentLoginPresenter(Clone)/guestStartButton";
+        string nicknameScreen = ModalRoot + "NicknameConfigurePresenter(Clone)/";
+        Assert.True(RunUntil(() => Shown(login) != null));
+        var loginScreen = UnityEngine.Object.FindObjectOfType<TencentLoginPresenter>();
+        Assert.True(RunUntil(() => loginScreen.IsControllerable.Value));
+        for (int frame = 0; frame < 60; frame++) Engine.Frame(1f / 60f); // the screen binds its buttons half a second after it opens
+        Press(login);
+
+        Assert.True(RunUntil(() => Shown(nicknameScreen + "okayButton") != null));
+        var field = Shown(nicknameScreen + "nicknameInputField").GetComponent<InputField>();
+        field.ActivateInputField();
+        field.text = Nickname;
+        field.DeactivateInputField();
+        Press(nicknameScreen + "okayButton");
+        Assert.True(RunUntil(() => ModelManager.Instance.IsLogin.Value));
+    }
+
     public void Dispose()
     {
         _server.Kill();
@@ -66,7 +95,13 @@ public sealed class ClientFixture : IDisposable
     }
 }
 
-public class ClientTests : IClassFixture<ClientFixture>
+[CollectionDefinition("client")]
+public class ClientCollection : ICollectionFixture<ClientFixture>
+{
+}
+
+[Collection("client")]
+public class ClientTests
 {
     [Fact]
     public void BootUnderTheEngineEndsDone()
@@ -78,22 +113,8 @@ public class ClientTests : IClassFixture<ClientFixture>
     [Fact]
     public void NewPlayerSignsUpWithTheNicknameTyped()
     {
-        string login = ClientFixture.ModalRoot + "TencentLoginPresenter(Clone)/guestStartButton";
-        string nickname = ClientFixture.ModalRoot + "NicknameConfigurePresenter(Clone)/";
-        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(login) != null));
-        var loginScreen = UnityEngine.Object.FindObjectOfType<TencentLoginPresenter>();
-        Assert.True(ClientFixture.RunUntil(() => loginScreen.IsControllerable.Value));
-        for (int frame = 0; frame < 60; frame++) Engine.Frame(1f / 60f); // the screen binds its buttons half a second after it opens
-        Engine.Click(ClientFixture.Shown(login));
+        ClientFixture.SignUp();
 
-        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(nickname + "okayButton") != null));
-        var field = ClientFixture.Shown(nickname + "nicknameInputField").GetComponent<InputField>();
-        field.ActivateInputField();
-        field.text = "Dana";
-        field.DeactivateInputField();
-        Engine.Click(ClientFixture.Shown(nickname + "okayButton"));
-
-        Assert.True(ClientFixture.RunUntil(() => ModelManager.Instance.IsLogin.Value));
-        Assert.Equal("Dana", ModelManager.Instance.UserStatusRecord.nick_name);
+        Assert.Equal(ClientFixture.Nickname, ModelManager.Instance.UserStatusRecord.nick_name);
     }
 }

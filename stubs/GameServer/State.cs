@@ -57,7 +57,7 @@ namespace GameServer
         }
     }
 
-    class User
+    partial class User
     {
         public string Uid;
         public string LoginId;
