@@ -120,12 +120,21 @@ namespace UnityEngine
 
         /// <summary>
         /// Fills the script's serialized references that are unset, as a prefab or scene would hold them: a GameObject or
-        /// component field by a blank child named after the field (its own script fields filled in turn, two levels
-        /// deep), an array or list by an empty one, a string by "". The engine's own components are left as they are.
+        /// component field by a blank child named after the field (its own script fields filled in turn, four levels
+        /// deep), an array or list by an empty one, a string by "". The other scripts on its object are filled too; the
+        /// engine's own components are left as they are.
         /// </summary>
         internal static Component Furnish(Component script, int depth)
         {
-            if (script == null || script.GetType().Assembly == typeof(Object).Assembly) return script;
+            if (script == null) return null;
+            // The scripts that came with it (RequireComponent) are held by the same object, and filled the same way.
+            foreach (Component held in script.gameObject.GetComponents(typeof(MonoBehaviour)))
+                if (held.GetType().Assembly != typeof(Object).Assembly) FillFields(held, depth);
+            return script;
+        }
+
+        static void FillFields(Component script, int depth)
+        {
             for (Type t = script.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 {
@@ -135,10 +144,9 @@ namespace UnityEngine
                     if (ft == typeof(string)) f.SetValue(script, string.Empty);
                     else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(script, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(script, Activator.CreateInstance(ft));
-                    else if (depth < 2 && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
+                    else if (depth < 4 && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
                         f.SetValue(script, BlankChild(script.transform, f.Name, ft, depth));
                 }
-            return script;
         }
 
         static Object BlankChild(Transform parent, string name, Type type, int depth)
