@@ -67,6 +67,20 @@ public sealed class ClientFixture : IDisposable
         Engine.Click(Shown(path));
     }
 
+    /// <summary>
+    /// A tap on the control at the path once the screen that holds it takes input: a tap while the screen still opens
+    /// (a confirm window, say) would be lost, as its opening takes over its closing.
+    /// </summary>
+    public static void PressWhenReady(string path)
+    {
+        Assert.True(RunUntil(() => {
+            var shown = Shown(path);
+            var screen = shown == null ? null : shown.GetComponentInParent<MonoPresenter>();
+            return screen != null && screen.IsControllerable.Value;
+        }), "not ready: " + path);
+        Press(path);
+    }
+
     /// <summary>Signs the new player (Nickname) up from the login screen, as the player does, unless that is done.</summary>
     public static void SignUp()
     {

@@ -53,6 +53,7 @@ namespace GameServer
                 reply.now_ts = Now;
                 reply.attend_rewarded = user.Attend();
                 reply.attend_count = user.AttendCount;
+                reply.system_mail_count = user.Mails.Count;
                 reply.user = user.ToPb();
             }
             request.Reply(MessageType.sc_login, reply);
@@ -80,6 +81,7 @@ namespace GameServer
                 reply.now_ts = Now;
                 reply.attend_rewarded = user.Attend();
                 reply.attend_count = user.AttendCount;
+                reply.system_mail_count = user.Mails.Count;
                 reply.user = user.ToPb();
             }
             request.Reply(MessageType.sc_signup, reply);

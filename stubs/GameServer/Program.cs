@@ -98,6 +98,13 @@ namespace GameServer
             Program.Log("{0} -> {1}", Session.Id, msgType);
             Link.Send(Program.Encode(IsJson, msgType, Session.Id, (int)kind, message));
         }
+
+        /// <summary>A JSON reply of a kind that the message table does not hold (see Program.OnJson).</summary>
+        public void Reply(string msgType, JsonObject message)
+        {
+            Program.Log("{0} -> {1}", Session.Id, msgType);
+            Link.Send(Program.Encode(true, msgType, Session.Id, 0, message));
+        }
     }
 
     /// <summary>Result codes of the replies (the client's protocolib.ErrorNum).</summary>
@@ -131,6 +138,14 @@ namespace GameServer
             int httpPort = int.Parse(Setting("GALNETIX_HTTP_PORT", "8018"));
 
             Login.Register();
+            Shop.Register();
+            Inventory.Register();
+            Characters.Register();
+            Chat.Register();
+            Friends.Register();
+            Mailbox.Register();
+            Missions.Register();
+            Rankings.Register();
 
             var stop = new CancellationTokenSource();
             Action<PosixSignalContext> onSignal = context => {
@@ -169,6 +184,20 @@ namespace GameServer
                     Log("{0}: {1} holds no {2}", request.Session.Id, request.MsgType, typeof(T).Name);
                 else
                     handler(request, message);
+            };
+        }
+
+        /// <summary>
+        /// Registers the handler of a JSON kind that the message table does not hold, by its wire name (the client's
+        /// HTTP packets, named after protocolib.PacketType): it gets the message's fields.
+        /// </summary>
+        public static void OnJson(string msgType, Action<Request, JsonObject> handler)
+        {
+            handlers[msgType] = request => {
+                if (request.Json == null)
+                    Log("{0}: {1} is not JSON", request.Session.Id, msgType);
+                else
+                    handler(request, request.Json);
             };
         }
 

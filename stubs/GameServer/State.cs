@@ -67,7 +67,7 @@ namespace GameServer
         public string DeviceName = "";
         public int Level = 1;
         public long Exp;
-        public long Cash;
+        public long Cash = State.StartCash;
         public long Lucci;
         public long FriendCoin;
         public int Clover = State.MaxClover;
@@ -167,6 +167,12 @@ namespace GameServer
         /// <summary>What a new user starts with.</summary>
         public const int MaxClover = 5;
         public const int InventoryCapacity = 50;
+        /// <summary>Cash for the first purchases in the shops.</summary>
+        public const long StartCash = 100;
+        /// <summary>Equipment to start with: a Straw Hat and Feather Wings (class 1).</summary>
+        static readonly int[] StarterItems = { 20000011, 30000011 };
+        /// <summary>Bazzy's puzzle pieces to start with: enough for its first enhanced level.</summary>
+        public const int StarterPuzzles = 10;
 
         static int lastUid;
 
@@ -180,7 +186,8 @@ namespace GameServer
             return null;
         }
 
-        /// <summary>A new user, with the first character in slot 0.</summary>
+        /// <summary>A new user, with the first two characters (Bazzy in slot 0, the current one, and Dao), Bazzy's
+        /// puzzle pieces and the starter items.</summary>
         public static User AddUser(string loginId, string nickname, int platform)
         {
             var user = new User {
@@ -190,6 +197,10 @@ namespace GameServer
                 Platform = platform,
             };
             user.Characters.Add(new Character { Slot = 0, Id = 1 });
+            user.Characters.Add(new Character { Slot = 1, Id = 2 });
+            user.Puzzles[0] = StarterPuzzles;
+            foreach (int starter in StarterItems)
+                user.Items.Add(new Item { Id = starter, Idx = user.NextItemIdx++, Count = 1, ClassId = 1 });
             Users[loginId] = user;
             return user;
         }

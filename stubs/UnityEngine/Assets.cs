@@ -15,9 +15,11 @@ namespace UnityEngine
     /// .csv files (missing: null). Paths match whatever their case, as in the engine. A GameObject, component, Sprite,
     /// Texture or other asset with no file is a blank placeholder, the same object each time it is loaded; one loaded by
     /// component type carries that component, and a prefab named after a script (the client names a presenter's prefab
-    /// after its type) carries that script. A script on a placeholder has its serialized references filled as a prefab
-    /// would hold them: each GameObject or component field by a blank child named after the field, each array or list
-    /// empty, each string empty.
+    /// after its type), or one whose prefab file names it as its "m_Script", carries that script. A script on a
+    /// placeholder has its serialized references filled as a prefab would hold them: each GameObject or component field
+    /// by a blank child named after the field, each array or list empty, each string empty, each of the engine's
+    /// serializable classes (RectOffset) a new one; a script's prefab file (see <c>LayoutOf</c>) says where its prefab
+    /// holds otherwise.
     /// </summary>
     public static class Resources
     {
@@ -80,19 +82,19 @@ namespace UnityEngine
 
             string key = path + "|" + (typeof(Component).IsAssignableFrom(type) || type == typeof(Object) || type == typeof(GameObject) ? "GameObject" : type.FullName);
             s_Cache.TryGetValue(key, out Object cached);
-            if (!Object.IsAlive(cached)) cached = s_Cache[key] = Placeholder(name, type);
+            if (!Object.IsAlive(cached)) cached = s_Cache[key] = Placeholder(name, type, file);
             if (cached is GameObject go && typeof(Component).IsAssignableFrom(type))
                 return go.GetComponent(type) ?? (type.IsAbstract ? null : Furnish(go.AddComponent(type), 0));
             return type.IsInstanceOfType(cached) ? cached : null;
         }
 
-        static Object Placeholder(string name, Type type)
+        static Object Placeholder(string name, Type type, string file = null)
         {
             if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = new GameObject(name, true);
                 Transform.ReplaceWithRect(go);
-                Type script = ScriptNamed(name);
+                Type script = ScriptNamed(name) ?? PrefabScript(file);
                 if (script != null) Furnish(go.AddComponent(script), 0);
                 return go;
             }
@@ -103,6 +105,14 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<string, Type> s_Scripts = new Dictionary<string, Type>();
+
+        /// <summary>The script that a prefab file names as its "m_Script" (a prefab not named after its script), or null.</summary>
+        static Type PrefabScript(string file)
+        {
+            if (file == null || !file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)) return null;
+            using (var json = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
+                return json.RootElement.TryGetProperty("m_Script", out var script) ? ScriptNamed(script.GetString()) : null;
+        }
 
         /// <summary>The script (a MonoBehaviour of the loaded assemblies) of that name, or null.</summary>
         internal static Type ScriptNamed(string name)
@@ -120,13 +130,17 @@ namespace UnityEngine
 
         /// <summary>
         /// Fills the script's serialized references that are unset, as a prefab or scene would hold them: a GameObject or
-        /// component field by a blank child named after the field (its own script fields filled in turn, four levels
-        /// deep), an array or list by an empty one, a string by "". The other scripts on its object are filled too; the
-        /// engine's own components are left as they are.
+        /// component field by a blank child named after the field (the child of that name, if a path made it already; its
+        /// own script fields filled in turn, four levels deep), an array or list by an empty one, a string by "". The other
+        /// scripts on its object are filled too; the engine's own components are left as they are.
         /// </summary>
         internal static Component Furnish(Component script, int depth)
         {
             if (script == null) return null;
+            // The other scripts that its prefab holds on the same object ("m_Components" of its prefab file).
+            if (LayoutOf(script.GetType()) is Dictionary<string, string[]> layout && layout.TryGetValue("m_Components", out string[] others) && others != null)
+                foreach (Type other in others.Select(ScriptNamed))
+                    if (other != null && script.gameObject.GetComponent(other) == null) script.gameObject.AddComponent(other);
             // The scripts that came with it (RequireComponent) are held by the same object, and filled the same way.
             foreach (Component held in script.gameObject.GetComponents(typeof(MonoBehaviour)))
                 if (held.GetType().Assembly != typeof(Object).Assembly) FillFields(held, depth);
@@ -135,18 +149,116 @@ namespace UnityEngine
 
         static void FillFields(Component script, int depth)
         {
+            Dictionary<string, string[]> layout = LayoutOf(script.GetType());
             for (Type t = script.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    if (layout != null && layout.TryGetValue(f.Name, out string[] names))
+                    {
+                        if (names != null) f.SetValue(script, Held(script.transform, f.FieldType, names, depth));
+                        continue;
+                    }
                     if (f.GetValue(script) != null) continue;
                     Type ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(script, string.Empty);
                     else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(script, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(script, Activator.CreateInstance(ft));
+                    else if (ft.Assembly == typeof(Object).Assembly && ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(script, Activator.CreateInstance(ft));
                     else if (depth < 4 && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
-                        f.SetValue(script, BlankChild(script.transform, f.Name, ft, depth));
+                        f.SetValue(script, At(script.transform, f.Name, ft, depth));
                 }
+            // "field.member": a member of the script or component that a field holds, set as its own prefab holds it.
+            if (layout != null)
+                foreach (var entry in layout.Where(e => e.Key.Contains('.') && e.Value != null))
+                {
+                    string[] names = entry.Key.Split('.');
+                    object held = FieldOf(script.GetType(), names[0])?.GetValue(script);
+                    if (held == null) continue;
+                    var member = FieldOf(held.GetType(), names[1]);
+                    if (member != null && member.FieldType == typeof(bool)) member.SetValue(held, bool.Parse(entry.Value[0]));
+                    else if (member != null) member.SetValue(held, Held(script.transform, member.FieldType, entry.Value, depth));
+                    else if (held.GetType().GetProperty(names[1]) is System.Reflection.PropertyInfo vector)
+                    {
+                        float[] v = entry.Value.Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                        vector.SetValue(held, vector.PropertyType == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f));
+                    }
+                }
+        }
+
+        static System.Reflection.FieldInfo FieldOf(Type type, string name)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null) return f;
+            }
+            return null;
+        }
+
+        static readonly Dictionary<Type, Dictionary<string, string[]>> s_Layouts = new Dictionary<Type, Dictionary<string, string[]>>();
+
+        /// <summary>
+        /// The prefab file of a script, or null: "&lt;script name&gt;.prefab" in the Resources folder, a JSON object
+        /// whose members name the fields that the script's prefab holds otherwise than a placeholder does. A list of
+        /// names gives an array or list field one entry a name (a blank child of that name, or a blank asset such as a
+        /// Sprite); one name gives a field the object at that path below the script's object ("a/b": b under a, "."
+        /// the script's object), made blank where missing; "field.member" sets a member of the script that the field holds the same way, its
+        /// paths also from the script's object, or a vector property of what it holds ("point.localPosition": [x, y,
+        /// z]), or a flag of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive); null leaves the field unassigned.
+        /// "m_Components" lists the other scripts that the prefab holds on the script's object.
+        /// </summary>
+        static Dictionary<string, string[]> LayoutOf(Type script)
+        {
+            lock (s_Layouts)
+            {
+                if (s_Layouts.TryGetValue(script, out var found)) return found;
+                string file = Directory.Exists(RootFolder) ? Directory.GetFiles(RootFolder, "*.prefab")
+                    .FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), script.Name, StringComparison.OrdinalIgnoreCase)) : null;
+                if (file != null)
+                {
+                    found = new Dictionary<string, string[]>();
+                    using (var json = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
+                        foreach (var member in json.RootElement.EnumerateObject())
+                            found[member.Name] = member.Value.ValueKind == System.Text.Json.JsonValueKind.Null ? null
+                                : member.Value.ValueKind == System.Text.Json.JsonValueKind.String ? new[] { member.Value.GetString() }
+                                : member.Value.EnumerateArray().Select(e => e.ValueKind == System.Text.Json.JsonValueKind.String ? e.GetString() : e.GetRawText()).ToArray();
+                }
+                return s_Layouts[script] = found;
+            }
+        }
+
+        /// <summary>What a field of the type holds by the prefab file's names: entries of an array or list, else the one object.</summary>
+        static object Held(Transform parent, Type type, string[] names, int depth)
+        {
+            bool many = type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>));
+            Type element = !many ? type : type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            var entries = Array.CreateInstance(element, names.Length);
+            for (int i = 0; i < names.Length; i++)
+                entries.SetValue(element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)
+                    ? At(parent, names[i], element, depth) : Load(names[i], element), i);
+            if (!many) return names.Length > 0 ? entries.GetValue(0) : null;
+            return type.IsArray ? entries : Activator.CreateInstance(type, entries);
+        }
+
+        /// <summary>The object at the path below the parent, as the type asks for it; what is missing on the way is made blank.</summary>
+        static Object At(Transform parent, string path, Type type, int depth)
+        {
+            string[] parts = path.Split('/').Where(part => part != ".").ToArray();
+            for (int i = 0; i < parts.Length; i++)
+            {
+                Transform next = parent.m_Children.FirstOrDefault(c => c.name == parts[i]);
+                if (next == null)
+                {
+                    if (i == parts.Length - 1) return BlankChild(parent, parts[i], type, depth);
+                    next = ((GameObject)BlankChild(parent, parts[i], typeof(GameObject), depth)).transform;
+                }
+                parent = next;
+            }
+            if (type == typeof(GameObject)) return parent.gameObject;
+            if (type == typeof(Transform) || type == typeof(RectTransform)) return type.IsInstanceOfType(parent) ? parent : Transform.ReplaceWithRect(parent.gameObject);
+            return parent.gameObject.GetComponent(type) ?? Furnish(parent.gameObject.AddComponent(type), depth + 1);
         }
 
         static Object BlankChild(Transform parent, string name, Type type, int depth)

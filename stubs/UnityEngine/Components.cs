@@ -104,12 +104,17 @@ namespace UnityEngine
 
     /// <summary>
     /// Holds its parameters and the state last played. There are no clips, so a played state counts as finished
-    /// at once (normalizedTime 1) and no animation events fire.
+    /// at once (normalizedTime 1). A state played by name from before its end sends, at the next frame, the event
+    /// that closes the client's clips ("OnAnimation" + state + "Done", as its Show and Hide clips end: see the client's
+    /// AnimatorPresenterBase), unless another state was played meanwhile. The event goes to the scripts of the
+    /// animator's object, or, when none of them takes it, of its parent (a placeholder's animator is a blank child
+    /// of the script that holds it).
     /// </summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
         readonly Dictionary<int, int> m_States = new Dictionary<int, int>();
+        int m_Plays;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
@@ -123,10 +128,29 @@ namespace UnityEngine
             }
         }
 
-        public void Play(string stateName) => Play(StringToHash(stateName), -1, 0f);
-        public void Play(string stateName, int layer, float normalizedTime) => Play(StringToHash(stateName), layer, normalizedTime);
+        public void Play(string stateName) => Play(stateName, -1, 0f);
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            Play(StringToHash(stateName), layer, normalizedTime);
+            if (normalizedTime >= 1f) return;
+            string message = "OnAnimation" + stateName + "Done";
+            GameObject target = gameObject.GetComponents<MonoBehaviour>().Any(b => Engine.FindMethod(b.GetType(), message, 0) != null) || transform.parent == null
+                ? gameObject : transform.parent.gameObject;
+            MonoBehaviour owner = target.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.isActiveAndEnabled);
+            if (owner != null) Engine.StartCoroutine(owner, SendAtNextFrame(m_Plays, target, message), null);
+        }
         public void Play(int stateNameHash) => Play(stateNameHash, -1, 0f);
-        public void Play(int stateNameHash, int layer, float normalizedTime) => m_States[Math.Max(0, layer)] = stateNameHash;
+        public void Play(int stateNameHash, int layer, float normalizedTime)
+        {
+            m_States[Math.Max(0, layer)] = stateNameHash;
+            ++m_Plays;
+        }
+
+        System.Collections.IEnumerator SendAtNextFrame(int play, GameObject target, string message)
+        {
+            yield return null;
+            if (play == m_Plays && IsAlive(this) && IsAlive(target)) target.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo { m_Name = m_States.TryGetValue(layerIndex, out int s) ? s : 0, m_NormalizedTime = 1f };

@@ -124,7 +124,8 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>
         /// There are no scene files: a scene named after a script (the client's scenes are, as their scene classes)
-        /// holds one root of that name carrying the script, its references filled as a placeholder prefab's are.
+        /// holds one root of that name carrying the script, with no references assigned: the scene script makes the
+        /// presenters it misses (LobbyScene its header and footer).
         /// </summary>
         static void HoldScript(string name)
         {
@@ -132,7 +133,7 @@ namespace UnityEngine.SceneManagement
             if (script == null) return;
             var root = new GameObject(name);
             root.SetActive(false);
-            Resources.Furnish(root.AddComponent(script), 0);
+            root.AddComponent(script);
             foreach (Transform t in root.GetComponentsInChildren(typeof(Transform), true).Cast<Transform>()) t.m_GameObject.m_IsAsset = false;
             root.SetActive(true);
         }

@@ -986,6 +986,17 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 						}
 					}
 				}
+				// The rewards, the treasures and the cash go to the player's records as the other
+				// copy of ShopBuy (NetworkManager.partial.cs) applies them.
+				foreach(var reward in ack.reward_items) {
+					ixtaro.ReactivePbUserController.AddItem(Models.UserStatusRecord, reward.item_id, reward.item_count);
+				}
+				foreach(var treasure in ack.treasures) {
+					ixtaro.ReactivePbItemController.UpdateItem(Models.InventoryRecords, treasure.item);
+				}
+				if(ack.cashSpecified) {
+					Models.UserStatusRecord.cash.Value = ack.cash;
+				}
 				// lucci is applied only when it was sent, so a missing field does not reset the
 				// balance to 0.
 				if(ack.lucciSpecified) {

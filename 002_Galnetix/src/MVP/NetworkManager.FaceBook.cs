@@ -449,7 +449,8 @@ namespace MVP
 		{
 			return SimpleTcpExpectPacketBnb<CSDailyMissionList, SCDailyMissionList>(Fun.MessageType.cs_day_mis_list, Fun.MessageType.sc_day_mis_list, request, DailyMissionList,
 				(SCDailyMissionList ack) => {
-					
+					if(ack.info != null)
+						Models.DailyMissionInfoRecords.Value = new ReactivePbDailyMissionInfo(ack.info);
 					if(ack.daily_missions != null)
 					{
 						// Each part is optional. A missing current mission or candidate list keeps

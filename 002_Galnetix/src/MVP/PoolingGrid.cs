@@ -391,7 +391,7 @@ namespace MVP
 				this._markAsRefresh = false;
 				// Resetting the cached position makes the position check fail, so the frame after
 				// a refresh always recomputes.
-				lastUpdatedPosition = Vector2.zero;
+				lastUpdatedPosition = new Vector3(float.NaN, float.NaN, float.NaN);
 			}
 
 			// Does nothing while the content has not moved, even if the list changed, unless

@@ -1,0 +1,130 @@
+// Stand-in for the game's server: the mailbox. Answers the mail list (cs_mail_list:
+// sc_mail_list) and receiving mails (cs_mail_receive: sc_mail_receive). Each user's mails are kept
+// in its state; a new user finds a welcome mail with an item in its system box, and login tells
+// the count (Login.cs). Receiving a mail gives its item to the user and removes the mail.
+using System;
+using System.Collections.Generic;
+using Fun;
+using ixtaro;
+
+namespace GameServer
+{
+    class Mail
+    {
+        public long Id;
+        public MailBoxType Box;
+        public MailType Type;
+        public string From;
+        public long Date;
+        public long ExpireDate;
+        public int ItemId;
+        public int ItemCount;
+        public int ClassId;
+
+        public PbMail ToPb()
+        {
+            return new PbMail { mail_id = Id, from = From, date = Date, expire_date = ExpireDate, item_id = ItemId, item_count = ItemCount };
+        }
+    }
+
+    partial class User
+    {
+        /// <summary>The welcome mail: 5 Magic Stones (item 10001) from the system, kept for 30 days.</summary>
+        public readonly List<Mail> Mails = new List<Mail> {
+            new Mail {
+                Id = 1, Box = MailBoxType.MBT_SYSTEM, Type = MailType.MT_ETC, From = "Galnetix",
+                Date = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                ExpireDate = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeSeconds(),
+                ItemId = 10001, ItemCount = 5, ClassId = 1,
+            },
+        };
+
+        /// <summary>
+        /// Gives the user an item: the currencies and puzzle pieces are counts of the user's, any
+        /// other item is stacked on the user's item of that id or added as a new one. Returns the
+        /// entry that tells the client of it, as it applies it: a currency or puzzle by the count
+        /// given, an item by its state now.
+        /// </summary>
+        public PbItem GrantItem(int itemId, int count, int classId)
+        {
+            switch (itemId)
+            {
+                case 1001: Lucci += count; break;
+                case 1002: Cash += count; break;
+                case 1003: FriendCoin += count; break;
+                case 1101: Clover += count; break;
+                default:
+                    if (itemId > 4000 && itemId <= 4000 + Puzzles.Length)
+                    {
+                        Puzzles[itemId - 4001] += count;
+                        break;
+                    }
+                    Item item = Items.Find(held => held.Id == itemId);
+                    if (item == null)
+                        Items.Add(item = new Item { Id = itemId, Idx = NextItemIdx++, Level = 1, ClassId = classId });
+                    item.Count += count;
+                    return item.ToPb();
+            }
+            return new PbItem { item_id = itemId, item_count = count, class_id = classId };
+        }
+    }
+
+    static class Mailbox
+    {
+        public const int ECMAILBOXPARTIALLYRECEIVED = -9000;
+        public const int ECMAILBOXNOMAIL = -9001;
+
+        public static void Register()
+        {
+            Program.On<CSMailList>(MessageType.cs_mail_list, OnMailList);
+            Program.On<CSMailReceive>(MessageType.cs_mail_receive, OnMailReceive);
+        }
+
+        static bool InBox(Mail mail, MailBoxType box)
+        {
+            return box == MailBoxType.MBT_ALL || mail.Box == box;
+        }
+
+        /// <summary>The user's mails of the box and kind asked for, the user's own mails apart.</summary>
+        static void OnMailList(Request request, CSMailList message)
+        {
+            User user = request.Session.User;
+            var reply = new SCMailList { result = Result.OK };
+            foreach (Mail mail in user.Mails)
+            {
+                if (!InBox(mail, message.mailbox_type) || (message.mail_type != MailType.MT_ALL && mail.Type != message.mail_type))
+                    continue;
+                (mail.Box == MailBoxType.MBT_USER ? reply.user_mails : reply.system_mails).Add(mail.ToPb());
+            }
+            request.Reply(MessageType.sc_mail_list, reply);
+        }
+
+        /// <summary>
+        /// Receives the mails asked for that are in the box: their items go to the user and the
+        /// mails go away. When none of them is there the answer is ECMAILBOXNOMAIL; when only some
+        /// are, ECMAILBOXPARTIALLYRECEIVED with those that were received.
+        /// </summary>
+        static void OnMailReceive(Request request, CSMailReceive message)
+        {
+            User user = request.Session.User;
+            var reply = new SCMailReceive();
+            foreach (long id in message.mail_id_list)
+            {
+                Mail mail = user.Mails.Find(held => held.Id == id && InBox(held, message.mailbox_type));
+                if (mail == null)
+                    continue;
+                user.Mails.Remove(mail);
+                reply.mail_list.Add(new SCMailReceive.MailContent {
+                    mail_id = mail.Id,
+                    item = new PbItem { item_id = mail.ItemId, item_count = mail.ItemCount, class_id = mail.ClassId },
+                });
+                reply.inventory_update.Add(user.GrantItem(mail.ItemId, mail.ItemCount, mail.ClassId));
+            }
+            if (reply.mail_list.Count == 0)
+                reply.result = ECMAILBOXNOMAIL;
+            else if (reply.mail_list.Count < message.mail_id_list.Count)
+                reply.result = ECMAILBOXPARTIALLYRECEIVED;
+            request.Reply(MessageType.sc_mail_receive, reply);
+        }
+    }
+}
