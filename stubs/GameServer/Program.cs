@@ -146,6 +146,8 @@ namespace GameServer
             Mailbox.Register();
             Missions.Register();
             Rankings.Register();
+            Story.Register();
+            Ladder.Register();
 
             var stop = new CancellationTokenSource();
             Action<PosixSignalContext> onSignal = context => {

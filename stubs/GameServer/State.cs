@@ -124,7 +124,7 @@ namespace GameServer
                 max_clover = MaxClover,
                 current_tutorial_id = TutorialId,
                 inventory_capacity = InventoryCapacity,
-                stages = new PbStage(),
+                stages = StagesToPb(),
                 hidden_stages = new PbHiddenStage(),
             };
             pb.character_puzzle.AddRange(Puzzles);

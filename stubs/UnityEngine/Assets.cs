@@ -169,12 +169,13 @@ namespace UnityEngine
                     else if (depth < 4 && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
                         f.SetValue(script, At(script.transform, f.Name, ft, depth));
                 }
-            // "field.member": a member of the script or component that a field holds, set as its own prefab holds it.
+            // "field.member": a member of the script or component that a field holds (of each that an array field holds),
+            // set as its own prefab holds it.
             if (layout != null)
                 foreach (var entry in layout.Where(e => e.Key.Contains('.') && e.Value != null))
+                foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Split('.')[0])?.GetValue(script)))
                 {
                     string[] names = entry.Key.Split('.');
-                    object held = FieldOf(script.GetType(), names[0])?.GetValue(script);
                     if (held == null) continue;
                     var member = FieldOf(held.GetType(), names[1]);
                     if (member != null && member.FieldType == typeof(bool)) member.SetValue(held, bool.Parse(entry.Value[0]));
@@ -186,6 +187,9 @@ namespace UnityEngine
                     }
                 }
         }
+
+        /// <summary>The entries of an array that a field holds, else what it holds.</summary>
+        static IEnumerable<object> HeldEach(object held) => held is Array all ? all.Cast<object>() : new[] { held };
 
         static System.Reflection.FieldInfo FieldOf(Type type, string name)
         {
@@ -204,7 +208,7 @@ namespace UnityEngine
         /// whose members name the fields that the script's prefab holds otherwise than a placeholder does. A list of
         /// names gives an array or list field one entry a name (a blank child of that name, or a blank asset such as a
         /// Sprite); one name gives a field the object at that path below the script's object ("a/b": b under a, "."
-        /// the script's object), made blank where missing; "field.member" sets a member of the script that the field holds the same way, its
+        /// the script's object), made blank where missing; "field.member" sets a member of the script that the field holds (of each, for an array) the same way, its
         /// paths also from the script's object, or a vector property of what it holds ("point.localPosition": [x, y,
         /// z]), or a flag of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive); null leaves the field unassigned.
         /// "m_Components" lists the other scripts that the prefab holds on the script's object.

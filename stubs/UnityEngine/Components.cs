@@ -157,7 +157,15 @@ namespace UnityEngine
         public bool IsInTransition(int layerIndex) => false;
 
         T Get<T>(int id) => m_Parameters.TryGetValue(id, out object v) && v is T t ? t : default;
-        public void SetBool(string name, bool value) => m_Parameters[StringToHash(name)] = value;
+        /// <summary>
+        /// Sets a bool parameter. With no controller asset to read, "Show" takes the layer to the state that
+        /// the client's controllers give it: "Show" when set, "Hide" when cleared, as Play does.
+        /// </summary>
+        public void SetBool(string name, bool value)
+        {
+            m_Parameters[StringToHash(name)] = value;
+            if (name == "Show") Play(value ? "Show" : "Hide");
+        }
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
         public void SetInteger(string name, int value) => m_Parameters[StringToHash(name)] = value;
         public void SetTrigger(string name) => m_Parameters[StringToHash(name)] = true;

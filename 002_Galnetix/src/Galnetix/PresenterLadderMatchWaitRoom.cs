@@ -346,7 +346,7 @@ namespace Galnetix {
 				})
 				.DisposeLayoutWith(this);
 			
-			m_LobbyScene.headerPresenter.AddBackButtonCoroutineEventListener(this, OnClickButtonBack());
+			m_LobbyScene.headerPresenter.AddBackButtonCoroutineEventListener(this, OnClickButtonBack()).DisposeLayoutWith(this);
 
 			// The title is "<mode> <map>". The mode label key is LADDER_MODE_ plus the map mode
 			// number of the room's stage.

@@ -1,0 +1,118 @@
+// Stand-in for the game's server: story stages. A stage start (cs_game_start: sc_game_start)
+// takes the stage row's clovers (needclover of ca_story_stage) and answers with the stage's
+// monsters and boss; a stage end (cs_game_end: sc_game_end) of a cleared stage gives the row's
+// lucci and exp (and the lucci picked up in the map), and keeps the best level cleared in the
+// user's stage record, which the login then carries (PbUser.stages).
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using Fun;
+using ixtaro;
+
+namespace GameServer
+{
+    partial class User
+    {
+        /// <summary>The best level cleared of each stage (unleveled id), 0 when opened only.</summary>
+        public readonly Dictionary<int, int> Stages = new Dictionary<int, int>();
+        /// <summary>The stage started and not yet ended (leveled id), 0 when none.</summary>
+        public int PlayingStage;
+
+        public PbStage StagesToPb()
+        {
+            var pb = new PbStage();
+            foreach (var stage in Stages)
+                pb.stages.Add(new PbStage.Entry { stage_server_id = stage.Key, stage_level = stage.Value });
+            return pb;
+        }
+    }
+
+    static class Story
+    {
+        public const int GAME_START_FAIL_NEEDCLOVER = -5000;
+        public const int GAME_END_FAIL = -5001;
+
+        public static void Register()
+        {
+            Program.On<CSGameStart>(MessageType.cs_game_start, OnGameStart);
+            Program.On<CSGameEnd>(MessageType.cs_game_end, OnGameEnd);
+        }
+
+        static void OnGameStart(Request request, CSGameStart message)
+        {
+            User user = request.Session.User;
+            var reply = new SCGameStart();
+            JsonObject row = Masters.Row("ca_story_stage", "id", message.stage_id);
+            int need = row != null ? (int)row["needclover"] : 0;
+            if (row == null || user.Clover < need)
+            {
+                reply.result = row == null ? GAME_END_FAIL : GAME_START_FAIL_NEEDCLOVER;
+                request.Reply(MessageType.sc_game_start, reply);
+                return;
+            }
+            user.Clover -= need;
+            user.PlayingStage = message.stage_id;
+            reply.result = Result.OK;
+            reply.clover = user.Clover;
+            reply.max_clover = user.MaxClover;
+            reply.clover_delta = -need;
+            reply.level = user.Level;
+            reply.current_tutorial_id = user.TutorialId;
+            var stage = new SCGameStart.Stage { stage_id = message.stage_id };
+            for (int i = 1; i <= 4; i++)
+                if ((int)row["monster_id_" + i] != 0)
+                {
+                    stage.monster_id.Add((int)row["monster_id_" + i]);
+                    stage.monster_level.Add((int)row["monster_level_" + i]);
+                }
+            if ((int)row["boss_id"] != 0)
+            {
+                stage.boss_id = (int)row["boss_id"];
+                stage.boss_level = (int)row["boss_level"];
+            }
+            reply.stage = stage;
+            request.Reply(MessageType.sc_game_start, reply);
+        }
+
+        static void OnGameEnd(Request request, CSGameEnd message)
+        {
+            User user = request.Session.User;
+            var reply = new SCGameEnd();
+            JsonObject row = Masters.Row("ca_story_stage", "id", message.stage_id);
+            Character character = user.Current;
+            if (row == null || user.PlayingStage != message.stage_id || character == null)
+            {
+                reply.result = GAME_END_FAIL;
+                request.Reply(MessageType.sc_game_end, reply);
+                return;
+            }
+            user.PlayingStage = 0;
+            int stageId = message.stage_id / 10 * 10, level = message.stage_id % 10;
+            long lucci = user.Lucci;
+            if (message.isclear)
+            {
+                user.Lucci += (int)row["reward_lucci"] + Math.Max(0, message.map_lucci);
+                user.Exp += (int)row["reward_exp"];
+                character.Exp += (int)row["reward_exp"];
+                int best;
+                user.Stages.TryGetValue(stageId, out best);
+                user.Stages[stageId] = Math.Max(best, level);
+                int open = (int)row["open_stage_id"] / 10 * 10;
+                if (open != 0 && !user.Stages.ContainsKey(open))
+                    user.Stages[open] = 0;
+            }
+            reply.result = Result.OK;
+            reply.is_clear = message.isclear;
+            reply.character = character.ToPb(user);
+            reply.level = user.Level;
+            reply.exp = user.Exp;
+            reply.lucci = user.Lucci;
+            reply.lucci_delta = (int)(user.Lucci - lucci);
+            reply.clover = user.Clover;
+            reply.max_clover = user.MaxClover;
+            reply.stage_server_id = message.stage_id;
+            reply.stage_level = level;
+            request.Reply(MessageType.sc_game_end, reply);
+        }
+    }
+}
