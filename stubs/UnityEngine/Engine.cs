@@ -16,8 +16,11 @@ namespace UnityEngine
     /// Engine.Boot("Title", typeof(SomeClientType).Assembly); // [RuntimeInitializeOnLoadMethod]s, then the first scene
     /// while (!Engine.QuitRequested) { Engine.Frame(); ... }   // one frame each call
     /// Engine.Click(GameObject.Find("Canvas/Panel/OkButton")); // a touch on a button or toggle, by hierarchy path
+    /// Engine.Drag(GameObject.Find("Canvas/List"), new Vector2(0, 300)); // a finger's drag on a scroll view
+    /// Engine.Key(KeyCode.Space, true);                        // a key pressed (false: released), read by Input next frame
+    /// Engine.Touch(0, new Vector2(640, 360), TouchPhase.Began); // a finger on the screen, read by Input next frame
     /// </code>
-    /// A frame: Time advances; a pending scene load completes; Start runs for scripts that have not started;
+    /// A frame: Time advances; Input takes the keys and touches given since the last; a pending scene load completes; Start runs for scripts that have not started;
     /// Update; Invoke callbacks; coroutines waiting on null, WaitForSeconds, Coroutine, AsyncOperation or WWW; LateUpdate;
     /// coroutines waiting on WaitForEndOfFrame; then the destroys that fall due.
     /// </summary>
@@ -83,6 +86,7 @@ namespace UnityEngine
         {
             s_LastFrame = s_Clock.Elapsed.TotalSeconds;
             Time.Advance(deltaTime);
+            Input.BeginFrame();
             SceneManager.ProcessPendingLoads();
             RunStarts();
 
@@ -110,6 +114,30 @@ namespace UnityEngine
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
         }
+
+        /// <summary>
+        /// A player's drag by delta pixels on the object: begin drag, drag and end drag on the first object from it up its
+        /// parents that takes drags (a scroll view moves its content); false if none does.
+        /// </summary>
+        public static bool Drag(GameObject target, Vector2 delta)
+        {
+            if (!Object.IsAlive(target) || !target.activeInHierarchy) return false;
+            GameObject dragged = ExecuteEvents.GetEventHandler<IDragHandler>(target);
+            if (dragged == null) return false;
+            var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            var data = new PointerEventData(EventSystem.current) { position = start };
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.beginDragHandler);
+            data.position = start + delta;
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.dragHandler);
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.endDragHandler);
+            return true;
+        }
+
+        /// <summary>A key pressed (or released) on the keyboard; Input reads it from the next frame on.</summary>
+        public static void Key(KeyCode key, bool down) => Input.SetKey(key, down);
+
+        /// <summary>A finger that touches the screen at the position (Began), moves there (Moved) or lifts there (Ended); Input reads it in the next frame.</summary>
+        public static void Touch(int fingerId, Vector2 position, TouchPhase phase) => Input.GiveTouch(fingerId, position, phase);
 
         /// <summary>Sends OnApplicationQuit to every live script and raises Application.quitting.</summary>
         public static void Quit()

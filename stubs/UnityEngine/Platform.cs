@@ -39,21 +39,75 @@ namespace UnityEngine
         F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286
     }
 
-    /// <summary>No keyboard, mouse or touch screen: the host's player acts through the UI (Engine.Click), so nothing reads as pressed.</summary>
+    /// <summary>
+    /// The keyboard, mouse and touch screen as the host drives them (Engine.Key, Engine.Touch): what the host gives
+    /// between frames is read in the next frame. A key or button reads as down in the frame it was pressed, held until
+    /// released, and up in the frame it was released. A touch begins, moves and ends where the host says, and stands
+    /// still in a frame that it does not move; the first finger is also mouse button 0, as the engine simulates the
+    /// mouse with touches.
+    /// </summary>
     public static class Input
     {
+        sealed class Buttons
+        {
+            readonly HashSet<int> m_Held = new HashSet<int>();
+            readonly Dictionary<int, int> m_DownFrame = new Dictionary<int, int>(), m_UpFrame = new Dictionary<int, int>();
+
+            public void Set(int button, bool down)
+            {
+                if (down == m_Held.Contains(button)) return;
+                if (down) m_Held.Add(button); else m_Held.Remove(button);
+                (down ? m_DownFrame : m_UpFrame)[button] = Time.frameCount + 1;
+            }
+            public bool Held(int button) => m_Held.Contains(button);
+            public bool Down(int button) => m_DownFrame.TryGetValue(button, out int frame) && frame == Time.frameCount;
+            public bool Up(int button) => m_UpFrame.TryGetValue(button, out int frame) && frame == Time.frameCount;
+            public void Clear() { m_Held.Clear(); m_DownFrame.Clear(); m_UpFrame.Clear(); }
+        }
+
+        static readonly Buttons s_Keys = new Buttons(), s_Mouse = new Buttons();
+        static readonly List<Touch> s_Touches = new List<Touch>();
+        static readonly List<Touch> s_Given = new List<Touch>();
+
         public static bool multiTouchEnabled { get; set; } = true;
-        public static int touchCount => 0;
-        public static Touch[] touches => new Touch[0];
-        public static Vector3 mousePosition => Vector3.zero;
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static void ResetInputAxes() { }
+        public static int touchCount => s_Touches.Count;
+        public static Touch[] touches => s_Touches.ToArray();
+        public static Vector3 mousePosition { get; private set; }
+        public static Touch GetTouch(int index) => index >= 0 && index < s_Touches.Count ? s_Touches[index] : throw new ArgumentException("Index out of bounds.");
+        public static bool GetKey(KeyCode key) => s_Keys.Held((int)key);
+        public static bool GetKeyDown(KeyCode key) => s_Keys.Down((int)key);
+        public static bool GetKeyUp(KeyCode key) => s_Keys.Up((int)key);
+        public static bool GetMouseButton(int button) => s_Mouse.Held(button);
+        public static bool GetMouseButtonDown(int button) => s_Mouse.Down(button);
+        public static bool GetMouseButtonUp(int button) => s_Mouse.Up(button);
+        /// <summary>Nothing reads as pressed until pressed anew.</summary>
+        public static void ResetInputAxes() { s_Keys.Clear(); s_Mouse.Clear(); }
+
+        internal static void SetKey(KeyCode key, bool down) => s_Keys.Set((int)key, down);
+
+        internal static void GiveTouch(int fingerId, Vector2 position, TouchPhase phase)
+        {
+            s_Given.Add(new Touch { fingerId = fingerId, position = position, phase = phase });
+            if (s_Touches.Concat(s_Given).Select(t => t.fingerId).Min() != fingerId) return;
+            if (phase == TouchPhase.Began) s_Mouse.Set(0, true);
+            if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) s_Mouse.Set(0, false);
+        }
+
+        /// <summary>At a frame's start: touches that ended are gone, the others stand still unless the host moved them.</summary>
+        internal static void BeginFrame()
+        {
+            s_Touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+            for (int i = 0; i < s_Touches.Count; i++)
+                s_Touches[i] = new Touch { fingerId = s_Touches[i].fingerId, position = s_Touches[i].position, phase = TouchPhase.Stationary };
+            foreach (Touch given in s_Given)
+            {
+                int i = s_Touches.FindIndex(t => t.fingerId == given.fingerId);
+                if (i < 0) { if (given.phase == TouchPhase.Began) s_Touches.Add(given); continue; }
+                s_Touches[i] = new Touch { fingerId = given.fingerId, position = given.position, deltaPosition = given.position - s_Touches[i].position, phase = given.phase };
+            }
+            s_Given.Clear();
+            if (s_Touches.Count > 0) mousePosition = s_Touches.OrderBy(t => t.fingerId).First().position;
+        }
     }
 
     public static class SystemInfo

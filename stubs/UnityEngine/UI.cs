@@ -328,9 +328,12 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>Scrolls its content inside its own rect: the normalized positions move the content; no inertia or elasticity is simulated.</summary>
+    /// <summary>
+    /// Scrolls its content inside its own rect: the normalized positions and a drag move the content, a drag within the
+    /// content's reach past the view (where elasticity would bring it back); no inertia is simulated.
+    /// </summary>
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour, IBeginDragHandler, IEndDragHandler
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
@@ -388,7 +391,35 @@ namespace UnityEngine.UI
         public float verticalNormalizedPosition { get => GetNormalized(1); set => SetNormalized(value, 1); }
 
         public virtual void StopMovement() { }
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
+
+        Vector2 m_PointerStartPosition, m_ContentStartPosition;
+
+        public virtual void OnBeginDrag(PointerEventData eventData)
+        {
+            m_PointerStartPosition = eventData.position;
+            if (m_Content != null) m_ContentStartPosition = m_Content.anchoredPosition;
+        }
+
+        /// <summary>The content follows the pointer on the axes that scroll, as far as it reaches past the view.</summary>
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (m_Content == null) return;
+            Vector2 before = m_Content.anchoredPosition;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                if (!(axis == 0 ? m_Horizontal : m_Vertical)) continue;
+                Rect view = ViewRect.rect, c = ContentBounds();
+                float hidden = c.size[axis] - view.size[axis];
+                if (hidden <= 0f) continue;
+                float wanted = m_ContentStartPosition[axis] + eventData.position[axis] - m_PointerStartPosition[axis];
+                float min = Mathf.Clamp(c.min[axis] + wanted - m_Content.anchoredPosition[axis], view.min[axis] - hidden, view.min[axis]);
+                Vector2 p = m_Content.anchoredPosition;
+                p[axis] += min - c.min[axis];
+                m_Content.anchoredPosition = p;
+            }
+            if (m_Content.anchoredPosition != before) m_OnValueChanged.Invoke(normalizedPosition);
+        }
+
         public virtual void OnEndDrag(PointerEventData eventData) { }
         protected virtual void SetContentAnchoredPosition(Vector2 position)
         {

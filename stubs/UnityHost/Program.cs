@@ -4,12 +4,22 @@
 //   press <path>          a tap on the Button, Toggle or other control at that hierarchy path
 //   type <path> <text>    types the text into the InputField at that path (ends the edit)
 //   list                  the active objects that show something: texts, fields, buttons, toggles
+//                         and tabs with their state, images and marks
+//   scroll <path> <dx> <dy>  a finger's drag by dx, dy pixels on the scroll view at that path (its
+//                         content moves, up for dy > 0); on a list's content with no scroll view
+//                         above it, that content moves
+//   key <KeyCode> [down|up]  a key pressed or released; with neither, pressed for one frame
+//   touch <finger> <x> <y> down|move|up  a finger put on, moved on or lifted from the screen
+//                         at x, y (pixels from the bottom left of the 1280x720 screen)
 //   wait <frames>         runs that many frames
 //   quit                  ends the client
 // A path is the object's names from its root, joined by '/'; quote it ("...") when it holds a
-// space. The first scene is the first argument (default TencentLoginScene).
+// space. Of several active objects of one name under one parent, the second on is named
+// name#2, name#3, ... in the path. Keys and touches are read by the client in the next frame.
+// The first scene is the first argument (default TencentLoginScene).
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -19,6 +29,8 @@ using UnityEngine.UI;
 static class Program
 {
     static readonly ConcurrentQueue<string> Commands = new ConcurrentQueue<string>();
+    /// <summary>A command that runs after the next frame, before the typed ones (a key's release).</summary>
+    static string s_Then;
 
     static int Main(string[] args)
     {
@@ -32,12 +44,16 @@ static class Program
         reader.Start();
 
         Engine.Boot(firstScene, typeof(Galnetix.Bootstrap).Assembly);
-        Console.WriteLine("> started; commands: press <path>, type <path> <text>, list, wait <frames>, quit");
+        Console.WriteLine("> started; commands: press <path>, type <path> <text>, list, scroll <path> <dx> <dy>, " +
+            "key <KeyCode> [down|up], touch <finger> <x> <y> down|move|up, wait <frames>, quit");
         int waitFrames = 0;
         while (!Engine.QuitRequested)
         {
-            if (waitFrames == 0 && Commands.TryDequeue(out string command))
+            string command = null;
+            if (waitFrames == 0 && (s_Then != null || Commands.TryDequeue(out command)))
             {
+                command = s_Then ?? command;
+                s_Then = null;
                 waitFrames = Run(command.Trim());
                 if (Engine.QuitRequested) break;
             }
@@ -77,6 +93,44 @@ static class Program
             case "list":
                 List();
                 return 0;
+            case "scroll":
+            {
+                GameObject target = Find(TakePath(ref rest));
+                string[] delta = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (target == null || delta.Length != 2 || !float.TryParse(delta[0], out float dx) || !float.TryParse(delta[1], out float dy))
+                {
+                    if (target != null) Console.WriteLine("> scroll <path> <dx> <dy>");
+                    return 0;
+                }
+                if (!Engine.Drag(target, new Vector2(dx, dy)) && target.transform is RectTransform content)
+                    content.anchoredPosition += new Vector2(dx, dy);
+                return 1;
+            }
+            case "key":
+            {
+                string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || !Enum.TryParse(words[0], out KeyCode key) || (words.Length > 1 && words[1] != "down" && words[1] != "up"))
+                {
+                    Console.WriteLine("> key <KeyCode> [down|up]; keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode))));
+                    return 0;
+                }
+                Engine.Key(key, words.Length == 1 || words[1] == "down");
+                if (words.Length == 1) s_Then = "key " + key + " up";
+                return 1;
+            }
+            case "touch":
+            {
+                string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                var phases = new[] { ("down", TouchPhase.Began), ("move", TouchPhase.Moved), ("up", TouchPhase.Ended) };
+                if (words.Length != 4 || !int.TryParse(words[0], out int finger) || !float.TryParse(words[1], out float x)
+                    || !float.TryParse(words[2], out float y) || !phases.Any(p => p.Item1 == words[3]))
+                {
+                    Console.WriteLine("> touch <finger> <x> <y> down|move|up");
+                    return 0;
+                }
+                Engine.Touch(finger, new Vector2(x, y), phases.First(p => p.Item1 == words[3]).Item2);
+                return 1;
+            }
             case "wait":
                 return int.TryParse(rest, out int frames) && frames > 0 ? frames : 1;
             case "quit":
@@ -106,26 +160,39 @@ static class Program
         return path;
     }
 
+    /// <summary>The active object at the path as list names it, else the first that GameObject.Find finds there.</summary>
     static GameObject Find(string path)
     {
-        GameObject found = GameObject.Find(path);
+        GameObject found = Active().FirstOrDefault(shown => shown.path == path).go ?? GameObject.Find(path);
         if (found == null) Console.WriteLine("> nothing active at " + path);
         return found;
     }
 
     static void List()
     {
-        var roots = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).OrderBy(t => t.name);
-        foreach (Transform root in roots) List(root, root.name);
+        foreach (var (go, path) in Active())
+        {
+            string shown = Shows(go);
+            if (shown != null) Console.WriteLine(path + shown);
+        }
         Console.WriteLine("> end of list");
     }
 
-    static void List(Transform node, string path)
+    /// <summary>The active objects, roots by name, each with its path (name#2, name#3, ... from the second active sibling of one name on).</summary>
+    static IEnumerable<(GameObject go, string path)> Active() =>
+        Active(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).OrderBy(t => t.name), "");
+
+    static IEnumerable<(GameObject go, string path)> Active(IEnumerable<Transform> nodes, string parentPath)
     {
-        if (!node.gameObject.activeInHierarchy) return;
-        string shown = Shows(node.gameObject);
-        if (shown != null) Console.WriteLine(path + shown);
-        foreach (Transform child in node) List(child, path + "/" + child.name);
+        var seen = new Dictionary<string, int>();
+        foreach (Transform node in nodes.ToArray())
+        {
+            if (!node.gameObject.activeInHierarchy) continue;
+            int count = seen[node.name] = seen.TryGetValue(node.name, out int before) ? before + 1 : 1;
+            string path = parentPath + node.name + (count > 1 ? "#" + count : "");
+            yield return (node.gameObject, path);
+            foreach (var below in Active(node.Cast<Transform>(), path + "/")) yield return below;
+        }
     }
 
     /// <summary>What the object shows the player, or null if nothing.</summary>
@@ -136,11 +203,17 @@ static class Program
         if (field != null) shown.Append(" [input] \"" + field.text + "\"");
         var toggle = go.GetComponent<Toggle>();
         if (toggle != null) shown.Append(toggle.isOn ? " [toggle on]" : " [toggle off]");
+        var tab = go.GetComponent<UIToggle>();
+        if (tab != null) shown.Append(tab.isOn ? " [toggle on]" : " [toggle off]");
         if (go.GetComponent<Button>() != null) shown.Append(" [button]");
         var text = go.GetComponent<Text>();
         if (text != null && !string.IsNullOrEmpty(text.text)) shown.Append(" \"" + text.text + "\"");
         var tmpText = go.GetComponent<TMPro.TextMeshProUGUI>();
         if (tmpText != null && !string.IsNullOrEmpty(tmpText.text)) shown.Append(" \"" + tmpText.text + "\"");
+        if (shown.Length == 0 && go.GetComponent<Image>() != null) shown.Append(" [image]");
+        // A blank object of the UI with nothing below it is art that the client shows or hides: a mark.
+        if (shown.Length == 0 && go.transform is RectTransform && go.GetComponents<Component>().Length == 1 && go.transform.childCount == 0)
+            shown.Append(" [mark]");
         return shown.Length == 0 ? null : shown.ToString();
     }
 }
