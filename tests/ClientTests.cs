@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -80,6 +81,11 @@ public sealed class ClientFixture : IDisposable
         }), "not ready: " + path);
         Press(path);
     }
+
+    /// <summary>The entry of the open mailbox that holds a mail of that many of the item, or null.</summary>
+    public static MailEntityPresenter MailOf(int itemId, int count) =>
+        UnityEngine.Object.FindObjectsOfType<MailEntityPresenter>().FirstOrDefault(entity =>
+            entity.GridController.List[entity.Index] is protocolib.MailRecord mail && mail.item_id == itemId && mail.item_count == count);
 
     /// <summary>Signs the new player (Nickname) up from the login screen, as the player does, unless that is done.</summary>
     public static void SignUp()

@@ -1,6 +1,7 @@
 using System.Linq;
 using Galnetix;
 using MVP;
+using UnityEngine;
 using Xunit;
 
 [Collection("client")]
@@ -19,10 +20,12 @@ public class MailTests
         int before = MagicStones();
 
         ClientFixture.Press(Header + "mailboxButton");
-        ClientFixture.Press(Mailbox + "/gridController/content/MailEntityPresenter(Clone)/receiveButton");
+        MailEntityPresenter welcome = null;
+        Assert.True(ClientFixture.RunUntil(() => (welcome = ClientFixture.MailOf(10001, 5)) != null));
+        Engine.Click(welcome.receiveButton.gameObject);
 
         Assert.True(ClientFixture.RunUntil(() => MagicStones() == before + 5));
-        Assert.Empty(ModelManager.Instance.MailsRecord);
+        Assert.DoesNotContain(ModelManager.Instance.MailsRecord, mail => mail.item_id == 10001);
         ClientFixture.Press(ClientFixture.ModalRoot + "PopupGetItem(Clone)/button_Confirm");
         ClientFixture.Press(Header + "backButton");
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Mailbox) == null));

@@ -1,7 +1,8 @@
-// Stand-in for the game's server: boot and login. Answers login (cs_login: sc_login), signup
-// (cs_signup: sc_signup), a user's profile (cs_user_profile: sc_user_profile) and resume
-// (cs_app_resume: sc_app_resume), and takes what the client sends with no reply expected: logout,
-// the answer to a check-alive, the tutorial log and the echo test.
+// Stand-in for the game's server: boot and login. Answers login (cs_login: sc_login) and signup
+// (cs_signup: sc_signup), with the lobby's rewards and notices (Lobby.cs), a user's profile
+// (cs_user_profile: sc_user_profile) and resume (cs_app_resume: sc_app_resume), and takes what the
+// client sends with no reply expected: logout, the answer to a check-alive, the tutorial log and
+// the echo test.
 using System;
 using Fun;
 using ixtaro;
@@ -51,12 +52,14 @@ namespace GameServer
                 LogIn(request.Session, user, message.device_id, message.device_name);
                 reply.result = Result.OK;
                 reply.now_ts = Now;
-                reply.attend_rewarded = user.Attend();
+                reply.attend_rewarded = Lobby.Enter(user);
                 reply.attend_count = user.AttendCount;
                 reply.system_mail_count = user.Mails.Count;
                 reply.user = user.ToPb();
             }
             request.Reply(MessageType.sc_login, reply);
+            if (reply.result == Result.OK)
+                Lobby.Entered(request);
         }
 
         /// <summary>Creates the user with the nickname given, and logs it in.</summary>
@@ -79,12 +82,14 @@ namespace GameServer
                 LogIn(request.Session, user, message.device_id, message.device_name);
                 reply.result = Result.OK;
                 reply.now_ts = Now;
-                reply.attend_rewarded = user.Attend();
+                reply.attend_rewarded = Lobby.Enter(user);
                 reply.attend_count = user.AttendCount;
                 reply.system_mail_count = user.Mails.Count;
                 reply.user = user.ToPb();
             }
             request.Reply(MessageType.sc_signup, reply);
+            if (reply.result == Result.OK)
+                Lobby.Entered(request);
         }
 
         static void LogIn(Session session, User user, string deviceId, string deviceName)
@@ -123,7 +128,10 @@ namespace GameServer
         static void OnLogout(Request request, CSLogout message)
         {
             if (request.Session.User != null)
+            {
                 Program.Log("{0}: {1} logged out", request.Session.Id, request.Session.User.LoginId);
+                request.Session.User.Online = null;
+            }
             request.Session.User = null;
         }
     }

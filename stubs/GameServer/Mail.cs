@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the mailbox. Answers the mail list (cs_mail_list:
 // sc_mail_list) and receiving mails (cs_mail_receive: sc_mail_receive). Each user's mails are kept
 // in its state; a new user finds a welcome mail with an item in its system box, and login tells
-// the count (Login.cs). Receiving a mail gives its item to the user and removes the mail.
+// the count (Login.cs); a mail sent to a user later (Mailbox.Send) is told to its client by its
+// count (sc_mail_notify). Receiving a mail gives its item to the user and removes the mail.
 using System;
 using System.Collections.Generic;
 using Fun;
@@ -38,6 +39,9 @@ namespace GameServer
                 ItemId = 10001, ItemCount = 5, ClassId = 1,
             },
         };
+        public long NextMailId = 2;
+        /// <summary>The request that logged the user in, whose link carries what is pushed to the user; null while it is not logged in.</summary>
+        public Request Online;
 
         /// <summary>
         /// Gives the user an item: the currencies and puzzle pieces are counts of the user's, any
@@ -78,6 +82,33 @@ namespace GameServer
         {
             Program.On<CSMailList>(MessageType.cs_mail_list, OnMailList);
             Program.On<CSMailReceive>(MessageType.cs_mail_receive, OnMailReceive);
+        }
+
+        /// <summary>
+        /// Puts a mail of an item in the user's box, kept for 30 days, and tells the user's client, when it is logged
+        /// in, the count of its mails (sc_mail_notify).
+        /// </summary>
+        public static Mail Send(User user, MailBoxType box, MailType type, string from, int itemId, int itemCount)
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            var mail = new Mail {
+                Id = user.NextMailId++, Box = box, Type = type, From = from,
+                Date = now, ExpireDate = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeSeconds(),
+                ItemId = itemId, ItemCount = itemCount, ClassId = Masters.ClassOf(itemId),
+            };
+            user.Mails.Add(mail);
+            if (user.Online != null)
+            {
+                try
+                {
+                    user.Online.Reply(MessageType.sc_mail_notify, new SCMailNotification { now_ts = now, mail_count = user.Mails.Count });
+                }
+                catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException)
+                {
+                    Program.Log("{0}: mail count not delivered: {1}", user.Online.Session.Id, e.Message);
+                }
+            }
+            return mail;
         }
 
         static bool InBox(Mail mail, MailBoxType box)

@@ -148,6 +148,7 @@ namespace GameServer
             Rankings.Register();
             Story.Register();
             Ladder.Register();
+            Lobby.Register();
 
             var stop = new CancellationTokenSource();
             Action<PosixSignalContext> onSignal = context => {

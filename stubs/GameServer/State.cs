@@ -126,6 +126,8 @@ namespace GameServer
                 inventory_capacity = InventoryCapacity,
                 stages = StagesToPb(),
                 hidden_stages = new PbHiddenStage(),
+                playtime_reward_id = PlaytimeRewardId,
+                playtime_reward_ts_utc = PlaytimeRewardTs,
             };
             pb.character_puzzle.AddRange(Puzzles);
             foreach (Character character in Characters)

@@ -4,7 +4,7 @@
 // friend queries from the accounts that have signed in through it (kept in PlayerPrefs). As the
 // native service does, it answers later, not inside the call: each result goes, as JSON, to the
 // GameObject named "Msdk" by SendMessage (OnLoginNotify, OnRelationNotify, OnShareNotify) on the
-// next frame.
+// next frame. At start (Init) it reports the sign-in kept from the last start.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,9 +44,19 @@ namespace Msdk
             public long lastSignIn;
         }
 
+        /// <summary>
+        /// Starts the service. As the native service does at start, it reports the sign-in kept from the last start on
+        /// this machine, if any, as a login result.
+        /// </summary>
         public void Init()
         {
             Notifier();
+            Account local = Local();
+            if (local == null)
+                return;
+            var ret = new LoginRet { flag = EFlag.Login_Success, desc = "signed in", platform = local.platform, open_id = local.openId };
+            ret.token.Add(new TokenRet { type = AccessTokenType, value = Hash("token", local.platform, local.name) });
+            Send("OnLoginNotify", ret);
         }
 
         public bool WGIsPlatformInstalled(int platform)

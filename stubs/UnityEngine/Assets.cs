@@ -178,7 +178,12 @@ namespace UnityEngine
                     string[] names = entry.Key.Split('.');
                     if (held == null) continue;
                     var member = FieldOf(held.GetType(), names[1]);
-                    if (member != null && member.FieldType == typeof(bool)) member.SetValue(held, bool.Parse(entry.Value[0]));
+                    if (names[1] == "m_Components" && (held as GameObject ?? (held as Component)?.gameObject) is GameObject holder)
+                    {
+                        foreach (Type other in entry.Value.Select(ScriptNamed))
+                            if (other != null && holder.GetComponent(other) == null) Furnish(holder.AddComponent(other), depth + 1);
+                    }
+                    else if (member != null && member.FieldType == typeof(bool)) member.SetValue(held, bool.Parse(entry.Value[0]));
                     else if (member != null) member.SetValue(held, Held(script.transform, member.FieldType, entry.Value, depth));
                     else if (held.GetType().GetProperty(names[1]) is System.Reflection.PropertyInfo vector)
                     {
@@ -211,7 +216,8 @@ namespace UnityEngine
         /// the script's object), made blank where missing; "field.member" sets a member of the script that the field holds (of each, for an array) the same way, its
         /// paths also from the script's object, or a vector property of what it holds ("point.localPosition": [x, y,
         /// z]), or a flag of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive); null leaves the field unassigned.
-        /// "m_Components" lists the other scripts that the prefab holds on the script's object.
+        /// "m_Components" lists the other scripts that the prefab holds on the script's object ("field.m_Components": on the
+        /// object that a field holds, a prefab such as a list's entry).
         /// </summary>
         static Dictionary<string, string[]> LayoutOf(Type script)
         {

@@ -136,6 +136,8 @@ static class Program
         if (field != null) shown.Append(" [input] \"" + field.text + "\"");
         var toggle = go.GetComponent<Toggle>();
         if (toggle != null) shown.Append(toggle.isOn ? " [toggle on]" : " [toggle off]");
+        var clientToggle = go.GetComponent<UIToggle>();
+        if (clientToggle != null) shown.Append(clientToggle.isOn ? " [toggle on]" : " [toggle off]");
         if (go.GetComponent<Button>() != null) shown.Append(" [button]");
         var text = go.GetComponent<Text>();
         if (text != null && !string.IsNullOrEmpty(text.text)) shown.Append(" \"" + text.text + "\"");

@@ -25,7 +25,7 @@ namespace ixtaro
             set { _result = value; }
         }
 
-        [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"reward_utc_timestamp", DataFormat = global::ProtoBuf.DataFormat.ZigZag)]
+        [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"reward_utc_timestamp", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         public uint reward_utc_timestamp
         {
             get { return _reward_utc_timestamp ?? default(uint); }
@@ -41,7 +41,7 @@ namespace ixtaro
             set { if (value == (_reward_utc_timestamp == null)) _reward_utc_timestamp = value ? this.reward_utc_timestamp : (uint?)null; }
         }
 
-        [global::ProtoBuf.ProtoMember(3, IsRequired = false, Name=@"playtime_sec", DataFormat = global::ProtoBuf.DataFormat.ZigZag)]
+        [global::ProtoBuf.ProtoMember(3, IsRequired = false, Name=@"playtime_sec", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         public uint playtime_sec
         {
             get { return _playtime_sec ?? default(uint); }
