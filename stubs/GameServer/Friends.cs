@@ -3,8 +3,11 @@
 // (protocolib.PacketType): the recommendations (FRIEND_RECOMMEND_LIST), the requests received and
 // sent (FRIEND_REQ_RECVD_LIST, FRIEND_REQ_SENT_LIST), a user search by login id or nickname
 // (USER_SEARCH), a friend request (FRIEND_REQUEST) and its acceptance, denial and cancelling
-// (FRIEND_REQUEST_ACCEPT, FRIEND_REQUEST_DENY, FRIEND_REQUEST_CANCEL), and removing a friend
-// (FRIEND_REMOVE). A request stays with both users until the one asked accepts or denies it.
+// (FRIEND_REQUEST_ACCEPT, FRIEND_REQUEST_DENY, FRIEND_REQUEST_CANCEL), removing a friend
+// (FRIEND_REMOVE), and a friendship coin sent to a friend (FRIEND_COIN_SEND), once to each friend,
+// which adds one to the friend's FriendCoin. A request stays with both users until the one asked
+// accepts or denies it. The platform friends in the friend list are the other users who signed in
+// through the same platform (QQ or WeChat), as the sign-in stand-in reports them; a guest has none.
 // The server holds one player of its own from the start (BuiltInNickname), whom a new player can
 // find and ask.
 using System;
@@ -21,10 +24,19 @@ namespace GameServer
         /// <summary>The users that this one asked to be friends, and those who asked this one.</summary>
         public readonly List<User> RequestsSent = new List<User>();
         public readonly List<User> RequestsReceived = new List<User>();
+        /// <summary>The friends that this user has sent a friendship coin to.</summary>
+        public readonly List<User> CoinsSentTo = new List<User>();
         /// <summary>When the user was last seen asking for anything about friends.</summary>
         public DateTime LastPlay = DateTime.UtcNow;
 
-        public FriendInfo ToFriendInfo()
+        /// <summary>Whether this user may send the other a friendship coin: a friend not sent one yet.</summary>
+        public bool CanSendCoin(User other)
+        {
+            return Friends.Contains(other) && !CoinsSentTo.Contains(other);
+        }
+
+        /// <summary>This user as the viewer sees it in a friend list.</summary>
+        public FriendInfo ToFriendInfo(User viewer)
         {
             Character current = Current;
             return new FriendInfo {
@@ -32,11 +44,27 @@ namespace GameServer
                 nickname = Nickname,
                 character_id = current != null ? (uint)current.Id : 0,
                 last_play_time = new DateTimeOffset(LastPlay).ToUnixTimeSeconds(),
+                can_send_coin = viewer.CanSendCoin(this),
             };
         }
 
-        /// <summary>The client's protocolib.FriendInfoRecord.</summary>
-        public JsonObject ToFriendRecord()
+        /// <summary>This user as a friend on the platform, whose id there is the login id.</summary>
+        public PlatformFriendInfo ToPlatformFriendInfo()
+        {
+            Character current = Current;
+            return new PlatformFriendInfo {
+                login_id = LoginId,
+                nickname = Nickname,
+                character_id = current != null ? (uint)current.Id : 0,
+                last_play_time = new DateTimeOffset(LastPlay).ToUnixTimeSeconds(),
+                platform_id = LoginId,
+                platform_nickname = Nickname,
+                platform_picture = "",
+            };
+        }
+
+        /// <summary>The client's protocolib.FriendInfoRecord, as the viewer sees it.</summary>
+        public JsonObject ToFriendRecord(User viewer)
         {
             Character current = Current;
             return new JsonObject {
@@ -45,7 +73,7 @@ namespace GameServer
                 ["character_id"] = current != null ? current.Id : 0,
                 ["last_play_time"] = LastPlay,
                 ["is_online"] = false,
-                ["is_friendship_coin_sendable"] = false,
+                ["is_friendship_coin_sendable"] = viewer.CanSendCoin(this),
             };
         }
     }
@@ -71,14 +99,15 @@ namespace GameServer
 
             Program.On<CSFriendList>(MessageType.cs_friend_list, OnFriendList);
             OnJson("FRIEND_RECOMMEND_LIST", OnRecommendList);
-            OnJson("FRIEND_REQ_RECVD_LIST", (request, user, message) => ReplyList(request, user.RequestsReceived));
-            OnJson("FRIEND_REQ_SENT_LIST", (request, user, message) => ReplyList(request, user.RequestsSent));
+            OnJson("FRIEND_REQ_RECVD_LIST", (request, user, message) => ReplyList(request, user, user.RequestsReceived));
+            OnJson("FRIEND_REQ_SENT_LIST", (request, user, message) => ReplyList(request, user, user.RequestsSent));
             OnJson("USER_SEARCH", OnUserSearch);
             OnJson("FRIEND_REQUEST", OnRequest);
             OnJson("FRIEND_REQUEST_ACCEPT", OnAccept);
             OnJson("FRIEND_REQUEST_DENY", (request, user, message) => Drop(request, user, message, other => other.RequestsSent.Remove(user) & user.RequestsReceived.Remove(other)));
             OnJson("FRIEND_REQUEST_CANCEL", (request, user, message) => Drop(request, user, message, other => other.RequestsReceived.Remove(user) & user.RequestsSent.Remove(other)));
             OnJson("FRIEND_REMOVE", (request, user, message) => Drop(request, user, message, other => other.Friends.Remove(user) & user.Friends.Remove(other)));
+            OnJson("FRIEND_COIN_SEND", OnCoinSend);
         }
 
         /// <summary>A JSON kind that needs a logged-in user, who is seen playing now.</summary>
@@ -107,11 +136,11 @@ namespace GameServer
             return State.Users.TryGetValue((string)message["other_login_id"] ?? "", out other) ? other : null;
         }
 
-        static void ReplyList(Request request, IEnumerable<User> users)
+        static void ReplyList(Request request, User viewer, IEnumerable<User> users)
         {
             var list = new JsonArray();
             foreach (User user in users)
-                list.Add(user.ToFriendRecord());
+                list.Add(user.ToFriendRecord(viewer));
             JsonObject reply = Result(GameServer.Result.OK);
             reply["list"] = list;
             request.Reply(request.MsgType, reply);
@@ -123,7 +152,11 @@ namespace GameServer
             User user = request.Session.User;
             if (user != null && message.need_friends)
                 foreach (User friend in user.Friends)
-                    reply.friends.Add(friend.ToFriendInfo());
+                    reply.friends.Add(friend.ToFriendInfo(user));
+            if (user != null && message.need_platform_friends && user.Platform != 0)
+                foreach (User other in State.Users.Values)
+                    if (other != user && other.Platform == user.Platform)
+                        reply.platform_friends.Add(other.ToPlatformFriendInfo());
             request.Reply(MessageType.sc_friend_list, reply);
         }
 
@@ -139,7 +172,7 @@ namespace GameServer
                     candidates.Add(other);
             int pages = Math.Max(1, (candidates.Count + Page - 1) / Page);
             int page = (Math.Max(1, (int?)message["refresh_count"] ?? 1) - 1) % pages;
-            ReplyList(request, candidates.GetRange(page * Page, Math.Min(Page, candidates.Count - page * Page)));
+            ReplyList(request, user, candidates.GetRange(page * Page, Math.Min(Page, candidates.Count - page * Page)));
         }
 
         static void OnUserSearch(Request request, User user, JsonObject message)
@@ -179,7 +212,7 @@ namespace GameServer
             {
                 user.RequestsSent.Add(other);
                 other.RequestsReceived.Add(user);
-                reply["friend"] = other.ToFriendRecord();
+                reply["friend"] = other.ToFriendRecord(user);
             }
             request.Reply(request.MsgType, reply);
         }
@@ -201,9 +234,27 @@ namespace GameServer
                 other.RequestsSent.Remove(user);
                 user.Friends.Add(other);
                 other.Friends.Add(user);
-                reply["friend"] = other.ToFriendRecord();
+                reply["friend"] = other.ToFriendRecord(user);
             }
             request.Reply(request.MsgType, reply);
+        }
+
+        /// <summary>A friendship coin to a friend who has not had one from the user: one more FriendCoin for the friend.</summary>
+        static void OnCoinSend(Request request, User user, JsonObject message)
+        {
+            User friend;
+            State.Users.TryGetValue((string)message["friend_login_id"] ?? "", out friend);
+            int result = GameServer.Result.OK;
+            if (friend == null || !user.Friends.Contains(friend))
+                result = EC_FRIEND_OTHER_NO_EXIST;
+            else if (!user.CanSendCoin(friend))
+                result = EC_FRIEND_ALREADY_REQUESTED;
+            if (result == GameServer.Result.OK)
+            {
+                user.CoinsSentTo.Add(friend);
+                friend.FriendCoin += 1;
+            }
+            request.Reply(request.MsgType, Result(result));
         }
 
         /// <summary>Ends a request or a friendship with the other user; the drop says whether there was one.</summary>

@@ -101,7 +101,7 @@ namespace MVP
 
 			friend = owner.First();
 			return SimpleHTTPRequest(
-				PacketType.FRIEND_REQUEST_DENY,
+				PacketType.FRIEND_REQUEST_CANCEL,
 				req,
 				FriendRequestCancel,
 				( FriendRequestCancelAck ack ) => {

@@ -386,7 +386,7 @@ namespace MVP
 			if(content == null){
 				return;
 			}
-			if(_markAsRefresh){
+			if(_markAsRefresh && this.List != null){
 				_onRefresh();
 				this._markAsRefresh = false;
 				// Resetting the cached position makes the position check fail, so the frame after
