@@ -1995,6 +1995,10 @@ public class APIController : MVP.INetworkRetryConfirmer
         switch(MVP.ModelManager.Instance.PVPGameState.Value)
         {
             case Galnetix.PVPGameState.OUT_OF_GAME: this._drawLobby(); break;
+            // A room made or joined is SETTING_ROOM or WAITING_ROOM to the match updates, IN_THE_ROOM
+            // after a match.
+            case Galnetix.PVPGameState.SETTING_ROOM:
+            case Galnetix.PVPGameState.WAITING_ROOM:
             case Galnetix.PVPGameState.IN_THE_ROOM: this._drawRoom(); break;
             case Galnetix.PVPGameState.IN_THE_GAME: this._drawInGame(); break;
             case Galnetix.PVPGameState.GAME_DONE: break;

@@ -206,6 +206,10 @@ public class PVPDummyStarter : MonoBehaviour {
             case Galnetix.PVPGameState.OUT_OF_GAME:
                 _renderOutOfGame();
                 break;
+            // A room made or joined is SETTING_ROOM or WAITING_ROOM to the match updates, IN_THE_ROOM
+            // after a match.
+            case Galnetix.PVPGameState.SETTING_ROOM:
+            case Galnetix.PVPGameState.WAITING_ROOM:
             case Galnetix.PVPGameState.IN_THE_ROOM:
                 _renderInTheRoom();
                 break;

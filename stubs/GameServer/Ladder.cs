@@ -17,7 +17,7 @@ namespace GameServer
         public LadderRoom Room;
     }
 
-    class LadderRoom
+    partial class LadderRoom
     {
         public MatchType Type;
         public uint StageId;
@@ -42,6 +42,7 @@ namespace GameServer
                     slot.shopping = false;
                     slot.character_id = seated.Current != null ? (uint)seated.Current.Id : 0;
                 }
+                Describe(index, slot);
                 update.slots.Add(slot);
             }
             return update;
@@ -64,7 +65,7 @@ namespace GameServer
             Program.On<CSMatchStart>(MessageType.cs_match_start, (request, message) => Start(request));
         }
 
-        static int Seats(MatchType type)
+        public static int Seats(MatchType type)
         {
             switch (type)
             {

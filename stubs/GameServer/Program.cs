@@ -149,6 +149,9 @@ namespace GameServer
             Story.Register();
             Ladder.Register();
             Lobby.Register();
+            Manufacture.Register();
+            Season.Register();
+            Matches.Register();
 
             var stop = new CancellationTokenSource();
             Action<PosixSignalContext> onSignal = context => {

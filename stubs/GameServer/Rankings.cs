@@ -22,7 +22,7 @@ namespace GameServer
             Program.On<CSMatchRanking>(MessageType.cs_match_ranking, OnRanking);
         }
 
-        static List<User> Ladder(IEnumerable<User> users)
+        public static List<User> Ladder(IEnumerable<User> users)
         {
             return users.OrderByDescending(user => user.LadderScore).ThenBy(user => int.Parse(user.Uid)).ToList();
         }

@@ -120,6 +120,7 @@ namespace GameServer
                 cash = Cash,
                 lucci = Lucci,
                 friend_coin = FriendCoin,
+                ladder_coin = LadderCoin,
                 clover = Clover,
                 max_clover = MaxClover,
                 current_tutorial_id = TutorialId,
@@ -173,6 +174,8 @@ namespace GameServer
         public const long StartCash = 100;
         /// <summary>Equipment to start with: a Straw Hat and Feather Wings (class 1).</summary>
         static readonly int[] StarterItems = { 20000011, 30000011 };
+        /// <summary>Materials to start with: 3 Magic Stones and 2 Iron Ore, what the first recipe of manufacture takes.</summary>
+        static readonly (int id, int count)[] StarterMaterials = { (10001, 3), (10002, 2) };
         /// <summary>Bazzy's puzzle pieces to start with: enough for its first enhanced level.</summary>
         public const int StarterPuzzles = 10;
 
@@ -189,7 +192,7 @@ namespace GameServer
         }
 
         /// <summary>A new user, with the first two characters (Bazzy in slot 0, the current one, and Dao), Bazzy's
-        /// puzzle pieces and the starter items.</summary>
+        /// puzzle pieces, the starter items and materials.</summary>
         public static User AddUser(string loginId, string nickname, int platform)
         {
             var user = new User {
@@ -203,6 +206,8 @@ namespace GameServer
             user.Puzzles[0] = StarterPuzzles;
             foreach (int starter in StarterItems)
                 user.Items.Add(new Item { Id = starter, Idx = user.NextItemIdx++, Count = 1, ClassId = 1 });
+            foreach (var (id, count) in StarterMaterials)
+                user.Items.Add(new Item { Id = id, Idx = user.NextItemIdx++, Count = count, ClassId = 1 });
             Users[loginId] = user;
             return user;
         }

@@ -22,7 +22,7 @@ namespace UnityEngine
     /// </code>
     /// A frame: Time advances; Input takes the keys and touches given since the last; a pending scene load completes; Start runs for scripts that have not started;
     /// Update; Invoke callbacks; coroutines waiting on null, WaitForSeconds, Coroutine, AsyncOperation or WWW; LateUpdate;
-    /// coroutines waiting on WaitForEndOfFrame; then the destroys that fall due.
+    /// OnGUI, one pass a script (what it drew is kept: GUIControls); coroutines waiting on WaitForEndOfFrame; then the destroys that fall due.
     /// </summary>
     public static class Engine
     {
@@ -98,6 +98,14 @@ namespace UnityEngine
             RunStarts();
             foreach (MonoBehaviour b in s_Live.OfType<MonoBehaviour>().ToArray())
                 if (b.m_Started && b.isActiveAndEnabled) SendMessageTo(b, "LateUpdate");
+            foreach (MonoBehaviour b in s_Live.OfType<MonoBehaviour>().ToArray())
+                if (b.m_Started && b.isActiveAndEnabled && FindMethod(b.GetType(), "OnGUI", 0) != null)
+                {
+                    GUIControls.BeginPass(b);
+                    SendMessageTo(b, "OnGUI");
+                    GUIControls.EndPass();
+                }
+            GUIControls.EndFrame();
 
             s_Phase = Phase.EndOfFrame;
             ResumeCoroutines(Phase.EndOfFrame);

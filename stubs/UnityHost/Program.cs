@@ -13,6 +13,8 @@
 //                         at x, y (pixels from the bottom left of the 1280x720 screen)
 //   wait <frames>         runs that many frames
 //   quit                  ends the client
+// What a script's OnGUI draws is listed under its object's path as path:1, path:2, ...; press and
+// type take path:n or path:text (a button, grid cell or field of that text), for the next pass.
 // A path is the object's names from its root, joined by '/'; quote it ("...") when it holds a
 // space. Of several active objects of one name under one parent, the second on is named
 // name#2, name#3, ... in the path. Keys and touches are read by the client in the next frame.
@@ -75,13 +77,25 @@ static class Program
         {
             case "press":
             {
-                GameObject target = Find(TakePath(ref rest));
-                if (target != null) Engine.Click(target);
+                string path = TakePath(ref rest);
+                var control = FindControl(path);
+                if (control != null && control.Value.control.kind != "button" && control.Value.control.kind != "grid")
+                    Console.WriteLine("> no button there");
+                else if (control != null) GUIControls.Click(control.Value.script, control.Value.index);
+                else if (Find(path) is GameObject target) Engine.Click(target);
                 return 1;
             }
             case "type":
             {
-                GameObject target = Find(TakePath(ref rest));
+                string path = TakePath(ref rest);
+                var control = FindControl(path);
+                if (control != null)
+                {
+                    if (control.Value.control.kind == "field") GUIControls.Type(control.Value.script, control.Value.index, rest);
+                    else Console.WriteLine("> no input field there");
+                    return 1;
+                }
+                GameObject target = Find(path);
                 InputField field = target == null ? null : target.GetComponent<InputField>();
                 if (target != null && field == null) Console.WriteLine("> no input field there");
                 if (field == null) return 0;
@@ -174,8 +188,40 @@ static class Program
         {
             string shown = Shows(go);
             if (shown != null) Console.WriteLine(path + shown);
+            int place = 1;
+            foreach (var (_, _, control) in Controls(go))
+                Console.WriteLine(path + ":" + place++ + Shows(control));
         }
         Console.WriteLine("> end of list");
+    }
+
+    /// <summary>What the object's scripts drew in their last OnGUI pass, in order, each with its script and index.</summary>
+    static IEnumerable<(MonoBehaviour script, int index, GUIControl control)> Controls(GameObject go) =>
+        go.GetComponents<MonoBehaviour>().SelectMany(script => GUIControls.Drawn(script).Select((control, index) => (script, index, control)));
+
+    /// <summary>The drawn control that "path:n" (its place in list, from 1) or "path:text" (the first button, cell or field of that text) names, or null.</summary>
+    static (MonoBehaviour script, int index, GUIControl control)? FindControl(string name)
+    {
+        int colon = name.IndexOf(':');
+        if (colon < 0 || Active().Any(shown => shown.path == name)) return null;
+        GameObject go = Active().FirstOrDefault(shown => shown.path == name.Substring(0, colon)).go;
+        if (go == null) return null;
+        string which = name.Substring(colon + 1);
+        var controls = Controls(go).ToList();
+        int place = int.TryParse(which, out int n) ? n - 1 : controls.FindIndex(c => c.control.kind != "label" && c.control.text == which);
+        return place >= 0 && place < controls.Count ? controls[place] : ((MonoBehaviour, int, GUIControl)?)null;
+    }
+
+    static string Shows(GUIControl control)
+    {
+        string text = " \"" + control.text + "\"";
+        switch (control.kind)
+        {
+            case "button": return " [button]" + text;
+            case "field": return " [input]" + text;
+            case "grid": return (control.selected ? " [grid on]" : " [grid off]") + text;
+            default: return text;
+        }
     }
 
     /// <summary>The active objects, roots by name, each with its path (name#2, name#3, ... from the second active sibling of one name on).</summary>

@@ -263,6 +263,12 @@ namespace MVP
             return SimpleTcpExpectPacketBnb<CSItemManufacture, SCItemManufacture>(Fun.MessageType.cs_item_manufacture, Fun.MessageType.sc_item_manufacture, request, ManufactureItem,
                 (SCItemManufacture ack) =>
 				{
+                    // The made item and the materials taken (a used-up one with a count of 0).
+                    foreach(var update in ack.getitems)
+                        ReactivePbItemController.UpdateItem(Models.InventoryRecords, update);
+                    if(ack.lucciSpecified)
+                        Models.UserStatusRecord.lucci.Value = ack.lucci;
+
                     if(onLoad != null)
                         onLoad(ack);
                 }, onError, true, withRetryOnFailure);
