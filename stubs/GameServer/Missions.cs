@@ -3,8 +3,12 @@
 // cs_day_mis_giveup, cs_day_mis_comp, cs_day_mis_refresh: their sc_ kinds) and the rewards for the
 // daily mission points (cs_mis_point_reward: sc_mis_point_reward). The missions, their rewards and
 // the refresh costs are the client's master tables (002_Galnetix/Resources/data/table), read as the
-// server's own copy. A mission counts what the user's state records: a progressive mission of type
-// 4 the days attended; the kinds that the state keeps no record of (stages, bosses, matches) count 0.
+// server's own copy. A mission counts what the client reports of its play (StageEnded at a story
+// stage's end, LadderMatchEnded at a ladder match's end) and what the user's state records. A
+// progressive mission of type 1 counts its target stage (leveled id) cleared, at that level or above;
+// type 2 its target boss defeated; type 3 the ladder matches won; type 4 the days attended. The
+// daily mission chosen counts from its choice: type 1 the story stages cleared, type 2 the ladder
+// matches played, type 3 the monsters defeated, up to its mission_count.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +59,11 @@ namespace GameServer
         public DateTime DailyDay;
         public readonly List<int> DailyCandidates = new List<int>();
         public int DailySelected;
+        /// <summary>What the chosen daily mission has counted since it was chosen.</summary>
+        public int DailyCount;
+        /// <summary>The bosses defeated in cleared story stages: how many times, by the boss's id.</summary>
+        public readonly Dictionary<int, int> BossesDefeated = new Dictionary<int, int>();
+        public int LadderWins;
         public int DailyPoint;
         public int DailyCompleted;
         public int DailyRefreshCount;
@@ -103,7 +112,48 @@ namespace GameServer
         /// <summary>What the user's state records toward a progressive mission.</summary>
         static int Progress(User user, JsonElement mission)
         {
-            return Int(mission, "type") == 4 ? user.AttendCount : 0;
+            int target = Int(mission, "target");
+            switch (Int(mission, "type"))
+            {
+                case 1: return user.Stages.TryGetValue(target / 10 * 10, out int best) && best >= target % 10 ? 1 : 0;
+                case 2: return user.BossesDefeated.TryGetValue(target, out int defeated) ? defeated : 0;
+                case 3: return user.LadderWins;
+                case 4: return user.AttendCount;
+                default: return 0;
+            }
+        }
+
+        /// <summary>
+        /// A story stage ended (cs_game_end) with the monsters defeated that the client reports; a
+        /// clear counts a stage cleared and, where the stage has a boss, the boss defeated.
+        /// </summary>
+        public static void StageEnded(User user, bool cleared, int monsters, int bossId)
+        {
+            Today(user);
+            if (cleared)
+            {
+                CountDaily(user, 1, 1);
+                if (bossId != 0)
+                    user.BossesDefeated[bossId] = (user.BossesDefeated.TryGetValue(bossId, out int defeated) ? defeated : 0) + 1;
+            }
+            CountDaily(user, 3, monsters);
+        }
+
+        /// <summary>A ladder match that the user played ended, won or not.</summary>
+        public static void LadderMatchEnded(User user, bool won)
+        {
+            Today(user);
+            CountDaily(user, 2, 1);
+            if (won)
+                ++user.LadderWins;
+        }
+
+        /// <summary>Adds to the chosen daily mission's count when the mission is of that type, up to its mission_count.</summary>
+        static void CountDaily(User user, int type, int count)
+        {
+            JsonElement? mission = MissionTables.Find(MissionTables.Daily, "mission_id", user.DailySelected);
+            if (mission != null && Int(mission.Value, "type") == type)
+                user.DailyCount = Math.Min(user.DailyCount + count, Int(mission.Value, "mission_count"));
         }
 
         static PbItemIdCountPair Reward(User user, int itemId, int count)
@@ -189,7 +239,7 @@ namespace GameServer
 
         static PbDailyMission Daily(User user, int id)
         {
-            return new PbDailyMission { mission_date = new DateTimeOffset(user.DailyDay).ToUnixTimeSeconds(), id = id, count = 0 };
+            return new PbDailyMission { mission_date = new DateTimeOffset(user.DailyDay).ToUnixTimeSeconds(), id = id, count = id == user.DailySelected ? user.DailyCount : 0 };
         }
 
         static PbDailyMissionInfo Info(User user)
@@ -233,6 +283,7 @@ namespace GameServer
             else
             {
                 user.DailySelected = message.mission_id;
+                user.DailyCount = 0;
                 reply.result = Result.OK;
                 reply.daily_mission = Daily(user, user.DailySelected);
             }

@@ -2,7 +2,8 @@
 // takes the stage row's clovers (needclover of ca_story_stage) and answers with the stage's
 // monsters and boss; a stage end (cs_game_end: sc_game_end) of a cleared stage gives the row's
 // lucci and exp (and the lucci picked up in the map), and keeps the best level cleared in the
-// user's stage record, which the login then carries (PbUser.stages).
+// user's stage record, which the login then carries (PbUser.stages); the missions count the end
+// (Missions.StageEnded).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -101,6 +102,7 @@ namespace GameServer
                 if (open != 0 && !user.Stages.ContainsKey(open))
                     user.Stages[open] = 0;
             }
+            Missions.StageEnded(user, message.isclear, message.game_mission != null ? message.game_mission.monster : 0, (int)row["boss_id"]);
             reply.result = Result.OK;
             reply.is_clear = message.isclear;
             reply.character = character.ToPb(user);
