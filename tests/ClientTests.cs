@@ -108,6 +108,27 @@ public sealed class ClientFixture : IDisposable
         Assert.True(RunUntil(() => ModelManager.Instance.IsLogin.Value));
     }
 
+    /// <summary>Logs out from the options and signs in again with the login button given, as the player named.</summary>
+    public static void SignInAgain(string loginButton, string nickname)
+    {
+        PressWhenReady(ModalRoot + "HeaderPresenter(Clone)/optionsButton");
+        PressWhenReady(ModalRoot + "OptionPopUpPresenter(Clone)/logoutButton");
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<TencentLoginPresenter>()?.IsControllerable.Value == true));
+        for (int frame = 0; frame < 60; frame++) Engine.Frame(1f / 60f); // the screen binds its buttons half a second after it opens
+        Press(ModalRoot + "TencentLoginPresenter(Clone)/" + loginButton);
+        string nicknameScreen = ModalRoot + "NicknameConfigurePresenter(Clone)/";
+        Assert.True(RunUntil(() => Shown(nicknameScreen + "okayButton") != null || ModelManager.Instance.UserStatusRecord.nick_name == nickname));
+        if (Shown(nicknameScreen + "okayButton") != null)
+        {
+            var field = Shown(nicknameScreen + "nicknameInputField").GetComponent<InputField>();
+            field.ActivateInputField();
+            field.text = nickname;
+            field.DeactivateInputField();
+            Press(nicknameScreen + "okayButton");
+        }
+        Assert.True(RunUntil(() => ModelManager.Instance.UserStatusRecord.nick_name == nickname && Shown(ModalRoot + "HeaderPresenter(Clone)/optionsButton") != null));
+    }
+
     public void Dispose()
     {
         _server.Kill();

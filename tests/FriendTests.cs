@@ -12,7 +12,6 @@ public class FriendTests
     const string Friends = ClientFixture.ModalRoot + "FriendsPresenter(Clone)/";
     const string Requests = Friends + "requestPresenter/";
     const string Row = "content/FriendEntityPresenter(Clone)/";
-    const string Login = ClientFixture.ModalRoot + "TencentLoginPresenter(Clone)/";
     /// <summary>The player that the server holds from its start.</summary>
     const string Other = "Rico";
     /// <summary>A player who signs in with QQ (the sign-in stand-in's account "tester").</summary>
@@ -51,27 +50,6 @@ public class FriendTests
         ClientFixture.Press(ClientFixture.ModalRoot + "ConfirmModalWindowPresenter(Clone)/OkayButtonView");
     }
 
-    /// <summary>Logs out from the options and signs in again with the login button given, as the player named.</summary>
-    static void SignInAgain(string loginButton, string nickname)
-    {
-        ClientFixture.PressWhenReady(ClientFixture.ModalRoot + "HeaderPresenter(Clone)/optionsButton");
-        ClientFixture.PressWhenReady(ClientFixture.ModalRoot + "OptionPopUpPresenter(Clone)/logoutButton");
-        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<TencentLoginPresenter>()?.IsControllerable.Value == true));
-        for (int frame = 0; frame < 60; frame++) Engine.Frame(1f / 60f); // the screen binds its buttons half a second after it opens
-        ClientFixture.Press(Login + loginButton);
-        string nicknameScreen = ClientFixture.ModalRoot + "NicknameConfigurePresenter(Clone)/";
-        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(nicknameScreen + "okayButton") != null || ModelManager.Instance.UserStatusRecord.nick_name == nickname));
-        if (ClientFixture.Shown(nicknameScreen + "okayButton") != null)
-        {
-            var field = ClientFixture.Shown(nicknameScreen + "nicknameInputField").GetComponent<InputField>();
-            field.ActivateInputField();
-            field.text = nickname;
-            field.DeactivateInputField();
-            ClientFixture.Press(nicknameScreen + "okayButton");
-        }
-        Assert.True(ClientFixture.RunUntil(() => ModelManager.Instance.UserStatusRecord.nick_name == nickname && ClientFixture.Shown(ClientFixture.ModalRoot + "HeaderPresenter(Clone)/optionsButton") != null));
-    }
-
     [Fact]
     public void AFriendRequestAwaitsAcceptanceUntilCancelled()
     {
@@ -96,12 +74,12 @@ public class FriendTests
         ClientFixture.SignUp();
         long coins = ModelManager.Instance.UserStatusRecord.friend_coin.Value;
 
-        SignInAgain("qqStartButton", Friend);
+        ClientFixture.SignInAgain("qqStartButton", Friend);
         OpenFriends();
         Ask(ClientFixture.Nickname);
         CloseFriends();
 
-        SignInAgain("guestStartButton", ClientFixture.Nickname);
+        ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
         OpenFriends();
         ClientFixture.Press(Friends + "tabToggleGroup/searchGameFriendToggle");
         ClientFixture.Press(Requests + "acceptableListPresenter/" + Row + "acceptButton");
@@ -110,7 +88,7 @@ public class FriendTests
         CloseFriends();
 
         // The friends list is the tab that shows first: its row is drawn on the window's first open after the login.
-        SignInAgain("qqStartButton", Friend);
+        ClientFixture.SignInAgain("qqStartButton", Friend);
         OpenFriends();
         Button heart = null;
         Assert.True(ClientFixture.RunUntil(() => (heart = ClientFixture.Shown(Friends + "gameFriendListPresenter/" + Row + "heartButton")?.GetComponent<Button>())?.interactable == true));
@@ -120,7 +98,7 @@ public class FriendTests
         Assert.True(ClientFixture.RunUntil(() => !heart.interactable));
         CloseFriends();
 
-        SignInAgain("guestStartButton", ClientFixture.Nickname);
+        ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
         string header = ClientFixture.ModalRoot + "HeaderPresenter(Clone)/friendshipCoinAmountText";
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(header)?.GetComponent<TextMeshProUGUI>().text == (coins + 1).ToString()));
     }

@@ -1,6 +1,7 @@
 using System.Linq;
 using Galnetix;
 using MVP;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -29,5 +30,29 @@ public class MailTests
         ClientFixture.Press(ClientFixture.ModalRoot + "PopupGetItem(Clone)/button_Confirm");
         ClientFixture.Press(Header + "backButton");
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Mailbox) == null));
+    }
+
+    [Fact]
+    public void ReceiveAllTakesAnItemsMailAndALuccisMailIntoTheBagAndTheHeader()
+    {
+        ClientFixture.SignUp();
+        // A new player, whose box holds the welcome mail (an item) and the day's attendance mail (lucci).
+        ClientFixture.SignInAgain("wxStartButton", "Mila");
+        var models = ModelManager.Instance;
+        int stones = MagicStones();
+        long lucci = models.UserStatusRecord.lucci.Value;
+
+        ClientFixture.PressWhenReady(Header + "mailboxButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.MailOf(10001, 5) != null && ClientFixture.MailOf(1001, 500) != null));
+        long mailedLucci = models.MailsRecord.Where(mail => mail.item_id == 1001).Sum(mail => (long)mail.item_count);
+        ClientFixture.PressWhenReady(Mailbox + "/receiveAllButton");
+
+        Assert.True(ClientFixture.RunUntil(() => models.MailsRecord.Count == 0));
+        Assert.Equal(stones + 5, MagicStones());
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Header + "lucciAmountText")?.GetComponent<TextMeshProUGUI>().text == (lucci + mailedLucci).ToString()));
+        ClientFixture.PressWhenReady(ClientFixture.ModalRoot + "MessageModalWindowPresenter(Clone)/buttonView");
+        ClientFixture.Press(Header + "backButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Mailbox) == null));
+        ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
     }
 }
