@@ -1,11 +1,20 @@
 // Stand-in for the game's server: the PVP ladder match rooms. Answers cs_match_available_modes
-// (sc_match_available_modes: the modes a user may pick), cs_join_match (sc_join_match, then the room
-// at once in sc_match_update: the matcher seats the user beside the server's own player, so that a
-// match can start with one client), cs_toggle_match_ready (the room again; once every seat is ready
-// the match starts: sc_match_start), cs_match_start (the leader starts it at once) and cs_quit_match
-// (sc_quit_match: the user leaves the room).
+// (sc_match_available_modes: the modes a user may pick: the ladder and the clover match, one
+// against one), cs_join_match (sc_join_match with the seconds that matching takes; once matched,
+// the room in sc_match_update: the matcher seats the user beside the server's own player, so that
+// a match can start with one client; but a user who holds fewer clovers than the match's stage
+// takes, needclover of ca_pvp_stage, gets sc_match_join_failure with GAME_START_FAIL_NEEDCLOVER
+// and then with EC_GAME_MATCH_CANCELLED, the matching ended), cs_cancel_join_match
+// (sc_match_join_failure: EC_GAME_MATCH_CANCELLED while matching, EC_GAME_MATCH_ALREADY_MATCHED
+// once seated, EC_GAME_MATCH_NOT_REQUESTED with no match asked for), cs_toggle_match_ready (the room again), cs_match_start (the leader starts the match at once) and
+// cs_quit_match (sc_quit_match: the user leaves the room, and the items drawn from its capsules go).
+// While the room waits its countdown goes to the user each second (sc_chat_message of
+// CT_COUNTDOWN, from 30; from 3 once every seat is ready); at 0 the match starts: sc_match_start,
+// the stage's clovers taken.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading;
 using Fun;
 using ixtaro;
 
@@ -13,7 +22,7 @@ namespace GameServer
 {
     partial class User
     {
-        /// <summary>The room that the user sits in, or null.</summary>
+        /// <summary>The room that the user sits in or waits to be matched into, or null.</summary>
         public LadderRoom Room;
     }
 
@@ -21,10 +30,23 @@ namespace GameServer
     {
         public MatchType Type;
         public uint StageId;
+        /// <summary>The clovers that the match takes from the user.</summary>
+        public int Clover;
+        /// <summary>The join request of the user who asked for the match: the room's messages go back on its link.</summary>
+        public Request Owner;
+        /// <summary>Seconds until the matcher seats the user; the room's seats are empty until then.</summary>
+        public int MatchingLeft;
+        /// <summary>The room's countdown in seconds, once seated.</summary>
+        public int Countdown;
         /// <summary>The users seated, one a slot; null where a slot is free.</summary>
         public User[] Seats;
         public readonly HashSet<User> Ready = new HashSet<User>();
         public bool Started;
+
+        public bool Seated
+        {
+            get { return MatchingLeft <= 0; }
+        }
 
         public SCMatchUpdate ToUpdate(User viewer)
         {
@@ -40,6 +62,7 @@ namespace GameServer
                     slot.me = seated == viewer;
                     slot.ready = Ready.Contains(seated);
                     slot.shopping = false;
+                    slot.stay = true;
                     slot.character_id = seated.Current != null ? (uint)seated.Current.Id : 0;
                 }
                 update.slots.Add(slot);
@@ -50,18 +73,35 @@ namespace GameServer
 
     static class Ladder
     {
+        public const int GAME_START_FAIL_NEEDCLOVER = -5000;
+        public const int EC_GAME_MATCH_ALREADY_MATCHED = -5023;
+        public const int EC_GAME_MATCH_CANCELLED = -5026;
+        public const int EC_GAME_MATCH_NOT_REQUESTED = -5027;
+
         /// <summary>The stage that a match is played on when the client names none.</summary>
         const uint DefaultStage = 5000010;
         /// <summary>How long a match lasts.</summary>
         const uint MatchSeconds = 180;
+        /// <summary>How long matching takes, and the room's countdown: in full, and once every seat is ready.</summary>
+        const int MatchingSeconds = 3;
+        const int RoomSeconds = 30;
+        const int ReadySeconds = 3;
+
+        /// <summary>The rooms that match or count down, ticked each second.</summary>
+        static readonly List<LadderRoom> waiting = new List<LadderRoom>();
+        static Timer ticker;
 
         public static void Register()
         {
             Program.On<CSMatchAvailableModes>(MessageType.cs_match_available_modes, OnAvailableModes);
             Program.On<CSJoinMatch>(MessageType.cs_join_match, OnJoin);
+            Program.On<CSCancelJoinMatch>(MessageType.cs_cancel_join_match, OnCancelJoin);
             Program.On<CSQuitMatch>(MessageType.cs_quit_match, OnQuit);
             Program.On<CSToggleMatchReady>(MessageType.cs_toggle_match_ready, OnToggleReady);
-            Program.On<CSMatchStart>(MessageType.cs_match_start, (request, message) => Start(request));
+            Program.On<CSMatchStart>(MessageType.cs_match_start, (request, message) => {
+                if (request.Session.User.Room != null && request.Session.User.Room.Seated) Start(request.Session.User.Room);
+            });
+            ticker = new Timer(state => Program.Run(Tick), null, 1000, 1000);
         }
 
         static int Seats(MatchType type)
@@ -79,46 +119,118 @@ namespace GameServer
         {
             var reply = new SCMatchAvailableModes();
             reply.match_modes.Add(new SCMatchAvailableModes.AvailableMode { level = 1, mode = MatchMode.MM_LADDER, count = 2, is_ffa = true, locked = false });
+            reply.match_modes.Add(new SCMatchAvailableModes.AvailableMode { level = 1, mode = MatchMode.MM_CLOVER, count = 2, is_ffa = true, locked = false });
             request.Reply(MessageType.sc_match_available_modes, reply);
         }
 
         static void OnJoin(Request request, CSJoinMatch message)
         {
             User user = request.Session.User;
-            var room = new LadderRoom { Type = message.type, StageId = message.stage_id != 0 ? message.stage_id : DefaultStage };
+            uint stage = message.stage_id != 0 ? message.stage_id : DefaultStage;
+            JsonObject row = Masters.Row("ca_pvp_stage", "id", (int)stage);
+            int clover = row != null ? (int)row["needclover"] : 0;
+            Leave(user);
+            var room = new LadderRoom { Type = message.type, StageId = stage, Clover = clover, Owner = request, MatchingLeft = MatchingSeconds };
             room.Seats = new User[Seats(message.type)];
-            room.Seats[0] = user;
-            // The next seat goes to the server's own player, ready at once.
-            room.Seats[1] = State.Users[Friends.BuiltInLoginId];
-            room.Ready.Add(room.Seats[1]);
             user.Room = room;
-            request.Reply(MessageType.sc_join_match, new SCJoinMatch { estimated = 0 });
-            request.Reply(MessageType.sc_match_update, room.ToUpdate(user));
+            waiting.Add(room);
+            request.Reply(MessageType.sc_join_match, new SCJoinMatch { estimated = MatchingSeconds });
         }
 
-        /// <summary>The user's ready flips; once every seat is taken and ready, the match starts.</summary>
+        static void OnCancelJoin(Request request, CSCancelJoinMatch message)
+        {
+            User user = request.Session.User;
+            int code = user.Room == null ? EC_GAME_MATCH_NOT_REQUESTED : user.Room.Seated ? EC_GAME_MATCH_ALREADY_MATCHED : EC_GAME_MATCH_CANCELLED;
+            if (code == EC_GAME_MATCH_CANCELLED)
+                Leave(user);
+            request.Reply(MessageType.sc_match_join_failure, new SCMatchJoinFailure { error_code = code });
+        }
+
+        /// <summary>Each second: a room still matching is seated once its time is up; a seated one counts down and starts at 0.</summary>
+        static void Tick()
+        {
+            foreach (LadderRoom room in waiting.ToList())
+            {
+                if (!room.Seated)
+                {
+                    if (--room.MatchingLeft > 0) continue;
+                    User user = room.Owner.Session.User;
+                    if (user.Clover < room.Clover)
+                    {
+                        // Short of the match's clovers: the user is told so, and its matching is cancelled.
+                        Leave(user);
+                        Send(room, MessageType.sc_match_join_failure, new SCMatchJoinFailure { error_code = GAME_START_FAIL_NEEDCLOVER });
+                        Send(room, MessageType.sc_match_join_failure, new SCMatchJoinFailure { error_code = EC_GAME_MATCH_CANCELLED });
+                        continue;
+                    }
+                    // The next seat goes to the server's own player, ready at once.
+                    room.Seats[0] = user;
+                    room.Seats[1] = State.Users[Friends.BuiltInLoginId];
+                    room.Ready.Add(room.Seats[1]);
+                    room.Countdown = RoomSeconds;
+                    Send(room, MessageType.sc_match_update, room.ToUpdate(user));
+                }
+                else if (--room.Countdown <= 0)
+                {
+                    Start(room);
+                    continue;
+                }
+                Send(room, MessageType.sc_chat_message, new SCChatMessage { chat_type = ChatType.CT_COUNTDOWN, from = "", msg = room.Countdown.ToString() });
+            }
+        }
+
+        /// <summary>A message of the room to its user, on the link that the user joined on.</summary>
+        static void Send(LadderRoom room, MessageType kind, object message)
+        {
+            try
+            {
+                room.Owner.Reply(kind, message);
+            }
+            catch (System.Exception e) when (e is System.IO.IOException || e is System.ObjectDisposedException)
+            {
+                Program.Log("{0}: the room's message not delivered: {1}", room.Owner.Session.Id, e.Message);
+                waiting.Remove(room);
+            }
+        }
+
+        /// <summary>The user's ready flips; once every seat is taken and ready, the countdown goes to its last seconds.</summary>
         static void OnToggleReady(Request request, CSToggleMatchReady message)
         {
             User user = request.Session.User;
             LadderRoom room = user.Room;
-            if (room == null) return;
+            if (room == null || !room.Seated) return;
             if (!room.Ready.Remove(user)) room.Ready.Add(user);
             request.Reply(MessageType.sc_match_update, room.ToUpdate(user));
-            if (room.Seats.All(seated => seated != null && room.Ready.Contains(seated))) Start(request);
+            if (room.Seats.All(seated => seated != null && room.Ready.Contains(seated)))
+                room.Countdown = System.Math.Min(room.Countdown, ReadySeconds);
         }
 
-        static void Start(Request request)
+        /// <summary>The match starts: the stage's clovers are taken from the user.</summary>
+        static void Start(LadderRoom room)
         {
-            User user = request.Session.User;
-            if (user.Room == null || user.Room.Started) return;
-            user.Room.Started = true;
+            waiting.Remove(room);
+            if (room.Started) return;
+            room.Started = true;
+            User user = room.Owner.Session.User;
+            user.Clover -= room.Clover;
+            Program.Log("{0}: {1} starts a match on stage {2}, {3} clovers taken", room.Owner.Session.Id, user.LoginId, room.StageId, room.Clover);
             var reply = new SCMatchStart { duration = MatchSeconds, exp = new SCMatchStart.ExpInfo { exp = user.Exp, clover_amount = (uint)user.Clover } };
-            request.Reply(MessageType.sc_match_start, reply);
+            Send(room, MessageType.sc_match_start, reply);
+        }
+
+        /// <summary>The user leaves the room that it sits or waits in.</summary>
+        static void Leave(User user)
+        {
+            if (user.Room != null)
+                waiting.Remove(user.Room);
+            user.Room = null;
         }
 
         static void OnQuit(Request request, CSQuitMatch message)
         {
-            request.Session.User.Room = null;
+            Leave(request.Session.User);
+            request.Session.User.Drawn.Remove(Gacha.Key("ladder", true));
+            request.Session.User.Drawn.Remove(Gacha.Key("ladder", false));
             request.Reply(MessageType.sc_quit_match, new SCQuitMatch());
         }
     }

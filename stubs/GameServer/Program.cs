@@ -139,6 +139,7 @@ namespace GameServer
 
             Login.Register();
             Shop.Register();
+            Gacha.Register();
             Inventory.Register();
             Characters.Register();
             Chat.Register();
@@ -201,6 +202,22 @@ namespace GameServer
                 else
                     handler(request, request.Json);
             };
+        }
+
+        /// <summary>Runs work that no message brings (a timer's) as a message is handled: one at a time with them.</summary>
+        public static void Run(Action work)
+        {
+            lock (sync)
+            {
+                try
+                {
+                    work();
+                }
+                catch (Exception e)
+                {
+                    Log("timed work failed: {0}", e);
+                }
+            }
         }
 
         public static void Log(string format, params object[] args)

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the shops. Answers a purchase (cs_shop_buy: sc_shop_buy) by the
-// row of the shop table that it names: the price is taken in the row's currency and the row's
+// row of the shop table that it names: the price is taken in the row's currency (cash, lucci,
+// friendship coins, ladder coins) and the row's
 // reward is given, or a treasure box's items. Prices in real money ("krw") go through billing,
 // which this stand-in does not have: they answer unpaid (NOT_ENOUGH_KRW). The shop, item and
 // character tables are the client's own master tables (Masters, below), read as the server's.
@@ -67,6 +68,7 @@ namespace GameServer
         public const int NOT_ENOUGH_LUCCI = -4002;
         public const int NOT_ENOUGH_CASH = -4003;
         public const int NOT_ENOUGH_FRIENDCOIN = -4004;
+        public const int NOT_ENOUGH_LADDERCOIN = -4005;
         public const int NOT_ENOUGH_KRW = -4006;
 
         static readonly Random random = new Random();
@@ -77,7 +79,7 @@ namespace GameServer
         }
 
         /// <summary>Takes the price from the user; the result code of the purchase.</summary>
-        static int Pay(User user, string priceType, int price)
+        public static int Pay(User user, string priceType, int price)
         {
             switch (priceType)
             {
@@ -92,6 +94,10 @@ namespace GameServer
                 case "friend_coin":
                     if (user.FriendCoin < price) return NOT_ENOUGH_FRIENDCOIN;
                     user.FriendCoin -= price;
+                    return Result.OK;
+                case "ladder_coin":
+                    if (user.LadderCoin < price) return NOT_ENOUGH_LADDERCOIN;
+                    user.LadderCoin -= price;
                     return Result.OK;
                 case "krw":
                     return NOT_ENOUGH_KRW;
@@ -132,7 +138,8 @@ namespace GameServer
                 }
                 else
                 {
-                    List<JsonObject> equipment = Masters.Rows("ca_item").FindAll(item => (string)item["type"] != "material");
+                    // The default bubble (class 0), worn where no bubble is, is no treasure.
+                    List<JsonObject> equipment = Masters.Rows("ca_item").FindAll(item => (string)item["type"] != "material" && (int)item["class_id"] != 0);
                     for (int i = 0; i < count; i++)
                     {
                         JsonObject drawn = equipment[random.Next(equipment.Count)];

@@ -70,6 +70,7 @@ namespace GameServer
         public long Cash = State.StartCash;
         public long Lucci;
         public long FriendCoin;
+        public long LadderCoin = State.StartLadderCoin;
         public int Clover = State.MaxClover;
         public int MaxClover = State.MaxClover;
         /// <summary>0 is the client's TUTORIAL_ACCOUNT_CREATED: a new account starts the tutorial.</summary>
@@ -120,6 +121,7 @@ namespace GameServer
                 cash = Cash,
                 lucci = Lucci,
                 friend_coin = FriendCoin,
+                ladder_coin = LadderCoin,
                 clover = Clover,
                 max_clover = MaxClover,
                 current_tutorial_id = TutorialId,
@@ -127,6 +129,7 @@ namespace GameServer
                 stages = StagesToPb(),
                 hidden_stages = new PbHiddenStage(),
             };
+            DrawnToPb(pb);
             pb.character_puzzle.AddRange(Puzzles);
             foreach (Character character in Characters)
                 pb.character.Add(character.ToPb(this));
@@ -169,6 +172,8 @@ namespace GameServer
         public const int InventoryCapacity = 50;
         /// <summary>Cash for the first purchases in the shops.</summary>
         public const long StartCash = 100;
+        /// <summary>Ladder coins for the first purchases in the ladder room's item shop.</summary>
+        public const long StartLadderCoin = 50;
         /// <summary>Equipment to start with: a Straw Hat and Feather Wings (class 1).</summary>
         static readonly int[] StarterItems = { 20000011, 30000011 };
         /// <summary>Bazzy's puzzle pieces to start with: enough for its first enhanced level.</summary>

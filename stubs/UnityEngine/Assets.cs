@@ -179,11 +179,15 @@ namespace UnityEngine
                     if (held == null) continue;
                     var member = FieldOf(held.GetType(), names[1]);
                     if (member != null && member.FieldType == typeof(bool)) member.SetValue(held, bool.Parse(entry.Value[0]));
+                    else if (member != null && member.FieldType.IsEnum) member.SetValue(held, Enum.Parse(member.FieldType, entry.Value[0]));
                     else if (member != null) member.SetValue(held, Held(script.transform, member.FieldType, entry.Value, depth));
-                    else if (held.GetType().GetProperty(names[1]) is System.Reflection.PropertyInfo vector)
+                    else
                     {
+                        // A vector property of what it holds, or of a component's RectTransform ("list.sizeDelta").
+                        object owner = held.GetType().GetProperty(names[1]) == null && held is Component component ? component.transform : held;
+                        if (!(owner.GetType().GetProperty(names[1]) is System.Reflection.PropertyInfo vector)) continue;
                         float[] v = entry.Value.Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-                        vector.SetValue(held, vector.PropertyType == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f));
+                        vector.SetValue(owner, vector.PropertyType == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f));
                     }
                 }
         }
@@ -210,7 +214,9 @@ namespace UnityEngine
         /// Sprite); one name gives a field the object at that path below the script's object ("a/b": b under a, "."
         /// the script's object), made blank where missing; "field.member" sets a member of the script that the field holds (of each, for an array) the same way, its
         /// paths also from the script's object, or a vector property of what it holds ("point.localPosition": [x, y,
-        /// z]), or a flag of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive); null leaves the field unassigned.
+        /// z]; of a component's RectTransform when the component has no such property: "list.sizeDelta": [w, h]), or a flag of it
+        /// ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive), or an enum member by its name
+        /// ("list.m_ScrollDirection": ["Horizontal"]); null leaves the field unassigned.
         /// "m_Components" lists the other scripts that the prefab holds on the script's object.
         /// </summary>
         static Dictionary<string, string[]> LayoutOf(Type script)
