@@ -1,9 +1,9 @@
 // Stand-in for the game's server: the shops. Answers a purchase (cs_shop_buy: sc_shop_buy) by the
 // row of the shop table that it names: the price is taken in the row's currency (cash, lucci,
-// friendship coins, ladder coins) and the row's
-// reward is given, or a treasure box's items. Prices in real money ("krw") go through billing,
-// which this stand-in does not have: they answer unpaid (NOT_ENOUGH_KRW). The shop, item and
-// character tables are the client's own master tables (Masters, below), read as the server's.
+// friendship coins, ladder coins) and the row's reward is given, or a treasure box's items.
+// Prices in real money ("krw") go through billing, which this stand-in does not have: they answer
+// unpaid (NOT_ENOUGH_KRW). The shop, item and character tables are the client's own master tables
+// (Masters, below), read as the server's.
 using System;
 using System.Collections.Generic;
 using System.IO;
