@@ -128,6 +128,8 @@ namespace GameServer
                 inventory_capacity = InventoryCapacity,
                 stages = StagesToPb(),
                 hidden_stages = new PbHiddenStage(),
+                playtime_reward_id = PlaytimeRewardId,
+                playtime_reward_ts_utc = PlaytimeRewardTs,
             };
             DrawnToPb(pb);
             pb.character_puzzle.AddRange(Puzzles);

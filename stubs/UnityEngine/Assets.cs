@@ -178,7 +178,12 @@ namespace UnityEngine
                     string[] names = entry.Key.Split('.');
                     if (held == null) continue;
                     var member = FieldOf(held.GetType(), names[1]);
-                    if (member != null && member.FieldType == typeof(bool)) member.SetValue(held, bool.Parse(entry.Value[0]));
+                    if (names[1] == "m_Components" && (held as GameObject ?? (held as Component)?.gameObject) is GameObject holder)
+                    {
+                        foreach (Type other in entry.Value.Select(ScriptNamed))
+                            if (other != null && holder.GetComponent(other) == null) Furnish(holder.AddComponent(other), depth + 1);
+                    }
+                    else if (member != null && member.FieldType == typeof(bool)) member.SetValue(held, bool.Parse(entry.Value[0]));
                     else if (member != null && member.FieldType.IsEnum) member.SetValue(held, Enum.Parse(member.FieldType, entry.Value[0]));
                     else if (member != null) member.SetValue(held, Held(script.transform, member.FieldType, entry.Value, depth));
                     else
@@ -217,7 +222,8 @@ namespace UnityEngine
         /// z]; of a component's RectTransform when the component has no such property: "list.sizeDelta": [w, h]), or a flag of it
         /// ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive), or an enum member by its name
         /// ("list.m_ScrollDirection": ["Horizontal"]); null leaves the field unassigned.
-        /// "m_Components" lists the other scripts that the prefab holds on the script's object.
+        /// "m_Components" lists the other scripts that the prefab holds on the script's object ("field.m_Components": on the
+        /// object that a field holds, a prefab such as a list's entry).
         /// </summary>
         static Dictionary<string, string[]> LayoutOf(Type script)
         {
