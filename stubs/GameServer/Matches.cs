@@ -1,14 +1,14 @@
 // Stand-in for the game's server: the match rooms that a player makes and fills with friends. Answers
 // cs_create_match (a room of the type and stage asked for, the user its leader in the first seat:
-// sc_match_update, or sc_match_join_failure while the user sits in a room that has not started),
-// cs_toggle_match_shopping (the user's shopping flag flips), cs_toggle_match_slot (the leader locks or
-// unlocks an empty seat), and the HTTP JSON packets MATCH_INVITATION_REQUEST (the leader invites a friend
+// sc_match_update; or sc_match_join_failure while the user sits in a room that has not started, or
+// holds fewer clovers than the stage takes), cs_toggle_match_shopping (the user's shopping flag flips),
+// cs_toggle_match_slot (the leader locks or unlocks an empty seat), and the HTTP JSON packets MATCH_INVITATION_REQUEST (the leader invites a friend
 // to an empty seat for 30 seconds: the friend, when online, is told by sc_match_invitation; the server's
 // own player takes the seat at once) and MATCH_INVITATION_ACCEPT (the invited user takes the seat; each
 // answered by its result), and cs_match_invitation_cancel (by the match's id, the invited user denies; by
 // the seat, the leader takes the invitation back and the friend is told by sc_match_invitation_cancel).
 // Everyone seated hears each change in sc_match_update. The leader starts the match with cs_match_start
-// (Ladder.cs).
+// (Ladder.cs), for the stage's clovers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,10 +34,12 @@ namespace GameServer
             slot.locked = Locked.Contains(index);
             if (Seats[index] != null)
                 slot.shopping = Shopping.Contains(Seats[index]);
-            else if (Invited.TryGetValue(index, out var invitation) && invitation.deadline > Matches.Now)
+            else
             {
-                slot.inviting = true;
-                slot.ready_deadline = (int)(invitation.deadline - Matches.Now);
+                // Sent for each empty seat, 0 with no invitation standing, so that a taken-back or denied one is over.
+                bool inviting = Invited.TryGetValue(index, out var invitation) && invitation.deadline > Matches.Now;
+                slot.inviting = inviting;
+                slot.ready_deadline = inviting ? (int)(invitation.deadline - Matches.Now) : 0;
             }
         }
     }
@@ -45,7 +47,6 @@ namespace GameServer
     static class Matches
     {
         const int EC_GAME_MATCH_NOT_LEADER = -5019;
-        const int EC_GAME_MATCH_ALREADY_MATCHED = -5023;
         const int ECMATCHINVITATIONNOTFRIEND = -10000;
         const int ECMATCHINVITATIONNOTOINLINE = -10001;
         const int ECMATCHINVITATIONUNAVAILABLESLOT = -10002;
@@ -102,12 +103,16 @@ namespace GameServer
         static void OnCreate(Request request, CSCreateMatch message)
         {
             User user = request.Session.User;
-            if (user.Room != null && !user.Room.Started)
+            JsonObject row = Masters.Row("ca_pvp_stage", "id", (int)message.stage_id);
+            int clover = row != null ? (int)row["needclover"] : 0;
+            int refused = user.Room != null && !user.Room.Started ? Ladder.EC_GAME_MATCH_ALREADY_MATCHED
+                : user.Clover < clover ? Ladder.GAME_START_FAIL_NEEDCLOVER : Result.OK;
+            if (refused != Result.OK)
             {
-                request.Reply(MessageType.sc_match_join_failure, new SCMatchJoinFailure { error_code = EC_GAME_MATCH_ALREADY_MATCHED });
+                request.Reply(MessageType.sc_match_join_failure, new SCMatchJoinFailure { error_code = refused });
                 return;
             }
-            var room = new LadderRoom { Type = message.type, StageId = message.stage_id };
+            var room = new LadderRoom { Type = message.type, StageId = message.stage_id, Clover = clover, Owner = request };
             room.Seats = new User[Ladder.Seats(message.type)];
             room.Seats[0] = user;
             user.Room = room;

@@ -14,7 +14,6 @@ namespace GameServer
 {
     partial class User
     {
-        public long LadderCoin;
         /// <summary>Whether the user took the season's reward.</summary>
         public bool SeasonRewardTaken;
     }
