@@ -1,6 +1,8 @@
 // Stand-in for the game's server: the inventory. Answers equipping an item on a character, or
-// taking it off (cs_item_equip: sc_item_equip), and selling an item for its price in lucci from
-// the item table (cs_item_sell: sc_item_sell).
+// taking it off (cs_item_equip: sc_item_equip), selling an item for its price in lucci from the
+// item table (cs_item_sell: sc_item_sell), and buying a row of bag slots for cash
+// (cs_shop_buy_inven_size: sc_shop_buy_inven_size), as the client's slot popup offers it: 10 cash
+// a row of 5, up to 300 slots.
 using System.Text.Json.Nodes;
 using Fun;
 using ixtaro;
@@ -13,11 +15,18 @@ namespace GameServer
         public const int ITEM_INVALID = -3001;
         public const int ITEM_INVALID_SLOT = -3002;
         public const int ITEM_EQUIPPED = -3005;
+        public const int EC_INVENTORY_NO_MORE_CAPACITY_TO_BUY = -11000;
+
+        /// <summary>A row of bag slots, its price in cash and the most slots that can be bought to.</summary>
+        public const int SlotsARow = 5;
+        public const int RowPrice = 10;
+        public const int MaxCapacity = 300;
 
         public static void Register()
         {
             Program.On<CSItemEquip>(MessageType.cs_item_equip, OnItemEquip);
             Program.On<CSItemSell>(MessageType.cs_item_sell, OnItemSell);
+            Program.On<CSShopBuyInvenSize>(MessageType.cs_shop_buy_inven_size, OnBuyInvenSize);
         }
 
         /// <summary>The slot that an item of the item table's type goes in (ST_UNEQUIPPED for a material).</summary>
@@ -111,6 +120,27 @@ namespace GameServer
                 reply.lucci = user.Lucci;
             }
             request.Reply(MessageType.sc_item_sell, reply);
+        }
+
+        /// <summary>Adds a row of slots to the user's bag for its price; the reply holds the new capacity and the cash paid.</summary>
+        static void OnBuyInvenSize(Request request, CSShopBuyInvenSize message)
+        {
+            User user = request.Session.User;
+            var reply = new SCShopBuyInvenSize();
+            if (user.InventoryCapacity >= MaxCapacity)
+                reply.result = EC_INVENTORY_NO_MORE_CAPACITY_TO_BUY;
+            else if (user.Cash < RowPrice)
+                reply.result = Shop.NOT_ENOUGH_CASH;
+            else
+            {
+                user.Cash -= RowPrice;
+                user.InventoryCapacity += SlotsARow;
+                reply.result = Result.OK;
+                reply.capacity = user.InventoryCapacity;
+                reply.cash_delta = -RowPrice;
+                reply.cash = (int)user.Cash;
+            }
+            request.Reply(MessageType.sc_shop_buy_inven_size, reply);
         }
     }
 }

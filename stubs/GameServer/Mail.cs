@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the mailbox. Answers the mail list (cs_mail_list:
 // sc_mail_list) and receiving mails (cs_mail_receive: sc_mail_receive). Each user's mails are kept
-// in its state; a new user finds a welcome mail with an item in its system box, and login tells
+// in its state; a new user finds welcome mails with an item each in its system box, and login tells
 // the count (Login.cs). Receiving a mail gives its item to the user and removes the mail.
 using System;
 using System.Collections.Generic;
@@ -29,13 +29,22 @@ namespace GameServer
 
     partial class User
     {
-        /// <summary>The welcome mail: 5 Magic Stones (item 10001) from the system, kept for 30 days.</summary>
+        /// <summary>
+        /// The welcome mails from the system, kept for 30 days: 5 Magic Stones (item 10001), and
+        /// Marid's puzzle pieces (item 4003), the 30 that obtain the character.
+        /// </summary>
         public readonly List<Mail> Mails = new List<Mail> {
             new Mail {
                 Id = 1, Box = MailBoxType.MBT_SYSTEM, Type = MailType.MT_ETC, From = "Galnetix",
                 Date = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
                 ExpireDate = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeSeconds(),
                 ItemId = 10001, ItemCount = 5, ClassId = 1,
+            },
+            new Mail {
+                Id = 2, Box = MailBoxType.MBT_SYSTEM, Type = MailType.MT_ETC, From = "Galnetix",
+                Date = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                ExpireDate = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeSeconds(),
+                ItemId = 4003, ItemCount = 30,
             },
         };
 

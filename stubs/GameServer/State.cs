@@ -3,6 +3,7 @@
 // protocol's records (PbUser, PbCharacter, PbItem, PbUserProfile).
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 using ixtaro;
 
 namespace GameServer
@@ -16,9 +17,14 @@ namespace GameServer
         public int Count;
         public int ClassId;
 
+        /// <summary>The item as the protocol holds it, with the skill that the item table gives it (skillID).</summary>
         public PbItem ToPb()
         {
-            return new PbItem { item_id = Id, item_idx = Idx, item_level = Level, item_count = Count, class_id = ClassId };
+            var pb = new PbItem { item_id = Id, item_idx = Idx, item_level = Level, item_count = Count, class_id = ClassId };
+            JsonObject master = Masters.Row("ca_item", "id", Id);
+            if (master != null && (int)master["skillID"] != 0)
+                pb.skills.Add((int)master["skillID"]);
+            return pb;
         }
     }
 
@@ -167,8 +173,8 @@ namespace GameServer
         /// <summary>What a new user starts with.</summary>
         public const int MaxClover = 5;
         public const int InventoryCapacity = 50;
-        /// <summary>Cash for the first purchases in the shops.</summary>
-        public const long StartCash = 100;
+        /// <summary>Cash for the first purchases in the shops: the lucci for a set of ten treasure boxes (30,000 for 240) among them.</summary>
+        public const long StartCash = 300;
         /// <summary>Equipment to start with: a Straw Hat and Feather Wings (class 1).</summary>
         static readonly int[] StarterItems = { 20000011, 30000011 };
         /// <summary>Bazzy's puzzle pieces to start with: enough for its first enhanced level.</summary>

@@ -172,7 +172,7 @@ namespace UnityEngine
             // "field.member": a member of the script or component that a field holds (of each that an array field holds),
             // set as its own prefab holds it.
             if (layout != null)
-                foreach (var entry in layout.Where(e => e.Key.Contains('.') && e.Value != null))
+                foreach (var entry in layout.Where(e => e.Key.Contains('.') && !e.Key.Contains('/') && e.Value != null))
                 foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Split('.')[0])?.GetValue(script)))
                 {
                     string[] names = entry.Key.Split('.');
@@ -186,7 +186,25 @@ namespace UnityEngine
                         vector.SetValue(held, vector.PropertyType == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f));
                     }
                 }
+            // "field/path": the components that the object at the path below what the field holds (below each, for an
+            // array) carries, as its prefab holds them.
+            if (layout != null)
+                foreach (var entry in layout.Where(e => e.Key.Contains('/') && e.Value != null))
+                {
+                    int slash = entry.Key.IndexOf('/');
+                    foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Substring(0, slash))?.GetValue(script)))
+                    {
+                        Transform below = held is GameObject go ? go.transform : (held as Component)?.transform;
+                        if (below == null) continue;
+                        foreach (Type component in entry.Value.Select(ComponentNamed).Where(type => type != null))
+                            At(below, entry.Key.Substring(slash + 1), component, depth);
+                    }
+                }
         }
+
+        /// <summary>A component of the engine or a script of the loaded assemblies, by its name, or null.</summary>
+        static Type ComponentNamed(string name) =>
+            typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t)) ?? ScriptNamed(name);
 
         /// <summary>The entries of an array that a field holds, else what it holds.</summary>
         static IEnumerable<object> HeldEach(object held) => held is Array all ? all.Cast<object>() : new[] { held };
@@ -210,7 +228,9 @@ namespace UnityEngine
         /// Sprite); one name gives a field the object at that path below the script's object ("a/b": b under a, "."
         /// the script's object), made blank where missing; "field.member" sets a member of the script that the field holds (of each, for an array) the same way, its
         /// paths also from the script's object, or a vector property of what it holds ("point.localPosition": [x, y,
-        /// z]), or a flag of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive); null leaves the field unassigned.
+        /// z]), or a flag of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive); "field/path" lists the
+        /// components (of the engine, or scripts) that the object at that path below what the field holds (below each, for
+        /// an array; "." itself) carries, made blank where missing; null leaves the field unassigned.
         /// "m_Components" lists the other scripts that the prefab holds on the script's object.
         /// </summary>
         static Dictionary<string, string[]> LayoutOf(Type script)
