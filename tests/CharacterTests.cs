@@ -1,5 +1,8 @@
+using System.Linq;
+using Galnetix;
 using ixtaro;
 using MVP;
+using UnityEngine;
 using Xunit;
 
 [Collection("client")]
@@ -7,6 +10,7 @@ public class CharacterTests
 {
     const string Modal = ClientFixture.ModalRoot;
     const string Screen = Modal + "CharacterPresenter(Clone)/";
+    const string Mailbox = "(singleton) Galnetix.UIManager/MainUIRoot/MailboxPresenter(Clone)";
 
     [Fact]
     public void TheCurrentCharacterIsLevelledUpWithItsPuzzlesThenChanged()
@@ -30,5 +34,27 @@ public class CharacterTests
 
         ClientFixture.PressWhenReady(Modal + "HeaderPresenter(Clone)/backButton");
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "CharacterInvenTabPresenter(Clone)") == null));
+    }
+
+    [Fact]
+    public void MaridIsObtainedWithThePuzzlePiecesOfTheMail()
+    {
+        ClientFixture.SignUp();
+        var models = ModelManager.Instance;
+        ClientFixture.Press(Modal + "HeaderPresenter(Clone)/mailboxButton");
+        MailEntityPresenter pieces = null;
+        Assert.True(ClientFixture.RunUntil(() => (pieces = Object.FindObjectsOfType<MailEntityPresenter>()
+            .FirstOrDefault(row => ((protocolib.MailRecord)row.GridController.List[row.Index]).item_id == 4003)) != null));
+        Engine.Click(pieces.receiveButton.gameObject);
+        Assert.True(ClientFixture.RunUntil(() => models.UserStatusRecord.GetPuzzleCount(3) == 30));
+
+        // The character comes once the window of the items received is closed.
+        ClientFixture.CloseItemWindow();
+        Assert.True(ClientFixture.RunUntil(() => models.CharacterStatusRecords.IsCharacterAvailable(3)));
+        Assert.Equal(0, models.UserStatusRecord.GetPuzzleCount(3));
+        ClientFixture.PressWhenReady(Modal + "CharacterPopup(Clone)/confirmButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "CharacterPopup(Clone)") == null));
+        ClientFixture.Press(Modal + "HeaderPresenter(Clone)/backButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Mailbox) == null));
     }
 }

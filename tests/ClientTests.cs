@@ -81,6 +81,19 @@ public sealed class ClientFixture : IDisposable
         Press(path);
     }
 
+    /// <summary>
+    /// Closes the window of the items got (PopupGetItem) with its button, once the window has taken its items: the
+    /// frame after it opens.
+    /// </summary>
+    public static void CloseItemWindow()
+    {
+        string window = ModalRoot + "PopupGetItem(Clone)";
+        Assert.True(RunUntil(() => Shown(window)?.GetComponent<PopupGetItem>().IsControllerable.Value == true), "not ready: " + window);
+        Engine.Frame(1f / 60f);
+        Press(window + "/button_Confirm");
+        Assert.True(RunUntil(() => Shown(window) == null), "not closed: " + window);
+    }
+
     /// <summary>Signs the new player (Nickname) up from the login screen, as the player does, unless that is done.</summary>
     public static void SignUp()
     {

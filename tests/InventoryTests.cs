@@ -1,6 +1,8 @@
+using System.Linq;
 using Galnetix;
 using ixtaro;
 using MVP;
+using UnityEngine;
 using Xunit;
 
 [Collection("client")]
@@ -9,6 +11,7 @@ public class InventoryTests
     const string Modal = ClientFixture.ModalRoot;
     const string FirstSlot = Modal + "InvenPresenter(Clone)/scrollRect/Content/InvenScrollRectItem(Clone)/InvenItemEntityPresenter_01/button";
     const string ItemInfo = Modal + "InvenItemInfoPopupPresenter(Clone)/";
+    const string Cards = Modal + "EquipItemDirectPopUpPresenter(Clone)/";
 
     [Fact]
     public void TheFirstItemOfTheBagIsEquippedAndTheNextSold()
@@ -33,6 +36,65 @@ public class InventoryTests
         ClientFixture.PressWhenReady(Modal + "InvenSellPopupPresenter(Clone)/okayButton");
         Assert.True(ClientFixture.RunUntil(() => !models.InventoryRecords.ContainsKey(sold.item_idx)));
         Assert.Equal(lucci, models.UserStatusRecord.lucci.Value);
+
+        ClientFixture.PressWhenReady(Modal + "HeaderPresenter(Clone)/backButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "CharacterInvenTabPresenter(Clone)") == null));
+    }
+
+    [Fact]
+    public void TenTreasureBoxesAreDrawnIntoTheBagAndTheirCardsClosed()
+    {
+        ClientFixture.SignUp();
+        var models = ModelManager.Instance;
+        var user = models.UserStatusRecord;
+        long lucci = user.lucci.Value + 30000;
+        ClientFixture.PressWhenReady(Modal + "HeaderPresenter(Clone)/lucciShopButton");
+        ClientFixture.PressWhenReady(Modal + "PoolingShopPresenter(Clone)/GoodsBox5/button");
+        ClientFixture.PressWhenReady(Modal + "ConfirmModalWindowPresenter(Clone)/OkayButtonView");
+        Assert.True(ClientFixture.RunUntil(() => user.lucci.Value == lucci));
+        ClientFixture.PressWhenReady(Modal + "MessageModalWindowPresenter(Clone)/buttonView");
+        ClientFixture.PressWhenReady(Modal + "ShopPresenter(Clone)/backwardButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "ShopPresenter(Clone)") == null));
+
+        int items = models.InventoryRecords.Count;
+        ClientFixture.PressWhenReady(Modal + "FooterPresenter(Clone)/shopButton");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<ShopMainPresenter>()?.IsControllerable.Value == true));
+        for (int frame = 0; frame < 30; frame++) Engine.Frame(1f / 60f); // the shop takes a switch once it has seen its view open
+        ClientFixture.Press(Modal + "ShopMainPresenter(Clone)/equipmentShopButton");
+        ClientFixture.PressWhenReady(Modal + "PoolingShopPresenter(Clone)/GoodsBox4/button");
+        ClientFixture.PressWhenReady(Modal + "ConfirmModalWindowPresenter(Clone)/OkayButtonView");
+        ClientFixture.Press(Cards + "Button/Button_OneShot");
+        ClientFixture.Press(Cards + "Button/Button_Done");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Cards) == null));
+        Assert.Equal(lucci - 27000, user.lucci.Value);
+        Assert.Equal(items + 10, models.InventoryRecords.Count);
+
+        ClientFixture.PressWhenReady(Modal + "ShopPresenter(Clone)/backwardButton");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<ShopMainPresenter>()?.IsControllerable.Value == true));
+        ClientFixture.PressWhenReady(Modal + "ShopPresenter(Clone)/backwardButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "ShopPresenter(Clone)") == null));
+    }
+
+    [Fact]
+    public void ALockedSlotOfTheBagBuysARowForCash()
+    {
+        ClientFixture.SignUp();
+        var user = ModelManager.Instance.UserStatusRecord;
+        int capacity = user.inventory_capacity.Value;
+        long cash = user.cash.Value;
+        ClientFixture.PressWhenReady(Modal + "FooterPresenter(Clone)/inventoryButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(FirstSlot) != null));
+
+        // The player drags the bag to its end, where the row of locked slots follows the slots held.
+        Object.FindObjectOfType<InvenPresenter>().scrollRect.verticalNormalizedPosition = 0;
+        InvenScrollRectItem locked = null;
+        Assert.True(ClientFixture.RunUntil(() => (locked = Object.FindObjectsOfType<InvenScrollRectItem>().FirstOrDefault(row => row.m_Index_Data == capacity / 5)) != null));
+        Engine.Frame(1f / 60f); // the row's slots take taps from their first frame on
+        Engine.Click(locked._entity[0].button.gameObject);
+        ClientFixture.PressWhenReady(Modal + "InventorySlotPopUp(Clone)/OkayButtonView");
+        Assert.True(ClientFixture.RunUntil(() => user.inventory_capacity.Value == capacity + 5));
+        Assert.Equal(cash - 10, user.cash.Value);
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "InventorySlotPopUp(Clone)") == null));
 
         ClientFixture.PressWhenReady(Modal + "HeaderPresenter(Clone)/backButton");
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "CharacterInvenTabPresenter(Clone)") == null));

@@ -22,8 +22,8 @@ public class MailTests
         ClientFixture.Press(Mailbox + "/gridController/content/MailEntityPresenter(Clone)/receiveButton");
 
         Assert.True(ClientFixture.RunUntil(() => MagicStones() == before + 5));
-        Assert.Empty(ModelManager.Instance.MailsRecord);
-        ClientFixture.Press(ClientFixture.ModalRoot + "PopupGetItem(Clone)/button_Confirm");
+        Assert.DoesNotContain(ModelManager.Instance.MailsRecord, mail => mail.item_id == 10001);
+        ClientFixture.CloseItemWindow();
         ClientFixture.Press(Header + "backButton");
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Mailbox) == null));
     }
