@@ -43,8 +43,7 @@ public class CharacterTests
         var models = ModelManager.Instance;
         ClientFixture.Press(Modal + "HeaderPresenter(Clone)/mailboxButton");
         MailEntityPresenter pieces = null;
-        Assert.True(ClientFixture.RunUntil(() => (pieces = Object.FindObjectsOfType<MailEntityPresenter>()
-            .FirstOrDefault(row => ((protocolib.MailRecord)row.GridController.List[row.Index]).item_id == 4003)) != null));
+        Assert.True(ClientFixture.RunUntil(() => (pieces = ClientFixture.MailOf(4003, 30)) != null));
         Engine.Click(pieces.receiveButton.gameObject);
         Assert.True(ClientFixture.RunUntil(() => models.UserStatusRecord.GetPuzzleCount(3) == 30));
 

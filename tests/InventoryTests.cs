@@ -85,12 +85,8 @@ public class InventoryTests
         ClientFixture.PressWhenReady(Modal + "FooterPresenter(Clone)/inventoryButton");
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(FirstSlot) != null));
 
-        // The player drags the bag to its end, where the row of locked slots follows the slots held.
-        Object.FindObjectOfType<InvenPresenter>().scrollRect.verticalNormalizedPosition = 0;
-        InvenScrollRectItem locked = null;
-        Assert.True(ClientFixture.RunUntil(() => (locked = Object.FindObjectsOfType<InvenScrollRectItem>().FirstOrDefault(row => row.m_Index_Data == capacity / 5)) != null));
-        Engine.Frame(1f / 60f); // the row's slots take taps from their first frame on
-        Engine.Click(locked._entity[0].button.gameObject);
+        Assert.True(Engine.Drag(ClientFixture.Shown(Modal + "InvenPresenter(Clone)/scrollRect"), new Vector2(0, 5000)));
+        ClientFixture.PressWhenReady(FirstSlot);
         ClientFixture.PressWhenReady(Modal + "InventorySlotPopUp(Clone)/OkayButtonView");
         Assert.True(ClientFixture.RunUntil(() => user.inventory_capacity.Value == capacity + 5));
         Assert.Equal(cash - 10, user.cash.Value);
