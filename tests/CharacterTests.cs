@@ -1,4 +1,3 @@
-using System.Linq;
 using Galnetix;
 using ixtaro;
 using MVP;

@@ -1,4 +1,3 @@
-using System.Linq;
 using Galnetix;
 using ixtaro;
 using MVP;
@@ -71,6 +70,7 @@ public class InventoryTests
 
         ClientFixture.PressWhenReady(Modal + "ShopPresenter(Clone)/backwardButton");
         Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<ShopMainPresenter>()?.IsControllerable.Value == true));
+        for (int frame = 0; frame < 30; frame++) Engine.Frame(1f / 60f);
         ClientFixture.PressWhenReady(Modal + "ShopPresenter(Clone)/backwardButton");
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "ShopPresenter(Clone)") == null));
     }
