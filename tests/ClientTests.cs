@@ -29,6 +29,7 @@ public sealed class ClientFixture : IDisposable
         Environment.SetEnvironmentVariable("GALNETIX_TCP_PORT", FreePort().ToString());
         Environment.SetEnvironmentVariable("GALNETIX_HTTP_PORT", FreePort().ToString());
         Environment.SetEnvironmentVariable("GALNETIX_PLAYERPREFS", Path.GetTempFileName());
+        Environment.SetEnvironmentVariable("GALNETIX_SERVER_STATE", Path.GetTempFileName());
         Environment.SetEnvironmentVariable("MSDK_ACCOUNT", "tester");
         _server = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll")) { RedirectStandardOutput = true });
         _server.StandardOutput.ReadLine(); // "listening on ..."

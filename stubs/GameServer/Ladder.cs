@@ -23,6 +23,7 @@ namespace GameServer
     partial class User
     {
         /// <summary>The room that the user sits in or waits to be matched into, or null.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
         public LadderRoom Room;
     }
 

@@ -50,6 +50,7 @@ namespace GameServer
         };
         public long NextMailId = 3;
         /// <summary>The request that logged the user in, whose link carries what is pushed to the user; null while it is not logged in.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
         public Request Online;
 
         /// <summary>

@@ -9,8 +9,8 @@
 // registers the kinds it answers from a file of its own (Login.cs, ...).
 //
 // Setting, the same that the client reads: GALNETIX_SERVER_HOST (default 127.0.0.1),
-// GALNETIX_TCP_PORT (default 8012) and GALNETIX_HTTP_PORT (default 8018). It runs until SIGTERM
-// or Ctrl+C.
+// GALNETIX_TCP_PORT (default 8012) and GALNETIX_HTTP_PORT (default 8018); its state is kept in
+// the file that GALNETIX_SERVER_STATE names (StateFile.cs). It runs until SIGTERM or Ctrl+C.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -150,6 +150,7 @@ namespace GameServer
             Story.Register();
             Ladder.Register();
             Lobby.Register();
+            StateFile.Load();
 
             var stop = new CancellationTokenSource();
             Action<PosixSignalContext> onSignal = context => {
@@ -213,6 +214,7 @@ namespace GameServer
                 try
                 {
                     work();
+                    StateFile.Save();
                 }
                 catch (Exception e)
                 {
@@ -368,6 +370,7 @@ namespace GameServer
                 try
                 {
                     handler(request);
+                    StateFile.Save();
                 }
                 catch (Exception e)
                 {

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: its state, kept in memory only and gone when it stops. The
+// Stand-in for the game's server: its state, kept in memory and in the state file (StateFile.cs). The
 // users by their login id, each with its characters and items, and the way each goes into the
 // protocol's records (PbUser, PbCharacter, PbItem, PbUserProfile).
 using System;
@@ -188,6 +188,13 @@ namespace GameServer
         public const int StarterPuzzles = 10;
 
         static int lastUid;
+
+        /// <summary>Takes note of the uids given so far (of the users read from the state file), so that a new user gets a new one.</summary>
+        public static void NoteUids()
+        {
+            foreach (User user in Users.Values)
+                lastUid = Math.Max(lastUid, int.TryParse(user.Uid, out int uid) ? uid : 0);
+        }
 
         public static readonly Dictionary<string, User> Users = new Dictionary<string, User>();
 
