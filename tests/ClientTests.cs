@@ -29,6 +29,7 @@ public sealed class ClientFixture : IDisposable
         Environment.SetEnvironmentVariable("GALNETIX_TCP_PORT", FreePort().ToString());
         Environment.SetEnvironmentVariable("GALNETIX_HTTP_PORT", FreePort().ToString());
         Environment.SetEnvironmentVariable("GALNETIX_PLAYERPREFS", Path.GetTempFileName());
+        Environment.SetEnvironmentVariable("GALNETIX_SERVER_STATE", Path.GetTempFileName());
         Environment.SetEnvironmentVariable("MSDK_ACCOUNT", "tester");
         _server = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll")) { RedirectStandardOutput = true });
         _server.StandardOutput.ReadLine(); // "listening on ..."
@@ -80,6 +81,19 @@ public sealed class ClientFixture : IDisposable
             return screen != null && screen.IsControllerable.Value;
         }), "not ready: " + path);
         Press(path);
+    }
+
+    /// <summary>
+    /// Closes the window of the items got (PopupGetItem) with its button, once the window has taken its items: the
+    /// frame after it opens.
+    /// </summary>
+    public static void CloseItemWindow()
+    {
+        string window = ModalRoot + "PopupGetItem(Clone)";
+        Assert.True(RunUntil(() => Shown(window)?.GetComponent<PopupGetItem>().IsControllerable.Value == true), "not ready: " + window);
+        Engine.Frame(1f / 60f);
+        Press(window + "/button_Confirm");
+        Assert.True(RunUntil(() => Shown(window) == null), "not closed: " + window);
     }
 
     /// <summary>The entry of the open mailbox that holds a mail of that many of the item, or null.</summary>

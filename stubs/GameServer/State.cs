@@ -1,8 +1,9 @@
-// Stand-in for the game's server: its state, kept in memory only and gone when it stops. The
+// Stand-in for the game's server: its state, kept in memory and in the state file (StateFile.cs). The
 // users by their login id, each with its characters and items, and the way each goes into the
 // protocol's records (PbUser, PbCharacter, PbItem, PbUserProfile).
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 using ixtaro;
 
 namespace GameServer
@@ -16,9 +17,14 @@ namespace GameServer
         public int Count;
         public int ClassId;
 
+        /// <summary>The item as the protocol holds it, with the skill that the item table gives it (skillID).</summary>
         public PbItem ToPb()
         {
-            return new PbItem { item_id = Id, item_idx = Idx, item_level = Level, item_count = Count, class_id = ClassId };
+            var pb = new PbItem { item_id = Id, item_idx = Idx, item_level = Level, item_count = Count, class_id = ClassId };
+            JsonObject master = Masters.Row("ca_item", "id", Id);
+            if (master != null && (int)master["skillID"] != 0)
+                pb.skills.Add((int)master["skillID"]);
+            return pb;
         }
     }
 
@@ -172,8 +178,8 @@ namespace GameServer
         /// <summary>What a new user starts with.</summary>
         public const int MaxClover = 5;
         public const int InventoryCapacity = 50;
-        /// <summary>Cash for the first purchases in the shops.</summary>
-        public const long StartCash = 100;
+        /// <summary>Cash for the first purchases in the shops: the lucci for a set of ten treasure boxes (30,000 for 240) among them.</summary>
+        public const long StartCash = 300;
         /// <summary>Ladder coins for the first purchases in the ladder room's item shop.</summary>
         public const long StartLadderCoin = 50;
         /// <summary>Equipment to start with: a Straw Hat and Feather Wings (class 1).</summary>
@@ -184,6 +190,13 @@ namespace GameServer
         public const int StarterPuzzles = 10;
 
         static int lastUid;
+
+        /// <summary>Takes note of the uids given so far (of the users read from the state file), so that a new user gets a new one.</summary>
+        public static void NoteUids()
+        {
+            foreach (User user in Users.Values)
+                lastUid = Math.Max(lastUid, int.TryParse(user.Uid, out int uid) ? uid : 0);
+        }
 
         public static readonly Dictionary<string, User> Users = new Dictionary<string, User>();
 

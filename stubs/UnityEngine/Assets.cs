@@ -172,7 +172,7 @@ namespace UnityEngine
             // "field.member": a member of the script or component that a field holds (of each that an array field holds),
             // set as its own prefab holds it.
             if (layout != null)
-                foreach (var entry in layout.Where(e => e.Key.Contains('.') && e.Value != null))
+                foreach (var entry in layout.Where(e => e.Key.Contains('.') && !e.Key.Contains('/') && e.Value != null))
                 foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Split('.')[0])?.GetValue(script)))
                 {
                     string[] names = entry.Key.Split('.');
@@ -195,7 +195,25 @@ namespace UnityEngine
                         vector.SetValue(owner, vector.PropertyType == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f));
                     }
                 }
+            // "field/path": the components that the object at the path below what the field holds (below each, for an
+            // array) carries, as its prefab holds them.
+            if (layout != null)
+                foreach (var entry in layout.Where(e => e.Key.Contains('/') && e.Value != null))
+                {
+                    int slash = entry.Key.IndexOf('/');
+                    foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Substring(0, slash))?.GetValue(script)))
+                    {
+                        Transform below = held is GameObject go ? go.transform : (held as Component)?.transform;
+                        if (below == null) continue;
+                        foreach (Type component in entry.Value.Select(ComponentNamed).Where(type => type != null))
+                            At(below, entry.Key.Substring(slash + 1), component, depth);
+                    }
+                }
         }
+
+        /// <summary>A component of the engine or a script of the loaded assemblies, by its name, or null.</summary>
+        static Type ComponentNamed(string name) =>
+            typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t)) ?? ScriptNamed(name);
 
         /// <summary>The entries of an array that a field holds, else what it holds.</summary>
         static IEnumerable<object> HeldEach(object held) => held is Array all ? all.Cast<object>() : new[] { held };
@@ -221,7 +239,9 @@ namespace UnityEngine
         /// paths also from the script's object, or a vector property of what it holds ("point.localPosition": [x, y,
         /// z]; of a component's RectTransform when the component has no such property: "list.sizeDelta": [w, h]), or a flag of it
         /// ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive), or an enum member by its name
-        /// ("list.m_ScrollDirection": ["Horizontal"]); null leaves the field unassigned.
+        /// ("list.m_ScrollDirection": ["Horizontal"]); "field/path" lists the components (of the engine, or scripts) that the
+        /// object at that path below what the field holds (below each, for an array) carries, made blank where missing;
+        /// null leaves the field unassigned.
         /// "m_Components" lists the other scripts that the prefab holds on the script's object ("field.m_Components": on the
         /// object that a field holds, a prefab such as a list's entry).
         /// </summary>
