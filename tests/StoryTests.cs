@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Galnetix;
 using MVP;
@@ -10,11 +11,13 @@ public class StoryTests
     const string Map = "(singleton) Galnetix.UIManager/MainUIRoot/FloopyChapterMapPresenter(Clone)/";
 
     [Fact]
-    public void TheFirstStoryStageIsStartedFromTheLobbyForItsClover()
+    public void TheFirstStoryStageStartsFromTheLobbyAndRunsWithThePlayerAndItsMonsters()
     {
         ClientFixture.SignUp();
         var models = ModelManager.Instance;
         int clover = models.UserStatusRecord.clover.Value;
+        var errors = new List<string>();
+        Application.LogCallback onLog = (condition, stackTrace, type) => { if (type == LogType.Exception) errors.Add(condition + "\n" + stackTrace); };
 
         ClientFixture.PressWhenReady("(singleton) Galnetix.UIManager/MainUIRoot/LobbyPresenter(Clone)/storyModeButton");
         Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterMapPresenter>()?.State.Value == AnimatorPresenterState.SHOW_DONE));
@@ -23,20 +26,35 @@ public class StoryTests
         ClientFixture.Press(Map + "ScrollView/Panel/root/MapRoot/root_ground/RoadGroup/StagePoint1/StoryChapterMapSpotPresenter(Clone)/button");
         Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterStarterPresenter>() != null));
         var start = Object.FindObjectOfType<StoryChapterStarterPresenter>().startButton.transform;
-        ClientFixture.PressWhenReady(string.Join("/", start.GetComponentsInParent<Transform>().Reverse().Select(t => t.name)));
+        Application.logMessageReceived += onLog;
+        try
+        {
+            ClientFixture.PressWhenReady(string.Join("/", start.GetComponentsInParent<Transform>().Reverse().Select(t => t.name)));
 
-        Assert.True(ClientFixture.RunUntil(() => models.UserStatusRecord.clover.Value == clover - 1));
-        Assert.Equal(2000011, models.PlayingAdventureModeInfo.Value.stage.stage_id);
-        Assert.Equal(GamingModeType.ADVENTURE_MODE, models.PlayingGameType.Value);
+            // The clover is spent, the clover clip ends, the play scene loads and the stage's quest is shown.
+            Assert.True(ClientFixture.RunUntil(() => models.UserStatusRecord.clover.Value == clover - 1));
+            Assert.Equal(2000011, models.PlayingAdventureModeInfo.Value.stage.stage_id);
+            ClientFixture.Press("GameUI/m_Popup/Main(Clone)/Button_Close");
+            Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.Play));
 
-        // The start waits for the clover clip's end event, which the engine stand-in does not send, and the play scene
-        // ("MGameScene") is not held by it either: the player is taken back to the lobby as the map's back button does.
-        var starter = Object.FindObjectOfType<StoryChapterStarterPresenter>();
-        var map = Object.FindObjectOfType<StoryChapterMapPresenter>();
-        map.Parent.headerPresenter.InteractableButton(true);
-        map.Parent.headerPresenter._pauseCurrencyDirection.Value = true;
-        UIManager.Instance.Remove(starter);
-        UniRx.MainThreadDispatcher.StartCoroutine(SceneTransitionManager.Instance.TransitUIWithStarLoader<StoryChapterMapPresenter, LobbyPresenter>(map, UIManager.UILayer.GROUND, map.Parent));
-        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<LobbyPresenter>()?.IsControllerable.Value == true));
+            // The player stands at the map's start and the stage's three slimes are on the map.
+            Assert.Equal(new Point2D(3, 2), MGameManager.Instance.m_owner.m_position);
+            var monsters = MUnitManager.Instance.m_monsterList;
+            Assert.Equal(3, monsters.Count);
+            Assert.All(monsters, monster => Assert.Equal(1, monster.m_id));
+            Assert.Equal(3, GalvaTor.ManagerGame.m_Instance.Get_Quest_CountMaxAll());
+
+            frames = 0;
+            ClientFixture.RunUntil(() => ++frames > 300);
+            Assert.Equal(MGameManager.GameState.Play, MGameManager.Instance.m_gameState);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Application.logMessageReceived -= onLog;
+            // Back to the lobby as the client's main menu transition goes (the stage's end is another job).
+            UniRx.MainThreadDispatcher.StartCoroutine(SceneTransitionManager.Instance.TransitToMainMenuCoroutine());
+            Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<LobbyPresenter>()?.IsControllerable.Value == true));
+        }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the game's server: story stages. A stage start (cs_game_start: sc_game_start)
 // takes the stage row's clovers (needclover of ca_story_stage) and answers with the stage's
-// monsters and boss; a stage end (cs_game_end: sc_game_end) of a cleared stage gives the row's
+// monsters and boss and the materials that drop in this run (each reward id of the row drawn by its
+// probability out of 10000, at most reward_count, placed in the map's free blocks in turn); a
+// stage end (cs_game_end: sc_game_end) of a cleared stage gives the row's
 // lucci and exp (and the lucci picked up in the map), and keeps the best level cleared in the
 // user's stage record, which the login then carries (PbUser.stages).
 using System;
@@ -71,6 +73,12 @@ namespace GameServer
                 stage.boss_level = (int)row["boss_level"];
             }
             reply.stage = stage;
+            var drops = new PbDropItems { lucci = new PbDropItems.LucciDrop() };
+            for (int i = 1; i <= 10 && drops.rewards.Count < (int)row["reward_count"]; i++)
+                if ((int)row["rewardid_" + i] != 0 && Random.Shared.Next(10000) < (int)row["rewardprobability_" + i])
+                    drops.rewards.Add((int)row["rewardid_" + i]);
+            drops.reward_prob = drops.rewards.Count > 0 ? 10000 : 0;
+            reply.drop_items = drops;
             request.Reply(MessageType.sc_game_start, reply);
         }
 

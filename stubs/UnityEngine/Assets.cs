@@ -18,7 +18,8 @@ namespace UnityEngine
     /// after its type), or one whose prefab file names it as its "m_Script", carries that script. A script on a
     /// placeholder has its serialized references filled as a prefab would hold them: each GameObject or component field
     /// by a blank child named after the field, each array or list empty, each string empty, each of the engine's
-    /// serializable classes (RectOffset) a new one; a script's prefab file (see <c>LayoutOf</c>) says where its prefab
+    /// serializable classes (RectOffset) a new one, each of the client's ([Serializable]) a new one filled the same way;
+    /// a script's prefab file (see <c>LayoutOf</c>) says where its prefab
     /// holds otherwise.
     /// </summary>
     public static class Resources
@@ -106,12 +107,12 @@ namespace UnityEngine
 
         static readonly Dictionary<string, Type> s_Scripts = new Dictionary<string, Type>();
 
-        /// <summary>The script that a prefab file names as its "m_Script" (a prefab not named after its script), or null.</summary>
+        /// <summary>The script (or engine component) that a prefab file names as its "m_Script" (a prefab not named after its script), or null.</summary>
         static Type PrefabScript(string file)
         {
             if (file == null || !file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)) return null;
             using (var json = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
-                return json.RootElement.TryGetProperty("m_Script", out var script) ? ScriptNamed(script.GetString()) : null;
+                return json.RootElement.TryGetProperty("m_Script", out var script) ? ComponentNamed(script.GetString()) : null;
         }
 
         /// <summary>The script (a MonoBehaviour of the loaded assemblies) of that name, or null.</summary>
@@ -131,15 +132,16 @@ namespace UnityEngine
         /// <summary>
         /// Fills the script's serialized references that are unset, as a prefab or scene would hold them: a GameObject or
         /// component field by a blank child named after the field (the child of that name, if a path made it already; its
-        /// own script fields filled in turn, four levels deep), an array or list by an empty one, a string by "". The other
+        /// own script fields filled in turn, four levels deep), an array or list by an empty one, a string by "", a
+        /// serializable class by a new one (the engine never leaves one null). The other
         /// scripts on its object are filled too; the engine's own components are left as they are.
         /// </summary>
         internal static Component Furnish(Component script, int depth)
         {
             if (script == null) return null;
-            // The other scripts that its prefab holds on the same object ("m_Components" of its prefab file).
+            // The other scripts and components that its prefab holds on the same object ("m_Components" of its prefab file).
             if (LayoutOf(script.GetType()) is Dictionary<string, string[]> layout && layout.TryGetValue("m_Components", out string[] others) && others != null)
-                foreach (Type other in others.Select(ScriptNamed))
+                foreach (Type other in others.Select(ComponentNamed))
                     if (other != null && script.gameObject.GetComponent(other) == null) script.gameObject.AddComponent(other);
             // The scripts that came with it (RequireComponent) are held by the same object, and filled the same way.
             foreach (Component held in script.gameObject.GetComponents(typeof(MonoBehaviour)))
@@ -150,6 +152,14 @@ namespace UnityEngine
         static void FillFields(Component script, int depth)
         {
             Dictionary<string, string[]> layout = LayoutOf(script.GetType());
+            // "./path": the components of an object below the script's object that no field names (one its code finds by name).
+            if (layout != null)
+                foreach (var entry in layout.Where(e => e.Key.StartsWith("./") && e.Value != null))
+                {
+                    var held = (GameObject)At(script.transform, entry.Key.Substring(2), typeof(GameObject), depth);
+                    foreach (Type type in entry.Value.Select(ComponentNamed).Where(t => t != null && held.GetComponent(t) == null))
+                        if (type.Assembly == typeof(Object).Assembly) held.AddComponent(type); else Furnish(held.AddComponent(type), depth + 1);
+                }
             for (Type t = script.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 {
@@ -166,27 +176,69 @@ namespace UnityEngine
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(script, Activator.CreateInstance(ft));
                     else if (ft.Assembly == typeof(Object).Assembly && ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
                         f.SetValue(script, Activator.CreateInstance(ft));
+                    else if (IsSerializableClass(ft)) f.SetValue(script, NewSerializable(ft, 0));
                     else if (depth < 4 && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
                         f.SetValue(script, At(script.transform, f.Name, ft, depth));
                 }
             // "field.member": a member of the script or component that a field holds (of each that an array field holds),
-            // set as its own prefab holds it.
+            // set as its own prefab holds it; "field.field.member" one of what that holds in turn.
             if (layout != null)
-                foreach (var entry in layout.Where(e => e.Key.Contains('.') && e.Value != null))
-                foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Split('.')[0])?.GetValue(script)))
+                foreach (var entry in layout.Where(e => e.Key.Contains('.') && !e.Key.StartsWith("./") && e.Value != null))
                 {
                     string[] names = entry.Key.Split('.');
+                    IEnumerable<object> holders = HeldEach(FieldOf(script.GetType(), names[0])?.GetValue(script));
+                    foreach (string name in names.Skip(1).Take(names.Length - 2))
+                        holders = holders.Where(h => h != null).SelectMany(h => HeldEach(FieldOf(h.GetType(), name)?.GetValue(h))).ToList();
+                foreach (object held in holders)
+                {
                     if (held == null) continue;
-                    var member = FieldOf(held.GetType(), names[1]);
+                    string last = names[names.Length - 1];
+                    var member = FieldOf(held.GetType(), last);
                     if (member != null && member.FieldType == typeof(bool)) member.SetValue(held, bool.Parse(entry.Value[0]));
-                    else if (member != null) member.SetValue(held, Held(script.transform, member.FieldType, entry.Value, depth));
-                    else if (held.GetType().GetProperty(names[1]) is System.Reflection.PropertyInfo vector)
-                    {
-                        float[] v = entry.Value.Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-                        vector.SetValue(held, vector.PropertyType == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f));
-                    }
+                    else if (member != null) member.SetValue(held, IsVector(member.FieldType) ? Vector(member.FieldType, entry.Value) : Held(script.transform, member.FieldType, entry.Value, depth));
+                    else if (held.GetType().GetProperty(last) is System.Reflection.PropertyInfo property)
+                        property.SetValue(held, IsVector(property.PropertyType) ? Vector(property.PropertyType, entry.Value) : Held(script.transform, property.PropertyType, entry.Value, depth));
+                    else if (held is Animator animator) animator.SetBoolClipEnd(last, entry.Value[0]);
+                }
                 }
         }
+
+        /// <summary>A class of the client's that the engine serializes ([Serializable], not an engine object).</summary>
+        static bool IsSerializableClass(Type type) => type.IsClass && type.IsSerializable && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type)
+            && !typeof(Delegate).IsAssignableFrom(type) && type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Object).Assembly
+            && (type.Namespace == null || !type.Namespace.StartsWith("System")) && type.GetConstructor(Type.EmptyTypes) != null;
+
+        /// <summary>
+        /// A serializable class as the engine deserializes it, never null: a new one, its unset strings "", arrays and
+        /// lists empty, and the serializable classes that it holds made the same way (a few levels deep).
+        /// </summary>
+        static object NewSerializable(Type type, int level)
+        {
+            object made = Activator.CreateInstance(type);
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.GetValue(made) != null || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(made, string.Empty);
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(made, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(made, Activator.CreateInstance(ft));
+                    else if (level < 4 && IsSerializableClass(ft)) f.SetValue(made, NewSerializable(ft, level + 1));
+                }
+            return made;
+        }
+
+        static bool IsVector(Type type) => type == typeof(Vector2) || type == typeof(Vector3);
+
+        static object Vector(Type type, string[] numbers)
+        {
+            float[] v = numbers.Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f);
+        }
+
+        /// <summary>A component type by name: a script of the loaded assemblies, else one of the engine's.</summary>
+        internal static Type ComponentNamed(string name) => ScriptNamed(name) ?? typeof(Object).Assembly.GetTypes()
+            .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
 
         /// <summary>The entries of an array that a field holds, else what it holds.</summary>
         static IEnumerable<object> HeldEach(object held) => held is Array all ? all.Cast<object>() : new[] { held };
@@ -208,10 +260,14 @@ namespace UnityEngine
         /// whose members name the fields that the script's prefab holds otherwise than a placeholder does. A list of
         /// names gives an array or list field one entry a name (a blank child of that name, or a blank asset such as a
         /// Sprite); one name gives a field the object at that path below the script's object ("a/b": b under a, "."
-        /// the script's object), made blank where missing; "field.member" sets a member of the script that the field holds (of each, for an array) the same way, its
-        /// paths also from the script's object, or a vector property of what it holds ("point.localPosition": [x, y,
-        /// z]), or a flag of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive); null leaves the field unassigned.
-        /// "m_Components" lists the other scripts that the prefab holds on the script's object.
+        /// the script's object), made blank where missing; "field.member" sets a member (field or property) of the script
+        /// or component that the field holds (of each, for an array) the same way, its paths also from the script's object,
+        /// or a vector of what it holds ("point.localPosition": [x, y, z]), or a flag of it ("mark.m_ActiveSelf": [false],
+        /// an object that the prefab holds inactive), or, for an animator, the event that ends the clip of the state a bool
+        /// parameter drives ("animator.show": ["EndAni"]); null leaves the field unassigned. "./path" lists the components
+        /// of an object at that path that no field names, one that the script's code finds by name ("./Title":
+        /// ["TextMeshProUGUI"]).
+        /// "m_Components" lists the other scripts and components (the engine's: "Text", "Image", ...) that the prefab holds on the script's object.
         /// </summary>
         static Dictionary<string, string[]> LayoutOf(Type script)
         {
@@ -220,17 +276,27 @@ namespace UnityEngine
                 if (s_Layouts.TryGetValue(script, out var found)) return found;
                 string file = Directory.Exists(RootFolder) ? Directory.GetFiles(RootFolder, "*.prefab")
                     .FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), script.Name, StringComparison.OrdinalIgnoreCase)) : null;
-                if (file != null)
-                {
-                    found = new Dictionary<string, string[]>();
-                    using (var json = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
-                        foreach (var member in json.RootElement.EnumerateObject())
-                            found[member.Name] = member.Value.ValueKind == System.Text.Json.JsonValueKind.Null ? null
-                                : member.Value.ValueKind == System.Text.Json.JsonValueKind.String ? new[] { member.Value.GetString() }
-                                : member.Value.EnumerateArray().Select(e => e.ValueKind == System.Text.Json.JsonValueKind.String ? e.GetString() : e.GetRawText()).ToArray();
-                }
-                return s_Layouts[script] = found;
+                return s_Layouts[script] = file != null ? ReadLayout(file) : null;
             }
+        }
+
+        /// <summary>A layout file's members in their order: each a list of names (one name, a list of one; null, null).</summary>
+        static Dictionary<string, string[]> ReadLayout(string file)
+        {
+            var found = new Dictionary<string, string[]>();
+            using (var json = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
+                foreach (var member in json.RootElement.EnumerateObject())
+                    found[member.Name] = member.Value.ValueKind == System.Text.Json.JsonValueKind.Null ? null
+                        : member.Value.ValueKind == System.Text.Json.JsonValueKind.String ? new[] { member.Value.GetString() }
+                        : member.Value.EnumerateArray().Select(e => e.ValueKind == System.Text.Json.JsonValueKind.String ? e.GetString() : e.GetRawText()).ToArray();
+            return found;
+        }
+
+        /// <summary>The scene file "&lt;scene&gt;.scene" in the Resources folder (see SceneManager), or null.</summary>
+        internal static Dictionary<string, string[]> SceneLayoutOf(string scene)
+        {
+            string file = Path.Combine(RootFolder, scene + ".scene");
+            return File.Exists(file) ? ReadLayout(file) : null;
         }
 
         /// <summary>What a field of the type holds by the prefab file's names: entries of an array or list, else the one object.</summary>
@@ -240,8 +306,8 @@ namespace UnityEngine
             Type element = !many ? type : type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
             var entries = Array.CreateInstance(element, names.Length);
             for (int i = 0; i < names.Length; i++)
-                entries.SetValue(element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)
-                    ? At(parent, names[i], element, depth) : Load(names[i], element), i);
+                entries.SetValue(element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) ? At(parent, names[i], element, depth)
+                    : IsVector(element) ? Vector(element, names[i].Trim('[', ']').Split(',')) : Load(names[i], element), i);
             if (!many) return names.Length > 0 ? entries.GetValue(0) : null;
             return type.IsArray ? entries : Activator.CreateInstance(type, entries);
         }
@@ -262,7 +328,8 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject)) return parent.gameObject;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return type.IsInstanceOfType(parent) ? parent : Transform.ReplaceWithRect(parent.gameObject);
-            return parent.gameObject.GetComponent(type) ?? Furnish(parent.gameObject.AddComponent(type), depth + 1);
+            // A script on the same object belongs to the same level of the prefab.
+            return parent.gameObject.GetComponent(type) ?? Furnish(parent.gameObject.AddComponent(type), parts.Length == 0 ? depth : depth + 1);
         }
 
         static Object BlankChild(Transform parent, string name, Type type, int depth)

@@ -106,15 +106,19 @@ namespace UnityEngine
     /// Holds its parameters and the state last played. There are no clips, so a played state counts as finished
     /// at once (normalizedTime 1). A state played by name from before its end sends, at the next frame, the event
     /// that closes the client's clips ("OnAnimation" + state + "Done", as its Show and Hide clips end: see the client's
-    /// AnimatorPresenterBase), unless another state was played meanwhile. The event goes to the scripts of the
-    /// animator's object, or, when none of them takes it, of its parent (a placeholder's animator is a blank child
-    /// of the script that holds it).
+    /// AnimatorPresenterBase), unless another state was played meanwhile. A state that a bool parameter drives ends
+    /// the same way: once the bool is set, its clip's end event (named by the prefab file of the script that holds
+    /// the animator, see <c>Resources.LayoutOf</c>) is sent at the next frame, unless the bool was cleared meanwhile.
+    /// The event goes to the scripts of the animator's object, or, when none of them takes it, of its parent (a
+    /// placeholder's animator is a blank child of the script that holds it).
     /// </summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
         readonly Dictionary<int, int> m_States = new Dictionary<int, int>();
         int m_Plays;
+        /// <summary>The clip end events of the states that bool parameters drive: parameter, event, parameter, ...</summary>
+        internal string[] m_BoolClipEnds = new string[0];
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
@@ -133,11 +137,17 @@ namespace UnityEngine
         {
             Play(StringToHash(stateName), layer, normalizedTime);
             if (normalizedTime >= 1f) return;
-            string message = "OnAnimation" + stateName + "Done";
+            int play = m_Plays;
+            EndClipAtNextFrame("OnAnimation" + stateName + "Done", () => play == m_Plays);
+        }
+
+        /// <summary>Sends the clip's end event at the next frame if the clip still plays then.</summary>
+        void EndClipAtNextFrame(string message, Func<bool> stillPlaying)
+        {
             GameObject target = gameObject.GetComponents<MonoBehaviour>().Any(b => Engine.FindMethod(b.GetType(), message, 0) != null) || transform.parent == null
                 ? gameObject : transform.parent.gameObject;
             MonoBehaviour owner = target.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.isActiveAndEnabled);
-            if (owner != null) Engine.StartCoroutine(owner, SendAtNextFrame(m_Plays, target, message), null);
+            if (owner != null) Engine.StartCoroutine(owner, SendAtNextFrame(stillPlaying, target, message), null);
         }
         public void Play(int stateNameHash) => Play(stateNameHash, -1, 0f);
         public void Play(int stateNameHash, int layer, float normalizedTime)
@@ -146,10 +156,10 @@ namespace UnityEngine
             ++m_Plays;
         }
 
-        System.Collections.IEnumerator SendAtNextFrame(int play, GameObject target, string message)
+        System.Collections.IEnumerator SendAtNextFrame(Func<bool> stillPlaying, GameObject target, string message)
         {
             yield return null;
-            if (play == m_Plays && IsAlive(this) && IsAlive(target)) target.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
+            if (stillPlaying() && IsAlive(this) && IsAlive(target)) target.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
@@ -159,13 +169,21 @@ namespace UnityEngine
         T Get<T>(int id) => m_Parameters.TryGetValue(id, out object v) && v is T t ? t : default;
         /// <summary>
         /// Sets a bool parameter. With no controller asset to read, "Show" takes the layer to the state that
-        /// the client's controllers give it: "Show" when set, "Hide" when cleared, as Play does.
+        /// the client's controllers give it: "Show" when set, "Hide" when cleared, as Play does; another bool whose
+        /// state's clip has an end event ends that clip as above.
         /// </summary>
         public void SetBool(string name, bool value)
         {
+            bool was = GetBool(name);
             m_Parameters[StringToHash(name)] = value;
             if (name == "Show") Play(value ? "Show" : "Hide");
+            int end = Array.IndexOf(m_BoolClipEnds, name);
+            if (value && !was && end >= 0 && end % 2 == 0 && end + 1 < m_BoolClipEnds.Length)
+                EndClipAtNextFrame(m_BoolClipEnds[end + 1], () => GetBool(name));
         }
+
+        /// <summary>Names the event that ends the clip of the state that the bool parameter drives.</summary>
+        internal void SetBoolClipEnd(string parameter, string message) => m_BoolClipEnds = m_BoolClipEnds.Concat(new[] { parameter, message }).ToArray();
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
         public void SetInteger(string name, int value) => m_Parameters[StringToHash(name)] = value;
         public void SetTrigger(string name) => m_Parameters[StringToHash(name)] = true;

@@ -125,17 +125,48 @@ namespace UnityEngine.SceneManagement
         /// <summary>
         /// There are no scene files: a scene named after a script (the client's scenes are, as their scene classes)
         /// holds one root of that name carrying the script, with no references assigned: the scene script makes the
-        /// presenters it misses (LobbyScene its header and footer).
+        /// presenters it misses (LobbyScene its header and footer). A scene whose objects the client finds rather than
+        /// makes has a layout file, "&lt;scene&gt;.scene" in the Resources folder (JSON): each member names an object by
+        /// its path from the scene's roots ("a/b": b under the root a) and lists its components, the client's scripts
+        /// or the engine's components ("Camera", "RectTransform", ...); each script is filled as a prefab holds it (see
+        /// <c>Resources</c>: blank children for its references, its own prefab file). The objects wake once all are in
+        /// place, root by root in the file's order.
         /// </summary>
         static void HoldScript(string name)
         {
-            Type script = Resources.ScriptNamed(name);
-            if (script == null) return;
-            var root = new GameObject(name);
-            root.SetActive(false);
-            root.AddComponent(script);
-            foreach (Transform t in root.GetComponentsInChildren(typeof(Transform), true).Cast<Transform>()) t.m_GameObject.m_IsAsset = false;
-            root.SetActive(true);
+            Dictionary<string, string[]> layout = Resources.SceneLayoutOf(name);
+            bool furnished = layout != null;
+            if (layout == null && Resources.ScriptNamed(name) != null) layout = new Dictionary<string, string[]> { [name] = new[] { name } };
+            if (layout == null) return;
+            var roots = new List<GameObject>();
+            var scripts = new List<Component>();
+            foreach (var entry in layout)
+            {
+                Transform at = null;
+                foreach (string part in entry.Key.Split('/'))
+                {
+                    Transform next = at == null ? roots.Select(r => r.transform).FirstOrDefault(r => r.name == part) : at.m_Children.FirstOrDefault(c => c.name == part);
+                    if (next == null)
+                    {
+                        var go = new GameObject(part);
+                        if (at == null) { go.SetActive(false); roots.Add(go); }
+                        else go.transform.SetParent(at, false);
+                        next = go.transform;
+                    }
+                    at = next;
+                }
+                foreach (string component in entry.Value ?? new string[0])
+                {
+                    Type type = Resources.ComponentNamed(component);
+                    if (type == null) { Debug.LogError("Scene " + name + ": no component " + component); continue; }
+                    Component added = at.gameObject.GetComponent(type) ?? at.gameObject.AddComponent(type);
+                    if (furnished && type.Assembly != typeof(Object).Assembly) scripts.Add(added);
+                }
+            }
+            foreach (Component script in scripts) Resources.Furnish(script, 0);
+            foreach (GameObject root in roots)
+                foreach (Transform t in root.GetComponentsInChildren(typeof(Transform), true).Cast<Transform>()) t.m_GameObject.m_IsAsset = false;
+            foreach (GameObject root in roots) root.SetActive(true);
         }
 
         static void Unload(SceneData d)

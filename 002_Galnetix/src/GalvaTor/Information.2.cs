@@ -4,6 +4,23 @@ using UnityEngine;
 namespace GalvaTor
 {
     /// <summary>
+    /// The hash of an info name, as the data files hold it: the same in every run, as the engine's runtime gives a
+    /// string's hash (h * 31 + each character), where .NET's string.GetHashCode changes from run to run.
+    /// </summary>
+    public static class InfoHash
+    {
+        public static int ToInfoHash(this string name)
+        {
+            int hash = 0;
+            foreach (char c in name)
+            {
+                hash = unchecked(hash * 31 + c);
+            }
+            return hash;
+        }
+    }
+
+    /// <summary>
     /// Named value of enum type T, identified by the hash of its name. Equality, GetHashCode and
     /// the int conversion all use that hash.
     /// </summary>
@@ -39,9 +56,9 @@ namespace GalvaTor
             {
                 // Enum fields are updated only when the name is a defined member of T. Any other
                 // string changes the name and hash but keeps the previous enum value.
-                if (_iInfoHash != value.GetHashCode())
+                if (_iInfoHash != value.ToInfoHash())
                 {
-                    _iInfoHash = value.GetHashCode();
+                    _iInfoHash = value.ToInfoHash();
                     if (System.Enum.IsDefined(typeof(T), value))
                     {
                         _eInfoEnum = (T)System.Enum.Parse(typeof(T), value);

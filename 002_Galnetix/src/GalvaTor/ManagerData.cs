@@ -1639,7 +1639,7 @@ namespace GalvaTor
 
         public Data.Script.InfoAction String2InfoAction(string name)
         {
-            return Hash2InfoAction(name.GetHashCode());
+            return Hash2InfoAction(name.ToInfoHash());
         }
         #endregion
 
@@ -1689,7 +1689,7 @@ namespace GalvaTor
         }
         public Data.Script.InfoTarget String2InfoTarget(string name)
         {
-            return Hash2InfoTarget(name.GetHashCode());
+            return Hash2InfoTarget(name.ToInfoHash());
         }
 
         void Set_UsingActionList()

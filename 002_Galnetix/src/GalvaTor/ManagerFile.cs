@@ -1713,15 +1713,15 @@ namespace GalvaTor
                 // Every using-hash list is made to contain the hash of "None". The hash is added
                 // at the front of a list that has entries and appended to an empty one. Both
                 // readers and writers apply this, so loading or saving a list without it adds it.
-                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".GetHashCode()) == false)
+                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".ToInfoHash()) == false)
                 {
                     if (result[tmpCount].m_UsingHashList.Length > 0)
                     {
-                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode(), 0);
+                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash(), 0);
                     }
                     else
                     {
-                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode());
+                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash());
                     }
                 }
             }
@@ -1745,15 +1745,15 @@ namespace GalvaTor
                     tmpDataManager.Write(result[tmpCount].m_InfoFieldList[x].iInfoHash);
                 }
 
-                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".GetHashCode()) == false)
+                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".ToInfoHash()) == false)
                 {
                     if (result[tmpCount].m_UsingHashList.Length > 0)
                     {
-                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode(), 0);
+                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash(), 0);
                     }
                     else
                     {
-                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode());
+                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash());
                     }
                 }
 
@@ -1787,15 +1787,15 @@ namespace GalvaTor
                     result[tmpCount].m_UsingHashList[x] = tmpDataManager.readInt();
                 }
 
-                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".GetHashCode()) == false)
+                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".ToInfoHash()) == false)
                 {
                     if (result[tmpCount].m_UsingHashList.Length > 0)
                     {
-                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode(), 0);
+                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash(), 0);
                     }
                     else
                     {
-                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode());
+                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash());
                     }
                 }
 
@@ -1819,15 +1819,15 @@ namespace GalvaTor
                     tmpDataManager.Write(result[tmpCount].m_InfoFieldList[x].iInfoHash);
                 }
 
-                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".GetHashCode()) == false)
+                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".ToInfoHash()) == false)
                 {
                     if (result[tmpCount].m_UsingHashList.Length > 0)
                     {
-                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode(), 0);
+                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash(), 0);
                     }
                     else
                     {
-                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode());
+                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash());
                     }
                 }
 
@@ -1930,15 +1930,15 @@ namespace GalvaTor
                     result[tmpCount].m_UsingHashList[x] = tmpDataManager.readInt();
                 }
 
-                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".GetHashCode()) == false)
+                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".ToInfoHash()) == false)
                 {
                     if (result[tmpCount].m_UsingHashList.Length > 0)
                     {
-                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode(), 0);
+                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash(), 0);
                     }
                     else
                     {
-                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode());
+                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash());
                     }
                 }
             }
@@ -1956,15 +1956,15 @@ namespace GalvaTor
                     tmpDataManager.Write(result[tmpCount].m_InfoFieldList[x].iInfoHash);
                 }
 
-                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".GetHashCode()) == false)
+                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".ToInfoHash()) == false)
                 {
                     if (result[tmpCount].m_UsingHashList.Length > 0)
                     {
-                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode(), 0);
+                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash(), 0);
                     }
                     else
                     {
-                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode());
+                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash());
                     }
                 }
 
@@ -1995,15 +1995,15 @@ namespace GalvaTor
                     result[tmpCount].m_UsingHashList[x] = tmpDataManager.readInt();
                 }
 
-                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".GetHashCode()) == false)
+                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".ToInfoHash()) == false)
                 {
                     if (result[tmpCount].m_UsingHashList.Length > 0)
                     {
-                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode(), 0);
+                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash(), 0);
                     }
                     else
                     {
-                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode());
+                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash());
                     }
                 }
 
@@ -2023,15 +2023,15 @@ namespace GalvaTor
                     tmpDataManager.Write(result[tmpCount].m_InfoFieldList[x].iInfoHash);
                 }
 
-                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".GetHashCode()) == false)
+                if (Util.m_Instance.Array_Contains(result[tmpCount].m_UsingHashList, "None".ToInfoHash()) == false)
                 {
                     if (result[tmpCount].m_UsingHashList.Length > 0)
                     {
-                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode(), 0);
+                        Util.m_Instance.Array_Insert<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash(), 0);
                     }
                     else
                     {
-                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".GetHashCode());
+                        Util.m_Instance.Array_Add<int>(ref result[tmpCount].m_UsingHashList, "None".ToInfoHash());
                     }
                 }
 

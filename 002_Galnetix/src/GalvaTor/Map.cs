@@ -275,7 +275,7 @@ namespace GalvaTor
 					this.m_sName = string.Empty;
 					// Looks up the layer through the ManagerData singleton, which must exist
 					// before an Item is built.
-					this.m_LayerInfo = ManagerData.m_Instance.Hash2LayerInfo( "Block_Tex".GetHashCode( ) );
+					this.m_LayerInfo = ManagerData.m_Instance.Hash2LayerInfo( "Block_Tex".ToInfoHash( ) );
 					this.m_iIndex = 0;
 					this.m_iCount = 1;
 				}
@@ -322,7 +322,7 @@ namespace GalvaTor
 			{
 				// Needs the ManagerData singleton at construction; the map starts on the "Floopy"
 				// mapset.
-				this.m_MapsetInfo = ManagerData.m_Instance.Hash2MapsetInfo( "Floopy".GetHashCode( ) );
+				this.m_MapsetInfo = ManagerData.m_Instance.Hash2MapsetInfo( "Floopy".ToInfoHash( ) );
 
 				this.m_iNumX = 16;
 				this.m_iNumY = 9;
