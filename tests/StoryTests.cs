@@ -44,9 +44,13 @@ public class StoryTests
             Assert.All(monsters, monster => Assert.Equal(1, monster.m_id));
             Assert.Equal(3, GalvaTor.ManagerGame.m_Instance.Get_Quest_CountMaxAll());
 
+            // Frames run: the slimes wander inside the stage's area, and nothing throws.
+            var starts = monsters.Select(monster => new Point2D(monster.m_position.X, monster.m_position.Y)).ToList();
             frames = 0;
             ClientFixture.RunUntil(() => ++frames > 300);
             Assert.Equal(MGameManager.GameState.Play, MGameManager.Instance.m_gameState);
+            Assert.Contains(monsters, monster => !starts.Contains(monster.m_position));
+            Assert.All(monsters, monster => Assert.InRange(monster.m_position.X, 2, 16));
             Assert.Empty(errors);
         }
         finally

@@ -194,10 +194,9 @@ namespace UnityEngine
                     if (held == null) continue;
                     string last = names[names.Length - 1];
                     var member = FieldOf(held.GetType(), last);
-                    if (member != null && member.FieldType == typeof(bool)) member.SetValue(held, bool.Parse(entry.Value[0]));
-                    else if (member != null) member.SetValue(held, IsVector(member.FieldType) ? Vector(member.FieldType, entry.Value) : Held(script.transform, member.FieldType, entry.Value, depth));
+                    if (member != null) member.SetValue(held, Value(script.transform, member.FieldType, entry.Value, depth));
                     else if (held.GetType().GetProperty(last) is System.Reflection.PropertyInfo property)
-                        property.SetValue(held, IsVector(property.PropertyType) ? Vector(property.PropertyType, entry.Value) : Held(script.transform, property.PropertyType, entry.Value, depth));
+                        property.SetValue(held, Value(script.transform, property.PropertyType, entry.Value, depth));
                     else if (held is Animator animator) animator.SetBoolClipEnd(last, entry.Value[0]);
                 }
                 }
@@ -226,6 +225,14 @@ namespace UnityEngine
                     else if (level < 4 && IsSerializableClass(ft)) f.SetValue(made, NewSerializable(ft, level + 1));
                 }
             return made;
+        }
+
+        /// <summary>A member's value by the prefab file's names: a flag, number, text or enum value, a vector, else what Held gives.</summary>
+        static object Value(Transform parent, Type type, string[] names, int depth)
+        {
+            if (type.IsEnum) return Enum.Parse(type, names[0]);
+            if (type.IsPrimitive || type == typeof(string)) return Convert.ChangeType(names[0], type, System.Globalization.CultureInfo.InvariantCulture);
+            return IsVector(type) ? Vector(type, names) : Held(parent, type, names, depth);
         }
 
         static bool IsVector(Type type) => type == typeof(Vector2) || type == typeof(Vector3);
@@ -262,8 +269,8 @@ namespace UnityEngine
         /// Sprite); one name gives a field the object at that path below the script's object ("a/b": b under a, "."
         /// the script's object), made blank where missing; "field.member" sets a member (field or property) of the script
         /// or component that the field holds (of each, for an array) the same way, its paths also from the script's object,
-        /// or a vector of what it holds ("point.localPosition": [x, y, z]), or a flag of it ("mark.m_ActiveSelf": [false],
-        /// an object that the prefab holds inactive), or, for an animator, the event that ends the clip of the state a bool
+        /// or a vector of what it holds ("point.localPosition": [x, y, z]), or a flag, number, text or enum value of it
+        /// ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive; "collider.tag": "Block"), or, for an animator, the event that ends the clip of the state a bool
         /// parameter drives ("animator.show": ["EndAni"]); null leaves the field unassigned. "./path" lists the components
         /// of an object at that path that no field names, one that the script's code finds by name ("./Title":
         /// ["TextMeshProUGUI"]).
@@ -307,7 +314,8 @@ namespace UnityEngine
             var entries = Array.CreateInstance(element, names.Length);
             for (int i = 0; i < names.Length; i++)
                 entries.SetValue(element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) ? At(parent, names[i], element, depth)
-                    : IsVector(element) ? Vector(element, names[i].Trim('[', ']').Split(',')) : Load(names[i], element), i);
+                    : IsVector(element) ? Vector(element, names[i].Trim('[', ']').Split(','))
+                    : element.IsEnum || element.IsPrimitive || element == typeof(string) ? Value(parent, element, new[] { names[i] }, depth) : Load(names[i], element), i);
             if (!many) return names.Length > 0 ? entries.GetValue(0) : null;
             return type.IsArray ? entries : Activator.CreateInstance(type, entries);
         }

@@ -1,5 +1,6 @@
-// Stands in for the Unity engine: scenes. There are no scene files: a loaded scene starts as an empty set of roots (or
-// the one root that holds the script the scene is named after), and what the client's code creates in it is what it holds.
+// Stands in for the Unity engine: scenes. There are no engine scene files: a loaded scene starts as an empty set of roots
+// (or the one root that holds the script the scene is named after, or the objects that its layout file in the Resources
+// folder names), and what the client's code creates in it is what it holds.
 using System;
 using System.Collections.Generic;
 using System.Linq;

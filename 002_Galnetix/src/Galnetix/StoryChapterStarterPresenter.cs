@@ -541,7 +541,9 @@ namespace Galnetix
 
             headerPresenter.InteractableButton(true);
             headerPresenter._pauseCurrencyDirection.Value = true;
-            SceneManager.Instance.LoadLevel<PlayScene>(new SceneArgs("MGameScene"));
+            // The play scene holds no scene script of its own (the ladder match loads it too, as its
+            // LadderPlayScene), so the story's PlayScene is generated with it.
+            SceneManager.Instance.LoadLevel<PlayScene>(new SceneArgs("MGameScene"), null, true);
             //EVENT END.
         }
 

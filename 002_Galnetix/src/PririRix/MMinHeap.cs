@@ -25,7 +25,7 @@ namespace PririRix
 			{
 				listHead = item;
 			}
-			else if(listHead.next == null && item.cost <= listHead.cost)
+			else if(item.cost <= listHead.cost)
 			{
 				item.nextListElem = listHead;
 				listHead = item;
