@@ -4,7 +4,8 @@
 // probability out of 10000, at most reward_count, placed in the map's free blocks in turn); a
 // stage end (cs_game_end: sc_game_end) of a cleared stage gives the row's
 // lucci and exp (and the lucci picked up in the map), and keeps the best level cleared in the
-// user's stage record, which the login then carries (PbUser.stages).
+// user's stage record, which the login then carries (PbUser.stages); the missions count the end
+// (Missions.StageEnded).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -109,6 +110,7 @@ namespace GameServer
                 if (open != 0 && !user.Stages.ContainsKey(open))
                     user.Stages[open] = 0;
             }
+            Missions.StageEnded(user, message.isclear, message.game_mission != null ? message.game_mission.monster : 0, (int)row["boss_id"]);
             reply.result = Result.OK;
             reply.is_clear = message.isclear;
             reply.character = character.ToPb(user);

@@ -183,7 +183,7 @@ namespace UnityEngine
             // "field.member": a member of the script or component that a field holds (of each that an array field holds),
             // set as its own prefab holds it; "field.field.member" one of what that holds in turn.
             if (layout != null)
-                foreach (var entry in layout.Where(e => e.Key.Contains('.') && !e.Key.StartsWith("./") && e.Value != null))
+                foreach (var entry in layout.Where(e => e.Key.Contains('.') && !e.Key.Contains('/') && e.Value != null))
                 {
                     string[] names = entry.Key.Split('.');
                     IEnumerable<object> holders = HeldEach(FieldOf(script.GetType(), names[0])?.GetValue(script));
@@ -194,11 +194,35 @@ namespace UnityEngine
                     if (held == null) continue;
                     string last = names[names.Length - 1];
                     var member = FieldOf(held.GetType(), last);
-                    if (member != null) member.SetValue(held, Value(script.transform, member.FieldType, entry.Value, depth));
-                    else if (held.GetType().GetProperty(last) is System.Reflection.PropertyInfo property)
-                        property.SetValue(held, Value(script.transform, property.PropertyType, entry.Value, depth));
-                    else if (held is Animator animator) animator.SetBoolClipEnd(last, entry.Value[0]);
+                    if (last == "m_Components" && (held as GameObject ?? (held as Component)?.gameObject) is GameObject holder)
+                    {
+                        foreach (Type other in entry.Value.Select(ScriptNamed))
+                            if (other != null && holder.GetComponent(other) == null) Furnish(holder.AddComponent(other), depth + 1);
+                    }
+                    else if (member != null) member.SetValue(held, Value(script.transform, member.FieldType, entry.Value, depth));
+                    else
+                    {
+                        // A property of what it holds, or of a component's RectTransform ("list.sizeDelta").
+                        object owner = held.GetType().GetProperty(last) == null && held is Component component ? component.transform : held;
+                        if (owner.GetType().GetProperty(last) is System.Reflection.PropertyInfo property)
+                            property.SetValue(owner, Value(script.transform, property.PropertyType, entry.Value, depth));
+                        else if (held is Animator animator) animator.SetBoolClipEnd(last, entry.Value[0]);
+                    }
                 }
+                }
+            // "field/path": the components that the object at the path below what the field holds (below each, for an
+            // array) carries, as its prefab holds them.
+            if (layout != null)
+                foreach (var entry in layout.Where(e => e.Key.Contains('/') && !e.Key.StartsWith("./") && e.Value != null))
+                {
+                    int slash = entry.Key.IndexOf('/');
+                    foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Substring(0, slash))?.GetValue(script)))
+                    {
+                        Transform below = held is GameObject go ? go.transform : (held as Component)?.transform;
+                        if (below == null) continue;
+                        foreach (Type component in entry.Value.Select(ComponentNamed).Where(type => type != null))
+                            At(below, entry.Key.Substring(slash + 1), component, depth);
+                    }
                 }
         }
 
@@ -243,9 +267,9 @@ namespace UnityEngine
             return type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f);
         }
 
-        /// <summary>A component type by name: a script of the loaded assemblies, else one of the engine's.</summary>
-        internal static Type ComponentNamed(string name) => ScriptNamed(name) ?? typeof(Object).Assembly.GetTypes()
-            .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+        /// <summary>A component of the engine or a script of the loaded assemblies, by its name, or null.</summary>
+        internal static Type ComponentNamed(string name) =>
+            typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) ?? ScriptNamed(name);
 
         /// <summary>The entries of an array that a field holds, else what it holds.</summary>
         static IEnumerable<object> HeldEach(object held) => held is Array all ? all.Cast<object>() : new[] { held };
@@ -268,13 +292,18 @@ namespace UnityEngine
         /// names gives an array or list field one entry a name (a blank child of that name, or a blank asset such as a
         /// Sprite); one name gives a field the object at that path below the script's object ("a/b": b under a, "."
         /// the script's object), made blank where missing; "field.member" sets a member (field or property) of the script
-        /// or component that the field holds (of each, for an array) the same way, its paths also from the script's object,
-        /// or a vector of what it holds ("point.localPosition": [x, y, z]), or a flag, number, text or enum value of it
-        /// ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive; "collider.tag": "Block"), or, for an animator, the event that ends the clip of the state a bool
-        /// parameter drives ("animator.show": ["EndAni"]); null leaves the field unassigned. "./path" lists the components
-        /// of an object at that path that no field names, one that the script's code finds by name ("./Title":
-        /// ["TextMeshProUGUI"]).
-        /// "m_Components" lists the other scripts and components (the engine's: "Text", "Image", ...) that the prefab holds on the script's object.
+        /// or component that the field holds (of each, for an array) the same way, its paths also from the script's object
+        /// ("field.field.member": of what that holds in turn), or a vector of what it holds ("point.localPosition": [x, y,
+        /// z]; of a component's RectTransform when the component has no such property: "list.sizeDelta": [w, h]), or a
+        /// flag, number, text or enum value of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive;
+        /// "collider.tag": "Block"; "list.m_ScrollDirection": ["Horizontal"]), or, for an animator, the event that ends the
+        /// clip of the state a bool parameter drives ("animator.show": ["EndAni"]); "field/path" lists the components (of
+        /// the engine, or scripts) that the object at that path below what the field holds (below each, for an array)
+        /// carries, made blank where missing; null leaves the field unassigned.
+        /// "./path" lists the components of an object at that path that no field names, one that the script's code finds
+        /// by name ("./Title": ["TextMeshProUGUI"]). "m_Components" lists the other scripts and components (the engine's:
+        /// "Text", "Image", ...) that the prefab holds on the script's object ("field.m_Components": on the object that a
+        /// field holds, a prefab such as a list's entry).
         /// </summary>
         static Dictionary<string, string[]> LayoutOf(Type script)
         {
