@@ -1,6 +1,7 @@
 using Galnetix;
 using ixtaro;
 using MVP;
+using UnityEngine;
 using Xunit;
 
 [Collection("client")]
@@ -9,6 +10,7 @@ public class InventoryTests
     const string Modal = ClientFixture.ModalRoot;
     const string FirstSlot = Modal + "InvenPresenter(Clone)/scrollRect/Content/InvenScrollRectItem(Clone)/InvenItemEntityPresenter_01/button";
     const string ItemInfo = Modal + "InvenItemInfoPopupPresenter(Clone)/";
+    const string Cards = Modal + "EquipItemDirectPopUpPresenter(Clone)/";
 
     [Fact]
     public void TheFirstItemOfTheBagIsEquippedAndTheNextSold()
@@ -33,6 +35,62 @@ public class InventoryTests
         ClientFixture.PressWhenReady(Modal + "InvenSellPopupPresenter(Clone)/okayButton");
         Assert.True(ClientFixture.RunUntil(() => !models.InventoryRecords.ContainsKey(sold.item_idx)));
         Assert.Equal(lucci, models.UserStatusRecord.lucci.Value);
+
+        ClientFixture.PressWhenReady(Modal + "HeaderPresenter(Clone)/backButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "CharacterInvenTabPresenter(Clone)") == null));
+    }
+
+    [Fact]
+    public void TenTreasureBoxesAreDrawnIntoTheBagAndTheirCardsClosed()
+    {
+        ClientFixture.SignUp();
+        var models = ModelManager.Instance;
+        var user = models.UserStatusRecord;
+        long lucci = user.lucci.Value + 30000;
+        ClientFixture.PressWhenReady(Modal + "HeaderPresenter(Clone)/lucciShopButton");
+        ClientFixture.PressWhenReady(Modal + "PoolingShopPresenter(Clone)/GoodsBox5/button");
+        ClientFixture.PressWhenReady(Modal + "ConfirmModalWindowPresenter(Clone)/OkayButtonView");
+        Assert.True(ClientFixture.RunUntil(() => user.lucci.Value == lucci));
+        ClientFixture.PressWhenReady(Modal + "MessageModalWindowPresenter(Clone)/buttonView");
+        ClientFixture.PressWhenReady(Modal + "ShopPresenter(Clone)/backwardButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "ShopPresenter(Clone)") == null));
+
+        int items = models.InventoryRecords.Count;
+        ClientFixture.PressWhenReady(Modal + "FooterPresenter(Clone)/shopButton");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<ShopMainPresenter>()?.IsControllerable.Value == true));
+        for (int frame = 0; frame < 30; frame++) Engine.Frame(1f / 60f); // the shop takes a switch once it has seen its view open
+        ClientFixture.Press(Modal + "ShopMainPresenter(Clone)/equipmentShopButton");
+        ClientFixture.PressWhenReady(Modal + "PoolingShopPresenter(Clone)/GoodsBox4/button");
+        ClientFixture.PressWhenReady(Modal + "ConfirmModalWindowPresenter(Clone)/OkayButtonView");
+        ClientFixture.Press(Cards + "Button/Button_OneShot");
+        ClientFixture.Press(Cards + "Button/Button_Done");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Cards) == null));
+        Assert.Equal(lucci - 27000, user.lucci.Value);
+        Assert.Equal(items + 10, models.InventoryRecords.Count);
+
+        ClientFixture.PressWhenReady(Modal + "ShopPresenter(Clone)/backwardButton");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<ShopMainPresenter>()?.IsControllerable.Value == true));
+        for (int frame = 0; frame < 30; frame++) Engine.Frame(1f / 60f);
+        ClientFixture.PressWhenReady(Modal + "ShopPresenter(Clone)/backwardButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "ShopPresenter(Clone)") == null));
+    }
+
+    [Fact]
+    public void ALockedSlotOfTheBagBuysARowForCash()
+    {
+        ClientFixture.SignUp();
+        var user = ModelManager.Instance.UserStatusRecord;
+        int capacity = user.inventory_capacity.Value;
+        long cash = user.cash.Value;
+        ClientFixture.PressWhenReady(Modal + "FooterPresenter(Clone)/inventoryButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(FirstSlot) != null));
+
+        Assert.True(Engine.Drag(ClientFixture.Shown(Modal + "InvenPresenter(Clone)/scrollRect"), new Vector2(0, 5000)));
+        ClientFixture.PressWhenReady(FirstSlot);
+        ClientFixture.PressWhenReady(Modal + "InventorySlotPopUp(Clone)/OkayButtonView");
+        Assert.True(ClientFixture.RunUntil(() => user.inventory_capacity.Value == capacity + 5));
+        Assert.Equal(cash - 10, user.cash.Value);
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "InventorySlotPopUp(Clone)") == null));
 
         ClientFixture.PressWhenReady(Modal + "HeaderPresenter(Clone)/backButton");
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "CharacterInvenTabPresenter(Clone)") == null));

@@ -27,7 +27,7 @@ public class MailTests
 
         Assert.True(ClientFixture.RunUntil(() => MagicStones() == before + 5));
         Assert.DoesNotContain(ModelManager.Instance.MailsRecord, mail => mail.item_id == 10001);
-        ClientFixture.Press(ClientFixture.ModalRoot + "PopupGetItem(Clone)/button_Confirm");
+        ClientFixture.CloseItemWindow();
         ClientFixture.Press(Header + "backButton");
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Mailbox) == null));
     }

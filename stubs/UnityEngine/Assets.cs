@@ -224,6 +224,20 @@ namespace UnityEngine
                             At(below, entry.Key.Substring(slash + 1), component, depth);
                     }
                 }
+            // "field/path": the components that the object at the path below what the field holds (below each, for an
+            // array) carries, as its prefab holds them.
+            if (layout != null)
+                foreach (var entry in layout.Where(e => e.Key.Contains('/') && e.Value != null))
+                {
+                    int slash = entry.Key.IndexOf('/');
+                    foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Substring(0, slash))?.GetValue(script)))
+                    {
+                        Transform below = held is GameObject go ? go.transform : (held as Component)?.transform;
+                        if (below == null) continue;
+                        foreach (Type component in entry.Value.Select(ComponentNamed).Where(type => type != null))
+                            At(below, entry.Key.Substring(slash + 1), component, depth);
+                    }
+                }
         }
 
         /// <summary>A class of the client's that the engine serializes ([Serializable], not an engine object).</summary>
