@@ -127,7 +127,10 @@ public class Popup_Pause : GalvaTor.Base_Popup
 				})
 			.DisposeLayoutWith(this);
 
+		// Open runs at each opening of the one popup: the buttons' listeners are added once.
+		ingame_exitButton.onClick.RemoveListener(OnClickExit);
 		ingame_exitButton.onClick.AddListener(OnClickExit);
+		ingame_continueButton.onClick.RemoveListener(OnClickContinue);
 		ingame_continueButton.onClick.AddListener(OnClickContinue);
 
 		// The game manager may be absent. If so, the popup opens without pausing anything.

@@ -1,8 +1,7 @@
 // Stand-in for the game's server: boot and login. Answers login (cs_login: sc_login) and signup
 // (cs_signup: sc_signup), with the lobby's rewards and notices (Lobby.cs), a user's profile
 // (cs_user_profile: sc_user_profile) and resume (cs_app_resume: sc_app_resume), and takes what the
-// client sends with no reply expected: logout, the answer to a check-alive, the tutorial log and
-// the echo test.
+// client sends with no reply expected: logout, the answer to a check-alive and the echo test.
 using System;
 using Fun;
 using ixtaro;
@@ -19,8 +18,6 @@ namespace GameServer
             Program.On<CSApplicationResume>(MessageType.cs_app_resume, OnApplicationResume);
             Program.On<CSLogout>(MessageType.cs_logout, OnLogout);
             Program.On<CSCheckAlive>(MessageType.cs_check_alive, (request, message) => { });
-            Program.On<CSTutorialLog>(MessageType.cs_tutorial_log, (request, message) =>
-                Program.Log("{0}: tutorial log {1}", request.Session.Id, message.stage_id));
             Program.On<CSDummy>(MessageType.cs_dummy, (request, message) => { });
         }
 

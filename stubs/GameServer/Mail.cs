@@ -54,10 +54,10 @@ namespace GameServer
         public Request Online;
 
         /// <summary>
-        /// Gives the user an item: the currencies and puzzle pieces are counts of the user's, any
-        /// other item is stacked on the user's item of that id or added as a new one. Returns the
-        /// entry that tells the client of it, as it applies it: a currency or puzzle by the count
-        /// given, an item by its state now.
+        /// Gives the user an item: the currencies, puzzle pieces, consumables and buffs are counts of
+        /// the user's (Items.cs), any other item is stacked on the user's item of that id or added as
+        /// a new one. Returns the entry that tells the client of it, as it applies it: a count by the
+        /// count given, an item by its state now.
         /// </summary>
         public PbItem GrantItem(int itemId, int count, int classId)
         {
@@ -71,6 +71,11 @@ namespace GameServer
                     if (itemId > 4000 && itemId <= 4000 + Puzzles.Length)
                     {
                         Puzzles[itemId - 4001] += count;
+                        break;
+                    }
+                    if (GameServer.Items.IsCounter(itemId))
+                    {
+                        Counters[itemId] = CounterOf(itemId) + count;
                         break;
                     }
                     Item item = Items.Find(held => held.Id == itemId);

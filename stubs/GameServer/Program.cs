@@ -140,6 +140,8 @@ namespace GameServer
             Login.Register();
             Shop.Register();
             Gacha.Register();
+            Items.Register();
+            Tutorial.Register();
             Inventory.Register();
             Characters.Register();
             Chat.Register();

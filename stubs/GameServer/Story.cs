@@ -1,7 +1,8 @@
 // Stand-in for the game's server: story stages. A stage start (cs_game_start: sc_game_start)
 // takes the stage row's clovers (needclover of ca_story_stage) and answers with the stage's
 // monsters and boss and the materials that drop in this run (each reward id of the row drawn by its
-// probability out of 10000, at most reward_count, placed in the map's free blocks in turn); a
+// probability out of 10000, at most reward_count, placed in the map's free blocks in turn) and
+// the items and buffs that the user takes into it (Items.StartStage); a
 // stage end (cs_game_end: sc_game_end) of a cleared stage gives the row's
 // lucci and exp (and the lucci picked up in the map), and keeps the best level cleared in the
 // user's stage record, which the login then carries (PbUser.stages); the missions count the end
@@ -80,6 +81,7 @@ namespace GameServer
                     drops.rewards.Add((int)row["rewardid_" + i]);
             drops.reward_prob = drops.rewards.Count > 0 ? 10000 : 0;
             reply.drop_items = drops;
+            Items.StartStage(user, reply);
             request.Reply(MessageType.sc_game_start, reply);
         }
 

@@ -318,14 +318,15 @@ namespace UnityEngine
         public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
-    // ---- Android's Java bridge: no Java here, so calls do nothing and return defaults ---------------------------------
+    // ---- Android's Java bridge: no Java here, so calls do nothing and return defaults (a Java object read, a blank one) --
 
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Get<T>(string fieldName) => default;
-        public T GetStatic<T>(string fieldName) => default;
+        public T Get<T>(string fieldName) => Blank<T>();
+        public T GetStatic<T>(string fieldName) => Blank<T>();
+        static T Blank<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default;
         public void Dispose() { }
     }
 
