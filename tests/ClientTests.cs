@@ -34,8 +34,10 @@ public sealed class ClientFixture : IDisposable
         _server = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll")) { RedirectStandardOutput = true });
         _server.StandardOutput.ReadLine(); // "listening on ..."
 
-        Engine.Boot("TencentLoginScene", typeof(Bootstrap).Assembly);
+        Engine.Boot("UITutorial", typeof(Bootstrap).Assembly);
         RunUntil(() => Bootstrap.IsBootDone.Value || Bootstrap.ErrorOnBootup != null);
+        // The first start asks whether to skip the tutorial: the players of these tests skip it (TutorialTests plays it).
+        PressWhenReady(ModalRoot + "ConfirmModalWindowPresenter(Clone)/OkayButtonView");
     }
 
     static int FreePort()
@@ -120,6 +122,15 @@ public sealed class ClientFixture : IDisposable
         field.DeactivateInputField();
         Press(nicknameScreen + "okayButton");
         Assert.True(RunUntil(() => ModelManager.Instance.IsLogin.Value));
+        CloseAttendance();
+    }
+
+    /// <summary>Closes the day's attendance window that the lobby opens after a login that the day's attendance rewarded.</summary>
+    static void CloseAttendance()
+    {
+        if (!ModelManager.Instance.attend_rewarded) return;
+        PressWhenReady(ModalRoot + "AttendanceRewardPresenter(Clone)/closeButton");
+        Assert.True(RunUntil(() => Shown(ModalRoot + "AttendanceRewardPresenter(Clone)") == null));
     }
 
     /// <summary>Logs out from the options and signs in again with the login button given, as the player named.</summary>
@@ -141,6 +152,7 @@ public sealed class ClientFixture : IDisposable
             Press(nicknameScreen + "okayButton");
         }
         Assert.True(RunUntil(() => ModelManager.Instance.UserStatusRecord.nick_name == nickname && Shown(ModalRoot + "HeaderPresenter(Clone)/optionsButton") != null));
+        CloseAttendance();
     }
 
     public void Dispose()

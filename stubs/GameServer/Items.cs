@@ -7,7 +7,8 @@
 // go with the stage) and the buffs, a buff used at the start being taken then (the Revival Ticket
 // only when it revives, as the client reports it). An item used in the stage (cs_game_item_use:
 // sc_game_item_use) is taken from the counts, else from the draws that went with the stage; one the
-// user does not hold answers GAME_INVALID_ITEM.
+// user does not hold answers GAME_INVALID_ITEM. A stage failed is revived for cash (cs_game_buy_revive:
+// sc_game_buy_revive), at the 10 that the client asks a player to hold for the offer.
 using System.Collections.Generic;
 using Fun;
 using ixtaro;
@@ -50,10 +51,13 @@ namespace GameServer
     static class Items
     {
         public const int GAME_INVALID_ITEM = -5004;
+        /// <summary>The cash that a revive takes.</summary>
+        public const int RevivePrice = 10;
 
         public static void Register()
         {
             Program.On<CSGameItemUse>(MessageType.cs_game_item_use, OnGameItemUse);
+            Program.On<CSGameBuyRevive>(MessageType.cs_game_buy_revive, OnBuyRevive);
         }
 
         /// <summary>A consumable or a buff: an item that the user holds as a count.</summary>
@@ -120,6 +124,17 @@ namespace GameServer
             }
             Program.Log("{0}: {1} used item {2}: {3}", request.Session.Id, user.LoginId, message.item_id, reply.result);
             request.Reply(MessageType.sc_game_item_use, reply);
+        }
+
+        /// <summary>A revive bought for cash, or NOT_ENOUGH_CASH.</summary>
+        static void OnBuyRevive(Request request, CSGameBuyRevive message)
+        {
+            User user = request.Session.User;
+            var reply = new SCGameBuyRevive { result = Shop.Pay(user, "cash", RevivePrice) };
+            if (reply.result == Result.OK)
+                reply.cash_delta = -RevivePrice;
+            reply.cash = (int)user.Cash;
+            request.Reply(MessageType.sc_game_buy_revive, reply);
         }
     }
 }

@@ -193,6 +193,7 @@ namespace UnityEngine
                 {
                     if (held == null) continue;
                     string last = names[names.Length - 1];
+                    if (EventOf(held, last) != null) continue; // a call that the prefab wires: below, once the components are there
                     var member = FieldOf(held.GetType(), last);
                     if (last == "m_Components" && (held as GameObject ?? (held as Component)?.gameObject) is GameObject holder)
                     {
@@ -238,6 +239,23 @@ namespace UnityEngine
                             At(below, entry.Key.Substring(slash + 1), component, depth);
                     }
                 }
+            // "field.onClick": ["Method", argument]: the call that the prefab wires from the event that what the field holds
+            // raises (of a component of the object it holds: a button's) to the script's method, with the argument if any.
+            if (layout != null)
+                foreach (var entry in layout.Where(e => e.Key.Contains('.') && !e.Key.Contains('/') && e.Value != null && e.Value.Length > 0))
+                {
+                    int dot = entry.Key.LastIndexOf('.');
+                    foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Substring(0, dot))?.GetValue(script)))
+                        if (held != null) EventOf(held, entry.Key.Substring(dot + 1))?.AddPersistentCall(script, entry.Value[0], entry.Value.Length > 1 ? entry.Value[1] : null);
+                }
+        }
+
+        /// <summary>The event of that name (a button's "onClick") of what a field holds, or of a component of the object it holds, or null.</summary>
+        static Events.UnityEventBase EventOf(object held, string name)
+        {
+            foreach (object owner in held is GameObject go ? go.GetComponents(typeof(Component)) : new[] { held })
+                if (owner?.GetType().GetProperty(name)?.GetValue(owner) is Events.UnityEventBase found) return found;
+            return null;
         }
 
         /// <summary>A class of the client's that the engine serializes ([Serializable], not an engine object).</summary>
@@ -311,7 +329,9 @@ namespace UnityEngine
         /// z]; of a component's RectTransform when the component has no such property: "list.sizeDelta": [w, h]), or a
         /// flag, number, text or enum value of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive;
         /// "collider.tag": "Block"; "list.m_ScrollDirection": ["Horizontal"]), or, for an animator, the event that ends the
-        /// clip of the state a bool parameter drives ("animator.show": ["EndAni"]); "field/path" lists the components (of
+        /// clip of the state a bool parameter drives ("animator.show": ["EndAni"]), or, for an event that what the field holds
+        /// raises (a button's, or that of a button on the object it holds), the call that the prefab wires from it to the
+        /// script's method, with its argument if it has one ("skip.onClick": ["OnTouch", "0"]); "field/path" lists the components (of
         /// the engine, or scripts) that the object at that path below what the field holds (below each, for an array)
         /// carries, made blank where missing; null leaves the field unassigned.
         /// "./path" lists the components of an object at that path that no field names, one that the script's code finds

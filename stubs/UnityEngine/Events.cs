@@ -11,11 +11,44 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    /// <summary>A list of listeners called in the order they were added. Listeners added by code are not copied by Instantiate.</summary>
+    /// <summary>
+    /// A list of listeners called in the order they were added, after the calls that the prefab wires (persistent calls:
+    /// a target's method by name, with the argument set in the prefab or, for an event with an argument and a method
+    /// without one set, the event's own). Listeners added by code are not copied by Instantiate; the prefab's calls are,
+    /// and RemoveAllListeners leaves them.
+    /// </summary>
     [Serializable]
     public abstract class UnityEventBase
     {
         [NonSerialized] readonly List<Delegate> m_Listeners = new List<Delegate>();
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        /// <summary>A call that the prefab wires.</summary>
+        [Serializable]
+        sealed class PersistentCall
+        {
+            public Object m_Target;
+            public string m_MethodName;
+            public string m_Argument;
+        }
+
+        internal void AddPersistentCall(Object target, string methodName, string argument) =>
+            m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName, m_Argument = argument });
+
+        /// <summary>Calls the prefab's calls whose targets are alive.</summary>
+        protected void InvokePersistent(object eventArgument)
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (!Object.IsAlive(call.m_Target)) continue;
+                var method = call.m_Target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                    .Where(m => m.Name == call.m_MethodName && m.GetParameters().Length <= 1).OrderByDescending(m => m.GetParameters().Length).First();
+                var parameters = method.GetParameters();
+                object[] args = parameters.Length == 0 ? new object[0]
+                    : new[] { call.m_Argument != null ? Convert.ChangeType(call.m_Argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) : eventArgument };
+                method.Invoke(call.m_Target, args);
+            }
+        }
 
         protected void AddCall(Delegate call) { if (call != null) m_Listeners.Add(call); }
         protected void RemoveCall(Delegate call)
@@ -34,7 +67,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => AddCall(call);
         public void RemoveListener(UnityAction call) => RemoveCall(call);
-        public void Invoke() { foreach (UnityAction a in Calls()) a(); }
+        public void Invoke() { InvokePersistent(null); foreach (UnityAction a in Calls()) a(); }
     }
 
     [Serializable]
@@ -42,7 +75,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
         public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls()) a(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (UnityAction<T0> a in Calls()) a(arg0); }
     }
 
     [Serializable]

@@ -18,7 +18,7 @@
 // A path is the object's names from its root, joined by '/'; quote it ("...") when it holds a
 // space. Of several active objects of one name under one parent, the second on is named
 // name#2, name#3, ... in the path. Keys and touches are read by the client in the next frame.
-// The first scene is the first argument (default TencentLoginScene).
+// The first scene is the first argument (default UITutorial, the game's first scene).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -36,7 +36,7 @@ static class Program
 
     static int Main(string[] args)
     {
-        string firstScene = args.Length > 0 ? args[0] : "TencentLoginScene";
+        string firstScene = args.Length > 0 ? args[0] : "UITutorial";
         var reader = new Thread(() =>
         {
             string line;
