@@ -151,7 +151,7 @@ public sealed class ClientFixture : IDisposable
             field.DeactivateInputField();
             Press(nicknameScreen + "okayButton");
         }
-        Assert.True(RunUntil(() => ModelManager.Instance.UserStatusRecord.nick_name == nickname && Shown(ModalRoot + "HeaderPresenter(Clone)/optionsButton") != null));
+        Assert.True(RunUntil(() => ModelManager.Instance.IsLogin.Value && ModelManager.Instance.UserStatusRecord.nick_name == nickname && Shown(ModalRoot + "HeaderPresenter(Clone)/optionsButton") != null));
         CloseAttendance();
     }
 

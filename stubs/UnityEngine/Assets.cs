@@ -95,7 +95,7 @@ namespace UnityEngine
             {
                 var go = new GameObject(name, true);
                 Transform.ReplaceWithRect(go);
-                Type script = ScriptNamed(name) ?? PrefabScript(file);
+                Type script = PrefabScript(file) ?? ScriptNamed(name);
                 if (script != null) Furnish(go.AddComponent(script), 0);
                 return go;
             }

@@ -1,0 +1,144 @@
+using System.Linq;
+using Galnetix;
+using MVP;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The items bought before a story stage and used in it. These tests play as the player who signs in with WeChat
+/// (Mila), whose clovers and lucci the other tests leave alone, and sign in again to see the server's counts.
+/// </summary>
+[Collection("client")]
+public class StageItemTests
+{
+    const string Modal = ClientFixture.ModalRoot;
+    const string Main = "(singleton) Galnetix.UIManager/MainUIRoot/";
+    const string Shop = Main + "StoryChapterStarterPresenter(Clone)/adventrureShopPresenter/";
+    const string Player = "Mila";
+
+    /// <summary>Lucci for the shop bought in the lucci shop (1,000 for 10 cash), if the player holds less.</summary>
+    static void HoldLucci(long needed)
+    {
+        var user = ModelManager.Instance.UserStatusRecord;
+        if (user.lucci.Value >= needed) return;
+        long lucci = user.lucci.Value;
+        ClientFixture.PressWhenReady(Modal + "HeaderPresenter(Clone)/lucciShopButton");
+        ClientFixture.PressWhenReady(Modal + "PoolingShopPresenter(Clone)/GoodsBox1/button");
+        ClientFixture.PressWhenReady(Modal + "ConfirmModalWindowPresenter(Clone)/OkayButtonView");
+        Assert.True(ClientFixture.RunUntil(() => user.lucci.Value == lucci + 1000));
+        ClientFixture.PressWhenReady(Modal + "MessageModalWindowPresenter(Clone)/buttonView");
+        ClientFixture.PressWhenReady(Modal + "ShopPresenter(Clone)/backwardButton");
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Modal + "ShopPresenter(Clone)") == null));
+    }
+
+    /// <summary>The first stage's starter, with its item shop, opened from the lobby.</summary>
+    static void OpenFirstStage()
+    {
+        ClientFixture.PressWhenReady(Main + "LobbyPresenter(Clone)/storyModeButton");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterMapPresenter>()?.State.Value == AnimatorPresenterState.SHOW_DONE));
+        Frames(30); // the map binds its stage buttons once it is shown
+        ClientFixture.Press(Main + "FloopyChapterMapPresenter(Clone)/ScrollView/Panel/root/MapRoot/root_ground/RoadGroup/StagePoint1/StoryChapterMapSpotPresenter(Clone)/button");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterStarterPresenter>()?.IsControllerable.Value == true));
+        Frames(120); // the item shop binds its buttons as it opens
+    }
+
+    /// <summary>The stage started from its starter and played once its quest is read.</summary>
+    static void StartStage()
+    {
+        ClientFixture.PressWhenReady(Main + "StoryChapterStarterPresenter(Clone)/startButton");
+        ClientFixture.Press("GameUI/m_Popup/Main(Clone)/Button_Close");
+        Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance?.m_gameState == MGameManager.GameState.Play));
+    }
+
+    /// <summary>The stage given up from the pause popup, its end answered by the server; then back to the lobby.</summary>
+    static void GiveUp()
+    {
+        var models = ModelManager.Instance;
+        models.LastAdventureModeLeaveInfo.Value = null;
+        ClientFixture.Press("GameUI/Controller/Controller_PauseButton(Clone)");
+        ClientFixture.Press("GameUI/m_Popup/Popup_Pause(Clone)/ingame_exitButton");
+        Assert.True(ClientFixture.RunUntil(() => models.LastAdventureModeLeaveInfo.Value != null));
+        // Back to the lobby as the client's main menu transition goes (the result screens are another job).
+        UniRx.MainThreadDispatcher.StartCoroutine(SceneTransitionManager.Instance.TransitToMainMenuCoroutine());
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<LobbyPresenter>()?.IsControllerable.Value == true));
+    }
+
+    static void Frames(int count)
+    {
+        int frames = 0;
+        ClientFixture.RunUntil(() => ++frames > count);
+    }
+
+    [Fact]
+    public void ANeedleBoughtBeforeTheStageFreesThePlayerFromItsBubbleAndTheServerCountsItUsed()
+    {
+        ClientFixture.SignUp();
+        ClientFixture.SignInAgain("wxStartButton", Player);
+        var user = ModelManager.Instance.UserStatusRecord;
+        HoldLucci(300);
+        OpenFirstStage();
+        int needles = user.item_needle.Value;
+        // The shop opens on its first item, the Needle.
+        ClientFixture.Press(Shop + "purchaseButton");
+        Assert.True(ClientFixture.RunUntil(() => user.item_needle.Value == needles + 1));
+        StartStage();
+
+        // The player's own bubble bursts on it: it is locked in the water, and the needle's slot frees it.
+        var owner = MGameManager.Instance.m_owner;
+        var needleSlot = owner.m_slot.m_slotActive[MItem.GetSlotIndex(MItem.Item.Needle)];
+        Assert.Equal(needles + 1, needleSlot.m_count);
+        Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Stand)); // once it has come into the map
+        Engine.Click(ClientFixture.Shown("GameUI/Controller/Controller_Bomb(Clone)"));
+        Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Balloon_lock));
+        ClientFixture.Press("GameUI/Controller/Controller_Slot(Clone)/Controller_Slot_Item(Clone)");
+        Assert.True(ClientFixture.RunUntil(() => owner.m_currentState != MUnit.State.Balloon_lock));
+        Assert.Equal(MUnit.State.Balloon_escape, owner.m_currentState);
+        Assert.Equal(needles, needleSlot.m_count);
+
+        // Paused and resumed (the pause popup opened twice gives the stage up once).
+        ClientFixture.Press("GameUI/Controller/Controller_PauseButton(Clone)");
+        Assert.Equal(0f, Time.timeScale);
+        ClientFixture.Press("GameUI/m_Popup/Popup_Pause(Clone)/ingame_continueButton");
+        Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.Play));
+        Assert.Equal(1f, Time.timeScale);
+        GiveUp();
+        Assert.Equal(needles, user.item_needle.Value);
+
+        // The server took the needle as the client reported its use.
+        ClientFixture.SignInAgain("wxStartButton", Player);
+        Assert.Equal(needles, ModelManager.Instance.UserStatusRecord.item_needle.Value);
+        ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
+    }
+
+    [Fact]
+    public void TheItemCapsuleDrawnBeforeTheStageGoesIntoTheStageAndIsUsedUp()
+    {
+        ClientFixture.SignUp();
+        ClientFixture.SignInAgain("wxStartButton", Player);
+        var models = ModelManager.Instance;
+        HoldLucci(500);
+        OpenFirstStage();
+        long lucci = models.UserStatusRecord.lucci.Value;
+        ClientFixture.Press(Shop + "Item/4");
+        ClientFixture.Press(Shop + "purchaseButton");
+
+        // The story shop's active capsule holds one item (ingamegacha), the Healing Potion, for 500 lucci.
+        Assert.True(ClientFixture.RunUntil(() => models.ActiveGachaItemID.Value == 3003));
+        Assert.Equal(lucci - 500, models.UserStatusRecord.lucci.Value);
+        Assert.Equal("1", ClientFixture.Shown(Shop + "Item/4/Number").GetComponent<UnityEngine.UI.Text>().text);
+        Frames(200); // the capsule rolls before the shop takes a touch again
+        int potions = models.UserStatusRecord.item_healingpotion.Value;
+        StartStage();
+
+        // The stage holds the drawn potion beside the potions bought.
+        var potionSlot = MGameManager.Instance.m_owner.m_slot.m_slotActive[MItem.GetSlotIndex(MItem.Item.HealthPotion)];
+        Assert.Equal(potions + 1, potionSlot.m_count);
+        GiveUp();
+        Assert.Equal(0, models.ActiveGachaItemID.Value);
+
+        // The draw went with the stage: the server holds it no more.
+        ClientFixture.SignInAgain("wxStartButton", Player);
+        Assert.Equal(0, models.ActiveGachaItemID.Value);
+        ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
+    }
+}
