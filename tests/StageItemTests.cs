@@ -141,4 +141,34 @@ public class StageItemTests
         Assert.Equal(0, models.ActiveGachaItemID.Value);
         ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
     }
+
+    [Fact]
+    public void ARevivalTicketBoughtBeforeTheStageRevivesThePlayerOnceAndTheServerCountsItUsed()
+    {
+        ClientFixture.SignUp();
+        ClientFixture.SignInAgain("wxStartButton", Player);
+        var user = ModelManager.Instance.UserStatusRecord;
+        HoldLucci(600);
+        OpenFirstStage();
+        int tickets = user.revival_buff.Value;
+        ClientFixture.Press(Shop + "Item/6");
+        ClientFixture.Press(Shop + "purchaseButton");
+        Assert.True(ClientFixture.RunUntil(() => user.revival_buff.Value == tickets + 1));
+        StartStage();
+
+        // The ticket held goes into the stage as a buff; the player, locked in its own bubble's water, dies and revives.
+        var owner = MGameManager.Instance.m_owner;
+        Assert.True(owner.m_slot.IsHaveBuffItem(MItem.Item.ReviverTicket));
+        Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Stand));
+        Engine.Click(ClientFixture.Shown("GameUI/Controller/Controller_Bomb(Clone)"));
+        Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Dead));
+        Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Revival));
+        Assert.False(owner.m_slot.IsHaveBuffItem(MItem.Item.ReviverTicket));
+        GiveUp();
+        Assert.Equal(tickets, user.revival_buff.Value);
+
+        ClientFixture.SignInAgain("wxStartButton", Player);
+        Assert.Equal(tickets, ModelManager.Instance.UserStatusRecord.revival_buff.Value);
+        ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
+    }
 }
