@@ -245,8 +245,15 @@ namespace UnityEngine
                 foreach (var entry in layout.Where(e => e.Key.Contains('.') && !e.Key.Contains('/') && e.Value != null && e.Value.Length > 0))
                 {
                     int dot = entry.Key.LastIndexOf('.');
+                    string last = entry.Key.Substring(dot + 1);
                     foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Substring(0, dot))?.GetValue(script)))
-                        if (held != null) EventOf(held, entry.Key.Substring(dot + 1))?.AddPersistentCall(script, entry.Value[0], entry.Value.Length > 1 ? entry.Value[1] : null);
+                    {
+                        if (held == null) continue;
+                        if (EventOf(held, last) is Events.UnityEventBase wired) wired.AddPersistentCall(script, entry.Value[0], entry.Value.Length > 1 ? entry.Value[1] : null);
+                        // "piece.fade": ["OnFinishAnimation"]: the event that ends the clip of a state of the animator on the object held.
+                        else if (held is GameObject go && go.GetComponent<Animator>() is Animator animator && typeof(GameObject).GetProperty(last) == null && typeof(RectTransform).GetProperty(last) == null)
+                            animator.SetBoolClipEnd(last, entry.Value[0]);
+                    }
                 }
         }
 
@@ -331,7 +338,8 @@ namespace UnityEngine
         /// "collider.tag": "Block"; "list.m_ScrollDirection": ["Horizontal"]), or, for an animator, the event that ends the
         /// clip of the state a bool parameter drives ("animator.show": ["EndAni"]), or, for an event that what the field holds
         /// raises (a button's, or that of a button on the object it holds), the call that the prefab wires from it to the
-        /// script's method, with its argument if it has one ("skip.onClick": ["OnTouch", "0"]); "field/path" lists the components (of
+        /// script's method, with its argument if it has one ("skip.onClick": ["OnTouch", "0"]), or, for an object that carries an
+        /// animator, the event that ends the clip of a state played on it ("piece.fade": ["OnFinishAnimation"]); "field/path" lists the components (of
         /// the engine, or scripts) that the object at that path below what the field holds (below each, for an array)
         /// carries, made blank where missing; null leaves the field unassigned.
         /// "./path" lists the components of an object at that path that no field names, one that the script's code finds

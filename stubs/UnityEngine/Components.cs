@@ -117,7 +117,7 @@ namespace UnityEngine
         readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
         readonly Dictionary<int, int> m_States = new Dictionary<int, int>();
         int m_Plays;
-        /// <summary>The clip end events of the states that bool parameters drive: parameter, event, parameter, ...</summary>
+        /// <summary>The clip end events that the prefab names, of the states that bool parameters drive or that are played: name, event, ...</summary>
         internal string[] m_BoolClipEnds = new string[0];
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -139,6 +139,8 @@ namespace UnityEngine
             if (normalizedTime >= 1f) return;
             int play = m_Plays;
             EndClipAtNextFrame("OnAnimation" + stateName + "Done", () => play == m_Plays);
+            int end = Array.IndexOf(m_BoolClipEnds, stateName);
+            if (end >= 0 && end % 2 == 0 && end + 1 < m_BoolClipEnds.Length) EndClipAtNextFrame(m_BoolClipEnds[end + 1], () => play == m_Plays);
         }
 
         /// <summary>Sends the clip's end event at the next frame if the clip still plays then.</summary>
@@ -182,7 +184,7 @@ namespace UnityEngine
                 EndClipAtNextFrame(m_BoolClipEnds[end + 1], () => GetBool(name));
         }
 
-        /// <summary>Names the event that ends the clip of the state that the bool parameter drives.</summary>
+        /// <summary>Names the event that ends the clip of the state that the bool parameter drives, or of the state played.</summary>
         internal void SetBoolClipEnd(string parameter, string message) => m_BoolClipEnds = m_BoolClipEnds.Concat(new[] { parameter, message }).ToArray();
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
         public void SetInteger(string name, int value) => m_Parameters[StringToHash(name)] = value;
@@ -219,6 +221,10 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
+        /// <summary>A trigger reports the colliders that come to overlap it (Physics2D.Step) rather than stopping them.</summary>
+        public bool isTrigger { get; set; }
+        /// <summary>The body that the collider moves with: the Rigidbody2D on its object or one above it.</summary>
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal virtual Vector2 LocalSize => Vector2.zero;
         /// <summary>The axis-aligned world box around the collider.</summary>
         public Bounds bounds
@@ -276,8 +282,54 @@ namespace UnityEngine
     }
 
     /// <summary>Area queries over the enabled colliders' world boxes; no simulation.</summary>
+    /// <summary>A body that moves its colliders (the units'); a contact with a trigger needs one on either side.</summary>
+    public sealed class Rigidbody2D : Component
+    {
+    }
+
     public static class Physics2D
     {
+        static readonly HashSet<(Collider2D, Collider2D)> s_Contacts = new HashSet<(Collider2D, Collider2D)>();
+
+        /// <summary>
+        /// The physics step of a frame: each pair of active colliders, one of them a trigger and one of them on a body (not
+        /// both on the same one), whose boxes have come to overlap sends OnTriggerEnter2D, and one whose boxes no longer
+        /// overlap OnTriggerExit2D, to the scripts on each collider's object (and its body's), with the other collider.
+        /// </summary>
+        internal static void Step()
+        {
+            Collider2D[] all = Object.FindObjectsOfType<Collider2D>().Where(c => c.isActiveAndEnabled).ToArray();
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            foreach (Collider2D moving in all.Where(c => c.attachedRigidbody != null))
+                foreach (Collider2D other in all)
+                {
+                    if (other == moving || !(moving.isTrigger || other.isTrigger) || other.attachedRigidbody == moving.attachedRigidbody) continue;
+                    if (other.attachedRigidbody != null && other.GetInstanceID() < moving.GetInstanceID()) continue; // the pair once
+                    Rect a = moving.Area, b = other.Area;
+                    if (a.xMin < b.xMax && a.xMax > b.xMin && a.yMin < b.yMax && a.yMax > b.yMin) now.Add((moving, other));
+                }
+            foreach (var pair in now.Where(p => !s_Contacts.Contains(p)).ToArray()) Tell("OnTriggerEnter2D", pair);
+            foreach (var pair in s_Contacts.Where(p => !now.Contains(p) && Object.IsAlive(p.Item1) && Object.IsAlive(p.Item2)).ToArray()) Tell("OnTriggerExit2D", pair);
+            s_Contacts.Clear();
+            s_Contacts.UnionWith(now);
+        }
+
+        static void Tell(string message, (Collider2D, Collider2D) pair)
+        {
+            Send(message, pair.Item1, pair.Item2);
+            Send(message, pair.Item2, pair.Item1);
+        }
+
+        static void Send(string message, Collider2D to, Collider2D other)
+        {
+            var objects = new List<GameObject> { to.gameObject };
+            Rigidbody2D body = to.attachedRigidbody;
+            if (body != null && body.gameObject != to.gameObject) objects.Add(body.gameObject);
+            foreach (GameObject go in objects)
+                foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+                    if (Object.IsAlive(script) && script.isActiveAndEnabled && Object.IsAlive(other)) Engine.SendMessageTo(script, message, other);
+        }
+
         public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask)
         {
             Rect area = Rect.MinMaxRect(Mathf.Min(pointA.x, pointB.x), Mathf.Min(pointA.y, pointB.y), Mathf.Max(pointA.x, pointB.x), Mathf.Max(pointA.y, pointB.y));

@@ -20,7 +20,7 @@ namespace UnityEngine
     /// Engine.Key(KeyCode.Space, true);                        // a key pressed (false: released), read by Input next frame
     /// Engine.Touch(0, new Vector2(640, 360), TouchPhase.Began); // a finger on the screen, read by Input next frame
     /// </code>
-    /// A frame: Time advances; Input takes the keys and touches given since the last; a pending scene load completes; Start runs for scripts that have not started;
+    /// A frame: Time advances; Input takes the keys and touches given since the last; a pending scene load completes; Start runs for scripts that have not started; the 2D physics step sends the triggers' messages;
     /// Update; Invoke callbacks; coroutines waiting on null, WaitForSeconds, Coroutine, AsyncOperation or WWW; LateUpdate;
     /// OnGUI, one pass a script (what it drew is kept: GUIControls); coroutines waiting on WaitForEndOfFrame; then the destroys that fall due.
     /// </summary>
@@ -89,6 +89,7 @@ namespace UnityEngine
             Input.BeginFrame();
             SceneManager.ProcessPendingLoads();
             RunStarts();
+            Physics2D.Step();
 
             s_Phase = Phase.Update;
             foreach (MonoBehaviour b in s_Live.OfType<MonoBehaviour>().ToArray())

@@ -129,7 +129,7 @@ namespace UnityEngine.SceneManagement
         /// presenters it misses (LobbyScene its header and footer). A scene whose objects the client finds rather than
         /// makes has a layout file, "&lt;scene&gt;.scene" in the Resources folder (JSON): each member names an object by
         /// its path from the scene's roots ("a/b": b under the root a) and lists its components, the client's scripts
-        /// or the engine's components ("Camera", "RectTransform", ...); each script is filled as a prefab holds it (see
+        /// or the engine's components ("Camera", "RectTransform", ...), and its tag ("tag:MainCamera"); each script is filled as a prefab holds it (see
         /// <c>Resources</c>: blank children for its references, its own prefab file). The objects wake once all are in
         /// place, root by root in the file's order.
         /// </summary>
@@ -158,6 +158,7 @@ namespace UnityEngine.SceneManagement
                 }
                 foreach (string component in entry.Value ?? new string[0])
                 {
+                    if (component.StartsWith("tag:")) { at.gameObject.tag = component.Substring(4); continue; }
                     Type type = Resources.ComponentNamed(component);
                     if (type == null) { Debug.LogError("Scene " + name + ": no component " + component); continue; }
                     Component added = at.gameObject.GetComponent(type) ?? at.gameObject.AddComponent(type);
