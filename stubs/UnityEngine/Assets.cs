@@ -202,8 +202,8 @@ namespace UnityEngine
                     else if (member != null) member.SetValue(held, Value(script.transform, member.FieldType, entry.Value, depth));
                     else
                     {
-                        // A property of what it holds, or of a component's RectTransform ("list.sizeDelta").
-                        object owner = held.GetType().GetProperty(last) == null && held is Component component ? component.transform : held;
+                        // A property of what it holds, or of a component's or object's transform ("list.sizeDelta", "collider.localPosition").
+                        object owner = held.GetType().GetProperty(last) != null ? held : held is Component component ? component.transform : held is GameObject go ? go.transform : held;
                         if (owner.GetType().GetProperty(last) is System.Reflection.PropertyInfo property)
                             property.SetValue(owner, Value(script.transform, property.PropertyType, entry.Value, depth));
                         else if (held is Animator animator) animator.SetBoolClipEnd(last, entry.Value[0]);
@@ -308,7 +308,7 @@ namespace UnityEngine
         /// the script's object), made blank where missing; "field.member" sets a member (field or property) of the script
         /// or component that the field holds (of each, for an array) the same way, its paths also from the script's object
         /// ("field.field.member": of what that holds in turn), or a vector of what it holds ("point.localPosition": [x, y,
-        /// z]; of a component's RectTransform when the component has no such property: "list.sizeDelta": [w, h]), or a
+        /// z]; of a component's or object's transform when it has no such property: "list.sizeDelta": [w, h]), or a
         /// flag, number, text or enum value of it ("mark.m_ActiveSelf": [false], an object that the prefab holds inactive;
         /// "collider.tag": "Block"; "list.m_ScrollDirection": ["Horizontal"]), or, for an animator, the event that ends the
         /// clip of the state a bool parameter drives ("animator.show": ["EndAni"]); "field/path" lists the components (of

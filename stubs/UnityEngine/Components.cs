@@ -318,14 +318,15 @@ namespace UnityEngine
         public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
-    // ---- Android's Java bridge: no Java here, so calls do nothing and return defaults ---------------------------------
+    // ---- Android's Java bridge: no Java here, so calls do nothing and return defaults; a Java object got is a blank one -
 
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Get<T>(string fieldName) => default;
-        public T GetStatic<T>(string fieldName) => default;
+        public T Get<T>(string fieldName) => Blank<T>(fieldName);
+        public T GetStatic<T>(string fieldName) => Blank<T>(fieldName);
+        static T Blank<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
         public void Dispose() { }
     }
 

@@ -98,7 +98,11 @@ namespace GalvaTor
 				// InputEvent를 Enable/ Disable을 토글할 때 인식하지 못하는 경우에 대한 버그 처리
 				FindTouch ();
 			}
-			Process_Mobile();
+			// The keyboard drives the pad while no finger is on the screen.
+			if (Input.touchCount == 0)
+				Process_Keyboard();
+			else
+				Process_Mobile();
 		}
 
 		public void Destroy()
