@@ -3,9 +3,10 @@
 // monsters and boss and the materials that drop in this run (each reward id of the row drawn by its
 // probability out of 10000, at most reward_count, placed in the map's free blocks in turn); a
 // stage end (cs_game_end: sc_game_end) of a cleared stage gives the row's
-// lucci and exp (and the lucci picked up in the map), and keeps the best level cleared in the
-// user's stage record, which the login then carries (PbUser.stages); the missions count the end
-// (Missions.StageEnded).
+// lucci and exp (and the lucci and exp picked up in the map), raises the user's level to the one that the
+// exp reaches by ca_level (each row's needexp more than the last) with that row's clover maximum,
+// and keeps the best level cleared in the user's stage record, opening the row's open_stage_id,
+// which the login then carries (PbUser.stages); the missions count the end (Missions.StageEnded).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -20,6 +21,20 @@ namespace GameServer
         public readonly Dictionary<int, int> Stages = new Dictionary<int, int>();
         /// <summary>The stage started and not yet ended (leveled id), 0 when none.</summary>
         public int PlayingStage;
+
+        /// <summary>The level that the exp reaches by ca_level, and that level's clover maximum.</summary>
+        public void LevelByExp()
+        {
+            long need = 0;
+            foreach (JsonObject row in Masters.Rows("ca_level"))
+            {
+                need += (int)row["needexp"];
+                if (Exp < need)
+                    break;
+                Level = (int)row["level"];
+                MaxClover = (int)row["maxclover"];
+            }
+        }
 
         public PbStage StagesToPb()
         {
@@ -101,8 +116,9 @@ namespace GameServer
             if (message.isclear)
             {
                 user.Lucci += (int)row["reward_lucci"] + Math.Max(0, message.map_lucci);
-                user.Exp += (int)row["reward_exp"];
-                character.Exp += (int)row["reward_exp"];
+                user.Exp += (int)row["reward_exp"] + Math.Max(0, message.char_exp);
+                character.Exp += (int)row["reward_exp"] + Math.Max(0, message.char_exp);
+                user.LevelByExp();
                 int best;
                 user.Stages.TryGetValue(stageId, out best);
                 user.Stages[stageId] = Math.Max(best, level);
