@@ -1,38 +1,134 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Galnetix;
 using MVP;
+using PririRix;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [Collection("client")]
 public class StoryTests
 {
     const string Map = "(singleton) Galnetix.UIManager/MainUIRoot/FloopyChapterMapPresenter(Clone)/";
 
-    [Fact]
-    public void TheFirstStoryStageStartsFromTheLobbyAndRunsWithThePlayerAndItsMonsters()
-    {
-        ClientFixture.SignUp();
-        var models = ModelManager.Instance;
-        int clover = models.UserStatusRecord.clover.Value;
-        var errors = new List<string>();
-        Application.LogCallback onLog = (condition, stackTrace, type) => { if (type == LogType.Exception) errors.Add(condition + "\n" + stackTrace); };
+    /// <summary>The arrow keys and the step on the map that each makes.</summary>
+    static readonly (MDirection.Direction direction, KeyCode key, int dx, int dy)[] Arrows = {
+        (MDirection.Direction.Right, KeyCode.RightArrow, 1, 0), (MDirection.Direction.Left, KeyCode.LeftArrow, -1, 0),
+        (MDirection.Direction.Up, KeyCode.UpArrow, 0, 1), (MDirection.Direction.Down, KeyCode.DownArrow, 0, -1) };
 
+    static string PathOf(Component control) => string.Join("/", control.GetComponentsInParent<Transform>().Reverse().Select(t => t.name));
+
+    /// <summary>Opens the chapter map from the lobby and starts stage 1-1 from its starter; true once the stage is played.</summary>
+    static void StartTheFirstStage()
+    {
         ClientFixture.PressWhenReady("(singleton) Galnetix.UIManager/MainUIRoot/LobbyPresenter(Clone)/storyModeButton");
         Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterMapPresenter>()?.State.Value == AnimatorPresenterState.SHOW_DONE));
         int frames = 0;
         ClientFixture.RunUntil(() => ++frames > 30); // the map binds its stage buttons once it is shown
         ClientFixture.Press(Map + "ScrollView/Panel/root/MapRoot/root_ground/RoadGroup/StagePoint1/StoryChapterMapSpotPresenter(Clone)/button");
         Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterStarterPresenter>() != null));
-        var start = Object.FindObjectOfType<StoryChapterStarterPresenter>().startButton.transform;
-        Application.logMessageReceived += onLog;
+        ClientFixture.PressWhenReady(PathOf(Object.FindObjectOfType<StoryChapterStarterPresenter>().startButton));
+    }
+
+    /// <summary>Whether the cell is wet or will be: live water, or the reach of a bubble not yet burst.</summary>
+    static bool Wet(Point2D cell)
+    {
+        if (MWaterManager.Instance.m_waterMap?[cell.X, cell.Y] != null) return true;
+        foreach (MBubble bubble in MBubbleManager.Instance.m_bubbleMap)
+            if (bubble != null && bubble.m_alive && (bubble.m_position.X == cell.X ? Math.Abs(bubble.m_position.Y - cell.Y) : bubble.m_position.Y == cell.Y ? Math.Abs(bubble.m_position.X - cell.X) : int.MaxValue) <= bubble.m_power)
+                return true;
+        return false;
+    }
+
+    /// <summary>The first arrow of the shortest walk to a cell that the goal takes, and the walk's length; (-1, 0) when there is none.</summary>
+    static (int arrow, int length) Route(Point2D from, Func<Point2D, bool> goal)
+    {
+        var first = new Dictionary<Point2D, (int arrow, int length)> { [from] = (-1, 0) };
+        var cells = new Queue<Point2D>(new[] { from });
+        while (cells.Count > 0)
+        {
+            Point2D cell = cells.Dequeue();
+            if (goal(cell)) return first[cell];
+            for (int i = 0; i < Arrows.Length; i++)
+            {
+                var next = new Point2D(cell.X + Arrows[i].dx, cell.Y + Arrows[i].dy);
+                if (first.ContainsKey(next) || !MMapManager.Instance.IsCanMoveDirection(cell, Arrows[i].direction)) continue;
+                first[next] = (cell == from ? i : first[cell].arrow, first[cell].length + 1);
+                cells.Enqueue(next);
+            }
+        }
+        return (-1, 0);
+    }
+
+    /// <summary>Holds the arrow until the player stands on the next cell, or stops against something.</summary>
+    static void Walk(int arrow)
+    {
+        MPlayer player = MGameManager.Instance.m_owner;
+        var (_, key, dx, dy) = Arrows[arrow];
+        Func<float> along = () => dx != 0 ? player.transform.position.x : player.transform.position.y;
+        float target = dx != 0 ? player.m_position.X + dx : player.m_position.Y + dy, last = along();
+        Engine.Key(key, true);
+        for (int frame = 0, still = 0; frame < 120 && still < 20 && Mathf.Abs(along() - target) > 0.12f; frame++)
+        {
+            Engine.Frame(1f / 60f);
+            still = Mathf.Abs(along() - last) < 0.001f ? still + 1 : 0;
+            last = along();
+        }
+        Engine.Key(key, false);
+        Engine.Frame(1f / 60f);
+    }
+
+    /// <summary>
+    /// Plays the stage as a player does with the arrow keys and Space until it ends: walks up to a monster, puts a bubble
+    /// down beside it when a dry cell out of its reach is near, and keeps out of the bubbles' and the water's reach.
+    /// </summary>
+    static void PlayToTheEnd()
+    {
+        MGameManager game = MGameManager.Instance;
+        MPlayer player = game.m_owner;
+        for (int turn = 0, wait = 0; game.m_gameState == MGameManager.GameState.Play && turn < 5000; turn++)
+        {
+            Point2D at = player.m_position;
+            bool bubbleDown = MBubbleManager.Instance.m_bubbleMap.Cast<MBubble>().Any(bubble => bubble != null && bubble.m_alive);
+            var monsters = MUnitManager.Instance.m_monsterList.Where(monster => monster.m_alive).ToList();
+            Func<Point2D, bool> besideAMonster = cell => monsters.Any(monster => Math.Abs(monster.m_position.X - cell.X) + Math.Abs(monster.m_position.Y - cell.Y) <= 1);
+            (int arrow, int length) route;
+            if (bubbleDown || wait > 0)
+            {
+                wait = bubbleDown ? 60 : wait - 1; // a second after the burst, when its water has dried
+                route = Wet(at) ? Route(at, cell => !Wet(cell)) : (-1, 0);
+            }
+            else if (besideAMonster(at) && Route(at, cell => Math.Abs(cell.X - at.X) + Math.Abs(cell.Y - at.Y) > 1 && cell.X != at.X && cell.Y != at.Y).length is int away && away > 0 && away <= 3)
+            {
+                Engine.Key(KeyCode.Space, true);
+                Engine.Frame(1f / 60f);
+                Engine.Key(KeyCode.Space, false);
+                route = (-1, 0);
+            }
+            else
+                route = Route(at, besideAMonster);
+            if (route.arrow >= 0) Walk(route.arrow); else Engine.Frame(1f / 60f);
+        }
+    }
+
+    [Fact]
+    public void TheFirstStoryStageStartsFromTheLobbyAndIsPlayedToItsClearWithTypedKeys()
+    {
+        ClientFixture.SignUp();
+        var models = ModelManager.Instance;
+        var user = models.UserStatusRecord;
+        int clover = user.clover.Value;
+        var errors = new List<string>();
+        Application.LogCallback onLog = (condition, stackTrace, type) => { if (type == LogType.Exception) errors.Add(condition + "\n" + stackTrace); };
         try
         {
-            ClientFixture.PressWhenReady(string.Join("/", start.GetComponentsInParent<Transform>().Reverse().Select(t => t.name)));
+            Application.logMessageReceived += onLog;
+            StartTheFirstStage();
 
             // The clover is spent, the clover clip ends, the play scene loads and the stage's quest is shown.
-            Assert.True(ClientFixture.RunUntil(() => models.UserStatusRecord.clover.Value == clover - 1));
+            Assert.True(ClientFixture.RunUntil(() => user.clover.Value == clover - 1));
             Assert.Equal(2000011, models.PlayingAdventureModeInfo.Value.stage.stage_id);
             ClientFixture.Press("GameUI/m_Popup/Main(Clone)/Button_Close");
             Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.Play));
@@ -46,19 +142,75 @@ public class StoryTests
 
             // Frames run: the slimes wander inside the stage's area, and nothing throws.
             var starts = monsters.Select(monster => new Point2D(monster.m_position.X, monster.m_position.Y)).ToList();
-            frames = 0;
+            int frames = 0;
             ClientFixture.RunUntil(() => ++frames > 300);
             Assert.Equal(MGameManager.GameState.Play, MGameManager.Instance.m_gameState);
             Assert.Contains(monsters, monster => !starts.Contains(monster.m_position));
             Assert.All(monsters, monster => Assert.InRange(monster.m_position.X, 2, 16));
             Assert.Empty(errors);
+
+            // Played with the keys, the bubbles beat the three slimes: the quest is done and the stage cleared.
+            long lucci = user.lucci.Value, exp = user.exp.Value;
+            PlayToTheEnd();
+            Assert.Equal(MGameManager.GameState.Clear, MGameManager.Instance.m_gameState);
+            Assert.Empty(monsters);
+
+            // The result shows what the server gave: the row's 100 lucci, and its 10 exp with those picked up in the map.
+            StoryResultPresenter result = null;
+            Assert.True(ClientFixture.RunUntil(() => (result = Object.FindObjectOfType<StoryResultPresenter>())?.m_button_next.gameObject.activeSelf == true));
+            var end = models.LastAdventureModeLeaveInfo.Value;
+            Assert.True(end.is_clear && result.m_background_clear.activeSelf);
+            Assert.Equal("100", result.m_lucci_value.text);
+            Assert.Equal(lucci + 100, user.lucci.Value);
+            Assert.Equal(exp + 10 + MGameManager.Instance.GetTakeExp(), user.exp.Value);
+            Assert.Equal($"{(int)(models.CharacterLevelExpMaster.ExpRatio(end.character.char_exp) * 100)}%", result.m_experience_value.text);
+
+            // Next: the chapter map, where the cleared stage opened 1-2, and the starter of 1-2.
+            ClientFixture.Press(PathOf(result.m_button_next));
+            Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterStarterPresenter>()?.IsControllerable.Value == true));
+            Assert.Equal("[1-2] Mushroom Hollow", Object.FindObjectOfType<StoryChapterStarterPresenter>().stageTitle.text);
+            Assert.Contains(2000020, models.StageProceedRecords.Keys);
         }
         finally
         {
             Application.logMessageReceived -= onLog;
-            // Back to the lobby as the client's main menu transition goes (the stage's end is another job).
+            // Back to the lobby as the client's main menu transition goes.
             UniRx.MainThreadDispatcher.StartCoroutine(SceneTransitionManager.Instance.TransitToMainMenuCoroutine());
             Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<LobbyPresenter>()?.IsControllerable.Value == true));
         }
+    }
+
+    [Fact]
+    public void AStageWaitedOutFailsAndItsResultLeadsBackToTheLobby()
+    {
+        ClientFixture.SignUp();
+        var models = ModelManager.Instance;
+        StartTheFirstStage();
+        ClientFixture.Press("GameUI/m_Popup/Main(Clone)/Button_Close");
+        Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.Play));
+
+        // The quest's time runs out: the stage fails and, the player having cash, the fail dialog offers a revive.
+        for (int frame = 0; frame < 200 * 60 && MGameManager.Instance.m_gameState == MGameManager.GameState.Play; frame++)
+            Engine.Frame(1f / 60f);
+        Assert.Equal(MGameManager.GameState.FailPopup, MGameManager.Instance.m_gameState);
+        Assert.Equal(0, GalvaTor.ManagerGame.m_Instance.m_Quest_Remaining_Time);
+        ClientFixture.Press("GameUI/m_popupUI/FailDialog/m_giveupButton");
+
+        // Given up: the result shows the failed stage and the server's lucci for it, none.
+        StoryResultPresenter result = null;
+        Assert.True(ClientFixture.RunUntil(() => (result = Object.FindObjectOfType<StoryResultPresenter>())?.m_button_exit.gameObject.activeSelf == true));
+        var end = models.LastAdventureModeLeaveInfo.Value;
+        Assert.False(end.is_clear);
+        Assert.True(result.m_background_fail.activeSelf && result.m_button_retry.gameObject.activeSelf && !result.m_button_next.gameObject.activeSelf);
+        Assert.Equal("0", result.m_lucci_value.text);
+
+        // Exit: the chapter map, then back to the lobby, whose header shows the server's lucci and clovers.
+        ClientFixture.Press(PathOf(result.m_button_exit));
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterMapPresenter>()?.IsControllerable.Value == true));
+        ClientFixture.PressWhenReady(ClientFixture.ModalRoot + "HeaderPresenter(Clone)/backButton");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<LobbyPresenter>()?.IsControllerable.Value == true));
+        var header = Object.FindObjectOfType<HeaderPresenter>();
+        Assert.True(ClientFixture.RunUntil(() => header.cloverAmountText.text == $"{end.clover}/{end.max_clover}"));
+        Assert.Equal(end.lucci.ToString(), header.lucciAmountText.text);
     }
 }
