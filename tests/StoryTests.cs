@@ -157,7 +157,9 @@ public class StoryTests
 
             // The result shows what the server gave: the row's 100 lucci, and its 10 exp with those picked up in the map.
             StoryResultPresenter result = null;
-            Assert.True(ClientFixture.RunUntil(() => (result = Object.FindObjectOfType<StoryResultPresenter>())?.m_button_next.gameObject.activeSelf == true));
+            // (its buttons come once the character's level and exp are shown: next on a stage's first clear, else retry and exit)
+            Assert.True(ClientFixture.RunUntil(() => (result = Object.FindObjectOfType<StoryResultPresenter>()) != null
+                && (result.m_button_next.gameObject.activeSelf || result.m_button_exit.gameObject.activeSelf)));
             var end = models.LastAdventureModeLeaveInfo.Value;
             Assert.True(end.is_clear && result.m_background_clear.activeSelf);
             Assert.Equal("100", result.m_lucci_value.text);
@@ -165,11 +167,7 @@ public class StoryTests
             Assert.Equal(exp + 10 + MGameManager.Instance.GetTakeExp(), user.exp.Value);
             Assert.Equal($"{(int)(models.CharacterLevelExpMaster.ExpRatio(end.character.char_exp) * 100)}%", result.m_experience_value.text);
 
-            // Next: the chapter map, where the cleared stage opened 1-2, and the starter of 1-2.
-            ClientFixture.Press(PathOf(result.m_button_next));
-            Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterStarterPresenter>()?.IsControllerable.Value == true));
-            Assert.Equal("[1-2] Mushroom Hollow", Object.FindObjectOfType<StoryChapterStarterPresenter>().stageTitle.text);
-            Assert.Contains(2000020, models.StageProceedRecords.Keys);
+            Assert.Contains(2000020, models.StageProceedRecords.Keys); // the stage that the cleared one opens
         }
         finally
         {

@@ -95,6 +95,7 @@ namespace GameServer
                     drops.rewards.Add((int)row["rewardid_" + i]);
             drops.reward_prob = drops.rewards.Count > 0 ? 10000 : 0;
             reply.drop_items = drops;
+            Program.Log("{0}: {1} starts stage {2}, {3} clovers taken, {4} left", request.Session.Id, user.LoginId, message.stage_id, need, user.Clover);
             request.Reply(MessageType.sc_game_start, reply);
         }
 
@@ -138,6 +139,8 @@ namespace GameServer
             reply.max_clover = user.MaxClover;
             reply.stage_server_id = message.stage_id;
             reply.stage_level = level;
+            Program.Log("{0}: {1} {2} stage {3}: lucci {4} (+{5}), exp {6}, level {7}, clovers {8}/{9}", request.Session.Id, user.LoginId,
+                message.isclear ? "clears" : "fails", message.stage_id, user.Lucci, reply.lucci_delta, user.Exp, user.Level, user.Clover, user.MaxClover);
             request.Reply(MessageType.sc_game_end, reply);
         }
     }

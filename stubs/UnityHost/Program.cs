@@ -4,7 +4,8 @@
 //   press <path>          a tap on the Button, Toggle or other control at that hierarchy path
 //   type <path> <text>    types the text into the InputField at that path (ends the edit)
 //   list                  the active objects that show something: texts, fields, buttons, toggles
-//                         and tabs with their state, images and marks
+//                         and tabs with their state, images and marks, and where the objects that
+//                         the game placed in the world stand
 //   scroll <path> <dx> <dy>  a finger's drag by dx, dy pixels on the scroll view at that path (its
 //                         content moves, up for dy > 0); on a list's content with no scroll view
 //                         above it, that content moves
@@ -257,6 +258,10 @@ static class Program
         var tmpText = go.GetComponent<TMPro.TextMeshProUGUI>();
         if (tmpText != null && !string.IsNullOrEmpty(tmpText.text)) shown.Append(" \"" + tmpText.text + "\"");
         if (shown.Length == 0 && go.GetComponent<Image>() != null) shown.Append(" [image]");
+        // An object that the game placed in the world, an instance at a scene's top or one level below (the screens'
+        // instances lie deeper, in their layers): where it stands, in the map's cells.
+        if (go.name.EndsWith("(Clone)") && (go.transform.parent == null || go.transform.parent.parent == null))
+            shown.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " [at {0:0.#}, {1:0.#}]", go.transform.position.x, go.transform.position.y));
         // A blank object of the UI with nothing below it is art that the client shows or hides: a mark.
         if (shown.Length == 0 && go.transform is RectTransform && go.GetComponents<Component>().Length == 1 && go.transform.childCount == 0)
             shown.Append(" [mark]");
