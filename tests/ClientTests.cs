@@ -33,6 +33,8 @@ public sealed class ClientFixture : IDisposable
         Environment.SetEnvironmentVariable("MSDK_ACCOUNT", "tester");
         _server = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll")) { RedirectStandardOutput = true });
         _server.StandardOutput.ReadLine(); // "listening on ..."
+        // Its log is read on, so that the server never waits on a full pipe.
+        new Thread(() => { while (_server.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
 
         Engine.Boot("TencentLoginScene", typeof(Bootstrap).Assembly);
         RunUntil(() => Bootstrap.IsBootDone.Value || Bootstrap.ErrorOnBootup != null);

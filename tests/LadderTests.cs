@@ -12,6 +12,7 @@ public class LadderTests
     const string Room = "(singleton) Galnetix.UIManager/MainUIRoot/PresenterLadderMatchWaitRoom(Clone)/";
     const string Back = ClientFixture.ModalRoot + "HeaderPresenter(Clone)/backButton";
     const string Shop = ClientFixture.ModalRoot + "LadderRoomItemPresenter(Clone)/";
+    const string Result = "(singleton) Galnetix.UIManager/MainUIRoot/LadderResultPresenter(Clone)/";
 
     [Fact]
     public void TheLadderMatchJoinedFromTheLobbySeatsThePlayerInTheServersRoom()
@@ -92,5 +93,71 @@ public class LadderTests
         Assert.Equal(0, user.ladder_active_gacha_id.Value);
         ClientFixture.Press(Back);
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Lobby + "matchModeButton") != null));
+    }
+
+    [Fact]
+    public void ALadderMatchWonFromTheWaitRoomEndsWithTheServersPointsAndTheRecordInTheLadderInformation()
+    {
+        ClientFixture.SignUp();
+        var user = ModelManager.Instance.UserStatusRecord;
+        int score = user.ladder_score.Value, wins = user.ladder_win.Value;
+        ClientFixture.PressWhenReady(Lobby + "matchModeButton");
+        ChooseMode(1);
+        ClientFixture.PressWhenReady(Setting + "m_Button_BottomBar_Button_Start");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterLadderMatchWaitRoom>()?.m_Text_Main_Changing_Time.text.Length > 0));
+        ClientFixture.PressWhenReady(Room + "m_Button_BottomBar_Button_Ready");
+
+        // The match's scene plays in its PVP mode, the player and the server's "Rico" where the server seated them.
+        Assert.True(Play(() => MGameManager.Instance?.m_gameState == MGameManager.GameState.Play, 20));
+        var game = MGameManager.Instance;
+        Assert.True(game.isPVP);
+        MPlayer me = game.m_owner, rico = game.m_players.Values.Single(player => player != me);
+        Assert.Equal(new Point2D(3, 5), me.m_position);
+        Assert.Equal(new Point2D(15, 5), rico.m_position);
+
+        // The player walks up to Rico (its moves echoed by the server), puts a bubble and walks back out of its water.
+        Engine.Key(KeyCode.RightArrow, true);
+        Assert.True(Play(() => me.m_position.X >= 14, 10));
+        Engine.Key(KeyCode.RightArrow, false);
+        Assert.True(Play(() => me.m_currentState == MUnit.State.Stand, 2));
+        Engine.Key(KeyCode.Space, true);
+        Play(() => false, 0.1);
+        Engine.Key(KeyCode.Space, false);
+        Assert.True(Play(() => game.GetBubble(1) != null, 2));
+        Engine.Key(KeyCode.LeftArrow, true);
+        Assert.True(Play(() => me.m_position.X <= 12, 5));
+        Engine.Key(KeyCode.LeftArrow, false);
+
+        // The bubble locks Rico in, Rico dies in it, and the result comes: a win, with the ladder points the server gave.
+        Assert.True(Play(() => rico.m_currentState == MUnit.State.Balloon_lock, 5));
+        Assert.True(Play(() => Object.FindObjectsOfType<LadderResultPlayerPrefab>().Length == 2, 15));
+        var mine = ModelManager.Instance.PVPLastGameResultInfo.Value.results.Single(result => result.isMe.Value);
+        Assert.Equal(ixtaro.MatchResult.MatchResultType.MRT_WIN, mine.result.Value);
+        Assert.Equal(20, mine.ladder_score_delta.Value);
+        Assert.Equal(score + 20, user.ladder_score.Value);
+        var rows = Object.FindObjectsOfType<LadderResultPlayerPrefab>();
+        Assert.Equal(new[] { ClientFixture.Nickname, "Rico" }, rows.Select(row => row.text_nickName.text).OrderBy(name => name));
+        Assert.Equal("20", rows.Single(row => row.text_nickName.text == ClientFixture.Nickname).text_ladderPoint.text.Trim('+'));
+
+        // Out of the room, back at the ladder's lobby: its information shows the win.
+        ClientFixture.PressWhenReady(Result + "button_exit");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterLadderMatchSetting>()?.IsControllerable.Value == true));
+        ClientFixture.Press(Setting + "m_Button_BottomBar_Button_ViewUserLadderInformation");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterPopupUserLadderInformation>()?.m_Text_VictoryValue.text == (wins + 1).ToString()));
+        ClientFixture.PressWhenReady(Back);
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Lobby + "matchModeButton") != null));
+    }
+
+    /// <summary>Runs frames of the time that passes, as the host does, while the server plays the match in its own time; true once the condition holds.</summary>
+    static bool Play(System.Func<bool> condition, double seconds)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!condition())
+        {
+            if (clock.Elapsed.TotalSeconds > seconds) return false;
+            Engine.Frame();
+            System.Threading.Thread.Sleep(15);
+        }
+        return true;
     }
 }

@@ -63,8 +63,10 @@ namespace GameServer
                     slot.me = seated == viewer;
                     slot.ready = Ready.Contains(seated);
                     slot.shopping = false;
-                    slot.stay = true;
+                    // After a match, a player is back in the room once it stays (the server's own player at once).
+                    slot.stay = Play == null || !Play.Over || seated.LoginId == Friends.BuiltInLoginId;
                     slot.character_id = seated.Current != null ? (uint)seated.Current.Id : 0;
+                    Match.Dress(slot, seated, index, Type);
                 }
                 Describe(index, slot);
                 update.slots.Add(slot);
@@ -82,8 +84,8 @@ namespace GameServer
 
         /// <summary>The stage that a match is played on when the client names none.</summary>
         const uint DefaultStage = 5000010;
-        /// <summary>How long a match lasts.</summary>
-        const uint MatchSeconds = 180;
+        /// <summary>How long a match lasts, in milliseconds as the client takes it.</summary>
+        const uint MatchMilliseconds = 180000;
         /// <summary>How long matching takes, and the room's countdown: in full, and once every seat is ready.</summary>
         const int MatchingSeconds = 3;
         const int RoomSeconds = 30;
@@ -202,27 +204,67 @@ namespace GameServer
             LadderRoom room = user.Room;
             if (room == null || !room.Seated) return;
             if (!room.Ready.Remove(user)) room.Ready.Add(user);
-            request.Reply(MessageType.sc_match_update, room.ToUpdate(user));
+            foreach (User seated in room.Seats.Where(seated => seated != null))
+                Send(seated, MessageType.sc_match_update, room.ToUpdate(seated));
             if (room.Seats.All(seated => seated != null && room.Ready.Contains(seated)))
                 room.Countdown = System.Math.Min(room.Countdown, ReadySeconds);
         }
 
-        /// <summary>The match starts: the stage's clovers are taken from the user.</summary>
+        /// <summary>The match starts (Match.cs): the stage's clovers are taken from each seated user, who is told where each player starts.</summary>
         static void Start(LadderRoom room)
         {
             waiting.Remove(room);
             if (room.Started) return;
             room.Started = true;
-            User user = room.Owner.Session.User;
-            user.Clover -= room.Clover;
-            Program.Log("{0}: {1} starts a match on stage {2}, {3} clovers taken", room.Owner.Session.Id, user.LoginId, room.StageId, room.Clover);
-            var reply = new SCMatchStart { duration = MatchSeconds, exp = new SCMatchStart.ExpInfo { exp = user.Exp, clover_amount = (uint)user.Clover } };
-            Send(room, MessageType.sc_match_start, reply);
+            List<MapObjectInfo> objects = Match.Begin(room, MatchMilliseconds);
+            foreach (User user in room.Seats.Where(seated => seated != null && seated.LoginId != Friends.BuiltInLoginId))
+            {
+                user.Clover -= room.Clover;
+                Program.Log("{0}: {1} starts a match on stage {2}, {3} clovers taken", room.Id, user.LoginId, room.StageId, room.Clover);
+                var reply = new SCMatchStart { duration = MatchMilliseconds, exp = new SCMatchStart.ExpInfo { exp = user.Exp, clover_amount = (uint)user.Clover } };
+                reply.objects.AddRange(objects);
+                Send(user, MessageType.sc_match_start, reply);
+            }
         }
 
-        /// <summary>The user leaves the room that it sits or waits in.</summary>
+        /// <summary>A message of the room to a seated user where it is logged in; none to the server's own player.</summary>
+        public static void Send(User user, MessageType kind, object message)
+        {
+            if (user.Online == null || user.LoginId == Friends.BuiltInLoginId)
+                return;
+            try
+            {
+                user.Online.Reply(kind, message);
+            }
+            catch (System.Exception e) when (e is System.IO.IOException || e is System.ObjectDisposedException)
+            {
+                Program.Log("{0}: {1} not delivered: {2}", user.Online.Session.Id, kind, e.Message);
+            }
+        }
+
+        /// <summary>After a match, the room waits for the next: its players not ready but the server's own, counting down afresh.</summary>
+        public static void Reopen(LadderRoom room)
+        {
+            room.Play = null;
+            room.Started = false;
+            room.Ready.RemoveWhere(seated => seated.LoginId != Friends.BuiltInLoginId);
+            room.Countdown = RoomSeconds;
+            waiting.Add(room);
+        }
+
+        /// <summary>The room is over: everyone seated leaves it.</summary>
+        public static void Release(LadderRoom room)
+        {
+            waiting.Remove(room);
+            room.Play = null;
+            foreach (User seated in room.Seats.Where(seated => seated != null && seated.Room == room))
+                seated.Room = null;
+        }
+
+        /// <summary>The user leaves the room that it sits or waits in (the match that it plays, if any).</summary>
         static void Leave(User user)
         {
+            Match.Leave(user);
             if (user.Room != null)
                 waiting.Remove(user.Room);
             user.Room = null;
@@ -230,7 +272,16 @@ namespace GameServer
 
         static void OnQuit(Request request, CSQuitMatch message)
         {
+            LadderRoom room = request.Session.User.Room;
             Leave(request.Session.User);
+            // The room as it stands without the user, which the client waits for with the reply.
+            if (room != null && room.Seated)
+            {
+                for (int seat = 0; seat < room.Seats.Length; seat++)
+                    if (room.Seats[seat] == request.Session.User)
+                        room.Seats[seat] = null;
+                request.Reply(MessageType.sc_match_update, room.ToUpdate(request.Session.User));
+            }
             request.Session.User.Drawn.Remove(Gacha.Key("ladder", true));
             request.Session.User.Drawn.Remove(Gacha.Key("ladder", false));
             request.Reply(MessageType.sc_quit_match, new SCQuitMatch());

@@ -153,6 +153,7 @@ namespace GameServer
             Manufacture.Register();
             Season.Register();
             Matches.Register();
+            Match.Register();
             StateFile.Load();
 
             var stop = new CancellationTokenSource();
@@ -209,15 +210,16 @@ namespace GameServer
             };
         }
 
-        /// <summary>Runs work that no message brings (a timer's) as a message is handled: one at a time with them.</summary>
-        public static void Run(Action work)
+        /// <summary>Runs work that no message brings (a timer's) as a message is handled: one at a time with them; the state is saved after it unless told not to.</summary>
+        public static void Run(Action work, bool save = true)
         {
             lock (sync)
             {
                 try
                 {
                     work();
-                    StateFile.Save();
+                    if (save)
+                        StateFile.Save();
                 }
                 catch (Exception e)
                 {

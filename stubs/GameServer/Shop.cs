@@ -21,7 +21,7 @@ namespace GameServer
     {
         static readonly Dictionary<string, List<JsonObject>> tables = new Dictionary<string, List<JsonObject>>();
 
-        static string Folder()
+        public static string Folder()
         {
             string resources = Environment.GetEnvironmentVariable("GALNETIX_RESOURCES");
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); string.IsNullOrEmpty(resources) && dir != null; dir = dir.Parent)

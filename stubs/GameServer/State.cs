@@ -138,6 +138,7 @@ namespace GameServer
                 playtime_reward_ts_utc = PlaytimeRewardTs,
             };
             DrawnToPb(pb);
+            LadderToPb(pb);
             pb.character_puzzle.AddRange(Puzzles);
             foreach (Character character in Characters)
                 pb.character.Add(character.ToPb(this));

@@ -324,8 +324,11 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Get<T>(string fieldName) => default;
-        public T GetStatic<T>(string fieldName) => default;
+        public T Get<T>(string fieldName) => Field<T>(fieldName);
+        public T GetStatic<T>(string fieldName) => Field<T>(fieldName);
+
+        /// <summary>A field that holds a Java object holds one of the bridge (whose calls do nothing); others their default.</summary>
+        static T Field<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
         public void Dispose() { }
     }
 

@@ -98,7 +98,11 @@ namespace GalvaTor
 				// InputEvent를 Enable/ Disable을 토글할 때 인식하지 못하는 경우에 대한 버그 처리
 				FindTouch ();
 			}
-			Process_Mobile();
+			// The keys (Process_Keyboard) beside the pad's touches; with no finger down the pad is released each
+			// frame, which would stop a move that a held arrow key makes.
+			Process_Keyboard();
+			if (Input.touchCount > 0 || !(Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.DownArrow)))
+				Process_Mobile();
 		}
 
 		public void Destroy()
