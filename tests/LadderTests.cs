@@ -96,11 +96,11 @@ public class LadderTests
     }
 
     [Fact]
-    public void ALadderMatchWonFromTheWaitRoomEndsWithTheServersPointsAndTheRecordInTheLadderInformation()
+    public void LadderMatchesPlayedFromTheWaitRoomEndWithTheServersPointsAndTheRecordInTheLadderInformation()
     {
         ClientFixture.SignUp();
         var user = ModelManager.Instance.UserStatusRecord;
-        int score = user.ladder_score.Value, wins = user.ladder_win.Value;
+        int score = user.ladder_score.Value, wins = user.ladder_win.Value, losses = user.ladder_lose.Value;
         ClientFixture.PressWhenReady(Lobby + "matchModeButton");
         ChooseMode(1);
         ClientFixture.PressWhenReady(Setting + "m_Button_BottomBar_Button_Start");
@@ -137,13 +137,27 @@ public class LadderTests
         Assert.Equal(score + 20, user.ladder_score.Value);
         var rows = Object.FindObjectsOfType<LadderResultPlayerPrefab>();
         Assert.Equal(new[] { ClientFixture.Nickname, "Rico" }, rows.Select(row => row.text_nickName.text).OrderBy(name => name));
-        Assert.Equal("20", rows.Single(row => row.text_nickName.text == ClientFixture.Nickname).text_ladderPoint.text.Trim('+'));
+        Assert.Equal("20", rows.Single(row => row.text_nickName.text == ClientFixture.Nickname).text_ladderPoint.text);
 
-        // Out of the room, back at the ladder's lobby: its information shows the win.
+        // Back in the room for a second match, lost to the player's own bubble: the record changes again.
+        ClientFixture.PressWhenReady(Result + "button_waitingRoom");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterLadderMatchWaitRoom>()?.m_Text_Main_Changing_Time.text.Length > 0));
+        ClientFixture.PressWhenReady(Room + "m_Button_BottomBar_Button_Ready");
+        Assert.True(Play(() => MGameManager.Instance?.m_gameState == MGameManager.GameState.Play && MGameManager.Instance != game, 20));
+        Play(() => false, 1);
+        Engine.Key(KeyCode.Space, true);
+        Play(() => false, 0.1);
+        Engine.Key(KeyCode.Space, false);
+        Assert.True(Play(() => ModelManager.Instance.PVPLastGameResultInfo.Value.results.Single(result => result.isMe.Value).result.Value == ixtaro.MatchResult.MatchResultType.MRT_LOSE
+            && Object.FindObjectsOfType<LadderResultPlayerPrefab>().Length == 2, 20));
+
+        // Out of the room, back at the ladder's lobby: its information shows the win and the loss.
         ClientFixture.PressWhenReady(Result + "button_exit");
         Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterLadderMatchSetting>()?.IsControllerable.Value == true));
         ClientFixture.Press(Setting + "m_Button_BottomBar_Button_ViewUserLadderInformation");
-        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterPopupUserLadderInformation>()?.m_Text_VictoryValue.text == (wins + 1).ToString()));
+        System.Func<PresenterPopupUserLadderInformation> information = Object.FindObjectOfType<PresenterPopupUserLadderInformation>;
+        Assert.True(ClientFixture.RunUntil(() => information()?.m_Text_VictoryValue.text == (wins + 1).ToString()));
+        Assert.Equal((losses + 1).ToString(), information().m_Text_DefeatValue.text);
         ClientFixture.PressWhenReady(Back);
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Lobby + "matchModeButton") != null));
     }
@@ -161,3 +175,4 @@ public class LadderTests
         return true;
     }
 }
+

@@ -106,6 +106,8 @@ public class CharacterManager : Singleton<CharacterManager>
             return;
         }
 
+        // Back from a match or a stand as a character for the next: out of play, standing.
+        player.UIClear();
         player.transform.SetParent(Holder, false);
         Push(_characterPool, characterId, player);
         _pushedCharacters.Add(player);

@@ -6,11 +6,14 @@
 // takes, needclover of ca_pvp_stage, gets sc_match_join_failure with GAME_START_FAIL_NEEDCLOVER
 // and then with EC_GAME_MATCH_CANCELLED, the matching ended), cs_cancel_join_match
 // (sc_match_join_failure: EC_GAME_MATCH_CANCELLED while matching, EC_GAME_MATCH_ALREADY_MATCHED
-// once seated, EC_GAME_MATCH_NOT_REQUESTED with no match asked for), cs_toggle_match_ready (the room again), cs_match_start (the leader starts the match at once) and
-// cs_quit_match (sc_quit_match: the user leaves the room, and the items drawn from its capsules go).
+// once seated, EC_GAME_MATCH_NOT_REQUESTED with no match asked for), cs_toggle_match_ready (the room again, to
+// everyone seated), cs_match_start (the leader starts the match at once) and cs_quit_match (the room as it
+// stands without the user in sc_match_update, then sc_quit_match: the user leaves the room, or the match it
+// plays, and the items drawn from its capsules go).
 // While the room waits its countdown goes to the user each second (sc_chat_message of
-// CT_COUNTDOWN, from 30; from 3 once every seat is ready); at 0 the match starts: sc_match_start,
-// the stage's clovers taken.
+// CT_COUNTDOWN, from 30; from 3 once every seat is ready); at 0 the match starts: sc_match_start
+// to each seated user, with the match's length in milliseconds and where each player starts, the
+// stage's clovers taken from each; the match is played by Match.cs.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;

@@ -403,6 +403,7 @@ namespace GameServer
             player.Y = message.move.posY;
             player.Going = message.move.dir;
             player.MovedAt = play.Now;
+            Program.Log("MOVE {0} {1} {2},{3} at {4}", player.Seat, message.move.dir, message.move.posX, message.move.posY, play.Now);
             Send(play, MessageType.sc_match_move, new SCMatchMove { ts = (uint)play.Now, id = (uint)player.Seat, move = message.move });
             Touch(play);
         }
@@ -418,6 +419,7 @@ namespace GameServer
             var put = new MatchBubble { Id = play.NextBubble++, Owner = player, Cell = cell, BurstAt = play.Now + FuseMs };
             play.Bubbles.Add(put);
             player.Placed++;
+            Program.Log("PUT {0} at {1}", cell, play.Now);
             Send(play, MessageType.sc_match_put_bubble, new SCMatchPutBubble { ts = (uint)play.Now, owner_id = (uint)player.Seat, bubble_id = (uint)put.Id, position = message.position });
         }
 
@@ -550,6 +552,7 @@ namespace GameServer
                 player.LockedUntil = play.Now + LockMs;
                 reply.bubbled.Add(new InBubble { object_id = (uint)player.Seat, x = at.X, y = at.Y });
             }
+            Program.Log("BURST at {0}: water {1}; players {2}", play.Now, string.Join(" ", water), string.Join(" ", play.Players.Select(p => p.Seat + "@" + play.Where(p))));
             Send(play, MessageType.sc_match_explode_bubble, reply);
         }
 
