@@ -137,7 +137,9 @@ public class LadderTests
         Assert.Equal(score + 20, user.ladder_score.Value);
         var rows = Object.FindObjectsOfType<LadderResultPlayerPrefab>();
         Assert.Equal(new[] { ClientFixture.Nickname, "Rico" }, rows.Select(row => row.text_nickName.text).OrderBy(name => name));
-        Assert.Equal("20", rows.Single(row => row.text_nickName.text == ClientFixture.Nickname).text_ladderPoint.text);
+        var myRow = rows.Single(row => row.text_nickName.text == ClientFixture.Nickname);
+        Assert.Equal("20", myRow.text_ladderPoint.text);
+        Assert.Equal("1", myRow.text_kill.text);
 
         // Back in the room for a second match, lost to the player's own bubble: the record changes again.
         ClientFixture.PressWhenReady(Result + "button_waitingRoom");

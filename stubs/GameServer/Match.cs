@@ -19,12 +19,13 @@
 // - cs_match_use_item: the item of the player's slot (its capsule's), while it has some (sc_match_use_item): a needle
 //   frees the player from its bubble, a shield keeps the water off for 2.5 s.
 // The match ends when one team is left (a player out: dead or gone) or its time is up: sc_match_result to all
-// (the team left wins and the others lose; at the time's end those still in draw), each user's ladder record kept:
-// wins, losses, draws and matches left, and its ladder points (LadderScore) changed, +WinPoints for a win,
-// -LosePoints for a loss or a match left (not below 0), its grade (ladder_league) the ca_laddergrade row the points
-// reach; the missions count the match (Missions.LadderMatchEnded). Then the room counts down its last seconds
-// (sc_chat_message CT_COUNTDOWN) for the players to stay in it (cs_stay_in_match: the room waits again,
-// sc_match_update) or leave it (cs_quit_match).
+// (the team left wins and the others lose; at the time's end those still in draw; in the ranked modes, betting,
+// clover and revival, each its place too, 0 for those still in), each user's ladder record kept: wins, losses,
+// draws and matches left, its kills, deaths and saves, and its ladder points (LadderScore) changed, 20 more for a win, 10 fewer for a loss or a
+// match left (not below 0), its grade (ladder_league) the ca_laddergrade row the points reach; the missions count
+// the match (Missions.LadderMatchEnded), and the items drawn from the room's capsules are used. Then the room
+// (sc_match_update: the users not yet back in it) counts down its last seconds (sc_chat_message CT_COUNTDOWN) for
+// the users to stay in it (cs_stay_in_match: the room waits again, sc_match_update) or leave it (cs_quit_match).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -47,6 +48,8 @@ namespace GameServer
         public int LadderOuts;
         /// <summary>The id of the highest ca_laddergrade row that the user's points reached.</summary>
         public int LadderHighestGrade;
+        /// <summary>The enemies it killed, its deaths and the team mates it saved in its matches.</summary>
+        public int PvpKills, PvpDeaths, PvpSaves;
 
         void LadderToPb(PbUser pb)
         {
@@ -58,6 +61,9 @@ namespace GameServer
             pb.ladder_score = LadderScore;
             pb.ladder_league = Match.Grade(LadderScore);
             pb.ladder_highest_league = Math.Max(LadderHighestGrade, pb.ladder_league);
+            pb.pvp_kills = PvpKills;
+            pb.pvp_deaths = PvpDeaths;
+            pb.pvp_saves = PvpSaves;
         }
     }
 
@@ -166,8 +172,9 @@ namespace GameServer
         public int Bubbles;
         public int Water;
         public int Placed;
-        /// <summary>The match's ms when the player's bubble kills it; 0 while free.</summary>
+        /// <summary>The match's ms when the player's bubble kills it; 0 while free; and whose water locked it in.</summary>
         public long LockedUntil;
+        public MatchPlayer LockedBy;
         public long ShieldUntil;
         public bool Out;
         public bool Left;
@@ -403,7 +410,6 @@ namespace GameServer
             player.Y = message.move.posY;
             player.Going = message.move.dir;
             player.MovedAt = play.Now;
-            Program.Log("MOVE {0} {1} {2},{3} at {4}", player.Seat, message.move.dir, message.move.posX, message.move.posY, play.Now);
             Send(play, MessageType.sc_match_move, new SCMatchMove { ts = (uint)play.Now, id = (uint)player.Seat, move = message.move });
             Touch(play);
         }
@@ -419,7 +425,6 @@ namespace GameServer
             var put = new MatchBubble { Id = play.NextBubble++, Owner = player, Cell = cell, BurstAt = play.Now + FuseMs };
             play.Bubbles.Add(put);
             player.Placed++;
-            Program.Log("PUT {0} at {1}", cell, play.Now);
             Send(play, MessageType.sc_match_put_bubble, new SCMatchPutBubble { ts = (uint)play.Now, owner_id = (uint)player.Seat, bubble_id = (uint)put.Id, position = message.position });
         }
 
@@ -495,7 +500,7 @@ namespace GameServer
                 if (play.Bubbles.Contains(bubble))
                     Burst(play, bubble);
             foreach (MatchPlayer player in play.Players.Where(player => !player.Out && player.LockedUntil != 0 && player.LockedUntil <= play.Now).ToList())
-                Die(play, player, null);
+                Die(play, player, play.Enemies(player.LockedBy, player) ? player.LockedBy : null, false);
             Touch(play);
             if (!play.Over && play.Now >= CountdownMs + play.Duration)
                 End(play, true);
@@ -505,7 +510,8 @@ namespace GameServer
         static void Burst(MatchPlay play, MatchBubble first)
         {
             var reply = new SCMatchExplodeBubble { ts = (uint)play.Now };
-            var water = new HashSet<(int X, int Y)>();
+            // The cells the water reaches, each with the player whose bubble's water reached it first.
+            var water = new Dictionary<(int X, int Y), MatchPlayer>();
             var bursting = new Queue<MatchBubble>();
             bursting.Enqueue(first);
             play.Bubbles.Remove(first);
@@ -514,7 +520,7 @@ namespace GameServer
                 MatchBubble bubble = bursting.Dequeue();
                 bubble.Owner.Placed--;
                 reply.explosions.Add((uint)bubble.Id);
-                water.Add(bubble.Cell);
+                water.TryAdd(bubble.Cell, bubble.Owner);
                 foreach (Direction direction in new[] { Direction.Up, Direction.Right, Direction.Down, Direction.Left })
                 {
                     (int dx, int dy) = Step(direction);
@@ -530,7 +536,7 @@ namespace GameServer
                                 reply.destructed.Add((uint)block.Id);
                             break;
                         }
-                        water.Add(cell);
+                        water.TryAdd(cell, bubble.Owner);
                         MatchBubble next = play.Bubbles.Find(other => other.Cell == cell);
                         if (next != null)
                         {
@@ -546,13 +552,14 @@ namespace GameServer
             foreach (MatchPlayer player in play.Players.Where(player => !player.Out && player.LockedUntil == 0 && player.ShieldUntil <= play.Now))
             {
                 var at = play.Where(player);
-                if (!water.Contains(Cell(at.X, at.Y)))
+                MatchPlayer locker;
+                if (!water.TryGetValue(Cell(at.X, at.Y), out locker))
                     continue;
                 Free(play, player);
                 player.LockedUntil = play.Now + LockMs;
+                player.LockedBy = locker;
                 reply.bubbled.Add(new InBubble { object_id = (uint)player.Seat, x = at.X, y = at.Y });
             }
-            Program.Log("BURST at {0}: water {1}; players {2}", play.Now, string.Join(" ", water), string.Join(" ", play.Players.Select(p => p.Seat + "@" + play.Where(p))));
             Send(play, MessageType.sc_match_explode_bubble, reply);
         }
 
@@ -568,7 +575,7 @@ namespace GameServer
                     continue;
                 if (play.Enemies(toucher, locked))
                 {
-                    Die(play, locked, toucher);
+                    Die(play, locked, toucher, true);
                 }
                 else
                 {
@@ -579,18 +586,18 @@ namespace GameServer
             }
         }
 
-        static void Die(MatchPlay play, MatchPlayer player, MatchPlayer toucher)
+        /// <summary>The player dies, a kill of the enemy who locked it in or popped it (touched).</summary>
+        static void Die(MatchPlay play, MatchPlayer player, MatchPlayer killer, bool touched)
         {
             if (play.Over || player.Out)
                 return;
             player.Out = true;
             player.Deaths++;
             var dead = new SCMatchDead { ts = (uint)play.Now, object_id = (uint)player.Seat };
-            if (toucher != null)
-            {
-                toucher.Kills++;
-                dead.toucher_id = (uint)toucher.Seat;
-            }
+            if (killer != null)
+                killer.Kills++;
+            if (touched)
+                dead.toucher_id = (uint)killer.Seat;
             Send(play, MessageType.sc_match_dead, dead);
             CheckEnd(play);
         }
@@ -602,15 +609,22 @@ namespace GameServer
                 End(play, false);
         }
 
-        /// <summary>A player leaves the match before its end: it is out, and the others are told.</summary>
+        /// <summary>A player leaves the match: before its end it is out, and the others are told.</summary>
         public static void Leave(User user)
         {
             LadderRoom room = user.Room;
             MatchPlay play = room != null ? room.Play : null;
             MatchPlayer player = play != null ? play.Of(user) : null;
-            if (player == null || play.Over)
+            if (player == null)
                 return;
             player.Left = true;
+            if (play.Over)
+            {
+                // Gone from the result: once no user is left, the room's countdown ends.
+                if (play.Players.All(other => other.Left || other.User.LoginId == Friends.BuiltInLoginId))
+                    play.Ticker.Dispose();
+                return;
+            }
             if (play.Clock == null)
             {
                 // Gone while loading: the match is not played.
@@ -646,6 +660,9 @@ namespace GameServer
                 }
                 user.LadderScore = Math.Max(user.LadderScore, 0);
                 user.LadderHighestGrade = Math.Max(user.LadderHighestGrade, Grade(user.LadderScore));
+                user.PvpKills += player.Kills;
+                user.PvpDeaths += player.Deaths;
+                user.PvpSaves += player.Saves;
                 Missions.LadderMatchEnded(user, result == MatchResult.MatchResultType.MRT_WIN);
                 user.Drawn.Remove(Gacha.Key("ladder", true));
                 user.Drawn.Remove(Gacha.Key("ladder", false));
