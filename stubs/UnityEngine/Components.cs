@@ -318,15 +318,17 @@ namespace UnityEngine
         public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
-    // ---- Android's Java bridge: no Java here, so calls do nothing and return defaults; a Java object got is a blank one -
+    // ---- Android's Java bridge: no Java here, so calls do nothing and return defaults ---------------------------------
 
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Get<T>(string fieldName) => Blank<T>(fieldName);
-        public T GetStatic<T>(string fieldName) => Blank<T>(fieldName);
-        static T Blank<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
+        public T Get<T>(string fieldName) => Field<T>(fieldName);
+        public T GetStatic<T>(string fieldName) => Field<T>(fieldName);
+
+        /// <summary>A field that holds a Java object holds one of the bridge (whose calls do nothing); others their default.</summary>
+        static T Field<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
         public void Dispose() { }
     }
 

@@ -98,10 +98,10 @@ namespace GalvaTor
 				// InputEvent를 Enable/ Disable을 토글할 때 인식하지 못하는 경우에 대한 버그 처리
 				FindTouch ();
 			}
-			// The keyboard drives the pad while no finger is on the screen.
-			if (Input.touchCount == 0)
-				Process_Keyboard();
-			else
+			// The keys (Process_Keyboard) beside the pad's touches; with no finger down the pad is released each
+			// frame, which would stop a move that a held arrow key makes.
+			Process_Keyboard();
+			if (Input.touchCount > 0 || !(Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.DownArrow)))
 				Process_Mobile();
 		}
 
