@@ -20,7 +20,7 @@ public class StoryTests
 
     static string PathOf(Component control) => string.Join("/", control.GetComponentsInParent<Transform>().Reverse().Select(t => t.name));
 
-    /// <summary>Opens the chapter map from the lobby and starts stage 1-1 from its starter; true once the stage is played.</summary>
+    /// <summary>Opens the chapter map from the lobby and starts stage 1-1 from its starter.</summary>
     static void StartTheFirstStage()
     {
         ClientFixture.PressWhenReady("(singleton) Galnetix.UIManager/MainUIRoot/LobbyPresenter(Clone)/storyModeButton");
@@ -168,6 +168,7 @@ public class StoryTests
             Assert.Equal($"{(int)(models.CharacterLevelExpMaster.ExpRatio(end.character.char_exp) * 100)}%", result.m_experience_value.text);
 
             Assert.Contains(2000020, models.StageProceedRecords.Keys); // the stage that the cleared one opens
+            Assert.Empty(errors);
         }
         finally
         {
