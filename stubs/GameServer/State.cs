@@ -139,6 +139,7 @@ namespace GameServer
             };
             DrawnToPb(pb);
             CountersToPb(pb);
+            LadderToPb(pb);
             pb.character_puzzle.AddRange(Puzzles);
             foreach (Character character in Characters)
                 pb.character.Add(character.ToPb(this));

@@ -4,9 +4,10 @@
 // probability out of 10000, at most reward_count, placed in the map's free blocks in turn) and
 // the items and buffs that the user takes into it (Items.StartStage); a
 // stage end (cs_game_end: sc_game_end) of a cleared stage gives the row's
-// lucci and exp (and the lucci picked up in the map), and keeps the best level cleared in the
-// user's stage record, which the login then carries (PbUser.stages); the missions count the end
-// (Missions.StageEnded).
+// lucci and exp (and the lucci and exp picked up in the map), raises the user's level to the one that the
+// exp reaches by ca_level (each row's needexp more than the last) with that row's clover maximum,
+// and keeps the best level cleared in the user's stage record, opening the row's open_stage_id,
+// which the login then carries (PbUser.stages); the missions count the end (Missions.StageEnded).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -21,6 +22,20 @@ namespace GameServer
         public readonly Dictionary<int, int> Stages = new Dictionary<int, int>();
         /// <summary>The stage started and not yet ended (leveled id), 0 when none.</summary>
         public int PlayingStage;
+
+        /// <summary>The level that the exp reaches by ca_level, and that level's clover maximum.</summary>
+        public void LevelByExp()
+        {
+            long need = 0;
+            foreach (JsonObject row in Masters.Rows("ca_level"))
+            {
+                need += (int)row["needexp"];
+                if (Exp < need)
+                    break;
+                Level = (int)row["level"];
+                MaxClover = (int)row["maxclover"];
+            }
+        }
 
         public PbStage StagesToPb()
         {
@@ -82,6 +97,7 @@ namespace GameServer
             drops.reward_prob = drops.rewards.Count > 0 ? 10000 : 0;
             reply.drop_items = drops;
             Items.StartStage(user, reply);
+            Program.Log("{0}: {1} starts stage {2}, {3} clovers taken, {4} left", request.Session.Id, user.LoginId, message.stage_id, need, user.Clover);
             request.Reply(MessageType.sc_game_start, reply);
         }
 
@@ -103,8 +119,9 @@ namespace GameServer
             if (message.isclear)
             {
                 user.Lucci += (int)row["reward_lucci"] + Math.Max(0, message.map_lucci);
-                user.Exp += (int)row["reward_exp"];
-                character.Exp += (int)row["reward_exp"];
+                user.Exp += (int)row["reward_exp"] + Math.Max(0, message.char_exp);
+                character.Exp += (int)row["reward_exp"] + Math.Max(0, message.char_exp);
+                user.LevelByExp();
                 int best;
                 user.Stages.TryGetValue(stageId, out best);
                 user.Stages[stageId] = Math.Max(best, level);
@@ -124,6 +141,8 @@ namespace GameServer
             reply.max_clover = user.MaxClover;
             reply.stage_server_id = message.stage_id;
             reply.stage_level = level;
+            Program.Log("{0}: {1} {2} stage {3}: lucci {4} (+{5}), exp {6}, level {7}, clovers {8}/{9}", request.Session.Id, user.LoginId,
+                message.isclear ? "clears" : "fails", message.stage_id, user.Lucci, reply.lucci_delta, user.Exp, user.Level, user.Clover, user.MaxClover);
             request.Reply(MessageType.sc_game_end, reply);
         }
     }

@@ -281,12 +281,12 @@ namespace UnityEngine
             points.Length == 0 ? Vector2.zero : new Vector2(points.Max(p => p.x) - points.Min(p => p.x), points.Max(p => p.y) - points.Min(p => p.y));
     }
 
-    /// <summary>Area queries over the enabled colliders' world boxes; no simulation.</summary>
     /// <summary>A body that moves its colliders (the units'); a contact with a trigger needs one on either side.</summary>
     public sealed class Rigidbody2D : Component
     {
     }
 
+    /// <summary>Area queries over the enabled colliders' world boxes, and the triggers' contacts; no simulation.</summary>
     public static class Physics2D
     {
         static readonly HashSet<(Collider2D, Collider2D)> s_Contacts = new HashSet<(Collider2D, Collider2D)>();
@@ -376,9 +376,11 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Get<T>(string fieldName) => Blank<T>();
-        public T GetStatic<T>(string fieldName) => Blank<T>();
-        static T Blank<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default;
+        public T Get<T>(string fieldName) => Field<T>(fieldName);
+        public T GetStatic<T>(string fieldName) => Field<T>(fieldName);
+
+        /// <summary>A field that holds a Java object holds one of the bridge (whose calls do nothing); others their default.</summary>
+        static T Field<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
         public void Dispose() { }
     }
 
