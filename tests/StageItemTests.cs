@@ -50,16 +50,19 @@ public class StageItemTests
         Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance?.m_gameState == MGameManager.GameState.Play));
     }
 
-    /// <summary>The stage given up from the pause popup, its end answered by the server; then back to the lobby.</summary>
+    /// <summary>
+    /// The stage given up from the pause popup, its end answered by the server; then out of its result to the chapter
+    /// map and back to the lobby.
+    /// </summary>
     static void GiveUp()
     {
-        var models = ModelManager.Instance;
-        models.LastAdventureModeLeaveInfo.Value = null;
         ClientFixture.Press("GameUI/Controller/Controller_PauseButton(Clone)");
         ClientFixture.Press("GameUI/m_Popup/Popup_Pause(Clone)/ingame_exitButton");
-        Assert.True(ClientFixture.RunUntil(() => models.LastAdventureModeLeaveInfo.Value != null));
-        // Back to the lobby as the client's main menu transition goes (the result screens are another job).
-        UniRx.MainThreadDispatcher.StartCoroutine(SceneTransitionManager.Instance.TransitToMainMenuCoroutine());
+        StoryResultPresenter result = null;
+        Assert.True(ClientFixture.RunUntil(() => (result = Object.FindObjectOfType<StoryResultPresenter>())?.m_button_exit.gameObject.activeSelf == true));
+        Engine.Click(result.m_button_exit.gameObject);
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterMapPresenter>()?.IsControllerable.Value == true));
+        ClientFixture.PressWhenReady(Modal + "HeaderPresenter(Clone)/backButton");
         Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<LobbyPresenter>()?.IsControllerable.Value == true));
     }
 
@@ -169,6 +172,31 @@ public class StageItemTests
 
         ClientFixture.SignInAgain("wxStartButton", Player);
         Assert.Equal(tickets, ModelManager.Instance.UserStatusRecord.revival_buff.Value);
+        ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
+    }
+
+    [Fact]
+    public void AFailedStageIsRevivedForTenCashFromTheFailDialog()
+    {
+        ClientFixture.SignUp();
+        ClientFixture.SignInAgain("wxStartButton", Player);
+        var user = ModelManager.Instance.UserStatusRecord;
+        OpenFirstStage();
+        StartStage();
+
+        // The player, locked in its own bubble's water with no needle or ticket, dies: the stage fails into the fail dialog.
+        var owner = MGameManager.Instance.m_owner;
+        Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Stand));
+        Engine.Click(ClientFixture.Shown("GameUI/Controller/Controller_Bomb(Clone)"));
+        Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.FailPopup));
+        long cash = user.cash.Value;
+        ClientFixture.Press("GameUI/m_popupUI/FailDialog/m_reviverButton");
+
+        // Revived for the server's 10 cash, and played on.
+        Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.Play));
+        Assert.Equal(cash - 10, user.cash.Value);
+        Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Stand));
+        GiveUp();
         ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
     }
 }
