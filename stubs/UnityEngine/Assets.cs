@@ -14,8 +14,8 @@ namespace UnityEngine
     /// "002_Galnetix/Resources" found going up from the app's folder. TextAsset comes from .json, .txt, .bytes, .xml,
     /// .csv files (missing: null). Paths match whatever their case, as in the engine. A GameObject, component, Sprite,
     /// Texture or other asset with no file is a blank placeholder, the same object each time it is loaded; one loaded by
-    /// component type carries that component, and a prefab named after a script (the client names a presenter's prefab
-    /// after its type), or one whose prefab file names it as its "m_Script", carries that script. A script on a
+    /// component type carries that component, and a prefab whose prefab file names a script as its "m_Script", else one
+    /// named after a script (the client names a presenter's prefab after its type), carries that script. A script on a
     /// placeholder has its serialized references filled as a prefab would hold them: each GameObject or component field
     /// by a blank child named after the field, each array or list empty, each string empty, each of the engine's
     /// serializable classes (RectOffset) a new one, each of the client's ([Serializable]) a new one filled the same way;
