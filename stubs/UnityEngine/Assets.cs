@@ -225,20 +225,6 @@ namespace UnityEngine
                             At(below, entry.Key.Substring(slash + 1), component, depth);
                     }
                 }
-            // "field/path": the components that the object at the path below what the field holds (below each, for an
-            // array) carries, as its prefab holds them.
-            if (layout != null)
-                foreach (var entry in layout.Where(e => e.Key.Contains('/') && e.Value != null))
-                {
-                    int slash = entry.Key.IndexOf('/');
-                    foreach (object held in HeldEach(FieldOf(script.GetType(), entry.Key.Substring(0, slash))?.GetValue(script)))
-                    {
-                        Transform below = held is GameObject go ? go.transform : (held as Component)?.transform;
-                        if (below == null) continue;
-                        foreach (Type component in entry.Value.Select(ComponentNamed).Where(type => type != null))
-                            At(below, entry.Key.Substring(slash + 1), component, depth);
-                    }
-                }
             // "field.onClick": ["Method", argument]: the call that the prefab wires from the event that what the field holds
             // raises (of a component of the object it holds: a button's) to the script's method, with the argument if any.
             if (layout != null)
