@@ -42,7 +42,7 @@ public sealed class ClientFixture : IDisposable
         PressWhenReady(ModalRoot + "ConfirmModalWindowPresenter(Clone)/OkayButtonView");
     }
 
-    static int FreePort()
+    internal static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -17,7 +15,7 @@ using Xunit;
 sealed class OwnDevice : IDisposable
 {
     public readonly string State = Path.GetTempFileName(), Prefs = Path.GetTempFileName();
-    readonly int tcpPort = FreePort(), httpPort = FreePort();
+    readonly int tcpPort = ClientFixture.FreePort(), httpPort = ClientFixture.FreePort();
     readonly string root;
     Process server, host;
     /// <summary>What the server and the host wrote on their standard output.</summary>
@@ -27,15 +25,6 @@ sealed class OwnDevice : IDisposable
     {
         root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "Galnetix.sln"))) root = Path.GetDirectoryName(root);
-    }
-
-    static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 
     Process Run(string dll, List<string> output)

@@ -80,7 +80,6 @@ namespace GameServer
 
     static class Ladder
     {
-        public const int GAME_START_FAIL_NEEDCLOVER = -5000;
         public const int EC_GAME_MATCH_ALREADY_MATCHED = -5023;
         public const int EC_GAME_MATCH_CANCELLED = -5026;
         public const int EC_GAME_MATCH_NOT_REQUESTED = -5027;
@@ -166,7 +165,7 @@ namespace GameServer
                     {
                         // Short of the match's clovers: the user is told so, and its matching is cancelled.
                         Leave(user);
-                        Send(room, MessageType.sc_match_join_failure, new SCMatchJoinFailure { error_code = GAME_START_FAIL_NEEDCLOVER });
+                        Send(room, MessageType.sc_match_join_failure, new SCMatchJoinFailure { error_code = Story.GAME_START_FAIL_NEEDCLOVER });
                         Send(room, MessageType.sc_match_join_failure, new SCMatchJoinFailure { error_code = EC_GAME_MATCH_CANCELLED });
                         continue;
                     }
@@ -207,8 +206,7 @@ namespace GameServer
             LadderRoom room = user.Room;
             if (room == null || !room.Seated) return;
             if (!room.Ready.Remove(user)) room.Ready.Add(user);
-            foreach (User seated in room.Seats.Where(seated => seated != null))
-                Send(seated, MessageType.sc_match_update, room.ToUpdate(seated));
+            Matches.Update(room);
             if (room.Seats.All(seated => seated != null && room.Ready.Contains(seated)))
                 room.Countdown = System.Math.Min(room.Countdown, ReadySeconds);
         }
@@ -230,7 +228,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>A message of the room to a seated user where it is logged in; none to the server's own player.</summary>
+        /// <summary>A message to the user where it is logged in (a room's, an invitation, a mail count); none to the server's own player.</summary>
         public static void Send(User user, MessageType kind, object message)
         {
             if (user.Online == null || user.LoginId == Friends.BuiltInLoginId)

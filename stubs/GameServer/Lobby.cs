@@ -5,8 +5,8 @@
 // login; once logged in (Entered) it pushes the server's notices (sc_notice). It answers the claim
 // of the play-time reward (cs_playtime_acquire_reward: sc_playtime_acquire_reward): before its time
 // with the time and no reward, from then on with the reward, mailed, and the time of the next one,
-// the first of the chain again the next day (UTC) once the chain is done. It takes the controller
-// setting (cs_controller), with no reply expected. The rewards come by mail from "Galnetix".
+// the first of the chain again the next day (UTC) once the chain is done. The rewards come by mail
+// from "Galnetix".
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -36,13 +36,6 @@ namespace GameServer
         public static void Register()
         {
             Program.On<CSPlaytimeAcquireReward>(MessageType.cs_playtime_acquire_reward, OnPlaytimeAcquireReward);
-            Program.On<CSController>(MessageType.cs_controller, (request, message) =>
-                Program.Log("{0}: controller {1}", request.Session.Id, message.controller_type));
-        }
-
-        static long Now
-        {
-            get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
         }
 
         /// <summary>
@@ -68,7 +61,7 @@ namespace GameServer
                 MailRewards(user, row, 4);
             }
 
-            StartPlaytime(user, Now);
+            StartPlaytime(user, Login.Now);
             return attended;
         }
 
@@ -111,7 +104,7 @@ namespace GameServer
         static void OnPlaytimeAcquireReward(Request request, CSPlaytimeAcquireReward message)
         {
             User user = request.Session.User;
-            long now = Now;
+            long now = Login.Now;
             if (user.PlaytimeRewardId == 0 && now >= user.PlaytimeRewardTs)
                 StartPlaytime(user, now);
             var reply = new SCPlaytimeAcquireReward { result = Result.OK };

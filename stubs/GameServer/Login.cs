@@ -21,7 +21,8 @@ namespace GameServer
             Program.On<CSDummy>(MessageType.cs_dummy, (request, message) => { });
         }
 
-        static long Now
+        /// <summary>The time now, in Unix seconds.</summary>
+        public static long Now
         {
             get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
         }

@@ -112,17 +112,7 @@ namespace GameServer
                 ItemId = itemId, ItemCount = itemCount, ClassId = Masters.ClassOf(itemId),
             };
             user.Mails.Add(mail);
-            if (user.Online != null)
-            {
-                try
-                {
-                    user.Online.Reply(MessageType.sc_mail_notify, new SCMailNotification { now_ts = now, mail_count = user.Mails.Count });
-                }
-                catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException)
-                {
-                    Program.Log("{0}: mail count not delivered: {1}", user.Online.Session.Id, e.Message);
-                }
-            }
+            Ladder.Send(user, MessageType.sc_mail_notify, new SCMailNotification { now_ts = now, mail_count = user.Mails.Count });
             return mail;
         }
 

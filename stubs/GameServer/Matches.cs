@@ -37,9 +37,9 @@ namespace GameServer
             else
             {
                 // Sent for each empty seat, 0 with no invitation standing, so that a taken-back or denied one is over.
-                bool inviting = Invited.TryGetValue(index, out var invitation) && invitation.deadline > Matches.Now;
+                bool inviting = Invited.TryGetValue(index, out var invitation) && invitation.deadline > Login.Now;
                 slot.inviting = inviting;
-                slot.ready_deadline = inviting ? (int)(invitation.deadline - Matches.Now) : 0;
+                slot.ready_deadline = inviting ? (int)(invitation.deadline - Login.Now) : 0;
             }
         }
     }
@@ -55,11 +55,6 @@ namespace GameServer
         /// <summary>How long an invitation stands, as the client keeps it.</summary>
         const int InvitationSeconds = 30;
 
-        public static long Now
-        {
-            get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
-        }
-
         public static void Register()
         {
             Program.On<CSCreateMatch>(MessageType.cs_create_match, OnCreate);
@@ -70,27 +65,12 @@ namespace GameServer
             Program.OnJson("MATCH_INVITATION_ACCEPT", OnInvitationAccept);
         }
 
-        /// <summary>Sends the message to the user where it is logged in, if it is.</summary>
-        static void Send(User user, MessageType kind, object message)
-        {
-            if (user.Online == null)
-                return;
-            try
-            {
-                user.Online.Reply(kind, message);
-            }
-            catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException)
-            {
-                Program.Log("{0}: {1} not delivered: {2}", user.Online.Session.Id, kind, e.Message);
-            }
-        }
-
         /// <summary>Tells everyone seated how the room is now, each as it sees it.</summary>
-        static void Update(LadderRoom room)
+        public static void Update(LadderRoom room)
         {
             foreach (User seated in room.Seats)
                 if (seated != null)
-                    Send(seated, MessageType.sc_match_update, room.ToUpdate(seated));
+                    Ladder.Send(seated, MessageType.sc_match_update, room.ToUpdate(seated));
         }
 
         /// <summary>The room that the user leads and may still change, or null.</summary>
@@ -106,7 +86,7 @@ namespace GameServer
             JsonObject row = Masters.Row("ca_pvp_stage", "id", (int)message.stage_id);
             int clover = row != null ? (int)row["needclover"] : 0;
             int refused = user.Room != null && !user.Room.Started ? Ladder.EC_GAME_MATCH_ALREADY_MATCHED
-                : user.Clover < clover ? Ladder.GAME_START_FAIL_NEEDCLOVER : Result.OK;
+                : user.Clover < clover ? Story.GAME_START_FAIL_NEEDCLOVER : Result.OK;
             if (refused != Result.OK)
             {
                 request.Reply(MessageType.sc_match_join_failure, new SCMatchJoinFailure { error_code = refused });
@@ -151,7 +131,7 @@ namespace GameServer
             if (room.Invited.TryGetValue(seat, out var invitation))
             {
                 room.Invited.Remove(seat);
-                Send(invitation.user, MessageType.sc_match_invitation_cancel, new SCMatchInvitationCancel { match_id = room.Id });
+                Ladder.Send(invitation.user, MessageType.sc_match_invitation_cancel, new SCMatchInvitationCancel { match_id = room.Id });
             }
         }
 
@@ -186,8 +166,8 @@ namespace GameServer
             }
             else
             {
-                room.Invited[seat] = (friend, Now + InvitationSeconds);
-                Send(friend, MessageType.sc_match_invitation, new SCMatchInvitation { match_id = room.Id, from = user.Nickname });
+                room.Invited[seat] = (friend, Login.Now + InvitationSeconds);
+                Ladder.Send(friend, MessageType.sc_match_invitation, new SCMatchInvitation { match_id = room.Id, from = user.Nickname });
             }
             Update(room);
         }
@@ -201,7 +181,7 @@ namespace GameServer
                 if (room == null || room.Started || (matchId != null && room.Id != matchId))
                     continue;
                 foreach (var invitation in room.Invited)
-                    if (invitation.Value.user == user && invitation.Value.deadline > Now)
+                    if (invitation.Value.user == user && invitation.Value.deadline > Login.Now)
                     {
                         seat = invitation.Key;
                         return room;

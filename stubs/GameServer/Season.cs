@@ -5,7 +5,6 @@
 // ladder points reach), the league table's ladder coins (ca_ladder_league_reward). Answers
 // cs_season_reward_show (sc_season_reward_show: the reward, its id 0 when there is none or it was taken) and
 // cs_season_reward (sc_season_reward: the reward given once, with the cash and ladder coins now).
-using System.Linq;
 using System.Text.Json.Nodes;
 using Fun;
 using ixtaro;
@@ -36,8 +35,8 @@ namespace GameServer
             JsonObject season = Masters.Rows("ca_ladder_season_reward").Find(row => (int)row["min"] <= place && place <= (int)row["max"]);
             if (user.SeasonRewardTaken || season == null)
                 return (0, 0, 0);
-            JsonObject grade = Masters.Rows("ca_laddergrade").Where(row => (int)row["min_score"] <= user.LadderScore).OrderBy(row => (int)row["min_score"]).LastOrDefault();
-            JsonObject league = grade != null ? Masters.Row("ca_ladder_league_reward", "laddergrade_id", (int)grade["id"]) : null;
+            int grade = Match.Grade(user.LadderScore);
+            JsonObject league = grade != 0 ? Masters.Row("ca_ladder_league_reward", "laddergrade_id", grade) : null;
             return ((int)season["id"], (int)season["cash"], (int)season["ladder_coin"] + (league != null ? (int)league["ladder_coin"] : 0));
         }
 
