@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the lobby chat. One channel: joining it (cs_chat_join) and
-// leaving it (cs_chat_leave) expect no reply; a line sent into it (cs_chat_message) is pushed as
+// leaving it (cs_chat_leave) expect no reply (the first join after a login has the server's notices,
+// Lobby.cs); a line sent into it (cs_chat_message) is pushed as
 // sc_chat_message, from the sender's nickname, to every session in the channel, the sender's own
 // among them, on the link that each joined on.
 using System.Collections.Generic;
@@ -15,7 +16,10 @@ namespace GameServer
 
         public static void Register()
         {
-            Program.On<CSChatJoin>(MessageType.cs_chat_join, (request, message) => members[request.Session] = request);
+            Program.On<CSChatJoin>(MessageType.cs_chat_join, (request, message) => {
+                members[request.Session] = request;
+                Lobby.Joined(request);
+            });
             Program.On<CSChatLeave>(MessageType.cs_chat_leave, (request, message) => members.Remove(request.Session));
             Program.On<CSChatMessage>(MessageType.cs_chat_message, OnChatMessage);
         }

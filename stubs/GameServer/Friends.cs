@@ -12,6 +12,7 @@
 // find and ask.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Fun;
 using ixtaro;
@@ -153,11 +154,16 @@ namespace GameServer
             if (user != null && message.need_friends)
                 foreach (User friend in user.Friends)
                     reply.friends.Add(friend.ToFriendInfo(user));
-            if (user != null && message.need_platform_friends && user.Platform != 0)
-                foreach (User other in State.Users.Values)
-                    if (other != user && other.Platform == user.Platform)
-                        reply.platform_friends.Add(other.ToPlatformFriendInfo());
+            if (user != null && message.need_platform_friends)
+                foreach (User other in PlatformFriends(user))
+                    reply.platform_friends.Add(other.ToPlatformFriendInfo());
             request.Reply(MessageType.sc_friend_list, reply);
+        }
+
+        /// <summary>The other users who signed in through the user's platform (none for a guest).</summary>
+        public static IEnumerable<User> PlatformFriends(User user)
+        {
+            return State.Users.Values.Where(other => user.Platform != 0 && other != user && other.Platform == user.Platform);
         }
 
         /// <summary>

@@ -2,7 +2,8 @@
 // the day's attendance and mails the day's reward (ca_attendance_reward), mails the reward of the
 // burning time that the login falls in (ca_burning_time_reward, once a day each), and sets the
 // next play-time reward (ca_connection_time_reward) to come its need_time seconds after the
-// login; once logged in (Entered) it pushes the server's notices (sc_notice). It answers the claim
+// login; once logged in (Entered), at its first join of the lobby's chat (Joined), it pushes the server's
+// notices (sc_notice). It answers the claim
 // of the play-time reward (cs_playtime_acquire_reward: sc_playtime_acquire_reward): before its time
 // with the time and no reward, from then on with the reward, mailed, and the time of the next one,
 // the first of the chain again the next day (UTC) once the chain is done. The rewards come by mail
@@ -65,12 +66,25 @@ namespace GameServer
             return attended;
         }
 
-        /// <summary>The user is logged in on the request's session: what is pushed to it goes there, the notices first.</summary>
+        /// <summary>The sessions logged in that have not yet had the notices (see Joined).</summary>
+        static readonly HashSet<Session> NoticesDue = new HashSet<Session>();
+
+        /// <summary>The user is logged in on the request's session: what is pushed to it goes there.</summary>
         public static void Entered(Request request)
         {
             request.Session.User.Online = request;
-            foreach (SCNotice notice in Notices)
-                request.Reply(MessageType.sc_notice, notice);
+            NoticesDue.Add(request.Session);
+        }
+
+        /// <summary>
+        /// The session joins the lobby's chat: the notices, once a login, now that the client has handled its login
+        /// (which clears its chat) and keeps them in its chat.
+        /// </summary>
+        public static void Joined(Request request)
+        {
+            if (NoticesDue.Remove(request.Session))
+                foreach (SCNotice notice in Notices)
+                    request.Reply(MessageType.sc_notice, notice);
         }
 
         /// <summary>A mail for each reward of a row (reward_1 and count1, ...), of its count rewards at most.</summary>

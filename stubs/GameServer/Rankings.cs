@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the ladder rankings. Answers cs_match_ranking: sc_match_ranking
 // for each kind the client asks: RT_GLOBAL (every user by ladder points, the places from start to
 // end), RT_SELF (the user's own place among them) and RT_FRIENDS (the user and its friends, placed
-// among themselves). Equal points place the user who signed up first higher.
+// among themselves: its platform friends when the request sets platform, as Friends.cs gives them,
+// else its game friends). Equal points place the user who signed up first higher.
 using System.Collections.Generic;
 using System.Linq;
 using Fun;
@@ -44,7 +45,7 @@ namespace GameServer
             else
             {
                 if (message.rank_type == RankingType.RT_FRIENDS)
-                    ladder = Ladder(user.Friends.Append(user));
+                    ladder = Ladder((message.platform != 0 ? Friends.PlatformFriends(user) : user.Friends).Append(user));
                 for (int place = System.Math.Max(0, message.start); place <= message.end && place < ladder.Count; place++)
                     reply.ranks.Add(Entry(ladder[place], place + 1));
             }

@@ -197,7 +197,7 @@ namespace UnityEngine
                     var member = FieldOf(held.GetType(), last);
                     if (last == "m_Components" && (held as GameObject ?? (held as Component)?.gameObject) is GameObject holder)
                     {
-                        foreach (Type other in entry.Value.Select(ScriptNamed))
+                        foreach (Type other in entry.Value.Select(ComponentNamed))
                             if (other != null && holder.GetComponent(other) == null) Furnish(holder.AddComponent(other), depth + 1);
                     }
                     else if (member != null) member.SetValue(held, Value(script.transform, member.FieldType, entry.Value, depth));
