@@ -59,6 +59,11 @@ public class FriendTests
         Ask(Other);
         Assert.DoesNotContain(ModelManager.Instance.FriendCandidates, friend => friend.nickname.Value == Other);
         string awaiting = Requests + "awaitingListPresenter/" + Row;
+        // The request tab shows one of its lists at a time, each counted on its toggle.
+        Assert.Null(ClientFixture.Shown(awaiting));
+        ClientFixture.Press(Requests + "awaitingToggle");
+        Assert.Equal("1 / 30", ClientFixture.Shown(Requests + "awaitingToggle/awaitingNumberText").GetComponent<Text>().text);
+        Assert.Null(ClientFixture.Shown(Requests + "acceptableListPresenter"));
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(awaiting + "userNameText")?.GetComponent<Text>().text == Other));
 
         ClientFixture.Press(awaiting + "cancelButton");

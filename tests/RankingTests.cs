@@ -29,4 +29,24 @@ public class RankingTests
         var ranking = Object.FindObjectOfType<RankPresenter>();
         Assert.True(ClientFixture.RunUntil(() => ranking.IsControllerable.Value));
     }
+
+    /// <summary>The friends' ranking of a QQ player: the other players who signed in with QQ ("tester" as Eve, "rival" as Fay).</summary>
+    [Fact]
+    public void TwoPlayersOfOnePlatformSeeEachOtherAmongFriends()
+    {
+        ClientFixture.SignUp();
+        var platform = Msdk.WGPlatform.Instance;
+        string tester = platform.PlayerAccount;
+        System.Func<string, bool> ranked = nickname => ModelManager.Instance.PlatformFriendsLadderPointRankListRecord.Any(entry => entry.nickname == nickname);
+
+        ClientFixture.SignInAgain("qqStartButton", "Eve");
+        platform.PlayerAccount = "rival";
+        ClientFixture.SignInAgain("qqStartButton", "Fay");
+        Assert.True(ClientFixture.RunUntil(() => ranked("Eve")));
+        platform.PlayerAccount = tester;
+        ClientFixture.SignInAgain("qqStartButton", "Eve");
+        Assert.True(ClientFixture.RunUntil(() => ranked("Fay")));
+        Assert.False(ranked(ClientFixture.Nickname));
+        ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
+    }
 }
