@@ -164,6 +164,49 @@ public class LadderTests
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Lobby + "matchModeButton") != null));
     }
 
+    [Fact]
+    public void AShieldBoughtInTheRoomIsInTheMatchsSlotAndUsedUp()
+    {
+        ClientFixture.SignUp();
+        var user = ModelManager.Instance.UserStatusRecord;
+        int shields = user.item_shield.Value;
+        ClientFixture.PressWhenReady(Lobby + "matchModeButton");
+        ChooseMode(1);
+        ClientFixture.PressWhenReady(Setting + "m_Button_BottomBar_Button_Start");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterLadderMatchWaitRoom>()?.m_Text_Main_Changing_Time.text.Length > 0));
+        ClientFixture.PressWhenReady(Room + "m_Button_BottomBar_Button_BuyItem");
+        ClientFixture.PressWhenReady(Shop + "Item/2");
+        ClientFixture.PressWhenReady(Shop + "purchaseButton");
+        Assert.True(ClientFixture.RunUntil(() => user.item_shield.Value == shields + 1));
+        ClientFixture.PressWhenReady(Shop + "closeButton");
+        ClientFixture.PressWhenReady(Room + "m_Button_BottomBar_Button_Ready");
+
+        // In the match's shield slot, and used with its key: one fewer in the slot, the client's record and the server's.
+        Assert.True(Play(() => MGameManager.Instance?.m_gameState == MGameManager.GameState.Play, 20));
+        SlotActive slot = MGameManager.Instance.m_owner.m_slot.m_slotActive[1];
+        Assert.Equal(MItem.Item.Shield, slot.m_item);
+        Assert.Equal(shields + 1, slot.m_count);
+        Assert.True(Play(() => MGameManager.Instance.IsCanControll() && MGameManager.Instance.m_owner.IsCanMoveState(), 10));
+        Engine.Key(KeyCode.F2, true);
+        Play(() => false, 0.1);
+        Engine.Key(KeyCode.F2, false);
+        Assert.True(Play(() => slot.m_count == shields, 5));
+        Assert.Equal(shields, user.item_shield.Value);
+        var state = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("GALNETIX_SERVER_STATE")));
+        Assert.Equal(shields, (int)state.AsArray().Single(saved => (string)saved["Nickname"] == ClientFixture.Nickname)["Counters"]["3002"]);
+
+        // The match lost to the player's own bubble once the shield is off, and out of the room.
+        Play(() => false, 3);
+        Engine.Key(KeyCode.Space, true);
+        Play(() => false, 0.1);
+        Engine.Key(KeyCode.Space, false);
+        Assert.True(Play(() => Object.FindObjectsOfType<LadderResultPlayerPrefab>().Length == 2, 30));
+        ClientFixture.PressWhenReady(Result + "button_exit");
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterLadderMatchSetting>()?.IsControllerable.Value == true));
+        ClientFixture.PressWhenReady(Back);
+        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Lobby + "matchModeButton") != null));
+    }
+
     /// <summary>Runs frames of the time that passes, as the host does, while the server plays the match in its own time; true once the condition holds.</summary>
     static bool Play(System.Func<bool> condition, double seconds)
     {

@@ -100,7 +100,7 @@ namespace GameServer
         }
 
         /// <summary>Takes one of the user's count of the item; false if it holds none.</summary>
-        static bool Take(User user, int itemId)
+        public static bool Take(User user, int itemId)
         {
             int count = user.CounterOf(itemId);
             if (count <= 0)

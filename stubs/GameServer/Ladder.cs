@@ -67,7 +67,7 @@ namespace GameServer
                     slot.ready = Ready.Contains(seated);
                     slot.shopping = false;
                     // After a match, a player is back in the room once it stays (the server's own player at once).
-                    slot.stay = Play == null || !Play.Over || seated.LoginId == Friends.BuiltInLoginId;
+                    slot.stay = Play == null || !Play.Over || seated.LoginId == Friends.BuiltInLoginId || Play.Of(seated)?.Stayed == true;
                     slot.character_id = seated.Current != null ? (uint)seated.Current.Id : 0;
                     Match.Dress(slot, seated, index, Type);
                 }

@@ -3,7 +3,8 @@
 // of the client's resources): its area, its starts and its blocks, each space numbered from 100 in the file's
 // order as the client numbers them, the map set's block states (data/resourcesstate) saying which blocks are pushed.
 // Each seated player starts at the start of its seat with its character's bubbles, water length and speed
-// (ca_character at its enhanced level) and the item drawn from the room's capsule; the server's own player takes
+// (ca_character at its enhanced level), in its slots the Needles, Shields and Springs it holds (the room's shop's) and the item
+// drawn from the room's capsule, and the Ginseng it holds working from the start (one taken); the server's own player takes
 // part as a plain participant: it stands at its start. The server is the judge of the match, as the client's PVP
 // mode expects; it answers, in a started match:
 // - cs_match_loading_complete: once every seated player has loaded, sc_match_loading_complete to all; the match's
@@ -16,8 +17,9 @@
 //   or a bubble, which bursts with it; a player in the water is locked in a bubble, and dies 4 s later unless freed;
 // - cs_match_throw_bubble: the bubble under the player flies 3 cells on, to the first free cell (sc_match_throw_bubble);
 // - cs_match_push_block: a pushed block moves one cell on when that cell is free (sc_match_push_block);
-// - cs_match_use_item: the item of the player's slot (its capsule's), while it has some (sc_match_use_item): a needle
-//   frees the player from its bubble, a shield keeps the water off for 2.5 s.
+// - cs_match_use_item: the item of the player's slot, while it has some (sc_match_use_item, not free: the client counts
+//   the slot's items as cash items), taken from the user's count, else from the capsule's draw: a needle frees the
+//   player from its bubble, a shield keeps the water off for 2.5 s.
 // The match ends when one team is left (a player out: dead or gone) or its time is up: sc_match_result to all
 // (the team left wins and the others lose; at the time's end those still in draw; in the ranked modes, betting,
 // clover and revival, each its place too, 0 for those still in), each user's ladder record kept: wins, losses,
@@ -25,7 +27,8 @@
 // match left (not below 0), its grade (ladder_league) the ca_laddergrade row the points reach; the missions count
 // the match (Missions.LadderMatchEnded), and the items drawn from the room's capsules are used. Then the room
 // (sc_match_update: the users not yet back in it) counts down its last seconds (sc_chat_message CT_COUNTDOWN) for
-// the users to stay in it (cs_stay_in_match: the room waits again, sc_match_update) or leave it (cs_quit_match).
+// the users to stay in it (cs_stay_in_match: sc_match_update) or leave it (cs_quit_match); once each has chosen, or
+// at 0, those who did not stay leave it (sc_quit_match) and the room waits again for those who stayed.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -50,6 +53,9 @@ namespace GameServer
         public int LadderHighestGrade;
         /// <summary>The enemies it killed, its deaths and the team mates it saved in its matches.</summary>
         public int PvpKills, PvpDeaths, PvpSaves;
+        /// <summary>The ladder matches won in a row, and when (Unix seconds) the streak lapses unless won again.</summary>
+        public int LadderStreak;
+        public long LadderStreakExpires;
 
         void LadderToPb(PbUser pb)
         {
@@ -64,6 +70,8 @@ namespace GameServer
             pb.pvp_kills = PvpKills;
             pb.pvp_deaths = PvpDeaths;
             pb.pvp_saves = PvpSaves;
+            pb.ladder_winnig_streaks = LadderStreakExpires > Login.Now ? LadderStreak : 0;
+            pb.winning_streak_expire_ts = LadderStreakExpires;
         }
     }
 
@@ -178,6 +186,8 @@ namespace GameServer
         public long ShieldUntil;
         public bool Out;
         public bool Left;
+        /// <summary>Chose to stay in the room after the result.</summary>
+        public bool Stayed;
         public int Kills, Saves, Deaths;
         /// <summary>The items of its slots by slot: the item and how many.</summary>
         public readonly Dictionary<int, ActiveItem> Items = new Dictionary<int, ActiveItem>();
@@ -255,9 +265,13 @@ namespace GameServer
         const long ShieldMs = 2500;
         const int ThrowCells = 3;
         const int ResultSeconds = 30;
+        /// <summary>How long a winning streak lasts from its last win (the client shows it in minutes and seconds).</summary>
+        const int StreakSeconds = 600;
         /// <summary>The client's speeds by speed level, in cells a second.</summary>
         static readonly float[] Speeds = { 0f, 1.5f, 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f, 5.5f, 6f };
-        const uint Needle = 3001, Shield = 3002;
+        const uint Needle = 3001, Shield = 3002, Ginseng = 2101;
+        /// <summary>The slot items that the room's shop sells (Needle, Shield, Spring): the user's counts go into its slots.</summary>
+        static readonly int[] RoomItems = { 3001, 3002, 3006 };
 
         public static void Register()
         {
@@ -331,6 +345,19 @@ namespace GameServer
             }
         }
 
+        /// <summary>The item into the player's slot as the client's slot takes it: counts of one item add up, another item takes the slot.</summary>
+        static void Hand(MatchPlayer player, MapObjectInfo info, int itemId, int count)
+        {
+            int slot = SlotOf(itemId);
+            if (slot < 0 || count <= 0)
+                return;
+            ActiveItem held;
+            if (!player.Items.TryGetValue(slot, out held) || held.item_id != (uint)itemId)
+                player.Items[slot] = held = new ActiveItem { item_id = (uint)itemId };
+            held.count += (uint)count;
+            info.active_items.Add(new ActiveItem { item_id = (uint)itemId, count = (uint)count });
+        }
+
         /// <summary>The match starts in the room: each seated player at its start, as sc_match_start tells it.</summary>
         public static List<MapObjectInfo> Begin(LadderRoom room, long duration)
         {
@@ -353,11 +380,15 @@ namespace GameServer
                     Loaded = user.LoginId == Friends.BuiltInLoginId,
                 };
                 var info = new MapObjectInfo { id = (uint)seat, position = new Position { x = (uint)start.X, y = (uint)start.Y }, is_player = true };
+                foreach (int held in RoomItems)
+                    Hand(player, info, held, user.CounterOf(held));
                 PbItemIdCountPair active = user.DrawnOf("ladder", true);
-                if (active.item_id != 0 && SlotOf(active.item_id) >= 0)
+                Hand(player, info, active.item_id, active.item_count);
+                // Ginseng bought in the room works from the start: one is taken, as the client takes it.
+                if (Items.Take(user, (int)Ginseng))
                 {
-                    player.Items[SlotOf(active.item_id)] = new ActiveItem { item_id = (uint)active.item_id, count = (uint)active.item_count };
-                    info.active_items.Add(new ActiveItem { item_id = (uint)active.item_id, count = (uint)active.item_count });
+                    info.buff_items.Add(Ginseng);
+                    Program.Log("{0}: {1} takes Ginseng into the match", room.Id, user.LoginId);
                 }
                 PbItemIdCountPair buff = user.DrawnOf("ladder", false);
                 if (buff.item_id != 0)
@@ -473,12 +504,15 @@ namespace GameServer
             if (item.item_id == Needle && player.LockedUntil == 0)
                 return;
             item.count--;
+            // The user's own count first, as the client takes it from its record; else the capsule's draw.
+            bool own = Items.Take(player.User, (int)item.item_id);
+            Program.Log("{0}: {1} uses item {2} in the match ({3}), {4} left in its slot", play.Room.Id, player.User.LoginId, item.item_id, own ? "its own" : "the capsule's", item.count);
             if (item.item_id == Needle)
                 Free(play, player);
             if (item.item_id == Shield)
                 player.ShieldUntil = play.Now + ShieldMs;
-            // The capsule's item, not the inventory's: the client charges no item of the bag for it.
-            Send(play, MessageType.sc_match_use_item, new SCMatchUseItem { ts = (uint)play.Now, id = (uint)player.Seat, slot_index = message.slot_index, item_id = item.item_id, is_free = true });
+            // Not free: the client loaded the slot's items as cash items, and counts them down so.
+            Send(play, MessageType.sc_match_use_item, new SCMatchUseItem { ts = (uint)play.Now, id = (uint)player.Seat, slot_index = message.slot_index, item_id = item.item_id, is_free = false });
         }
 
         static void Free(MatchPlay play, MatchPlayer player)
@@ -620,9 +654,10 @@ namespace GameServer
             player.Left = true;
             if (play.Over)
             {
-                // Gone from the result: once no user is left, the room's countdown ends.
-                if (play.Players.All(other => other.Left || other.User.LoginId == Friends.BuiltInLoginId))
-                    play.Ticker.Dispose();
+                // Gone from the result: out of its seat, and the room waits for the others' choice.
+                room.Seats[player.Seat] = null;
+                user.Room = null;
+                Settle(play, false);
                 return;
             }
             if (play.Clock == null)
@@ -664,12 +699,20 @@ namespace GameServer
                 user.PvpDeaths += player.Deaths;
                 user.PvpSaves += player.Saves;
                 Missions.LadderMatchEnded(user, result == MatchResult.MatchResultType.MRT_WIN);
+                if (result == MatchResult.MatchResultType.MRT_WIN)
+                {
+                    user.LadderStreak = (user.LadderStreakExpires > Login.Now ? user.LadderStreak : 0) + 1;
+                    user.LadderStreakExpires = Login.Now + StreakSeconds;
+                }
+                else
+                    user.LadderStreak = 0;
                 user.Drawn.Remove(Gacha.Key("ladder", true));
                 user.Drawn.Remove(Gacha.Key("ladder", false));
                 var entry = new MatchResult {
                     nickname = user.Nickname, user_level = user.Level, result = result, object_id = player.Seat,
                     ladder_score = user.LadderScore, ladder_score_delta = user.LadderScore - before,
                     kills = (uint)player.Kills, saves = (uint)player.Saves, deaths = (uint)player.Deaths,
+                    winning_streak_count = (uint)user.LadderStreak,
                 };
                 if (ranked)
                     // The place: 0 for those still in, then by how many were still in when the player went out.
@@ -677,7 +720,12 @@ namespace GameServer
                 reply.results.Add(entry);
                 Program.Log("{0}: {1} ends the match: {2}, {3} ladder points", play.Room.Id, user.LoginId, result, user.LadderScore);
             }
-            Send(play, MessageType.sc_match_result, reply);
+            // Each user hears the result with the time its own streak lapses.
+            foreach (MatchPlayer player in play.Players.Where(player => !player.Left))
+            {
+                reply.winning_streak_expire_ts = player.User.LadderStreakExpires;
+                Ladder.Send(player.User, MessageType.sc_match_result, reply);
+            }
             foreach (MatchPlayer player in play.Players.Where(player => !player.Left))
                 Ladder.Send(player.User, MessageType.sc_match_update, play.Room.ToUpdate(player.User));
             StateFile.Save();
@@ -696,10 +744,34 @@ namespace GameServer
             }
             play.ResultLeft--;
             Send(play, MessageType.sc_chat_message, new SCChatMessage { chat_type = ChatType.CT_COUNTDOWN, from = "", msg = play.ResultLeft.ToString() });
-            if (play.ResultLeft > 0)
+            if (play.ResultLeft <= 0)
+                Settle(play, true);
+        }
+
+        /// <summary>
+        /// Once each user has stayed or left, or the countdown is out: those who did not stay leave the room, told so by
+        /// sc_quit_match as when they quit; the room waits for its next match with those who stayed, else it is over.
+        /// </summary>
+        static void Settle(MatchPlay play, bool countedOut)
+        {
+            List<MatchPlayer> users = play.Players.Where(player => !player.Left && player.User.LoginId != Friends.BuiltInLoginId).ToList();
+            if (!countedOut && users.Any(player => !player.Stayed))
                 return;
             play.Ticker.Dispose();
-            Ladder.Release(play.Room);
+            foreach (MatchPlayer player in users.Where(player => !player.Stayed))
+            {
+                play.Room.Seats[player.Seat] = null;
+                player.User.Room = null;
+                Program.Log("{0}: {1} did not stay, out of the room", play.Room.Id, player.User.LoginId);
+                Ladder.Send(player.User, MessageType.sc_quit_match, new SCQuitMatch());
+            }
+            if (users.Any(player => player.Stayed))
+            {
+                Ladder.Reopen(play.Room);
+                Matches.Update(play.Room);
+            }
+            else
+                Ladder.Release(play.Room);
         }
 
         /// <summary>The user stays in the room after the result: the room waits for its next match.</summary>
@@ -709,9 +781,12 @@ namespace GameServer
             LadderRoom room = user.Room;
             if (room == null || room.Play == null || !room.Play.Over)
                 return;
-            room.Play.Ticker.Dispose();
-            Ladder.Reopen(room);
-            request.Reply(MessageType.sc_match_update, room.ToUpdate(user));
+            MatchPlay play = room.Play;
+            play.Of(user).Stayed = true;
+            Settle(play, false);
+            // Once the room waits again, Settle told everyone seated.
+            if (room.Play == play)
+                request.Reply(MessageType.sc_match_update, room.ToUpdate(user));
         }
     }
 }
