@@ -140,6 +140,8 @@ public class LadderTests
         var myRow = rows.Single(row => row.text_nickName.text == ClientFixture.Nickname);
         Assert.Equal("20", myRow.text_ladderPoint.text);
         Assert.Equal("1", myRow.text_kill.text);
+        // A win in a row (the loss before, if any, ended the last streak): kept with the user's record, shown in the result.
+        Assert.Equal("01", Object.FindObjectOfType<LadderResultPresenter>().text_straightWinScore.text);
 
         // Back in the room for a second match, lost to the player's own bubble: the record changes again.
         ClientFixture.PressWhenReady(Result + "button_waitingRoom");
