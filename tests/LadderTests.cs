@@ -143,12 +143,33 @@ public class LadderTests
         // A win in a row (the loss before, if any, ended the last streak): kept with the user's record, shown in the result.
         Assert.Equal("01", Object.FindObjectOfType<LadderResultPresenter>().text_straightWinScore.text);
 
-        // Back in the room for a second match, lost to the player's own bubble: the record changes again.
+        // Back in the room for a second match, with a Shield bought in the room's shop.
         ClientFixture.PressWhenReady(Result + "button_waitingRoom");
         Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterLadderMatchWaitRoom>()?.m_Text_Main_Changing_Time.text.Length > 0));
+        int shields = user.item_shield.Value;
+        ClientFixture.PressWhenReady(Room + "m_Button_BottomBar_Button_BuyItem");
+        ClientFixture.PressWhenReady(Shop + "Item/2");
+        ClientFixture.PressWhenReady(Shop + "purchaseButton");
+        Assert.True(ClientFixture.RunUntil(() => user.item_shield.Value == shields + 1));
+        ClientFixture.PressWhenReady(Shop + "closeButton");
         ClientFixture.PressWhenReady(Room + "m_Button_BottomBar_Button_Ready");
         Assert.True(Play(() => MGameManager.Instance?.m_gameState == MGameManager.GameState.Play && MGameManager.Instance != game, 20));
-        Play(() => false, 1);
+
+        // The Shield in the match's slot, used with its key: one fewer in the slot, the client's record and the server's.
+        SlotActive slot = MGameManager.Instance.m_owner.m_slot.m_slotActive[1];
+        Assert.Equal(MItem.Item.Shield, slot.m_item);
+        Assert.Equal(shields + 1, slot.m_count);
+        Assert.True(Play(() => MGameManager.Instance.IsCanControll() && MGameManager.Instance.m_owner.IsCanMoveState(), 10));
+        Engine.Key(KeyCode.F2, true);
+        Play(() => false, 0.1);
+        Engine.Key(KeyCode.F2, false);
+        Assert.True(Play(() => slot.m_count == shields, 5));
+        Assert.Equal(shields, user.item_shield.Value);
+        var state = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("GALNETIX_SERVER_STATE")));
+        Assert.Equal(shields, (int)state.AsArray().Single(saved => (string)saved["Nickname"] == ClientFixture.Nickname)["Counters"]["3002"]);
+
+        // Lost to the player's own bubble once the shield is off: the record changes again.
+        Play(() => false, 3);
         Engine.Key(KeyCode.Space, true);
         Play(() => false, 0.1);
         Engine.Key(KeyCode.Space, false);
@@ -162,49 +183,6 @@ public class LadderTests
         System.Func<PresenterPopupUserLadderInformation> information = Object.FindObjectOfType<PresenterPopupUserLadderInformation>;
         Assert.True(ClientFixture.RunUntil(() => information()?.m_Text_VictoryValue.text == (wins + 1).ToString()));
         Assert.Equal((losses + 1).ToString(), information().m_Text_DefeatValue.text);
-        ClientFixture.PressWhenReady(Back);
-        Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Lobby + "matchModeButton") != null));
-    }
-
-    [Fact]
-    public void AShieldBoughtInTheRoomIsInTheMatchsSlotAndUsedUp()
-    {
-        ClientFixture.SignUp();
-        var user = ModelManager.Instance.UserStatusRecord;
-        int shields = user.item_shield.Value;
-        ClientFixture.PressWhenReady(Lobby + "matchModeButton");
-        ChooseMode(1);
-        ClientFixture.PressWhenReady(Setting + "m_Button_BottomBar_Button_Start");
-        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterLadderMatchWaitRoom>()?.m_Text_Main_Changing_Time.text.Length > 0));
-        ClientFixture.PressWhenReady(Room + "m_Button_BottomBar_Button_BuyItem");
-        ClientFixture.PressWhenReady(Shop + "Item/2");
-        ClientFixture.PressWhenReady(Shop + "purchaseButton");
-        Assert.True(ClientFixture.RunUntil(() => user.item_shield.Value == shields + 1));
-        ClientFixture.PressWhenReady(Shop + "closeButton");
-        ClientFixture.PressWhenReady(Room + "m_Button_BottomBar_Button_Ready");
-
-        // In the match's shield slot, and used with its key: one fewer in the slot, the client's record and the server's.
-        Assert.True(Play(() => MGameManager.Instance?.m_gameState == MGameManager.GameState.Play, 20));
-        SlotActive slot = MGameManager.Instance.m_owner.m_slot.m_slotActive[1];
-        Assert.Equal(MItem.Item.Shield, slot.m_item);
-        Assert.Equal(shields + 1, slot.m_count);
-        Assert.True(Play(() => MGameManager.Instance.IsCanControll() && MGameManager.Instance.m_owner.IsCanMoveState(), 10));
-        Engine.Key(KeyCode.F2, true);
-        Play(() => false, 0.1);
-        Engine.Key(KeyCode.F2, false);
-        Assert.True(Play(() => slot.m_count == shields, 5));
-        Assert.Equal(shields, user.item_shield.Value);
-        var state = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("GALNETIX_SERVER_STATE")));
-        Assert.Equal(shields, (int)state.AsArray().Single(saved => (string)saved["Nickname"] == ClientFixture.Nickname)["Counters"]["3002"]);
-
-        // The match lost to the player's own bubble once the shield is off, and out of the room.
-        Play(() => false, 3);
-        Engine.Key(KeyCode.Space, true);
-        Play(() => false, 0.1);
-        Engine.Key(KeyCode.Space, false);
-        Assert.True(Play(() => Object.FindObjectsOfType<LadderResultPlayerPrefab>().Length == 2, 30));
-        ClientFixture.PressWhenReady(Result + "button_exit");
-        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<PresenterLadderMatchSetting>()?.IsControllerable.Value == true));
         ClientFixture.PressWhenReady(Back);
         Assert.True(ClientFixture.RunUntil(() => ClientFixture.Shown(Lobby + "matchModeButton") != null));
     }
