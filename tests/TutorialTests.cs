@@ -126,7 +126,7 @@ public class TutorialTests
 {
     const string Modal = "(singleton) Galnetix.UIManager/ModalWindowRoot/";
     const string Canvas = "UITutorial/Canvas/";
-    const string Bubble = Canvas + "TalkBubble(Clone)/m_textMesh";
+    const string Bubble = Canvas + "TalkBubble(Clone)/VisualObject/Text";
     const string Copies = Canvas + "ButtonView/";
 
     /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for SmoothMoves, the 2D bone animation package: a BoneAnimation plays its clips by
 // name on its mesh. Clip data is art that these machines lack, so each clip is a blank
-// placeholder made on first use: no frames, so it ends as soon as it starts.
+// placeholder made on first use: no frames, so it ends as soon as it starts, unless the data
+// beside it (the prefab file of the script that holds the BoneAnimation) gives it a frame count.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,6 +23,9 @@ namespace SmoothMoves
     public class BoneAnimation : MonoBehaviour
     {
         readonly Dictionary<string, AnimationStateSM> _clips = new Dictionary<string, AnimationStateSM>();
+        /// <summary>The clips that the prefab's data gives a length: their names, and each one's frame count.</summary>
+        public string[] m_clipNames;
+        public int[] m_clipFrames;
 
         public AnimationStateSM this[string clipName]
         {
@@ -29,7 +33,11 @@ namespace SmoothMoves
             {
                 AnimationStateSM state;
                 if (!_clips.TryGetValue(clipName, out state))
+                {
                     _clips[clipName] = state = new AnimationStateSM();
+                    int index = m_clipNames == null ? -1 : System.Array.IndexOf(m_clipNames, clipName);
+                    if (index >= 0) state.totalFrames = m_clipFrames[index];
+                }
                 return state;
             }
         }

@@ -152,11 +152,21 @@ namespace UnityEngine
         static void FillFields(Component script, int depth)
         {
             Dictionary<string, string[]> layout = LayoutOf(script.GetType());
-            // "./path": the components of an object below the script's object that no field names (one its code finds by name).
+            // "./path": the components of an object below the script's object that no field names (one its code finds by name);
+            // "./path.member", after them, a member of that object, of one of its components or of its transform.
             if (layout != null)
-                foreach (var entry in layout.Where(e => e.Key.StartsWith("./") && e.Value != null))
+                foreach (var entry in layout.Where(e => e.Key.StartsWith("./") && e.Value != null).OrderBy(e => e.Key.IndexOf('.', 2) >= 0))
                 {
-                    var held = (GameObject)At(script.transform, entry.Key.Substring(2), typeof(GameObject), depth);
+                    int dot = entry.Key.IndexOf('.', 2);
+                    var held = (GameObject)At(script.transform, entry.Key.Substring(2, (dot < 0 ? entry.Key.Length : dot) - 2), typeof(GameObject), depth);
+                    if (dot >= 0)
+                    {
+                        string member = entry.Key.Substring(dot + 1);
+                        object owner = new object[] { held }.Concat(held.GetComponents(typeof(Component))).FirstOrDefault(o => o.GetType().GetProperty(member) != null);
+                        var property = owner?.GetType().GetProperty(member);
+                        property?.SetValue(owner, Value(script.transform, property.PropertyType, entry.Value, depth));
+                        continue;
+                    }
                     foreach (Type type in entry.Value.Select(ComponentNamed).Where(t => t != null && held.GetComponent(t) == null))
                         if (type.Assembly == typeof(Object).Assembly) held.AddComponent(type); else Furnish(held.AddComponent(type), depth + 1);
                 }
@@ -329,7 +339,8 @@ namespace UnityEngine
         /// the engine, or scripts) that the object at that path below what the field holds (below each, for an array)
         /// carries, made blank where missing; null leaves the field unassigned.
         /// "./path" lists the components of an object at that path that no field names, one that the script's code finds
-        /// by name ("./Title": ["TextMeshProUGUI"]). "m_Components" lists the other scripts and components (the engine's:
+        /// by name ("./Title": ["TextMeshProUGUI"]), and "./path.member" sets a member of that object, of one of its components
+        /// or of its transform ("./Body.tag": "Monster"). "m_Components" lists the other scripts and components (the engine's:
         /// "Text", "Image", ...) that the prefab holds on the script's object ("field.m_Components": on the object that a
         /// field holds, a prefab such as a list's entry).
         /// </summary>

@@ -294,7 +294,9 @@ namespace UnityEngine
         /// <summary>
         /// The physics step of a frame: each pair of active colliders, one of them a trigger and one of them on a body (not
         /// both on the same one), whose boxes have come to overlap sends OnTriggerEnter2D, and one whose boxes no longer
-        /// overlap OnTriggerExit2D, to the scripts on each collider's object (and its body's), with the other collider.
+        /// overlap OnTriggerExit2D, to the scripts on each collider's object (and its body's), with the other collider. A
+        /// contact that ends as a collider is disabled, deactivated or destroyed ends with no message, as in the engine with
+        /// Physics2D.callbacksOnDisable off, or before that setting (5.6): the client's exits read the other collider's script.
         /// </summary>
         internal static void Step()
         {
@@ -309,7 +311,8 @@ namespace UnityEngine
                     if (a.xMin < b.xMax && a.xMax > b.xMin && a.yMin < b.yMax && a.yMax > b.yMin) now.Add((moving, other));
                 }
             foreach (var pair in now.Where(p => !s_Contacts.Contains(p)).ToArray()) Tell("OnTriggerEnter2D", pair);
-            foreach (var pair in s_Contacts.Where(p => !now.Contains(p) && Object.IsAlive(p.Item1) && Object.IsAlive(p.Item2)).ToArray()) Tell("OnTriggerExit2D", pair);
+            foreach (var pair in s_Contacts.Where(p => !now.Contains(p) && Object.IsAlive(p.Item1) && Object.IsAlive(p.Item2) && p.Item1.isActiveAndEnabled && p.Item2.isActiveAndEnabled).ToArray())
+                Tell("OnTriggerExit2D", pair);
             s_Contacts.Clear();
             s_Contacts.UnionWith(now);
         }
