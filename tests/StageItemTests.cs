@@ -93,7 +93,11 @@ public class StageItemTests
         Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Stand)); // once it has come into the map
         Engine.Click(ClientFixture.Shown("GameUI/Controller/Controller_Bomb(Clone)"));
         Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Balloon_lock));
-        ClientFixture.Press("GameUI/Controller/Controller_Slot(Clone)/Controller_Slot_Item(Clone)");
+        Frames(60); // the lock lasts: a second later the player is still locked, and one press of the needle's key frees it
+        Assert.Equal(MUnit.State.Balloon_lock, owner.m_currentState);
+        Engine.Key(KeyCode.F1, true);
+        Frames(1);
+        Engine.Key(KeyCode.F1, false);
         Assert.True(ClientFixture.RunUntil(() => owner.m_currentState != MUnit.State.Balloon_lock));
         Assert.Equal(MUnit.State.Balloon_escape, owner.m_currentState);
         Assert.Equal(needles, needleSlot.m_count);
@@ -134,8 +138,29 @@ public class StageItemTests
         StartStage();
 
         // The stage holds the drawn potion beside the potions bought.
-        var potionSlot = MGameManager.Instance.m_owner.m_slot.m_slotActive[MItem.GetSlotIndex(MItem.Item.HealthPotion)];
+        var owner = MGameManager.Instance.m_owner;
+        var potionSlot = owner.m_slot.m_slotActive[MItem.GetSlotIndex(MItem.Item.HealthPotion)];
         Assert.Equal(potions + 1, potionSlot.m_count);
+
+        // Walked into a monster, the player loses hit points to its touch; the potion's key (F3) then heals it.
+        Assert.True(ClientFixture.RunUntil(() => owner.m_currentState == MUnit.State.Stand));
+        int full = owner.m_hp;
+        for (int turn = 0; owner.m_hp == full && turn < 300; turn++)
+        {
+            var monster = MUnitManager.Instance.m_monsterList.FirstOrDefault(unit => unit.m_alive);
+            int into = monster == null ? -1 : System.Array.FindIndex(StoryTests.Arrows, arrow => owner.m_position.X + arrow.dx == monster.m_position.X && owner.m_position.Y + arrow.dy == monster.m_position.Y);
+            if (into < 0 && monster != null)
+                into = StoryTests.Route(owner.m_position, cell => System.Math.Abs(cell.X - monster.m_position.X) + System.Math.Abs(cell.Y - monster.m_position.Y) == 1).arrow;
+            if (into >= 0) StoryTests.Walk(into); else Frames(1);
+        }
+        int hurt = owner.m_hp;
+        Assert.True(hurt < full);
+        Assert.True(ClientFixture.RunUntil(() => owner.IsUseHealthPotion()));
+        Engine.Key(KeyCode.F3, true);
+        Frames(1);
+        Engine.Key(KeyCode.F3, false);
+        Assert.True(ClientFixture.RunUntil(() => owner.m_hp > hurt));
+        Assert.Equal(potions, potionSlot.m_count);
         GiveUp();
         Assert.Equal(0, models.ActiveGachaItemID.Value);
 

@@ -14,7 +14,7 @@ public class StoryTests
     const string Map = "(singleton) Galnetix.UIManager/MainUIRoot/FloopyChapterMapPresenter(Clone)/";
 
     /// <summary>The arrow keys and the step on the map that each makes.</summary>
-    static readonly (MDirection.Direction direction, KeyCode key, int dx, int dy)[] Arrows = {
+    internal static readonly (MDirection.Direction direction, KeyCode key, int dx, int dy)[] Arrows = {
         (MDirection.Direction.Right, KeyCode.RightArrow, 1, 0), (MDirection.Direction.Left, KeyCode.LeftArrow, -1, 0),
         (MDirection.Direction.Up, KeyCode.UpArrow, 0, 1), (MDirection.Direction.Down, KeyCode.DownArrow, 0, -1) };
 
@@ -43,7 +43,7 @@ public class StoryTests
     }
 
     /// <summary>The first arrow of the shortest walk to a cell that the goal takes, and the walk's length; (-1, 0) when there is none.</summary>
-    static (int arrow, int length) Route(Point2D from, Func<Point2D, bool> goal)
+    internal static (int arrow, int length) Route(Point2D from, Func<Point2D, bool> goal)
     {
         var first = new Dictionary<Point2D, (int arrow, int length)> { [from] = (-1, 0) };
         var cells = new Queue<Point2D>(new[] { from });
@@ -63,7 +63,7 @@ public class StoryTests
     }
 
     /// <summary>Holds the arrow until the player stands on the next cell, or stops against something.</summary>
-    static void Walk(int arrow)
+    internal static void Walk(int arrow)
     {
         MPlayer player = MGameManager.Instance.m_owner;
         var (_, key, dx, dy) = Arrows[arrow];

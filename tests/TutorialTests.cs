@@ -180,6 +180,109 @@ public class TutorialTests
         }
     }
 
+    static readonly (string key, int dx, int dy)[] Arrows = { ("RightArrow", 1, 0), ("LeftArrow", -1, 0), ("UpArrow", 0, 1), ("DownArrow", 0, -1) };
+
+    /// <summary>
+    /// Where the stage's objects stand, as the list places them: the player (the instance at the top that wears a shield),
+    /// the monsters, blocks and bubbles that the stage's object manager holds (the bubbles in its pool stand at 0, 0).
+    /// </summary>
+    static ((float x, float y)? player, List<(int x, int y)> monsters, HashSet<(int, int)> blocks, HashSet<(int, int)> bubbles) Stage(List<string> shown)
+    {
+        (float, float)? player = null;
+        var monsters = new List<(int, int)>();
+        HashSet<(int, int)> blocks = new HashSet<(int, int)>(), bubbles = new HashSet<(int, int)>();
+        foreach (string line in shown)
+        {
+            var at = System.Text.RegularExpressions.Regex.Match(line, @"^(.*?) \[at ([-\d.]+), ([-\d.]+)\]$");
+            if (!at.Success) continue;
+            string path = at.Groups[1].Value;
+            float x = float.Parse(at.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), y = float.Parse(at.Groups[3].Value, System.Globalization.CultureInfo.InvariantCulture);
+            var cell = ((int)MathF.Round(x), (int)MathF.Round(y));
+            if (shown.Contains(path + "/m_shield/m_visualObject [mark]")) player = (x, y);
+            else if (!path.StartsWith("ObjectManager/")) continue;
+            else if (path.StartsWith("ObjectManager/Block(Clone)")) blocks.Add(cell);
+            else if (path.StartsWith("ObjectManager/60000(Clone)")) { if (cell != (0, 0)) bubbles.Add(cell); }
+            else monsters.Add(cell);
+        }
+        return (player, monsters, blocks, bubbles);
+    }
+
+    /// <summary>The first arrow of the shortest walk inside the stage's area (2, 1)-(16, 9) to a cell that the goal takes, and its length.</summary>
+    static (string key, int length) Route((int x, int y) from, Func<(int x, int y), bool> goal, ICollection<(int, int)> blocked)
+    {
+        var first = new Dictionary<(int x, int y), (string key, int length)> { [from] = (null, 0) };
+        var cells = new Queue<(int x, int y)>(new[] { from });
+        while (cells.Count > 0)
+        {
+            var cell = cells.Dequeue();
+            if (goal(cell)) return first[cell];
+            foreach (var (key, dx, dy) in Arrows)
+            {
+                var next = (x: cell.x + dx, y: cell.y + dy);
+                if (first.ContainsKey(next) || next.x < 2 || next.x > 16 || next.y < 1 || next.y > 9 || blocked.Contains(next)) continue;
+                first[next] = (cell == from ? key : first[cell].key, first[cell].length + 1);
+                cells.Enqueue(next);
+            }
+        }
+        return (null, 0);
+    }
+
+    /// <summary>Whether a bubble's water reaches the cell (three cells along its row and column, to be safe).</summary>
+    static bool Wet((int x, int y) cell, IEnumerable<(int x, int y)> bubbles) =>
+        bubbles.Any(b => (b.x == cell.x && Math.Abs(b.y - cell.y) <= 3) || (b.y == cell.y && Math.Abs(b.x - cell.x) <= 3));
+
+    /// <summary>Holds the arrow until the player stands on the next cell (or a second and a half has gone).</summary>
+    static void Step(OwnDevice device, string key, (float x, float y) from)
+    {
+        var (_, dx, dy) = Arrows.First(arrow => arrow.key == key);
+        var target = (x: MathF.Round(from.x) + dx, y: MathF.Round(from.y) + dy);
+        device.Send("key " + key + " down");
+        var clock = Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < 1.5 && !(Stage(device.List()).player is { } at && MathF.Abs(at.x - target.x) < 0.2f && MathF.Abs(at.y - target.y) < 0.2f))
+            Thread.Sleep(50);
+        device.Send("key " + key + " up");
+    }
+
+    /// <summary>
+    /// The led first stage played with the keys as a player does until the tutorial logs its result: walks up to a monster,
+    /// puts a bubble down beside it when a dry cell is near, keeps out of its reach until it has burst, and taps the
+    /// tutorial's full-screen overlays (the items' popup that the first block's Bubble drop opens).
+    /// </summary>
+    static void PlayLedStage(OwnDevice device)
+    {
+        var clock = Stopwatch.StartNew();
+        var placed = Stopwatch.StartNew();
+        (int x, int y)? bubbleAt = null;
+        while (!device.ServerLogged("tutorial log FIRST_STAGE_RESULT"))
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < 300, "the led first stage did not end");
+            var shown = device.List();
+            if (OwnDevice.Shows(shown, Canvas + "TouchSkip(Clone)/FullScreen")) { device.Send("press \"" + Canvas + "TouchSkip(Clone)/FullScreen\""); Thread.Sleep(500); continue; }
+            var (player, monsters, blocks, bubbles) = Stage(shown);
+            if (player is not { } standing) { Thread.Sleep(300); continue; }
+            var at = ((int)MathF.Round(standing.x), (int)MathF.Round(standing.y));
+            var blocked = new HashSet<(int, int)>(blocks.Concat(bubbles));
+            if (placed.Elapsed.TotalSeconds < 4 && bubbleAt != null)
+            {
+                var danger = bubbles.Append(bubbleAt.Value).ToList();
+                string away = Wet(at, danger) ? Route(at, cell => !Wet(cell, danger), blocked.Where(cell => cell != at).Concat(monsters).ToList()).key : null;
+                if (away != null) Step(device, away, standing); else Thread.Sleep(200);
+                continue;
+            }
+            var here = new[] { at };
+            if (monsters.Any(m => Math.Abs(m.x - at.Item1) + Math.Abs(m.y - at.Item2) <= 2)
+                && Route(at, cell => !Wet(cell, here), blocked.Concat(monsters).ToList()) is { key: not null, length: <= 3 })
+            {
+                device.Send("key Space");
+                placed.Restart();
+                bubbleAt = at;
+                continue;
+            }
+            string toward = Route(at, cell => monsters.Any(m => Math.Abs(m.x - cell.x) + Math.Abs(m.y - cell.y) == 1), blocked).key;
+            if (toward != null) Step(device, toward, standing); else Thread.Sleep(200);
+        }
+    }
+
     [Fact]
     public void ANewPlayerIsLedThroughTheTutorialItsStepsLoggedAndKeptAndNotLedAgainOnTheNextStart()
     {
@@ -208,8 +311,17 @@ public class TutorialTests
         foreach (string step in new[] { "SET_TUTORIAL_NUMBER", "SHOW_CURRENT_CHAPTER_MAP", "SHOW_CHAPTER_STARTER", "PURCHASE_ITEMSHOP_ITEM", "CLICK_STAGE_START" })
             Assert.True(device.ServerLogged("tutorial log " + step), step);
         Assert.True(device.ServerLogged("at tutorial step 2"));
+
+        // The led stage: the tutorial takes the player's control as it starts, and the stage's script gives it back at the
+        // game's start; the stage is played with the keys to its clear, and the tutorial's following steps are logged.
+        device.Press("GameUI/m_Popup/Main(Clone)/Button_Close", 60);
+        PlayLedStage(device);
+        foreach (string step in new[] { "CLOSE_3POINT_ITEM_POPUP", "FIRST_STAGE_END" })
+            Assert.True(device.ServerLogged("tutorial log " + step), step);
+        Assert.True(device.ServerLogged("clears stage 2000011"));
+        Assert.True(device.ServerLogged("at tutorial step 3"));
         device.Stop();
-        Assert.Contains("\"TutorialId\":2", File.ReadAllText(device.State));
+        Assert.Contains("\"TutorialId\":3", File.ReadAllText(device.State));
         Assert.Contains("3001", File.ReadAllText(device.State));
 
         // The next start: the device has been through the first part, which is not played again: the login shows.
