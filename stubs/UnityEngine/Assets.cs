@@ -340,7 +340,7 @@ namespace UnityEngine
         /// carries, made blank where missing; null leaves the field unassigned.
         /// "./path" lists the components of an object at that path that no field names, one that the script's code finds
         /// by name ("./Title": ["TextMeshProUGUI"]), and "./path.member" sets a member of that object, of one of its components
-        /// or of its transform ("./Body.tag": "Monster"). "m_Components" lists the other scripts and components (the engine's:
+        /// or of its transform ("./Collider.tag": "Monster"). "m_Components" lists the other scripts and components (the engine's:
         /// "Text", "Image", ...) that the prefab holds on the script's object ("field.m_Components": on the object that a
         /// field holds, a prefab such as a list's entry).
         /// </summary>
