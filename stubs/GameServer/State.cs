@@ -28,7 +28,7 @@ namespace GameServer
         }
     }
 
-    class Character
+    partial class Character
     {
         public int Slot;
         /// <summary>The character's kind; the client takes it as its slot plus one.</summary>

@@ -6,8 +6,9 @@
 // stage end (cs_game_end: sc_game_end) of a cleared stage gives the row's
 // lucci and exp (and the lucci and exp picked up in the map), raises the user's level to the one that the
 // exp reaches by ca_level (each row's needexp more than the last) with that row's clover maximum,
-// and keeps the best level cleared in the user's stage record, opening the row's open_stage_id,
-// which the login then carries (PbUser.stages); the missions count the end (Missions.StageEnded).
+// the character's level to the one that its exp reaches by ca_exptable, and keeps the best level
+// cleared in the user's stage record, opening the row's open_stage_id, which the login then
+// carries (PbUser.stages); the missions count the end (Missions.StageEnded).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -43,6 +44,17 @@ namespace GameServer
             foreach (var stage in Stages)
                 pb.stages.Add(new PbStage.Entry { stage_server_id = stage.Key, stage_level = stage.Value });
             return pb;
+        }
+    }
+
+    partial class Character
+    {
+        /// <summary>The level that the character's exp reaches by ca_exptable (the row whose accureexp_min it reaches).</summary>
+        public void LevelByExp()
+        {
+            foreach (JsonObject row in Masters.Rows("ca_exptable"))
+                if (Exp >= (int)row["accureexp_min"])
+                    Level = (int)row["level"];
         }
     }
 
@@ -122,6 +134,7 @@ namespace GameServer
                 user.Exp += (int)row["reward_exp"] + Math.Max(0, message.char_exp);
                 character.Exp += (int)row["reward_exp"] + Math.Max(0, message.char_exp);
                 user.LevelByExp();
+                character.LevelByExp();
                 int best;
                 user.Stages.TryGetValue(stageId, out best);
                 user.Stages[stageId] = Math.Max(best, level);
@@ -141,8 +154,9 @@ namespace GameServer
             reply.max_clover = user.MaxClover;
             reply.stage_server_id = message.stage_id;
             reply.stage_level = level;
-            Program.Log("{0}: {1} {2} stage {3}: lucci {4} (+{5}), exp {6}, level {7}, clovers {8}/{9}", request.Session.Id, user.LoginId,
-                message.isclear ? "clears" : "fails", message.stage_id, user.Lucci, reply.lucci_delta, user.Exp, user.Level, user.Clover, user.MaxClover);
+            Program.Log("{0}: {1} {2} stage {3}: lucci {4} (+{5}), exp {6}, level {7}, clovers {8}/{9}, character {10} exp {11}, level {12}", request.Session.Id, user.LoginId,
+                message.isclear ? "clears" : "fails", message.stage_id, user.Lucci, reply.lucci_delta, user.Exp, user.Level, user.Clover, user.MaxClover,
+                character.Id, character.Exp, character.Level);
             request.Reply(MessageType.sc_game_end, reply);
         }
     }
