@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Galnetix;
+using ixtaro;
 using MVP;
 using PririRix;
 using UnityEngine;
@@ -29,6 +30,15 @@ public class StoryTests
         ClientFixture.RunUntil(() => ++frames > 30); // the map binds its stage buttons once it is shown
         ClientFixture.Press(Map + "ScrollView/Panel/root/MapRoot/root_ground/RoadGroup/StagePoint1/StoryChapterMapSpotPresenter(Clone)/button");
         Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterStarterPresenter>() != null));
+
+        // The stage's quest info shows its monsters and, the stage having no boss, no boss.
+        ClientFixture.PressWhenReady(PathOf(Object.FindObjectOfType<StoryChapterStarterPresenter>().questButton));
+        StoryQuestInfoPresenter info = null;
+        Assert.True(ClientFixture.RunUntil(() => (info = Object.FindObjectOfType<StoryQuestInfoPresenter>())?.IsControllerable.Value == true));
+        Assert.True(info.monsterImages[0].gameObject.activeInHierarchy);
+        Assert.False(info.bossMonsterImage.gameObject.activeInHierarchy);
+        ClientFixture.Press(PathOf(info.closeButton));
+        Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryQuestInfoPresenter>() == null));
         ClientFixture.PressWhenReady(PathOf(Object.FindObjectOfType<StoryChapterStarterPresenter>().startButton));
     }
 
@@ -42,8 +52,11 @@ public class StoryTests
         return false;
     }
 
-    /// <summary>The first arrow of the shortest walk to a cell that the goal takes, and the walk's length; (-1, 0) when there is none.</summary>
-    static (int arrow, int length) Route(Point2D from, Func<Point2D, bool> goal)
+    /// <summary>
+    /// The first arrow of the shortest walk to a cell that the goal takes, through no cell that the player would avoid,
+    /// and the walk's length; (-1, 0) when there is none.
+    /// </summary>
+    static (int arrow, int length) Route(Point2D from, Func<Point2D, bool> goal, Func<Point2D, bool> avoid)
     {
         var first = new Dictionary<Point2D, (int arrow, int length)> { [from] = (-1, 0) };
         var cells = new Queue<Point2D>(new[] { from });
@@ -54,7 +67,7 @@ public class StoryTests
             for (int i = 0; i < Arrows.Length; i++)
             {
                 var next = new Point2D(cell.X + Arrows[i].dx, cell.Y + Arrows[i].dy);
-                if (first.ContainsKey(next) || !MMapManager.Instance.IsCanMoveDirection(cell, Arrows[i].direction)) continue;
+                if (first.ContainsKey(next) || avoid(next) || !MMapManager.Instance.IsCanMoveDirection(cell, Arrows[i].direction)) continue;
                 first[next] = (cell == from ? i : first[cell].arrow, first[cell].length + 1);
                 cells.Enqueue(next);
             }
@@ -62,55 +75,82 @@ public class StoryTests
         return (-1, 0);
     }
 
-    /// <summary>Holds the arrow until the player stands on the next cell, or stops against something.</summary>
+    /// <summary>The arrow key held down, if any.</summary>
+    static KeyCode? held;
+
+    /// <summary>Holds the arrow (the one held before let go) until the player stands on the next cell, or stops against something.</summary>
     static void Walk(int arrow)
     {
         MPlayer player = MGameManager.Instance.m_owner;
         var (_, key, dx, dy) = Arrows[arrow];
         Func<float> along = () => dx != 0 ? player.transform.position.x : player.transform.position.y;
         float target = dx != 0 ? player.m_position.X + dx : player.m_position.Y + dy, last = along();
+        if (held != key) LetGo();
         Engine.Key(key, true);
+        held = key;
         for (int frame = 0, still = 0; frame < 120 && still < 20 && Mathf.Abs(along() - target) > 0.12f; frame++)
         {
             Engine.Frame(1f / 60f);
             still = Mathf.Abs(along() - last) < 0.001f ? still + 1 : 0;
             last = along();
         }
-        Engine.Key(key, false);
-        Engine.Frame(1f / 60f);
+    }
+
+    /// <summary>Lets the arrow held go.</summary>
+    static void LetGo()
+    {
+        if (held is KeyCode key) Engine.Key(key, false);
+        held = null;
     }
 
     /// <summary>
-    /// Plays the stage as a player does with the arrow keys and Space until it ends: walks up to a monster, puts a bubble
-    /// down beside it when a dry cell out of its reach is near, and keeps out of the bubbles' and the water's reach.
+    /// Plays the stage as a player does with the arrow keys and Space until it ends, or until the condition holds: walks,
+    /// keeping off the monsters, the boss's body and the cells that its attacks strike or warn of, up to a cell from which
+    /// a bubble's water reaches a monster, puts a bubble down there when a cell out of the water's reach is near, and keeps
+    /// out of the bubbles' and the water's reach.
     /// </summary>
-    static void PlayToTheEnd()
+    static void PlayToTheEnd(Func<bool> until = null)
     {
         MGameManager game = MGameManager.Instance;
         MPlayer player = game.m_owner;
-        for (int turn = 0, wait = 0; game.m_gameState == MGameManager.GameState.Play && turn < 5000; turn++)
+        MAIManager ai = MAIManager.Instance;
+        for (int turn = 0, wait = 0; game.m_gameState == MGameManager.GameState.Play && until?.Invoke() != true && turn < 20000; turn++)
         {
             Point2D at = player.m_position;
             bool bubbleDown = MBubbleManager.Instance.m_bubbleMap.Cast<MBubble>().Any(bubble => bubble != null && bubble.m_alive);
             var monsters = MUnitManager.Instance.m_monsterList.Where(monster => monster.m_alive).ToList();
-            Func<Point2D, bool> besideAMonster = cell => monsters.Any(monster => Math.Abs(monster.m_position.X - cell.X) + Math.Abs(monster.m_position.Y - cell.Y) <= 1);
-            (int arrow, int length) route;
+            var bosses = MUnitManager.Instance.m_bossList.Where(boss => boss.m_alive).ToList();
+            var strikes = Object.FindObjectsOfType<MWeapon>().Where(weapon => weapon.m_visualObject.activeSelf).Select(weapon => weapon.m_position).ToList();
+            Func<Point2D, bool> hurts = cell => MWaterManager.Instance.m_waterMap?[cell.X, cell.Y] != null || ai.m_dangerBossMap[cell.X, cell.Y] || strikes.Contains(cell)
+                || bosses.Any(boss => boss.IsHere(cell)) || monsters.Any(monster => monster.m_position == cell);
+            Func<Point2D, bool> reaches = cell => ai.GetWaterPoints(cell, player.m_bubblePower).Any(point => monsters.Any(monster => monster.m_position == point));
+            (int arrow, int length) route = (-1, 0);
             if (bubbleDown || wait > 0)
-            {
                 wait = bubbleDown ? 60 : wait - 1; // a second after the burst, when its water has dried
-                route = Wet(at) ? Route(at, cell => !Wet(cell)) : (-1, 0);
-            }
-            else if (besideAMonster(at) && Route(at, cell => Math.Abs(cell.X - at.X) + Math.Abs(cell.Y - at.Y) > 1 && cell.X != at.X && cell.Y != at.Y).length is int away && away > 0 && away <= 3)
+            else if (reaches(at) && !hurts(at))
             {
-                Engine.Key(KeyCode.Space, true);
-                Engine.Frame(1f / 60f);
-                Engine.Key(KeyCode.Space, false);
-                route = (-1, 0);
+                var water = ai.GetWaterPoints(at, player.m_bubblePower);
+                if (!water.Any(cell => ai.m_dangerBossMap[cell.X, cell.Y] || strikes.Contains(cell)) && Route(at, cell => !water.Contains(cell) && !hurts(cell), hurts).length is int away && away > 0 && away <= 2)
+                {
+                    LetGo();
+                    Engine.Key(KeyCode.Space, true);
+                    Engine.Frame(1f / 60f);
+                    Engine.Key(KeyCode.Space, false);
+                    continue;
+                }
             }
             else
-                route = Route(at, besideAMonster);
-            if (route.arrow >= 0) Walk(route.arrow); else Engine.Frame(1f / 60f);
+                route = Route(at, cell => reaches(cell) && !Wet(cell), cell => hurts(cell) || Wet(cell));
+            if (Wet(at) || hurts(at)) // out of the reach by the nearest way, else not into it
+                route = Route(at, cell => !Wet(cell) && !hurts(cell), cell => hurts(cell) || (!Wet(at) && Wet(cell)));
+            if (route.arrow >= 0) Walk(route.arrow);
+            else
+            {
+                LetGo();
+                Engine.Frame(1f / 60f);
+            }
         }
+        LetGo();
     }
 
     [Fact]
@@ -176,6 +216,60 @@ public class StoryTests
             // Back to the lobby as the client's main menu transition goes.
             UniRx.MainThreadDispatcher.StartCoroutine(SceneTransitionManager.Instance.TransitToMainMenuCoroutine());
             Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<LobbyPresenter>()?.IsControllerable.Value == true));
+        }
+    }
+
+    [Fact]
+    public void TheThirdStagesBossMovesAndTheCharactersLevelFollowsItsExp()
+    {
+        ClientFixture.SignUp();
+        ClientFixture.SignInAgain("qqStartButton", "Eve"); // a player whose clovers the other tests leave alone
+        var models = ModelManager.Instance;
+        try
+        {
+            // The first two stages cleared as the game's end reports them, the first with 100 exp picked up in its map:
+            // the character's 110 exp reach the second level of ca_exptable.
+            foreach (int stage in new[] { 2000011, 2000021 })
+            {
+                SCGameEnd end = null;
+                bool started = false;
+                NetworkManager.Instance.StartGame(new CSGameStart { stage_id = stage }, ack => started = true, ex => Assert.Fail(ex.Message));
+                Assert.True(ClientFixture.RunUntil(() => started));
+                NetworkManager.Instance.EndGame(new CSGameEnd { stage_id = stage, isclear = true, char_exp = stage == 2000011 ? 100 : 0 }, ack => end = ack, ex => Assert.Fail(ex.Message));
+                Assert.True(ClientFixture.RunUntil(() => end != null));
+                Assert.Equal(models.CharacterLevelExpMaster.GetFromTotalExp(end.character.char_exp).level, end.character.char_level);
+            }
+            Assert.Equal(2, ModelManager.Instance.CharacterStatusRecords.Values.Max(character => character.char_level.Value));
+
+            // The third stage started from its spot on the chapter map: its quest info shows its boss, which moves in play.
+            ClientFixture.PressWhenReady("(singleton) Galnetix.UIManager/MainUIRoot/LobbyPresenter(Clone)/storyModeButton");
+            Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryChapterMapPresenter>()?.State.Value == AnimatorPresenterState.SHOW_DONE));
+            int frames = 0;
+            ClientFixture.RunUntil(() => ++frames > 30);
+            ClientFixture.Press(Map + "ScrollView/Panel/root/MapRoot/root_ground/RoadGroup/StagePoint3/StoryChapterMapSpotPresenter(Clone)/button");
+            StoryChapterStarterPresenter starter = null;
+            Assert.True(ClientFixture.RunUntil(() => (starter = Object.FindObjectOfType<StoryChapterStarterPresenter>()) != null));
+            ClientFixture.PressWhenReady(PathOf(starter.questButton));
+            StoryQuestInfoPresenter info = null;
+            Assert.True(ClientFixture.RunUntil(() => (info = Object.FindObjectOfType<StoryQuestInfoPresenter>())?.IsControllerable.Value == true));
+            Assert.True(info.bossMonsterImage.gameObject.activeInHierarchy);
+            ClientFixture.Press(PathOf(info.closeButton));
+            Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<StoryQuestInfoPresenter>() == null));
+            ClientFixture.PressWhenReady(PathOf(starter.startButton));
+            ClientFixture.Press("GameUI/m_Popup/Main(Clone)/Button_Close");
+            Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.Play));
+            Assert.Equal(2000031, models.PlayingAdventureModeInfo.Value.stage.stage_id);
+            MBoss boss = Assert.Single(MUnitManager.Instance.m_bossList);
+            Vector3 start = boss.transform.position;
+            PlayToTheEnd(() => Mathf.Abs(boss.transform.position.x - start.x) + Mathf.Abs(boss.transform.position.y - start.y) > 1.5f);
+            Assert.Equal(MGameManager.GameState.Play, MGameManager.Instance.m_gameState);
+            Assert.False(float.IsNaN(boss.transform.position.x) || float.IsNaN(boss.transform.position.y));
+        }
+        finally
+        {
+            UniRx.MainThreadDispatcher.StartCoroutine(SceneTransitionManager.Instance.TransitToMainMenuCoroutine());
+            Assert.True(ClientFixture.RunUntil(() => Object.FindObjectOfType<LobbyPresenter>()?.IsControllerable.Value == true));
+            ClientFixture.SignInAgain("guestStartButton", ClientFixture.Nickname);
         }
     }
 
