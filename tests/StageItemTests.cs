@@ -150,7 +150,7 @@ public class StageItemTests
             var monster = MUnitManager.Instance.m_monsterList.FirstOrDefault(unit => unit.m_alive);
             int into = monster == null ? -1 : System.Array.FindIndex(StoryTests.Arrows, arrow => owner.m_position.X + arrow.dx == monster.m_position.X && owner.m_position.Y + arrow.dy == monster.m_position.Y);
             if (into < 0 && monster != null)
-                into = StoryTests.Route(owner.m_position, cell => System.Math.Abs(cell.X - monster.m_position.X) + System.Math.Abs(cell.Y - monster.m_position.Y) == 1).arrow;
+                into = StoryTests.Route(owner.m_position, cell => System.Math.Abs(cell.X - monster.m_position.X) + System.Math.Abs(cell.Y - monster.m_position.Y) == 1, cell => false).arrow;
             if (into >= 0) StoryTests.Walk(into); else Frames(1);
         }
         int hurt = owner.m_hp;
