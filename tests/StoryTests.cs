@@ -105,9 +105,9 @@ public class StoryTests
 
     /// <summary>
     /// Plays the stage as a player does with the arrow keys and Space until it ends, or until the condition holds: walks,
-    /// keeping off the monsters, the boss's body and the cells that its attacks strike or warn of, up to a cell from which
-    /// a bubble's water reaches a monster, puts a bubble down there when a cell out of the water's reach is near, and keeps
-    /// out of the bubbles' and the water's reach.
+    /// keeping off the monsters, the boss's body and the cells next to it and the cells that its attacks strike or warn of,
+    /// up to a cell from which a bubble's water reaches a monster, or two cells from the boss's body, in its way, puts a
+    /// bubble down there when a cell out of the water's reach is near, and keeps out of the bubbles' and the water's reach.
     /// </summary>
     static void PlayToTheEnd(Func<bool> until = null)
     {
@@ -121,16 +121,18 @@ public class StoryTests
             var monsters = MUnitManager.Instance.m_monsterList.Where(monster => monster.m_alive).ToList();
             var bosses = MUnitManager.Instance.m_bossList.Where(boss => boss.m_alive).ToList();
             var strikes = Object.FindObjectsOfType<MWeapon>().Where(weapon => weapon.m_visualObject.activeSelf).Select(weapon => weapon.m_position).ToList();
+            // (the boss's body is three cells wide and two high: the cells next to it are within its step, those two away in its way)
+            Func<Point2D, int> fromBoss = cell => bosses.SelectMany(boss => boss.m_bodyPoints).Select(body => Math.Abs(body.X - cell.X) + Math.Abs(body.Y - cell.Y)).DefaultIfEmpty(int.MaxValue).Min();
             Func<Point2D, bool> hurts = cell => MWaterManager.Instance.m_waterMap?[cell.X, cell.Y] != null || ai.m_dangerBossMap[cell.X, cell.Y] || strikes.Contains(cell)
-                || bosses.Any(boss => boss.IsHere(cell)) || monsters.Any(monster => monster.m_position == cell);
-            Func<Point2D, bool> reaches = cell => ai.GetWaterPoints(cell, player.m_bubblePower).Any(point => monsters.Any(monster => monster.m_position == point));
+                || fromBoss(cell) <= 1 || monsters.Any(monster => monster.m_position == cell);
+            Func<Point2D, bool> reaches = cell => fromBoss(cell) == 2 || ai.GetWaterPoints(cell, player.m_bubblePower).Any(point => monsters.Any(monster => monster.m_position == point));
             (int arrow, int length) route = (-1, 0);
             if (bubbleDown || wait > 0)
                 wait = bubbleDown ? 60 : wait - 1; // a second after the burst, when its water has dried
             else if (reaches(at) && !hurts(at))
             {
                 var water = ai.GetWaterPoints(at, player.m_bubblePower);
-                if (!water.Any(cell => ai.m_dangerBossMap[cell.X, cell.Y] || strikes.Contains(cell)) && Route(at, cell => !water.Contains(cell) && !hurts(cell), hurts).length is int away && away > 0 && away <= 2)
+                if (!water.Any(cell => strikes.Contains(cell)) && Route(at, cell => !water.Contains(cell) && !hurts(cell), hurts).length is int away && away > 0 && away <= 2)
                 {
                     LetGo();
                     Engine.Key(KeyCode.Space, true);
@@ -141,8 +143,9 @@ public class StoryTests
             }
             else
                 route = Route(at, cell => reaches(cell) && !Wet(cell), cell => hurts(cell) || Wet(cell));
-            if (Wet(at) || hurts(at)) // out of the reach by the nearest way, else not into it
-                route = Route(at, cell => !Wet(cell) && !hurts(cell), cell => hurts(cell) || (!Wet(at) && Wet(cell)));
+            if (Wet(at) || hurts(at)) // out of the reach by the nearest way, else not into it; across a warned cell, not the boss's
+                route = Route(at, cell => !Wet(cell) && !hurts(cell), cell => fromBoss(cell) == 0 || monsters.Any(monster => monster.m_position == cell)
+                    || (!Wet(at) && Wet(cell)) || (!hurts(at) && hurts(cell)));
             if (route.arrow >= 0) Walk(route.arrow);
             else
             {
@@ -220,7 +223,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void TheThirdStagesBossMovesAndTheCharactersLevelFollowsItsExp()
+    public void TheThirdStagesBossIsBeatenWithTypedKeysAndTheCharactersLevelFollowsItsExp()
     {
         ClientFixture.SignUp();
         ClientFixture.SignInAgain("qqStartButton", "Eve"); // a player whose clovers the other tests leave alone
@@ -264,6 +267,28 @@ public class StoryTests
             PlayToTheEnd(() => Mathf.Abs(boss.transform.position.x - start.x) + Mathf.Abs(boss.transform.position.y - start.y) > 1.5f);
             Assert.Equal(MGameManager.GameState.Play, MGameManager.Instance.m_gameState);
             Assert.False(float.IsNaN(boss.transform.position.x) || float.IsNaN(boss.transform.position.y));
+            // Played on with the keys, a revive bought for cash whenever the player falls: the boss is beaten and 1-3 cleared.
+            PlayToTheEnd();
+            for (int revive = 0; revive < 5 && MGameManager.Instance.m_gameState == MGameManager.GameState.FailPopup; revive++)
+            {
+                ClientFixture.Press("GameUI/m_popupUI/FailDialog/m_reviverButton");
+                Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState != MGameManager.GameState.FailPopup));
+                PlayToTheEnd();
+            }
+            Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.Clear));
+            Assert.Empty(MUnitManager.Instance.m_bossList);
+            StoryResultPresenter result = null;
+            Assert.True(ClientFixture.RunUntil(() => (result = Object.FindObjectOfType<StoryResultPresenter>())?.m_button_next.gameObject.activeSelf == true));
+            Assert.True(models.LastAdventureModeLeaveInfo.Value.is_clear && result.m_background_clear.activeSelf);
+            Assert.Contains(2000040, models.StageProceedRecords.Keys); // 1-4 opens
+
+            // Next: the chapter map opens on 1-4, whose starter starts it.
+            ClientFixture.Press(PathOf(result.m_button_next));
+            Assert.True(ClientFixture.RunUntil(() => (starter = Object.FindObjectOfType<StoryChapterStarterPresenter>())?.IsControllerable.Value == true));
+            ClientFixture.PressWhenReady(PathOf(starter.startButton));
+            ClientFixture.Press("GameUI/m_Popup/Main(Clone)/Button_Close");
+            Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.Play));
+            Assert.Equal(2000041, models.PlayingAdventureModeInfo.Value.stage.stage_id);
         }
         finally
         {
