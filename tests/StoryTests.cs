@@ -307,9 +307,22 @@ public class StoryTests
         ClientFixture.Press("GameUI/m_Popup/Main(Clone)/Button_Close");
         Assert.True(ClientFixture.RunUntil(() => MGameManager.Instance.m_gameState == MGameManager.GameState.Play));
 
-        // The quest's time runs out: the stage fails and, the player having cash, the fail dialog offers a revive.
-        for (int frame = 0; frame < 200 * 60 && MGameManager.Instance.m_gameState == MGameManager.GameState.Play; frame++)
-            Engine.Frame(1f / 60f);
+        // The quest's time runs out, the player keeping off the slimes, whose touch hurts: the stage fails and, the player
+        // having cash, the fail dialog offers a revive.
+        MPlayer player = MGameManager.Instance.m_owner;
+        Func<Point2D, int> fromSlimes = cell => MUnitManager.Instance.m_monsterList.Where(monster => monster.m_alive)
+            .Select(monster => Math.Abs(monster.m_position.X - cell.X) + Math.Abs(monster.m_position.Y - cell.Y)).DefaultIfEmpty(int.MaxValue).Min();
+        for (int turn = 0; turn < 200 * 60 && MGameManager.Instance.m_gameState == MGameManager.GameState.Play; turn++)
+        {
+            (int arrow, int length) route = fromSlimes(player.m_position) <= 2 ? Route(player.m_position, cell => fromSlimes(cell) > 2, cell => fromSlimes(cell) == 0) : (-1, 0);
+            if (route.arrow >= 0) Walk(route.arrow);
+            else
+            {
+                LetGo();
+                Engine.Frame(1f / 60f);
+            }
+        }
+        LetGo();
         Assert.Equal(MGameManager.GameState.FailPopup, MGameManager.Instance.m_gameState);
         Assert.Equal(0, GalvaTor.ManagerGame.m_Instance.m_Quest_Remaining_Time);
         ClientFixture.Press("GameUI/m_popupUI/FailDialog/m_giveupButton");
