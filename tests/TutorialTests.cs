@@ -255,13 +255,15 @@ public class TutorialTests
         (int x, int y)? bubbleAt = null;
         while (!device.ServerLogged("tutorial log FIRST_STAGE_RESULT"))
         {
-            Assert.True(clock.Elapsed.TotalSeconds < 300, "the led first stage did not end");
             var shown = device.List();
+            Assert.True(clock.Elapsed.TotalSeconds < 300, "the led first stage did not end");
             if (OwnDevice.Shows(shown, Canvas + "TouchSkip(Clone)/FullScreen")) { device.Send("press \"" + Canvas + "TouchSkip(Clone)/FullScreen\""); Thread.Sleep(500); continue; }
             var (player, monsters, blocks, bubbles) = Stage(shown);
             if (player is not { } standing) { Thread.Sleep(300); continue; }
             var at = ((int)MathF.Round(standing.x), (int)MathF.Round(standing.y));
             var blocked = new HashSet<(int, int)>(blocks.Concat(bubbles));
+            // Caught in its own bubble's water all the same, the player pops free with the needle (F1), as the tutorial taught.
+            if (bubbleAt is { } put && placed.Elapsed.TotalSeconds > 2.6 && placed.Elapsed.TotalSeconds < 6 && Wet(at, new[] { put })) device.Send("key F1");
             if (placed.Elapsed.TotalSeconds < 4 && bubbleAt != null)
             {
                 var danger = bubbles.Append(bubbleAt.Value).ToList();
@@ -278,7 +280,7 @@ public class TutorialTests
                 bubbleAt = at;
                 continue;
             }
-            string toward = Route(at, cell => monsters.Any(m => Math.Abs(m.x - cell.x) + Math.Abs(m.y - cell.y) == 1), blocked).key;
+            string toward = Route(at, cell => monsters.Any(m => Math.Abs(m.x - cell.x) + Math.Abs(m.y - cell.y) == 1), blocked.Concat(monsters).ToList()).key;
             if (toward != null) Step(device, toward, standing); else Thread.Sleep(200);
         }
     }
