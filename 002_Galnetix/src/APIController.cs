@@ -3488,13 +3488,15 @@ public class APIController : MVP.INetworkRetryConfirmer
             return false;
         }
 
-        if (GUILayout.Button(string.Format("Network request failed({0}). relogin and retry?", this._failedRequestQueue.Count)))
+        if (GUILayout.Button(string.Format("Network request failed({0}). relogin and retry?", this._failedRequestQueue.Count)) && this.retryQuerying == null)
         {
             // Send rather than Post, so the retry sequence is started synchronously when already
             // on the main thread instead of being deferred to a later frame.
             MainThreadDispatcher.Send(_ =>
             {
-                this.retryQuerying = this._tryRetryRequestSequently(
+                // A sequence that ends within the call has already cleared retryQuerying.
+                bool ended = false;
+                var sequence = this._tryRetryRequestSequently(
                     this._failedRequestQueue,
                     (ack) => {
                         Debug.Log("[BnbAPI:ApiController] ack received : " + Newtonsoft.Json.JsonConvert.SerializeObject(ack));
@@ -3502,12 +3504,15 @@ public class APIController : MVP.INetworkRetryConfirmer
                     (ex) => {
                         Debug.LogError(ex);
                         Debug.LogException(ex);
+                        ended = true;
                         this.retryQuerying = null;
                     },
                     () => {
+                        ended = true;
                         this.retryQuerying = null;
                     }
                 );
+                if (!ended) this.retryQuerying = sequence;
             }, null);
         }
         // The list is 1-based for display, so the first queued request shows as "[1]".
