@@ -263,8 +263,8 @@ public class ChatLobbyPresenter : AnimatorPresenterBase, GalvaTor.ICustom_Scroll
             Singleton<ModelManager>.Instance.ReactiveChat.ObserveAdd()
             .Subscribe(data =>
             {
-                // Filters by the tab open when the message arrives, yet SaveChatData files it into
-                // every list, so messages for hidden tabs never reach those lists.
+                // Every tab takes shouts, notices and advertisements, since SaveChatData files each
+                // message into every list it belongs to, including lists of hidden tabs.
                 switch (chatType)
                 {
                     // 합성
@@ -281,7 +281,8 @@ public class ChatLobbyPresenter : AnimatorPresenterBase, GalvaTor.ICustom_Scroll
                     // 일반
                     case CHATPOPUP_SELECT_TOPBUTTON.NORMAL:
                         if (data.Value.chatType.Value == ReactiveChatController.CHAT_TYPE.CT_SHOUT
-                            )
+                            || data.Value.chatType.Value == ReactiveChatController.CHAT_TYPE.CT_NOTICE
+                            || data.Value.chatType.Value == ReactiveChatController.CHAT_TYPE.CT_ADVERTISEMENT)
                         {
                             Debug.Log(data.Value.message.Value);
                             MainThreadDispatcher.StartCoroutine(CoroutineGetChatData(data.Value));
@@ -290,7 +291,8 @@ public class ChatLobbyPresenter : AnimatorPresenterBase, GalvaTor.ICustom_Scroll
 
                     // 시스템
                     case CHATPOPUP_SELECT_TOPBUTTON.SYSTEM:
-                        if (data.Value.chatType.Value == ReactiveChatController.CHAT_TYPE.CT_NOTICE
+                        if (data.Value.chatType.Value == ReactiveChatController.CHAT_TYPE.CT_SHOUT
+                            || data.Value.chatType.Value == ReactiveChatController.CHAT_TYPE.CT_NOTICE
                             || data.Value.chatType.Value == ReactiveChatController.CHAT_TYPE.CT_ADVERTISEMENT)
                         {
                             Debug.Log(data.Value.message.Value);
