@@ -146,8 +146,8 @@ public class EncryptLong
 
     public static long operator *(EncryptLong c1, double c2)
     {
-        // The double is truncated before multiplying: 10 * 1.9 gives 10, not 19.
-        return c1.m_value * (long)c2;
+        // Multiplies in double, then truncates the product: 10 * 1.9 gives 19.
+        return (long)(c1.m_value * c2);
     }
     public static long operator *(EncryptLong c1, long c2)
     {
