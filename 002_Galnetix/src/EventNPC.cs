@@ -54,9 +54,9 @@ public class EventNPC
 
                 MScriptManager.Instance.ScreenSetTarget(t3, bTarget);
 
-                // Completion here is reported as Script_Target.Block and carries only the flag,
-                // unlike the monster handler, which sends Monster with all three targets.
-                GalvaTor.ManagerScript.m_Instance.ImmediatelyComplete(GalvaTor.Script_Target.Block, GalvaTor.Script_Action.CameraFollow, new object[] { FollowTarget });
+                // Completion here is reported as Script_Target.NPC with all three targets and the flag,
+                // like the monster handler, which sends Monster with all three targets.
+                GalvaTor.ManagerScript.m_Instance.ImmediatelyComplete(GalvaTor.Script_Target.NPC, GalvaTor.Script_Action.CameraFollow, new object[] { t1, t2, t3, FollowTarget });
                 break;
             case GalvaTor.Script_Action.Direction:
                 int DirectionIndex = (int)eventline.m_Action[0];
