@@ -45,10 +45,18 @@ public class FloopyObject034 : MAnimationObject
 
 		// Subscribes to map enter and exit events so units stepping onto a hide point change the
 		// tint.
+		MMapManager.Instance.m_onEnterSpace -= OnEnterSpace;
+		MMapManager.Instance.m_onExitSpace -= OnExitSpace;
 		MMapManager.Instance.m_onEnterSpace += OnEnterSpace;
 		MMapManager.Instance.m_onExitSpace += OnExitSpace;
 
 		StartCoroutine(HideCheck());
+	}
+	void OnDestroy()
+	{
+		if(MMapManager.Instance == null)return;
+		MMapManager.Instance.m_onEnterSpace -= OnEnterSpace;
+		MMapManager.Instance.m_onExitSpace -= OnExitSpace;
 	}
 	/// <summary>
 	/// Once a second, recounts the units on the hide points and sets the tint from that count. This
