@@ -491,7 +491,7 @@ namespace Galnetix
         private IEnumerator OnCharacterReinforceBtn()
         {
             // The button stays disabled until the result window or the puzzle popup has opened, or
-            // until the request fails. Each of those paths turns it back on.
+            // until the request fails or no next level exists. Each of those paths turns it back on.
             this.puzzleReinforceBtn.enabled = false;
             SoundManager.Instance.PlaySound("ef_001");
             MonoSingleton<UIManager>.Instance.Lock_UILayer(UIManager.UILayer.MODAL_WINDOW);
@@ -576,6 +576,10 @@ namespace Galnetix
                             })
 
                 ;
+            }
+            else
+            {
+                this.puzzleReinforceBtn.enabled = true;
             }
 
         }
