@@ -86,12 +86,12 @@ namespace Galnetix
 			_loginDisposable.DisposeLayoutWith (this);
 		}
 		public void Refresh(bool isRequireAnimation = true) {
-			_onCharacterChanged(this.showCharacterId.Value,isRequireAnimation);
+			_onCharacterChanged(this.showCharacterId.Value > 0 ? this.showCharacterId.Value : _shownCharacterId,isRequireAnimation);
 		}
 		void _onCharacterChanged(int characterId,bool isRequireAnimation = true) {
 			// Stored first so Refresh can replay the same id later, including one that came from
 			// the active character.
-			showCharacterId.Value = characterId;
+			_shownCharacterId = characterId;
 			// Everything tied to the previous character is disposed before respawning, which also
 			// returns its bubble to the pool.
 			if (_characterDisposable != null) {
@@ -133,5 +133,6 @@ namespace Galnetix
 		}
 
 		MBubble bubbleInstance;
+		int _shownCharacterId;
 	}
 }
