@@ -41,11 +41,11 @@ namespace Galnetix {
             var diff = nowTS - lastCloverTimeTs.Value;
             // Whole intervals elapsed, e.g. 750 s since the last clover at 300 s each gives 2.
             var availableQuota = (int)(diff / this.cloverFillingInterval.Value);
-            // Refill runs only when below the max, but adds the full quota without clamping to
+            // Refill runs only when below the max, and adds the quota clamped to
             // maxClovers.
             if (availableQuota > 0 && clovers.Value < maxClovers.Value)
             {
-                MVP.Singleton<MVP.ModelManager>.Instance.UserStatusRecord.clover.Value = this.clovers.Value += availableQuota;
+                MVP.Singleton<MVP.ModelManager>.Instance.UserStatusRecord.clover.Value = this.clovers.Value += Mathf.Min(availableQuota, maxClovers.Value - clovers.Value);
                 // The timestamp advances by whole intervals only, e.g. 2 x 300 = 600 s, keeping
                 // the 150 s remainder toward the next clover.
                 MVP.Singleton<MVP.ModelManager>.Instance.UserStatusRecord.last_clover_time.Value = this.lastCloverTimeTs.Value += availableQuota * this.cloverFillingInterval.Value;
