@@ -123,9 +123,9 @@ namespace Galnetix {
 						if(info.timestamp == 0) {
 							this.elapsedTimeFromActiveText.text = I18N.Get("FRIEND:UNAVAILABLE_TIMESTAMP");
 						} else {
-							// The timestamp is in seconds and is converted to DateTime ticks (1 s
-							// = 10,000,000 ticks). For example, 5 becomes 50,000,000 ticks.
-							var elapsedTimeSpan = ServerTime.UtcNow - new DateTime(info.timestamp * 1000 * 1000 * 10);
+							// The timestamp is in seconds since 1970-01-01 UTC and is added to that
+							// epoch. For example, 5 becomes 1970-01-01 00:00:05 UTC.
+							var elapsedTimeSpan = ServerTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(info.timestamp);
 							this.elapsedTimeFromActiveText.text = this._formatTheTime(elapsedTimeSpan);
 						}
 					})
