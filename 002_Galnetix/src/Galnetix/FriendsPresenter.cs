@@ -79,9 +79,15 @@ namespace Galnetix {
 				MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString())).Subscribe();
 				_hasError = true;
 			});
-			// On error the method stops here. The count text and the close button are then never
-			// set up.
-			if(_hasError) { yield break; }
+			// On error the method stops here after removing the loader and wiring the close button.
+			// The count text is then never set up.
+			if(_hasError) {
+				if(_characterLoader != null) {
+					yield return UI.RemoveAsync(_characterLoader, asDestroyImmediate: true).StartAsCoroutine();
+				}
+				this.AddCloseButton(this.closeButton);
+				yield break;
+			}
 
 			if(_characterLoader != null) {
 				yield return UI.RemoveAsync(_characterLoader, asDestroyImmediate: true).StartAsCoroutine();
