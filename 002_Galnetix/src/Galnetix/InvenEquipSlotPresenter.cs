@@ -419,8 +419,7 @@ namespace Galnetix
 
 
         /// <summary>
-        /// Hides the icon and the stars of one slot. The "+N" label keeps its last state and is
-        /// hidden or updated only by the next EquipItem call.
+        /// Hides the icon, the "+N" label and the stars of one slot.
         /// </summary>
         public void ClearItem(ItemType _type)
         {
@@ -428,18 +427,22 @@ namespace Galnetix
             {
                 case ItemType.bubble:
                     bubbleImage.gameObject.SetActive(false);
+                    bubbleReinforceLvLabel.gameObject.SetActive(false);
                     bubbleStarParent.SetActive(false);
                     break;
                 case ItemType.hat:
                     hatImage.gameObject.SetActive(false);
+                    hatReinforceLvLabel.gameObject.SetActive(false);
                     hatStarParent.SetActive(false);
                     break;
                 case ItemType.wing:
                     wingImage.gameObject.SetActive(false);
+                    wingReinforceLvLabel.gameObject.SetActive(false);
                     wingStarParent.SetActive(false);
                     break;
                 case ItemType.sha:
                     shaImage.gameObject.SetActive(false);
+                    shaReinforceLvLabel.gameObject.SetActive(false);
                     shaStarParent.SetActive(false);
                     break;
             }
