@@ -174,8 +174,8 @@ namespace Galnetix
 
                 SetClass(_item.class_id);
 
-                // Sha items never get a "+N" label. When the level is 0 the label is not hidden
-                // here, so text from an earlier use of the cell can stay.
+                // Sha items never get a "+N" label. Otherwise, and when the level is 0, the label
+                // text is cleared.
                 if (_item.item_level.Value > 0 && _type != ItemType.sha)
                 {
                     if (!reinforceLvLabel.gameObject.activeSelf)
@@ -183,6 +183,8 @@ namespace Galnetix
 
                     reinforceLvLabel.text = string.Format("+{0}", _item.item_level.Value);
                 }
+                else
+                    reinforceLvLabel.text = string.Empty;
             }
         }
 
