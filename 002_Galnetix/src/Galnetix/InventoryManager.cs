@@ -98,7 +98,7 @@ namespace Galnetix
                 yield return MonoSingleton<UIManager>.Instance.GetAsync<InvenItemInfoPopupPresenter>(UIManager.UILayer.MODAL_WINDOW)
                                 .Do(presenter => presenter.Init(_invenList[_idx]))
                                 .WaitForClose()
-                                .Subscribe(presenter =>
+                                .Do(presenter =>
                                     {
                                         // When the info popup reports a refresh, the selection is
                                         // dropped, because the index may no longer point at the
@@ -112,10 +112,11 @@ namespace Galnetix
                                                 backup_idx = -1;
                                             }                                        
                                         }
-                                    });
-                // The lock is released only after the info popup closes.
-                MonoSingleton<UIManager>.Instance.UnLock_UILayer(UIManager.UILayer.MODAL_WINDOW);
-                bClick = false;
+                                        // The lock is released only after the info popup closes.
+                                        MonoSingleton<UIManager>.Instance.UnLock_UILayer(UIManager.UILayer.MODAL_WINDOW);
+                                        bClick = false;
+                                    })
+                                .StartAsCoroutine();
             }
         }
         /// <summary>
