@@ -173,7 +173,6 @@ namespace Galnetix {
 			
 			// These buttons show the under-preparation message when clicked.
 			this.AddMessageButton(friendButton, I18N.Get("UNDER_PREPARING"));
-			this.AddMessageButton(chatButton, I18N.Get("UNDER_PREPARING"));
 			this.AddMessageButton(guildButton, I18N.Get("UNDER_PREPARING"));
 			this.AddMessageButton(mineButton, I18N.Get("UNDER_PREPARING"));
 			this.AddOnClickCoroutine(connectionTimeRewardButton, _onClickReceiveConnectionReward);
