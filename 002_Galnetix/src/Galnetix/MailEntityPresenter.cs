@@ -93,7 +93,7 @@ namespace Galnetix
         {
             protocolib.MailRecord item_info = base.GridController.List[base.Index] as protocolib.MailRecord;
             // Character obtaining popups are held back until the item window closes; on error this
-            // flag is not restored.
+            // flag is restored at once.
             CharacterObtainingReactor.IsAbleToShow.Value = false;
             CSMailReceive cs = new CSMailReceive {
                 mailbox_type = MailBoxType.MBT_ALL
@@ -110,6 +110,7 @@ namespace Galnetix
             }, delegate (Exception ex) {
                 Debug.LogException(ex);
                 Debug.LogError(ex);
+                CharacterObtainingReactor.IsAbleToShow.Value = true;
                 // The error message is used as a localisation key for the window text.
                 UIPresenter.UI.MessageWindow(I18N.Get(ex.Message), null, null);
             }, default);
