@@ -99,8 +99,16 @@ namespace Galnetix
 				_hasError = true;
 			});
 
-			// On a network error the coroutine stops here, before the loader removal below.
-			if(_hasError) yield break;
+			// On a network error the loader is removed and the coroutine stops here.
+			if(_hasError)
+			{
+				if(_characterLoader != null)
+				{
+					yield return UI.RemoveAsync(_characterLoader, runOutro: true, asDestroyImmediate: true).StartAsCoroutine();
+				}
+				_characterLoader = null;
+				yield break;
+			}
 			
 			if(_characterLoader != null)
 			{
