@@ -34,7 +34,7 @@ namespace Galnetix
 				    // with the next level's value.
 				    records[level].accrueexp = accrueExp += records[level].needexp;
 				}
-				foreach (var pair in records)
+				foreach (var pair in records.OrderBy(p => p.Key).ToArray())
 				{
 				    var nextLevel = pair.Key + 1;
 				    PlayerLevelMaster next;
