@@ -142,7 +142,7 @@ namespace Galnetix {
 		private LobbyScene m_LobbyScene = null;
 
 		/// <summary>
-		/// Holds the last state each slot reported; Set_State writes to it by slot index.
+		/// Holds the last state each slot reported; Set_State writes to it by the slot's position among unlocked slots.
 		/// </summary>
 		private LadderWaitRoomSlotState[] m_Slot_State;
 
@@ -560,13 +560,20 @@ namespace Galnetix {
 			}
 
 			m_GameObject_Parent_Slot[index].SetActive(true);
+
+			int state_index = 0;
+			for( int i = 0; i < index; i++ ) {
+				if( Singleton<ModelManager>.Instance.PVPRoomMatchInfo.Value.slots[i].locked.Value == false ) {
+					state_index++;
+				}
+			}
 			
 			MonoSingleton<UIManager>.Instance.GetAsync<PresenterLadderMatchWaitRoomSlot>(UIManager.UILayer.GROUND)
 			.Subscribe(gameobject_slot => {
 				// Each slot reports its state changes back with its own index.
 				gameobject_slot.Init(m_Transform_Parent_Slot[index], index, m_I18N);
 				gameobject_slot.Set_OnChangeState(state => {
-					Set_State(index, state);
+					Set_State(state_index, state);
 				});
 
 				int slot_count = ReactivePVPGameStateController.Get_SlotCount(Singleton<ModelManager>.Instance.PVPRoomMatchInfo);
