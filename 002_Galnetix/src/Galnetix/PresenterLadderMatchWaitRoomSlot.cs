@@ -86,6 +86,7 @@ namespace Galnetix
         public GameObject m_GameObject_Point;
 
         UniRx.CompositeDisposable m_CharacterDisposable;
+        UniRx.CompositeDisposable m_ChatDisposable;
         private MBubble m_MBubble = null;
         private MPlayer m_MPlayer = null;
         private NaEmoticon m_NaEmoticon_Emoticon;
@@ -332,6 +333,7 @@ namespace Galnetix
                     if (m_MBubble != null)
                     {
                         MVP.Singleton<CharacterManager>.Instance.PushBubble(m_MBubble);
+                        m_MBubble = null;
                     }
 
                 }));
@@ -355,7 +357,13 @@ namespace Galnetix
             }
 
             // A new chat subscription is made on every character change and lives until the layout
-            // closes. Earlier ones are not removed, so repeated changes add more handlers.
+            // closes. The earlier one is removed first, so only one handler stays active.
+            if (m_ChatDisposable != null)
+            {
+                m_ChatDisposable.CancelDisposeLayoutWith(this);
+                m_ChatDisposable.Dispose();
+            }
+            (m_ChatDisposable = new UniRx.CompositeDisposable()).DisposeLayoutWith(this);
             MVP.Singleton<MVP.ModelManager>.Instance.ReactiveChat.ObserveAdd().Subscribe(emoticon =>
             {
                 if (!m_IsEmoticon) return;
@@ -374,7 +382,7 @@ namespace Galnetix
                 // Example: "7" plays the sound "emoticon_007".
                 global::SoundManager.Instance.PlaySound(string.Format("emoticon_{0:D3}", int.Parse(emoticon.Value.message.Value)));
                 m_NaEmoticon_Emoticon.ShowEmoticon(m_MPlayer, new Vector3(1.35f, 1.6f, -5000f), int.Parse(emoticon.Value.message.Value), 3f);
-            }).DisposeLayoutWith(this);
+            }).AddTo(m_ChatDisposable);
         }
     }
 }
