@@ -499,7 +499,14 @@ namespace Galnetix {
 					}).First().AsUnitObservable(), Observable.Create<FriendRequestSentListAck>(ob => {
 						// フレンド申請データ
 						return NetworkManager.Instance.FriendRequestSentList(new FriendRequestSentListReq(), ob.OnNext, ob.OnError);
-					}).First().AsUnitObservable()).SelectMany(_ => this.UI.GetAsync<FriendsPresenter>(UIManager.UILayer.MODAL_WINDOW)).SelectMany(_ => this.UI.RemoveAsync(loader, true, true), (ob, ev) => ob).First().Subscribe(onLoad, onError);
+					}).First().AsUnitObservable()).SelectMany(_ => this.UI.GetAsync<FriendsPresenter>(UIManager.UILayer.MODAL_WINDOW)).SelectMany(_ => this.UI.RemoveAsync(loader, true, true), (ob, ev) => ob).First().Subscribe(p => {
+						onLoad(p);
+						observer.OnNext(Unit.Default);
+						observer.OnCompleted();
+					}, ex => {
+						onError(ex);
+						observer.OnCompleted();
+					});
 				});
 				return Disposable.Create(() => { });
 			}).StartAsCoroutine();
@@ -518,6 +525,12 @@ namespace Galnetix {
 						
 						this.UI.GetAsync<MissionsPresenter>(UIManager.UILayer.MODAL_WINDOW).Subscribe(missionPresenter => {
 							missionPresenter.ObserveClose().Subscribe(_ => { }).DisposeLayoutWith(missionPresenter);
+							onLoad(missionPresenter);
+							observer.OnNext(Unit.Default);
+							observer.OnCompleted();
+						}, ex => {
+							onError(ex);
+							observer.OnCompleted();
 						});
 					});
 				});
