@@ -58,7 +58,9 @@ namespace Galnetix
 
 		public void UpdateLayout()
 		{
-			this.lockedGroup.SetActive(this.IsLocked.Value);
+			if (this.lockedGroup != null) {
+				this.lockedGroup.SetActive(this.IsLocked.Value);
+			}
 
 			if (!this.HasFocus.Value || this.IsLocked.Value)
 			{
