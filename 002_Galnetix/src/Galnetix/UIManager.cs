@@ -599,7 +599,10 @@ namespace Galnetix
 
         public void Undeploy(MonoBehaviour rootComponent, bool destroyImmediate = true)
         {
-            m_onLayoutUndeployCallback.Invoke(rootComponent);
+            if (!_behavioursLayer.ContainsKey(rootComponent.GetInstanceID()))
+            {
+                m_onLayoutUndeployCallback.Invoke(rootComponent);
+            }
             RemoveOnLoad(rootComponent);
 
             if (!_unregisterBehaviour(rootComponent))
