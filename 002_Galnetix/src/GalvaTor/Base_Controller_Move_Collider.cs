@@ -313,7 +313,7 @@ namespace GalvaTor
 			m_Direction = MDirection.Direction.None;
 			m_Touch_Collider_Index = -1;
 
-			m_Transform.localScale = Vector3.one;
+			m_Transform.localScale = Vector3.one * m_Default_Scale;
 		}
 
 		public MDirection.Direction Get_Direction()
@@ -429,7 +429,7 @@ namespace GalvaTor
 
 		void Refresh_Transform()
 		{
-			m_Transform.localRotation = new Quaternion(0, 0, GameUIManager.Instance.m_Controller.m_Option.m_Move.m_Angle, 0);
+			m_Transform.localRotation = Quaternion.Euler(0, 0, GameUIManager.Instance.m_Controller.m_Option.m_Move.m_Angle);
 		}
 
 		void Refresh_Collider()
@@ -450,7 +450,7 @@ namespace GalvaTor
 
 					child.SetParent(m_Transform);
 					child.localPosition = Vector3.zero;
-					child.localRotation = new Quaternion(0,0,0,0);
+					child.localRotation = Quaternion.identity;
 					child.localScale = Vector3.one;
 				}
 				else
