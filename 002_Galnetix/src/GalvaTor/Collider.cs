@@ -236,8 +236,8 @@ namespace GalvaTor
         public int Length { get { return m_DirectionAreaPath.Length; } }
 
         /// <summary>
-        /// Existing outlines are replaced by copies, so outside references to them stop matching
-        /// the collider's contents. The added outline itself is stored as given, not copied.
+        /// Existing outlines are kept as they are. The added outline itself is stored as given,
+        /// not copied.
         /// </summary>
         public void Add(DirectionAreaPath directionareapath)
         {
@@ -245,7 +245,7 @@ namespace GalvaTor
 
             for (int i = 0; i < m_DirectionAreaPath.Length; i++)
             {
-                arrTmp[i] = new DirectionAreaPath(m_DirectionAreaPath[i]);
+                arrTmp[i] = m_DirectionAreaPath[i];
             }
 
             arrTmp[m_DirectionAreaPath.Length] = directionareapath;
