@@ -14,8 +14,7 @@ namespace GalvaTor
 	public class DataManager
 	{
 		/// <summary>
-		/// The mode the caller asked for; Exists also checks this, so it reflects the last Open
-		/// call, not its own mode argument.
+		/// The mode the caller asked for in the last Open call.
 		/// </summary>
 		private OPENMODE	m_eOpenModePut				= OPENMODE.NONE;
 		/// <summary>
@@ -171,7 +170,7 @@ namespace GalvaTor
 		}
 
 		/// <summary>
-		/// Decides by the mode from the last Open call; the mode argument is never read.
+		/// Decides by the given mode argument.
 		/// </summary>
 		public bool Exists(OPENMODE mode, string path)
 		{
@@ -180,14 +179,14 @@ namespace GalvaTor
 			
 			if(Application.isPlaying)
 			{
-				if(this.eOpenModePut == OPENMODE.READ_BINARY)
+				if(mode == OPENMODE.READ_BINARY)
 				{
 					// In play mode binary reads come from Resources, which cannot be checked with
 					// File.Exists, so the path is taken as present.
 					regpath = path;
 					check = true;
 				}
-				else if(this.eOpenModePut == OPENMODE.WRITE_BINARY)
+				else if(mode == OPENMODE.WRITE_BINARY)
 				{
 					regpath = string.Format("{0}/{1}.bytes", Application.persistentDataPath, path);
 					check = File.Exists(regpath);
@@ -195,12 +194,12 @@ namespace GalvaTor
 			}
 			else
 			{
-				if((this.eOpenModePut == OPENMODE.READ_BINARY) || (this.eOpenModePut == OPENMODE.WRITE_BINARY))
+				if((mode == OPENMODE.READ_BINARY) || (mode == OPENMODE.WRITE_BINARY))
 				{
 					regpath = Application.dataPath + "/Resources/" + path + ".bytes";
 					check = File.Exists(regpath);
 				}
-				else if((this.eOpenModePut == OPENMODE.READ_TEXT) || (this.eOpenModePut == OPENMODE.WRITE_TEXT))
+				else if((mode == OPENMODE.READ_TEXT) || (mode == OPENMODE.WRITE_TEXT))
 				{
 					regpath = path;
 					check = File.Exists(regpath);
@@ -232,9 +231,8 @@ namespace GalvaTor
 				}
 				else if(this.eOpenModePut == OPENMODE.WRITE_BINARY)
 				{
-					// In play mode this looks under Assets/Resources inside persistentDataPath,
-					// which differs from the path Exists checks for the same mode.
-					regpath = string.Format("{0}/Assets/Resources/{1}.bytes", Application.persistentDataPath, path);
+					// In play mode this uses the same path Exists checks for the same mode.
+					regpath = string.Format("{0}/{1}.bytes", Application.persistentDataPath, path);
 					check = File.Exists(regpath);
 				}
 			}
