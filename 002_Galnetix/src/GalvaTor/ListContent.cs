@@ -214,9 +214,16 @@ namespace GalvaTor
 			
 			//최상단최하단 index35 index37이라고 할떄 최상단+1 = 34 ,34-1 ==33 ,, 최하단+1 =38, +1 =39
 			m_List_ViewReady.Clear();
-			// With nothing visible there are no neighbours to probe and scrolling brings no rows
-			// back.
-			if( m_List_ViewItem.Count == 0 ) return;
+			// With nothing visible every row becomes a candidate, so scrolling can still bring
+			// rows back.
+			if( m_List_ViewItem.Count == 0 )
+			{
+				for( int ii = 0 ; ii < m_List_DataListContentItem.Count ; ++ii )
+				{
+					m_List_ViewReady.Add( ii );
+				}
+				return;
+			}
 			// One candidate per lane on each side: with visible 35..37 and two lanes, candidates
 			// are 34, 33, 38 and 39.
 			for( int ii = 0 ; ii < m_ListView.m_Axis_Number ; ++ii )
