@@ -105,10 +105,11 @@ namespace GalvaTor
 					{
 						// Order matters: the row goes back to the pool before its index leaves the
 						// visible set, which then probes neighbours again.
+						Data.List.Content.Item culled = m_Data;
 						view.m_ListPool.Push(this);
 						m_Parent.Remove_OnValueChanged(m_OnValueChanged);
-						m_Parent.Remove_ViewItem(m_Data.m_Index);
-						m_Data.m_IsView = false;
+						m_Parent.Remove_ViewItem(culled.m_Index);
+						culled.m_IsView = false;
 					}
 				}
 			);
