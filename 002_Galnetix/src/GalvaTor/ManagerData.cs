@@ -562,10 +562,10 @@ namespace GalvaTor
         int Compare_Map_View(Data.Map.Space a, Data.Map.Space b)
         {
             // View order key: layer index first, then rows from the top down (y is flipped), then
-            // x; the layer factor uses layer count × width, which only has to be above the
+            // x; the layer factor uses height × width, which only has to be above the
             // position range.
-            int val1 = a.m_iX + m_Instance.m_Data.m_Map.m_iNumX * (m_Instance.m_Data.m_Map.m_iNumY - a.m_iY - 1) + m_Instance.m_Data.m_MapOption.m_Array_Layer.Length * m_Instance.m_Data.m_Map.m_iNumX * a.m_LayerInfo.iInfoIndex;
-            int val2 = b.m_iX + m_Instance.m_Data.m_Map.m_iNumX * (m_Instance.m_Data.m_Map.m_iNumY - b.m_iY - 1) + m_Instance.m_Data.m_MapOption.m_Array_Layer.Length * m_Instance.m_Data.m_Map.m_iNumX * b.m_LayerInfo.iInfoIndex;
+            int val1 = a.m_iX + m_Instance.m_Data.m_Map.m_iNumX * (m_Instance.m_Data.m_Map.m_iNumY - a.m_iY - 1) + m_Instance.m_Data.m_Map.m_iNumY * m_Instance.m_Data.m_Map.m_iNumX * a.m_LayerInfo.iInfoIndex;
+            int val2 = b.m_iX + m_Instance.m_Data.m_Map.m_iNumX * (m_Instance.m_Data.m_Map.m_iNumY - b.m_iY - 1) + m_Instance.m_Data.m_Map.m_iNumY * m_Instance.m_Data.m_Map.m_iNumX * b.m_LayerInfo.iInfoIndex;
             if (val1 > val2) return 1;
             if (val1 < val2) return -1;
             return 0;
@@ -1843,9 +1843,9 @@ namespace GalvaTor
 
         public void Load_StageDescription(Map_Mode mode_enum, int stageid)
         {
-            // Splits a stage id into mapset and number: for 20153 the mapset is 20153 % 10000 =
-            // 153 and the number is (20153 % 1000) / 10 = 15.
-            m_Data.m_StageDescription = ManagerFile.m_Instance.LoadJson_Stage_Description(mode_enum, (Map_Mapset)(stageid % 10000), (stageid % 1000) / 10);
+            // Splits a stage id into mapset and number as ModelManager does: for 2010053 the
+            // mapset is 1 and the number is 5.
+            m_Data.m_StageDescription = ManagerFile.m_Instance.LoadJson_Stage_Description(mode_enum, Singleton<ModelManager>.Instance.GetMapset(stageid), Singleton<ModelManager>.Instance.GetStageNumber(stageid));
         }
         #endregion
 
@@ -1868,8 +1868,8 @@ namespace GalvaTor
         public int Get_NeedAccrueExp2UserLevel(int accrueexp)
         {
             // Returns the level just below the first row whose accrued experience is above the
-            // given amount; if no row is above it, the result stays 1 rather than the top level.
-            int level = 1;
+            // given amount; if no row is above it, the result is the last row's level.
+            int level = m_Data.m_UserLevel.Length > 0 ? m_Data.m_UserLevel[m_Data.m_UserLevel.Length - 1].level : 1;
             for (int index = 0; index < m_Data.m_UserLevel.Length; index++)
             {
                 if (m_Data.m_UserLevel[index].accrueexp > accrueexp)
@@ -1896,10 +1896,10 @@ namespace GalvaTor
                 level = 1;
             }
 
-            // Starts the search at index = level, which lands on the right row when the table is
+            // Starts the search at index = level, kept inside the array, which lands on the right row when the table is
             // ordered by level with level 1 at index 1; with level 1 at index 0 the search steps
             // down once to find it.
-            int index = level;
+            int index = Mathf.Min(level, m_Data.m_UserLevel.Length - 1);
             do
             {
                 if (m_Data.m_UserLevel[index].level < level)
