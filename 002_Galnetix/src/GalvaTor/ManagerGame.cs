@@ -385,7 +385,7 @@ namespace GalvaTor
 			// because of the break.
 			if (m_Quest.m_TimeMode == EnumQuest.TimeMode.Limit) {
 				for (int i = 0; i < m_Quest_Values_Success.Length; i++) {
-					if (Check_Quest (m_Quest_Values_Success [i], target, action, arg)) {
+					if (m_Quest_Values_Success [i].m_Count < m_Quest_Values_Success [i].m_CountMax && Check_Quest (m_Quest_Values_Success [i], target, action, arg)) {
 						m_Quest_Values_Success [i].m_Count++;
 						if (m_QuestChange != null) {
 							m_QuestChange ();
