@@ -977,18 +977,24 @@ namespace GalvaTor
                     }
                     break;
                 case    CheckMode.And: {
-                        // Every active line is re-checked against this one event, so an event that
-                        // does not match a line clears its flag. Inactive lines keep whatever flag
+                        // Every active line is checked against this one event, and a match sets its
+                        // flag until the bundle fires. Inactive lines keep whatever flag
                         // they last had.
                         for (int i = 0; i < this.m_Array_LineConditional.Length; i++) {
-                            if (this.m_Array_LineConditional[i] != null && this.m_Array_LineConditional[i].m_InGameActive == true) {
-                                this.m_Array_LineConditional[i].m_bAndChecking   = this.Check(this.m_Array_LineConditional[i], target, action, arg);
+                            if (this.m_Array_LineConditional[i] != null && this.m_Array_LineConditional[i].m_InGameActive == true && this.Check(this.m_Array_LineConditional[i], target, action, arg)) {
+                                this.m_Array_LineConditional[i].m_bAndChecking   = true;
                             }
                         }
 
                         for (int i = 0; i < this.m_Array_LineConditional.Length; i++) {
                             if (this.m_Array_LineConditional[i] !=null ?this.m_Array_LineConditional[i].m_bAndChecking==false:false) {
                                 return;
+                            }
+                        }
+
+                        for (int i = 0; i < this.m_Array_LineConditional.Length; i++) {
+                            if (this.m_Array_LineConditional[i] != null && this.m_Array_LineConditional[i].m_InGameActive == true) {
+                                this.m_Array_LineConditional[i].m_bAndChecking   = false;
                             }
                         }
 
