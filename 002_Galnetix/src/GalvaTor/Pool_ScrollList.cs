@@ -185,6 +185,7 @@ namespace GalvaTor
 				
 				Vector2 localpos = m_ScrollRect.normalizedPosition;
 				localpos.y += item_height / scroll_height;
+				m_ScrollRect.normalizedPosition = localpos;
 				
 				m_TopIndex ++;
 				if( m_TopIndex >= m_Array_ItemView.Length ) m_TopIndex = 0;
