@@ -181,8 +181,8 @@ namespace GalvaTor
 					// m_Type is not copied, so a copy has type 0.
 					this.m_InGameActive = linescript.m_InGameActive;
 					this.m_Bundle = linescript.m_Bundle;
-					// The copy receives the negated line index, so -1 becomes 1.
-					this.m_Line_Index = -linescript.m_Line_Index;
+					// The copy receives the source's line index.
+					this.m_Line_Index = linescript.m_Line_Index;
 				}
 
 				public override string ToString( )
