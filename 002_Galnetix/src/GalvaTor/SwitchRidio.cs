@@ -190,9 +190,17 @@ namespace GalvaTor
         /// </summary>
         private void Refresh(int index)
         {
+            if (index >= 0 && index < m_Array_Switch.Length)
+            {
+                m_Array_Switch[index].Set_State(true);
+            }
+
             for (int i = 0; i < m_Array_Switch.Length; i++)
             {
-                m_Array_Switch[i].Set_State(i == index);
+                if (i != index)
+                {
+                    m_Array_Switch[i].Set_State(false);
+                }
             }
 
             if (onChangeSelectIndex != null)
