@@ -69,12 +69,13 @@ public class GameUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the singleton before destroying input, so later Instance reads see null rather than a
-    /// destroyed object.
+    /// Clears the singleton, if it still refers to this object, before destroying input, so later
+    /// Instance reads see null rather than a destroyed object.
     /// </summary>
     private void OnDestroy()
     {
-		m_instance = null;
+		if (m_instance == this)
+			m_instance = null;
         ManagerInput.m_Instance.Destroy();
 	}
 
