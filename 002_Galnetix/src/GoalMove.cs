@@ -48,13 +48,13 @@ public class GoalMove : Goal
     }
     
     /// <summary>
-    /// This overload leaves m_isMoveTargetPosition as it was from the last Init, because the
-    /// instance is reused.
+    /// This overload resets m_isMoveTargetPosition to cell mode, because the instance is reused.
     /// </summary>
     public Goal Init(PlayerAI playerAi, Point2D origin, Point2D target)
     {
         m_state = GoalState.None;
         m_playerAi = playerAi;
+        m_isMoveTargetPosition = false;
         m_target = target;
 
         MMapManager.Instance.FindPath(ref m_path, origin, m_target, m_playerAi.m_player.m_canMoveCollider);
