@@ -212,7 +212,9 @@ namespace Gokit
                 else
                 {
                     Debug.LogError("Failed Install to Memory");
-                    // Pauses the editor on failure; no Failed state is raised on this path.
+                    if (onChangeState != null)
+                        onChangeState(PatchState.Failed);
+                    // Pauses the editor on failure.
                     Debug.Break();
                 }
             }));
