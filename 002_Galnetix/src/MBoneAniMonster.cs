@@ -97,7 +97,7 @@ public class MBoneAniMonster : MMonster {
     {
         get
         {
-            if (_moveAnimationFPS == 0)
+            if (_moveAnimationFPS == 0 && m_boneAni.AnimationClipExists("Move_back"))
             {
                 _moveAnimationFPS = m_boneAni["Move_back"].totalFrames;
             }
