@@ -170,6 +170,8 @@ public class MBoss001Parts : MAnimationWeapon
     private void OnFinishBreed()
     {
         MScriptManager.Instance.Spawn(ObjectManager.ObjectType.Monster, 9, 0, 0, m_position.X, m_position.Y);
+
+        Recycle();
     }
 
     public void OnAcidSaliva(Point2D position, MDirection.Direction direction, MAttack attack)
