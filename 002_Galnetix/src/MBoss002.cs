@@ -184,10 +184,12 @@ public class MBoss002 : MBoss
     /// </summary>
     IEnumerator Rain()
     {
-        while (m_rainPoints.Count > 0)
+        List<Point2D> rainPoints = m_rainPoints;
+        m_rainPoints = new List<Point2D>();
+        while (rainPoints.Count > 0)
         {
-            StartCoroutine(DropRain(m_rainPoints[0]));
-            m_rainPoints.RemoveAt(0);
+            StartCoroutine(DropRain(rainPoints[0]));
+            rainPoints.RemoveAt(0);
 
             yield return new WaitForSeconds(0.25f);
         }
