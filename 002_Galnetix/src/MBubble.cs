@@ -223,8 +223,8 @@ public class MBubble : MSpace
     /// </summary>
     public void OnPushServer( MPlayer player, PririRix.MDirection.Direction direction, Point2D startPoint, Point2D arrivePoint )
     {
-        // If the bubble is already on the reported tile, there is nothing to sync.
-        if( m_position == arrivePoint )
+        // If the bubble is already resting on the reported tile, there is nothing to sync.
+        if( !m_isMoving && m_position == arrivePoint )
         {
             return;
         }
@@ -836,17 +836,21 @@ public class MBubble : MSpace
         }
 
 
-        // When there is an arrive point, it is cleared only once the bubble lands on a tile that
-        // can take it, so a failed landing keeps the server target for the next hop.
+        // When there is an arrive point, the bubble keeps hopping while that point lies ahead in
+        // the throw direction, and otherwise lands on it and the point is cleared.
         if( m_isHaveArrivePoint )
         {
-            if( !MBubbleManager.Instance.IsCanMakeBubble( m_position ) )
+            if( m_position != m_arrivePoint && PririRix.MDirection.GetDirection( m_arrivePoint - m_position ) == m_lastMoveDirection )
             {
                 ArrivedFail( isArrivedBurst );
                 return;
             }
             else
             {
+                if( m_position != m_arrivePoint )
+                {
+                    ForceSetPosition( m_arrivePoint );
+                }
                 m_isHaveArrivePoint = false;
             }
         }
