@@ -298,6 +298,16 @@ public class MCharacterAnimation : MonoBehaviour
     }
     int m_vehicleId = 0;
 
+    // Part move clips are added in the same order as the body move clips at the start of the
+    // shared list, so each one takes the fps of its body counterpart.
+    private void SyncMoveAniFPS(List<AnimationStateSM> list)
+    {
+        for (int i = 0; i < list.Count && i < m_moveAnimationStateSMList.Count; i++)
+        {
+            list[i].fps = m_moveAnimationStateSMList[i].fps;
+        }
+    }
+
     public void ChangeMaterial(CharacterColor color)
     {
         // The first material seen is kept as the swap source, so every later colour change swaps
@@ -337,6 +347,7 @@ public class MCharacterAnimation : MonoBehaviour
         {
             m_partsBodyRenderer = m_bodyParts.GetComponent<SkinnedMeshRenderer>();
             AddMoveAniClip(m_moveAniClipListBodyParts, m_bodyParts.m_boneAnimation);
+            SyncMoveAniFPS(m_moveAniClipListBodyParts);
         }
         else
         {
@@ -358,6 +369,7 @@ public class MCharacterAnimation : MonoBehaviour
         {
             m_partsHeadRenderer = m_headParts.GetComponent<SkinnedMeshRenderer>();
             AddMoveAniClip(m_moveAniClipListHeadParts, m_headParts.m_boneAnimation);
+            SyncMoveAniFPS(m_moveAniClipListHeadParts);
         }
         else
         {
