@@ -53,8 +53,13 @@ public class MEmoticon : MonoBehaviour
             return;
         }
 
+        if (space.m_emoticon != null && space.m_emoticon != this)
+        {
+            space.m_emoticon.Recycle();
+        }
+
         m_space = space;
-        // Overwrites any emoticon already on the space without recycling it.
+        // Recycles any other emoticon already on the space before taking its place.
         m_space.m_emoticon = this;
         
         FollowTarget();
@@ -89,6 +94,12 @@ public class MEmoticon : MonoBehaviour
 
         MScriptManager.Instance.ScriptSpaceEmoticonComplete(this);
         MTalkManager.Instance.RecycleEmoticon(this);
+
+        if (m_space != null && m_space.m_emoticon == this)
+        {
+            m_space.m_emoticon = null;
+        }
+        m_space = null;
     }
 
     void Update()
