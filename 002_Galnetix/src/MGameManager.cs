@@ -1554,15 +1554,13 @@ public class MGameManager : MonoBehaviour
 	#region pvp
 	
 	/// <summary>
-	/// Players are read from m_players by the index 0 to Count-1, so this expects player UIDs to
-	/// run 0 to Count-1 with no gaps. LoadPVPPlayer skips empty slots while keeping the slot index
-	/// as the UID, so a skipped slot leaves a gap.
+	/// Every player in m_players is visited, whatever its UID. LoadPVPPlayer skips empty slots
+	/// while keeping the slot index as the UID, so the UIDs can have gaps.
 	/// </summary>
 	private IEnumerator ShowPVPEndAni()
 	{
-		for (var i = 0; i < m_players.Count; i++)
+		foreach (MPlayer player in m_players.Values)
         {
-		    MPlayer player = m_players[i];
 		    player.OnChangeDirection(MDirection.Direction.None);
 		    
 		    if (m_gameState == GameState.Draw)
@@ -1899,9 +1897,9 @@ public class MGameManager : MonoBehaviour
 
                     if (isPVP == true)
                     {
-                        // The list index i must match the slot index. This holds only when no slot
-                        // was skipped while building m_structPlayers.
-                        loadedPlayer.SetTeamIndex(ReactiveMatchSlotInfoController.GetTeam(ModelManager.Instance.PVPRoomMatchInfo.Value.slots[i]));
+                        // The team is read from the player's own room slot, which can differ from
+                        // the list index i when a slot was skipped while building m_structPlayers.
+                        loadedPlayer.SetTeamIndex(ReactiveMatchSlotInfoController.GetTeam(ModelManager.Instance.PVPRoomMatchInfo.Value.slots[(int)structPlayer.m_roomSlotIndex]));
                     }
                     else
                     {
@@ -1911,7 +1909,7 @@ public class MGameManager : MonoBehaviour
                     //PVP
                     if (isPVP == true)
                     {
-                        loadedPlayer.UIChangeColor(ModelManager.Instance.GetCharacterColorByPVPSlotNumber(i));
+                        loadedPlayer.UIChangeColor(ModelManager.Instance.GetCharacterColorByPVPSlotNumber((int)structPlayer.m_roomSlotIndex));
                     }
 
                     loadedPlayer.transform.SetParent(null, false);
