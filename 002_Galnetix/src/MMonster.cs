@@ -791,6 +791,14 @@ public class MMonster : MUnit
     public override void OnFinishChange()
     {
         base.OnFinishChange();
+        if (MBubbleManager.Instance != null)
+        {
+            MBubbleManager.Instance.m_initBubbleEvent -= CheckBubble;
+        }
+        if (MBlockManager.Instance != null)
+        {
+            MBlockManager.Instance.m_moveBlockEvent -= CheckBlock;
+        }
         Recycle();
     }
 
