@@ -3501,22 +3501,22 @@ public class MPlayer : MUnit
     /// </summary>
     public void OnTakePowerPotion()
     {
-        if (m_bubblePower >= m_base_waterPower_max)
+        if (_bubblePower >= m_base_waterPower_max)
         {
-            m_bubblePower = m_base_waterPower_max;
+            _bubblePower = m_base_waterPower_max;
             return;
         }
-        m_bubblePower++;
+        _bubblePower++;
     }
 
     public void OnTakeBubble()
     {
-        if (m_maxBubbleCount >= m_base_bubbleCount_max)
+        if (_maxBubbleCount >= m_base_bubbleCount_max)
         {
-            m_maxBubbleCount = m_base_bubbleCount_max;
+            _maxBubbleCount = m_base_bubbleCount_max;
             return;
         }
-        m_maxBubbleCount++;
+        _maxBubbleCount++;
     }
 
     void LoadBubblePrefab()
@@ -3718,7 +3718,7 @@ public class MPlayer : MUnit
 
     public void OnTakeUltraBubble()
     {
-        while (m_bubblePower < m_base_waterPower_max)
+        while (_bubblePower < m_base_waterPower_max)
         {
             OnTakePowerPotion();
         }
