@@ -479,7 +479,8 @@ public class MScriptManager : MonoBehaviour{
 		// Spawn returns null while the bridge is stopped or the stage is cleared, and the item is
 		// spawned first so OnSpray can animate it from the origin cell.
 		MItem spawnItem = (MItem)Spawn(ObjectManager.ObjectType.Item, id, group, index, targetX, targetY);
-		spawnItem.OnSpray(new Point2D(originX, originY));
+		if (spawnItem != null)
+			spawnItem.OnSpray(new Point2D(originX, originY));
 		return spawnItem;
 	}
 
@@ -491,7 +492,8 @@ public class MScriptManager : MonoBehaviour{
 			tempItem.OnEnterWater();
 		MItem spawnItem = (MItem)MScriptManager.Instance.Spawn(ObjectManager.ObjectType.Item, id, group, index, targetX, targetY);
 		// The thrown item is spawned at the target cell and then animated in from the origin cell.
-		spawnItem.OnThrow(new Point2D(originX, originY), 0.5f, 3f);
+		if (spawnItem != null)
+			spawnItem.OnThrow(new Point2D(originX, originY), 0.5f, 3f);
 		return spawnItem;
 	}
 
