@@ -32,8 +32,9 @@ public class MTalkSpeech : MSpeech {
         m_text.text = GalvaTor.ManagerData.m_Instance.m_Data.m_Speech[textID].content;
 
         ResizeBack();
-        // The timer is not cancelled first, so a stale timer from an earlier showing can end a
+        // The timer is cancelled first, so a stale timer from an earlier showing cannot end a
         // reused bubble early.
+        CancelInvoke("Recycle");
         Invoke("Recycle", time);
 
         FollowTarget();
