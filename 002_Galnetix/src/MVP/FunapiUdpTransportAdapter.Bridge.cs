@@ -54,7 +54,7 @@ namespace MVP
             BufferType = messageType;
 
             // OnStateChanged is subscribed before any transport callback can run, so a STOP always
-            // clears the pending request subscriptions.
+            // gives later sends a new container.
             State = new ReadOnlyReactiveProperty<FunTransportState>(_state = new ReactiveProperty<FunTransportState>(FunTransportState.INSTANTIATED));
             State.Subscribe(OnStateChanged);
         }        
@@ -132,16 +132,19 @@ namespace MVP
                             Queue<FunapiConnection.Request> queue;
                             // Queuing is keyed by the reply type, not the request type, because
                             // the response handler looks requests up by the type it receives.
-                            if (!_requestCallbackQueue.TryGetValue(replyMsgType, out queue))
+                            lock (Connection.Lock)
                             {
-                                queue = new Queue<FunapiConnection.Request>();
-                                _requestCallbackQueue[replyMsgType] = queue;
-                                Connection.RegisterHandlerWithProtocol(replyMsgType, Protocol,
-                                    (resMsgType, resBody) => _onResponseReceived(resMsgType, resBody));
+                                if (!_requestCallbackQueue.TryGetValue(replyMsgType, out queue))
+                                {
+                                    queue = new Queue<FunapiConnection.Request>();
+                                    _requestCallbackQueue[replyMsgType] = queue;
+                                    Connection.RegisterHandlerWithProtocol(replyMsgType, Protocol,
+                                        (resMsgType, resBody) => _onResponseReceived(resMsgType, resBody));
+                                }
+                                // The request is enqueued before it is sent, so a fast reply always
+                                // finds its pending request.
+                                queue.Enqueue(pendingRequest);
                             }
-                            // The request is enqueued before it is sent, so a fast reply always
-                            // finds its pending request.
-                            queue.Enqueue(pendingRequest);
 
                             try
                             {
@@ -162,6 +165,15 @@ namespace MVP
                             }
                             catch (Exception e)
                             {
+                                lock (Connection.Lock)
+                                {
+                                    for (int i = queue.Count; i > 0; i--)
+                                    {
+                                        var queued = queue.Dequeue();
+                                        if (queued != pendingRequest)
+                                            queue.Enqueue(queued);
+                                    }
+                                }
                                 Debug.LogError("[UniMVP:iFunBridge:SendMessage] Error Occoured on FunapiNetwork.SendMessage. Assertion handled. refactor these");
                                 try
                                 {
@@ -188,9 +200,8 @@ namespace MVP
                                 catch (Exception ex)
                                 {
                                     _errorNotifier.OnNext(ex);
-                                    // This rethrow lands in the subscription's onNext, so the
-                                    // caller sees the error through the msgRes error path.
-                                    throw ex;
+                                    // The caller sees the error through the msgRes error path.
+                                    msgRes.OnError(ex);
                                 }
                             }
                         },
@@ -285,7 +296,7 @@ namespace MVP
                                 catch (Exception ex)
                                 {
                                     _errorNotifier.OnNext(ex);
-                                    throw ex;
+                                    msgRes.OnError(ex);
                                 }
                             }
                         },
@@ -301,8 +312,8 @@ namespace MVP
         }
 
         /// <summary>
-        /// On STOP, all pending send subscriptions are disposed. A new container is created so that
-        /// later sends can still register.
+        /// On STOP, a new container is created so that later sends can still register. Each pending
+        /// send fails and releases itself through its own STOP watcher, which runs after this handler.
         /// </summary>
         void OnStateChanged(FunTransportState state)
         {
@@ -312,7 +323,6 @@ namespace MVP
                 case FunTransportState.STOP:
                     if (_disposable != null)
                     {
-                        _disposable.Dispose();
                         _disposable = new CompositeDisposable();
                     }
                     break;
