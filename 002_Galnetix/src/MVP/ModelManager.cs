@@ -274,8 +274,8 @@ namespace MVP
         public System.IObservable<int> ObserveCurrentCharacterPuzzleCount()
         {
             // Puzzle counts are keyed by character id, so the slot is shifted by one here. The
-            // current count is emitted first, and switching slots adds a new inner stream.
-            return this.ActiveCharacterSlot.SelectMany(slot => ReactivePbUserController.ObservePuzzleCount(this.UserStatusRecord, slot + 1).StartWith(ReactivePbUserController.GetPuzzleCount(this.UserStatusRecord, slot + 1)));
+            // current count is emitted first, and switching slots replaces the inner stream.
+            return this.ActiveCharacterSlot.Select(slot => ReactivePbUserController.ObservePuzzleCount(this.UserStatusRecord, slot + 1).StartWith(ReactivePbUserController.GetPuzzleCount(this.UserStatusRecord, slot + 1))).Switch();
         }
 
         public System.IObservable<int> ObserveCharacterPuzzleCount(int character_id)
@@ -978,7 +978,7 @@ namespace MVP
 		}
 		public System.IObservable<ReactiveMatchSlotInfo> ObserveMyMatchingRoomSlot()
 		{
-			return this.PVPMyMatchingSlotIndex.SelectMany(index => {
+			return this.PVPMyMatchingSlotIndex.Select(index => {
 				// A negative index, meaning no cached slot, emits nothing for that index.
 				if (index < 0)
 				{
@@ -987,9 +987,10 @@ namespace MVP
 
 				return this.PVPRoomMatchInfo
 					.Where(info => info != null)
-					.SelectMany(info => info.slots.ObserveTouch(index)
-					    .StartWith(index >= info.slots.Count ? null : info.slots[index]));
-			});
+					.Select(info => info.slots.ObserveTouch(index)
+					    .StartWith(index >= info.slots.Count ? null : info.slots[index]))
+					.Switch();
+			}).Switch();
 		}
 
 		public System.IObservable<ReactiveMatchSlotInfo> ObserveSpecifiedMatchingRoomSlot(int slotIndex)
@@ -1043,9 +1044,8 @@ namespace MVP
 
         public int GetMyPVPMatchingRoomSlotIndex()
         {
-            // This needs PVPRoomMatchInfo to be set, or it throws; it also only matches my slot
-            // when IsAvailable is true, unlike CachePVPMatchingSlotInfos.
-            var me = from slot in ModelManager.Instance.PVPRoomMatchInfo.Value.slots where slot.IsMe() && slot.IsAvailable() select slot;
+            // This needs PVPRoomMatchInfo to be set, or it throws.
+            var me = from slot in ModelManager.Instance.PVPRoomMatchInfo.Value.slots where slot.IsMe() select slot;
 
             if (me.Any())
             {
@@ -1443,10 +1443,9 @@ namespace MVP
 
             foreach (var propInfo in clearables)
             {
-                // This is the PropertyInfo's own runtime type, not ModelManager, so the
-                // DefaultValue lookup below is run against that type by property name; only the
-                // null branches then apply unless that lookup finds an attribute.
-                var clearAttr = propInfo.GetType();
+                // This is ModelManager's runtime type, so the DefaultValue lookup below finds the
+                // attribute declared on the property of that name.
+                var clearAttr = this.GetType();
                 DefaultValue defaultValueAttr = Attributes<DefaultValue>
                     .LookupFirst(clearAttr, BindingFlags.Public | BindingFlags.Instance, propInfo.Name);
 
@@ -1461,10 +1460,9 @@ namespace MVP
 
                     if (propType == typeof(ReactiveProperty<>))
                     {
-                        // propType here is the open ReactiveProperty<> definition, so this is its
-                        // generic parameter and not the closed argument of the property;
-                        // IsValueType is tested on that parameter.
-                        var generalType = propType.GetGenericArguments()[0];
+                        // This is the closed generic argument of the property, and IsValueType is
+                        // tested on it.
+                        var generalType = propInfo.PropertyType.GetGenericArguments()[0];
                         var valuePropInfo = propInfo.PropertyType.GetProperty("Value"); 
                         if (generalType.IsValueType)
                         {
