@@ -200,12 +200,7 @@ namespace MVP
                     Galnetix.LadderGradeMaster matchedLadderGradeInfo = Galnetix.LadderGradeMasterController.LookupByLadderScore(Singleton<ModelManager>.Instance.LadderGradesMaster, updatedLadderScore);
                     Singleton<ModelManager>.Instance.CurrentLadderLeague.Value = matchedLadderGradeInfo != null ? matchedLadderGradeInfo.id : 0;
                 }
-                // As written, ladder_coin_delta is also added to cash here, and then an explicit
-                // cash value, when present, overwrites cash.
-                if(myResult.ladder_coin_deltaSpecified == true)
-                {
-                    Singleton<ModelManager>.Instance.UserStatusRecord.cash.Value += myResult.ladder_coin_delta;
-                }
+                // An explicit cash value, when present, overwrites cash.
                 if (myResult.cashSpecified == true)
                 {
                     Singleton<ModelManager>.Instance.UserStatusRecord.cash.Value = myResult.cash;
@@ -637,12 +632,23 @@ namespace MVP
             where TReq : class, new() where TAck : class, new() where TErrorAck : class, new()
         {
             var stack_request = request;
-            // In this overload a successful ack goes only to yield. onResponse and the cancel
-            // check are not applied on success.
+            // A successful ack goes to yield, then to onResponse unless the request was cancelled.
             return new DelegateRetry((yield, errorThrow, errorIgnored) => requestMethod(
                 stack_request, (ack) =>
                 {
                     yield(ack);
+
+                    /* check to cancel */
+                    if (canceller != null)
+                    {
+                        if (canceller.IsCancellationRequested)
+                        {
+                            return;
+                        }
+                    }
+
+                    if (onResponse != null)
+                        onResponse(ack);
                 },
                 exc =>
                 {
