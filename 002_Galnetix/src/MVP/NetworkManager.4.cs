@@ -521,16 +521,22 @@ public partial class NetworkManager
 		return ObservePacket(MainServerConnection, msgType, protocol);
 	}
 
+	readonly Dictionary<RegisteredPacketHandler, FunapiConnection> _packetHandlerConnections = new Dictionary<RegisteredPacketHandler, FunapiConnection>();
+
 	public IObservable<object> ObservePacket(FunapiConnection connection, Fun.MessageType msgType, Fun.TransportProtocol protocol)
 	{
 		var handlerKey = new RegisteredPacketHandler(
 			Fun.MessageTable.Lookup(msgType), protocol);
 
 		UniRx.Subject<object> subj;
-		// One subject is kept per message type and protocol. The server handler is registered only
-		// the first time, so later callers share the same stream.
+		// One subject is kept per message type and protocol. The server handler is registered once
+		// per connection, so later callers share the same stream.
 		if (!_packetSubjects.TryGetValue(handlerKey, out subj)) {
 			subj = _packetSubjects[handlerKey] = new UniRx.Subject<object>();
+		}
+		FunapiConnection registeredConnection;
+		if (!_packetHandlerConnections.TryGetValue(handlerKey, out registeredConnection) || !ReferenceEquals(registeredConnection, connection)) {
+			_packetHandlerConnections[handlerKey] = connection;
 
 			connection.RegisterHandlerWithProtocol(Fun.MessageTable.Lookup(msgType), protocol,
 				delegate (string recvMsgType, object buffer) {
