@@ -134,9 +134,11 @@ namespace MVP
                    // only a warning is logged.
                    if (_activeObjects.TryGetValue(index, out existEntity) && existEntity != null) {
                        Debug.LogWarning("Duplicated; " + index);
+                       if (newItem != null)
+                           PushEntity(newItem).Subscribe();
                    }
-                   else {
-                       // A null result is also stored here, marking the index as visited.
+                   else if (newItem != null) {
+                       // Only a delivered entity is stored for this index.
                        _activeObjects[index] = newItem;
                    }
                });
