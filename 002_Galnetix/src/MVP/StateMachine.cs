@@ -179,7 +179,7 @@ namespace MVP
 						.ObserveOnMainThread ()
 						.Subscribe (nextState => {
 							_setState(nextState);
-							_transitionSequence.Value++;
+							_disposables.Add (IsInTransition.Where (isAs => !isAs).First ().Subscribe (_ => _transitionSequence.Value++));
 						},
 							ex => {
 								Debug.LogException (ex);
@@ -236,9 +236,11 @@ namespace MVP
 		{
 			var cmdArgs = CommandExecutionArgs.Create (command, args);
 			onCommandExecuted.OnNext (cmdArgs);
-			// Args return to the pool right after dispatch, so subscribers must not keep them
-			// beyond their OnNext call.
-			Singleton<HashPool<CommandExecutionArgs>>.Instance.Push (0, cmdArgs);
+			// Args return to the pool right after dispatch unless buffered by a transition, so
+			// subscribers must not keep them beyond their OnNext call.
+			if (!IsInTransition.Value) {
+				Singleton<HashPool<CommandExecutionArgs>>.Instance.Push (0, cmdArgs);
+			}
 		}
 
 		public IObservable<Unit> ExecuteAndAwaitTransition(TCommand command, params object[] args)
