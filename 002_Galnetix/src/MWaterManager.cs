@@ -92,7 +92,10 @@ public class MWaterManager : MonoBehaviour
 
     public void RemoveMap(MWater bubble, Point2D point)
     {
-        m_waterMap[point.X,point.Y] = null;
+        if (m_waterMap[point.X, point.Y] == bubble)
+        {
+            m_waterMap[point.X,point.Y] = null;
+        }
     }
 
     /// <summary>
