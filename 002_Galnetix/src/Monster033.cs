@@ -134,6 +134,8 @@ public class Monster033 : MonsterHaveSkill
         //전진 이동
         m_isSkillMove = true; //스킬 사용으로 넉백 처리
         yield return StartCoroutine(PushMove(direction, m_distanceGo, m_pushSpeedGo));
+        //전방 타일 데미지 처리
+        AttackDamage(m_position + direction);
 
         //후진 모션 대기
         yield return new WaitForSeconds(GetDelayBack(direction));
