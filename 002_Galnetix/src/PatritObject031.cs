@@ -9,8 +9,8 @@ public class PatritObject031 : MAnimationObject
 	#region Public
 	void Update()
 	{
-		// Pressing Tab detonates the mine straight away.
-		if(UnityEngine.Input.GetKeyDown(KeyCode.Tab))
+		// In debug builds, pressing Tab detonates the mine straight away.
+		if(Debug.isDebugBuild && UnityEngine.Input.GetKeyDown(KeyCode.Tab))
 		{
 			Action();
 		}
