@@ -200,13 +200,13 @@ public class PopupControlOptionBuild : MonoBehaviour {
 
     public void SetGuide(bool value)
     {
-        // Writes straight to PlayerPrefs through the property; it does not update m_ToggleGuide.
-        m_isGuide = value;
+        // Updates m_ToggleGuide; the stored value is written by Save.
+        m_ToggleGuide.isOn = value;
     }
 
     public void SetVibrate(bool value)
     {
-        m_isVibrate = value;
+        m_ToggleVibrate.isOn = value;
     }
 
 
