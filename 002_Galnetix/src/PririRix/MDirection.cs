@@ -287,13 +287,11 @@ namespace PririRix
 
                 if( absX > absY )
                 {
-                    point.Y = 0;
-                    return MDirection.GetDirection( point );
+                    return MDirection.GetDirection( new Point2D( point.X, 0 ) );
                 }
                 else if( absX < absY )
                 {
-                    point.X = 0;
-                    return MDirection.GetDirection( point );
+                    return MDirection.GetDirection( new Point2D( 0, point.Y ) );
                 }
 			}
 
