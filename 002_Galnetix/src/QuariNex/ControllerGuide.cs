@@ -71,8 +71,8 @@ namespace QuariNex
         }
 
         /// <summary>
-        /// Overload that takes the angle directly and scales the user position itself by 1.6 rather
-        /// than offsetting it.
+        /// Overload that takes the angle directly and places the arrow 1.6 world units from the user
+        /// toward the direction.
         /// </summary>
         public void setPositionDirection(Vector3 position, Vector3 userposition, float angle)
         {
@@ -84,7 +84,7 @@ namespace QuariNex
             m_Image.enabled = true;
             m_RectTransform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle - 90f));
 
-            m_RectTransform.position = MGameManager.Instance.GetUIPosition(userposition * 1.6f);
+            m_RectTransform.position = MGameManager.Instance.GetUIPosition(userposition + Vector3.Normalize(position) * 1.6f);
         }
 
         /// <summary>
