@@ -54,7 +54,7 @@ namespace QuariNex
         }
 
         /// <summary>
-        /// The base Init only sets the alpha floor; subclasses replace it without calling base.
+        /// The base Init only sets the alpha floor; subclasses that fade the stick call it from their own Init.
         /// </summary>
         public virtual void Init()
         {
@@ -187,6 +187,7 @@ namespace QuariNex
         /// </summary>
         public override void Init()
         {
+            base.Init();
             if (m_Background != null)
             {
                 m_ImageBackground = m_Background.transform.GetComponent<Image>();
