@@ -67,7 +67,10 @@ public class Radio : ToggleGroup
 		m_ValueChanged = false;
 
 		// Raised from Update, so several toggle changes within one frame give a single callback.
-		m_OnChanged();
+		if(m_OnChanged != null)
+		{
+			m_OnChanged();
+		}
 
 		OnlySelectView();
 	}
@@ -81,6 +84,10 @@ public class Radio : ToggleGroup
 		for(int i = 0; i < m_ToggleArray.Length; i++)
 		{
 			int index = i;
+			if(m_ToggleArray[index] == null)
+			{
+				continue;
+			}
 			m_ToggleArray[index].onValueChanged.RemoveAllListeners();
 			m_ToggleArray[index].onValueChanged.AddListener(delegate(bool arg0) 
 			{
@@ -95,14 +102,15 @@ public class Radio : ToggleGroup
 	void ValueChanged(int index, bool value)
 	{
 		// Flags a change only when the value differs from the last synced snapshot.
-		m_ValueChanged = !(m_OldToggleCheck[index] == value);
+		bool old = m_OldToggleCheck != null && index < m_OldToggleCheck.Length && m_OldToggleCheck[index];
+		m_ValueChanged = !(old == value);
 
 		if(value == true)
 		{
 			// Turning one toggle on forces all the others off.
 			for(int i = 0; i < m_ToggleArray.Length; i++)
 			{
-				if(i != index)
+				if(i != index && m_ToggleArray[i] != null)
 				{
 					m_ToggleArray[i].isOn = false;
 				}
@@ -113,11 +121,15 @@ public class Radio : ToggleGroup
 	void OnlySelectView()
 	{
 		// 현재 상태 동기화
+		if(m_OldToggleCheck == null || m_OldToggleCheck.Length != m_ToggleArray.Length)
+		{
+			m_OldToggleCheck = new bool[m_ToggleArray.Length];
+		}
 		for(int i = 0; i < m_ToggleArray.Length; i++)
 		{
 			// The snapshot is refreshed after each reported change so the next comparison starts
 			// from here.
-			m_OldToggleCheck[i] = m_ToggleArray[i].isOn;
+			m_OldToggleCheck[i] = m_ToggleArray[i] != null && m_ToggleArray[i].isOn;
 		}
 
 		// --SelectView
@@ -132,16 +144,19 @@ public class Radio : ToggleGroup
 		{
 			for(int i = 0; i < m_ToggleArray.Length; i++)
 			{
-				m_ToggleArray[i].gameObject.SetActive(true);
+				if(m_ToggleArray[i] != null)
+				{
+					m_ToggleArray[i].gameObject.SetActive(true);
+				}
 			}
 		}
 		else
 		{
 			for(int i = 0; i < m_ToggleArray.Length; i++)
 			{
-				if(on_index != i)
+				if(m_ToggleArray[i] != null)
 				{
-					m_ToggleArray[i].gameObject.SetActive(false);
+					m_ToggleArray[i].gameObject.SetActive(on_index == i);
 				}
 			}
 		}
