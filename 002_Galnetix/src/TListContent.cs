@@ -54,6 +54,16 @@ public class TListContent : MonoBehaviour
 
     public void Clear()
     {
+        if (m_centerItem != null)
+        {
+            m_centerItem.GetComponent<Image>().color = Color.white;
+            m_centerItem = null;
+        }
+        for (int i = 0; i < m_uselistItems.Count; i++)
+            m_listView.RecycleItem(m_uselistItems[i].m_data.m_prefabType, m_uselistItems[i].m_GameObject);
+        m_uselistItems.Clear();
+        for (int i = 0; i < m_listDatas.Count; i++)
+            m_RectTransform.sizeDelta -= m_listDatas[i].m_size;
         m_listDatas.Clear();
     }
 
