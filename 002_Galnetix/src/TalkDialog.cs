@@ -127,6 +127,11 @@ public class TalkDialog : MonoBehaviour
 
     void ShowText(TalkStruct talk)
     {
+        if (m_typingCoroutine != null)
+        {
+            StopCoroutine(m_typingCoroutine);
+            m_typingCoroutine = null;
+        }
         switch (talk.m_anitype)
         {
             case TalkStruct.AniType.Normal:
@@ -134,13 +139,14 @@ public class TalkDialog : MonoBehaviour
                 m_nextButton.SetActive(true);
                 break;
             case TalkStruct.AniType.Typing:
-                StartCoroutine(Typing(talk.m_text, talk.m_typingtime));
+                m_typingCoroutine = StartCoroutine(Typing(talk.m_text, talk.m_typingtime));
                 break;
         }
     }
 
 
     bool m_isTyping;
+    Coroutine m_typingCoroutine;
     IEnumerator Typing(string text, float typingTime)
     {
         m_isTyping = true;
@@ -152,8 +158,8 @@ public class TalkDialog : MonoBehaviour
         foreach (char s in chars)
         {
             m_talkText.text += s;
-            // Each line's typing starts a new coroutine and none is stopped, so going ahead
-            // mid-type would leave two writing to the same text.
+            // Each line's typing starts a new coroutine; the previous one is stopped first so
+            // only one writes to the text.
             if (m_isTyping)
             {
                 yield return new WaitForSeconds(typingTime);
