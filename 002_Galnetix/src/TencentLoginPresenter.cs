@@ -797,6 +797,7 @@ public class TencentLoginPresenter : UIPresenter
                         if (MsdkManager.Instance.CurrentLoginInfo.Value == null)
                         {
                             takenEx = new MsdkException("Failing getting my info from qq");
+                            onError(takenEx);
                         }
                     },
                     ex =>
@@ -815,6 +816,7 @@ public class TencentLoginPresenter : UIPresenter
                         if (MsdkManager.Instance.CurrentLoginInfo.Value == null)
                         {
                             takenEx = new MsdkException("Failing getting my info from wx");
+                            onError(takenEx);
                         }
                     },
                     ex =>
