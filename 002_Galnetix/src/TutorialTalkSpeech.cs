@@ -63,9 +63,9 @@ public class TutorialTalkSpeech : MonoBehaviour
     /// </summary>
     public void Show(string text, Vector2 position)
     {
-        // position is not applied; the bubble only goes back to the canvas origin if it was
-        // reparented.
+        // The bubble is moved back to the canvas if it was reparented, then placed at position.
         OutSideTarget();
+        m_rectTransform.localPosition = position;
         m_isFlowing = false;
         SetText(text);
         m_visualObject.SetActive(true);
@@ -79,8 +79,8 @@ public class TutorialTalkSpeech : MonoBehaviour
         OutSideTarget();
         m_isFlowing = true;
         SetText(text);
-        // The old follow coroutine is not stopped, so a running one keeps going while m_isFlowing
-        // stays true.
+        // Any running follow coroutine is stopped first, so only one loop moves the bubble.
+        StopAllCoroutines();
         StartCoroutine(FollowTargetCoroutine(followTarget, relativePositon));
         m_visualObject.SetActive(true);
     }
