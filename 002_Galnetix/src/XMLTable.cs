@@ -691,6 +691,7 @@ public class XMLTable<TYPE, T> : XML_Hader where T : new()
 		catch (System.Exception e)
 		{
 			Debug.LogError("[GoFrameWork XML] Failed LoadXML.LoadXml:" + e);
+			DownloadState = DWONLOAD_STATE.ERROR;
 			yield break;
 		}
 
@@ -700,6 +701,12 @@ public class XMLTable<TYPE, T> : XML_Hader where T : new()
 		{
 			if( ! AutoLoadFieldInfo(elemList[i].Attributes) )
 			{
+				if( path_type != PATH_TYPE.SAVE )
+				{
+					Debug.LogError("[ERROR] Not Complete LoadXML:" + path);
+					DownloadState = DWONLOAD_STATE.ERROR;
+					yield break;
+				}
 				Debug.LogWarning("Fixed XML File, Overwritting New Format");
 				// ResetTable restarts loading with an overwrite, so the layout mismatch is healed
 				// only for SAVE tables.
