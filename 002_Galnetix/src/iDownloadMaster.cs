@@ -133,9 +133,13 @@ public class iDownloadMaster : MonoBehaviour
 			
 			// Only a bundle added here is waited on; one already in the table is read in whatever
 			// state it has.
-			while (iDown.m_eStateDownload != iDownload_AssetBundle.STATE.DOWNLOAD_COMPLETE) {
+			while (iDown.m_eStateDownload != iDownload_AssetBundle.STATE.DOWNLOAD_COMPLETE
+			       && iDown.m_eStateDownload != iDownload_AssetBundle.STATE.DOWNLOAD_FAILED
+			       && iDown.m_eStateDownload != iDownload_AssetBundle.STATE.DESTROY_COMPLETE) {
 				yield return null as T;
 			}
+			if (iDown.m_eStateDownload != iDownload_AssetBundle.STATE.DOWNLOAD_COMPLETE)
+				yield break;
 		}
 		
 		yield return iDown.GetStreamData<T> (filename);
@@ -198,7 +202,7 @@ public class iDownloadMaster : MonoBehaviour
 		
 		/********** Cut Asset Bundle **********/
 		// Packing된 Asset은 Cut 시키지 않는다.
-		if(iDown.UsingPacking)
+		if(iDown.UsingPacking && iDown.m_eStateDownload != iDownload_AssetBundle.STATE.DOWNLOAD_FAILED)
 			yield break;
 		
 		DownloadTable.Remove(filename);
