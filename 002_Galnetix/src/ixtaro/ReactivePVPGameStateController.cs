@@ -14,14 +14,16 @@ namespace ixtaro
 		}
 
 		/// <summary>
-		/// The result array is sized once from the current slot count and reused on every frame, so
-		/// subscribers share one array that is overwritten each update.
+		/// The result array is sized from the current slot count, resized when that count changes, and
+		/// otherwise reused on every frame, so subscribers share one array that is overwritten each update.
 		/// </summary>
 		public static IObservable<bool[]> Observe_AllReady(this ReactiveProperty<ReactiveSCMatchUpdate> self)
 		{
 			bool[] result = new bool[self.Value.slots.Count];
 			return UniRx.Observable.EveryUpdate().Select(_ =>
 			{
+				if (result.Length != self.Value.slots.Count)
+					result = new bool[self.Value.slots.Count];
 				for (int i = 0; i < self.Value.slots.Count; i++)
 				{
 					result[i] = self.Value.slots[i].ready.Value;
@@ -173,7 +175,7 @@ namespace ixtaro
 		public static IObservable<ReactiveMatchSlotInfo> Observe_Slot(this ReactiveProperty<ReactiveSCMatchUpdate> self, IntReactiveProperty intreactiveproperty_slotindex)
 		{
 			// A null match update yields a single null slot instead of ending the stream.
-			return self.SelectMany(info =>
+			return self.Select(info =>
 			{
 				if (info == null)
 				{
@@ -182,11 +184,11 @@ namespace ixtaro
 
 				// Each new slot index starts watching that slot in the current match update,
 				// emitting its present value first.
-				return intreactiveproperty_slotindex.SelectMany(index =>
+				return intreactiveproperty_slotindex.Select(index =>
 				{
 					return info.slots.ObserveTouchWithCurrent(index);
-				});
-			});
+				}).Switch();
+			}).Switch();
 		}
 
 	}
