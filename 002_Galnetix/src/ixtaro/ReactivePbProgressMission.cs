@@ -27,7 +27,11 @@ namespace ixtaro
 
 		public void Map(PbProgressMission src)
 		{
-			// Both branches use missions directly, and neither branch creates the list.
+			// Both branches use missions directly, so the list is created first when it is still null.
+			if(missions == null)
+			{
+				missions = new List<global::ixtaro.PbProgressMission.Entry>();
+			}
 			if(src.missions != null)
 			{
 				global::ReactiveMapperTools.MapList(src.missions, missions);
