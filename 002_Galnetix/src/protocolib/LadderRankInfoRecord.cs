@@ -21,10 +21,10 @@ namespace protocolib {
     public int league {
       get {
         if (this._cachedLeague == null) {
-          // The bounds are exclusive, so a score equal to a min or max value matches no grade.
-          // With min 100 and max 200, a score of 150 matches, while 100 falls through.
+          // The bounds are inclusive, so a score equal to a min or max value matches its grade.
+          // With min 100 and max 200, scores of 100, 150 and 200 all match.
           var grade = MVP.Singleton<MVP.ModelManager>.Instance.LadderGradesMaster
-            .Where(entity => entity.Value.max_score > this.score && entity.Value.min_score < this.score);
+            .Where(entity => entity.Value.max_score >= this.score && entity.Value.min_score <= this.score);
           if (grade.Any()) {
             this._cachedLeague = grade.First().Value.id;
           } else {
