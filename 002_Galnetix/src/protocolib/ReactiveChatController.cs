@@ -25,6 +25,7 @@ namespace protocolib
 			// chat_type.
 			return self.Where(
 				chat => ((chat.chatType.Value == CHAT_TYPE.CT_SHOUT) ||
+				((chat_type & CHAT_TYPE.CT_NOTICE) == chat.chatType.Value) ||
 				((chat_type & CHAT_TYPE.CT_COUNTDOWN) == chat.chatType.Value) ||
 				((chat_type & CHAT_TYPE.CT_EMOTICON) == chat.chatType.Value) ||
 				((chat_type & CHAT_TYPE.CT_TEAM) == chat.chatType.Value))).ToReactiveCollection();
