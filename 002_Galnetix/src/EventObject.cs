@@ -76,8 +76,8 @@ public class EventObject
 
                 MScriptManager.Instance.ScreenSetTarget(t3, bTarget);
 
-                // The object completion sends only the flag, not the target triple.
-                GalvaTor.ManagerScript.m_Instance.ImmediatelyComplete(GalvaTor.Script_Target.Object, GalvaTor.Script_Action.CameraFollow, new object[] { FollowTarget });
+                // The object completion sends the target triple with the flag, like the monster handler.
+                GalvaTor.ManagerScript.m_Instance.ImmediatelyComplete(GalvaTor.Script_Target.Object, GalvaTor.Script_Action.CameraFollow, new object[] { t1, t2, t3, FollowTarget });
                 break;
             default:
                 break;
