@@ -47,13 +47,9 @@ namespace GalvaTor
 		// Input Listener Off
 		public override void OnInput_Disable( Vector3 position )
 		{
-			// Only the transform scale is reset here; the stretched polygon points are kept until
-			// the next Set_Scale.
+			// The base resets the transform to its default scale; the stretched polygon points are
+			// kept until the next Set_Scale.
 			base.OnInput_Disable( position );
-
-
-			// 스케일 기본 설정
-			m_Transform.localScale				= Vector3.one;
 		}
 
 
