@@ -259,7 +259,8 @@ public class MAIManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        m_instance = null;
+        if (m_instance == this)
+            m_instance = null;
     }
 
     private void OnEnable()

@@ -30,7 +30,8 @@ public class MBlockManager : MonoBehaviour {
 
     private void OnDestroy()
     {
-        m_instance = null;
+        if (m_instance == this)
+            m_instance = null;
     }
 
     public Transform m_transform

@@ -3300,7 +3300,8 @@ public class MGameManager : MonoBehaviour
 
 		UnLoadMapData();
 
-		m_instance = null;
+		if (m_instance == this)
+			m_instance = null;
     }
 
 

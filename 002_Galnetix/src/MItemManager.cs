@@ -45,7 +45,8 @@ public class MItemManager : MonoBehaviour
 	
 	void OnDestroy ()
 	{
-		m_instance = null;
+		if (m_instance == this)
+			m_instance = null;
 	}
 
 

@@ -42,7 +42,8 @@ public class MObjectManager : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		m_instance = null;
+		if (m_instance == this)
+			m_instance = null;
 	}
 	
 	public void LoadMap(int width, int height)

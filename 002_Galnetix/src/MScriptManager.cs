@@ -11,7 +11,7 @@ public class MScriptManager : MonoBehaviour{
 	/// most recently constructed one wins, and Instance is null again after OnDestroy.
 	/// </summary>
 	public MScriptManager() { m_instance = this; }
-	void OnDestroy() { m_instance = null; }
+	void OnDestroy() { if (m_instance == this) m_instance = null; }
 	// Use this for initialization
 	public void Load () {
 		// Hooks map enter/exit into the script bridge. Calling Load twice subscribes twice, so

@@ -26,7 +26,8 @@ public class MTalkManager : MonoBehaviour
 
     void OnDestroy ()
     {
-        m_instance = null;
+        if (m_instance == this)
+            m_instance = null;
     }
 
 

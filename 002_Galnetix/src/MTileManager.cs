@@ -33,7 +33,8 @@ public class MTileManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        m_instance = null;
+        if (m_instance == this)
+            m_instance = null;
     }
 
     public Transform m_transform

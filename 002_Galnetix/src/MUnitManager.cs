@@ -32,7 +32,8 @@ public class MUnitManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        m_instance = null;
+        if (m_instance == this)
+            m_instance = null;
     }
 
     /// <summary>

@@ -35,7 +35,8 @@ public class MWaterManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        m_instance = null;
+        if (m_instance == this)
+            m_instance = null;
     }
 
     /// <summary>
