@@ -83,15 +83,17 @@ public class MBoss003 : MBoss
 
 	private System.Collections.IEnumerator AirBomb(float speed)
 	{
+		List<Point2D> airBombPoints = this.m_airBombPoints;
+		this.m_airBombPoints = new List<Point2D>();
         // The airplane appears 1 s after the skill starts, and each bomb lands a further 1 s after
         // its warning, so the first hit comes about 2 s in.
         yield return new WaitForSeconds(1f);
 		this.ShowAirplane();
-		while (this.m_airBombPoints.Count > 0)
+		while (airBombPoints.Count > 0)
 		{
-			base.StartCoroutine(this.DropAirBomb(this.m_airBombPoints[0]));
+			base.StartCoroutine(this.DropAirBomb(airBombPoints[0]));
 			// Points are consumed from the front, so drops happen in the order they were picked.
-			this.m_airBombPoints.RemoveAt(0);
+			airBombPoints.RemoveAt(0);
 			yield return new WaitForSeconds(speed);
 		}
 		yield break;
