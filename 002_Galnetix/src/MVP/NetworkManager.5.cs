@@ -381,7 +381,8 @@ namespace MVP
                     (int)ack.items[i].position.y
                     );
                 }
-                item.SetSpaceID((int)ack.items[i].object_id);
+                if (item != null)
+                    item.SetSpaceID((int)ack.items[i].object_id);
 			}
 			#endregion
 			#region clover
