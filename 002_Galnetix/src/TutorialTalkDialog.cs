@@ -171,6 +171,11 @@ public class TutorialTalkDialog : MonoBehaviour
 
     void ShowText(TalkStruct talk)
     {
+        if (m_typingCoroutine != null)
+        {
+            StopCoroutine(m_typingCoroutine);
+            m_typingCoroutine = null;
+        }
         switch (talk.m_anitype)
         {
             case TalkStruct.AniType.Normal:
@@ -179,13 +184,14 @@ public class TutorialTalkDialog : MonoBehaviour
                 break;
             case TalkStruct.AniType.Typing:
                 // The next button stays hidden until typing ends.
-                StartCoroutine(Typing(talk.m_text, talk.m_typingtime));
+                m_typingCoroutine = StartCoroutine(Typing(talk.m_text, talk.m_typingtime));
                 break;
             default:
                 break;
         }
     }
 
+    Coroutine m_typingCoroutine;
     IEnumerator Typing(string text, float typingTime)
     {
         m_isTyping = true;
