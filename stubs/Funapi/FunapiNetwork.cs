@@ -1,6 +1,6 @@
 // Stand-in for the Funapi client library's FunapiNetwork (namespace Fun): an outside network
 // library that no registry serves. Written from the client's calls (MVP/NetworkManager*.cs,
-// FunapiConnection in MVP/NetworkManager.6.cs, MVP/FunapiUdpTransportAdapter*.cs). It is compiled
+// MVP/FunapiConnection.cs, MVP/FunapiTransportAdapter.Generic.cs, MVP/FunapiUdpTransportAdapter.cs). It is compiled
 // into the client (002_Galnetix/Galnetix.csproj), because it uses the library types that ship
 // there: Fun.FunapiNetworkException, Fun.FunapiSessionUnavailableException, Fun.DebugUtils,
 // Fun.HostAddr, Fun.HostHttp and Fun.HostIP (002_Galnetix/src/Fun).
