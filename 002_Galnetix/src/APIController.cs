@@ -19,7 +19,7 @@ using ixtaro;
 
 public class APIController : MVP.INetworkRetryConfirmer
 {
-    const string PVP_MAP_TYPE_STORE = "_editor_pvp_map_stored";
+    const string PVP_MAP_ID_STORE = "_editor_pvp_map_stored";
     const string PVP_MAP_EDITOR_TYPE_STORE = "_editor_pvp_map_type_stored";
 
 	private string[] FriendTabNames;
@@ -104,7 +104,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     private int[] pvpRevivalMapListIds;
 
     private string[] pvpMapTypeKeys = new string[] { "Normal", "Betting", "Clover", "Revival" };
-    private int[] pvpMapTypeIds = new int[] { 5, 6, 7, 8 };
+    private int[] pvpMapTypeIds = new int[] { (int)GalvaTor.Map_Mode.User, (int)GalvaTor.Map_Mode.User_Betting, (int)GalvaTor.Map_Mode.User_Clover, (int)GalvaTor.Map_Mode.User_Revival };
     private int pvpMatchType = 0;
     private string[] pvpMatchTypeKeys = new string[] { "Individual", "Team" };
 
@@ -169,7 +169,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 
 	public Vector2 scrollPosition = Vector2.zero;
 
-	private string _monoHealSizeOnStartup = string.Empty;
+	private string _monoHeapSizeOnStartup = string.Empty;
 	private string _totalAllocOnStartup = string.Empty;
 	private string _totalReservedOnStartup = string.Empty;
 	private string _totalUnusedReservedOnStartup = string.Empty;
@@ -200,10 +200,10 @@ public class APIController : MVP.INetworkRetryConfirmer
         foreach (var pair in MVP.ModelManager.Instance.CharacterDescriptionsMaster)
         {
             string name = pair.Value.name;
-            byte charSlotNum = (byte)pair.Value.character_id;
+            byte characterId = (byte)pair.Value.character_id;
             // Slots are 0-based while character ids are 1-based, so character 3 sits in slot 2.
             // The byte cast wraps a character_id of 0 to slot 255.
-            var charSlot = (byte)(charSlotNum - 1);
+            var charSlot = (byte)(characterId - 1);
             // Reuses charaInfo as the out variable, so the current character shown above is
             // overwritten by each loop pass.
             var playerInst = ModelManager.Instance.CharacterStatusRecords.TryGetValue(charSlot, out charaInfo) ? charaInfo : null;
@@ -294,7 +294,7 @@ public class APIController : MVP.INetworkRetryConfirmer
             // changes only with playerInst.
             if (GUILayout.Button(playerInst != null ? "Try Levelup" : "Obtain Character", GUILayout.Width(130), GUILayout.Height(_buttonHeight)))
             {
-				querying = NetworkManager.Instance.LevelUpCharacter(new CSCharLevelup{ char_id = charSlotNum },
+				querying = NetworkManager.Instance.LevelUpCharacter(new CSCharLevelup{ char_id = characterId },
 					(ack) =>
 					{
 						Debug.Log("Done");
@@ -310,7 +310,7 @@ public class APIController : MVP.INetworkRetryConfirmer
             }
             GUILayout.BeginHorizontal();
 
-            GUILayout.Label("Puzzles : " + ReactivePbUserController.GetPuzzleCount(Models.UserStatusRecord, charSlotNum));
+            GUILayout.Label("Puzzles : " + ReactivePbUserController.GetPuzzleCount(Models.UserStatusRecord, characterId));
             for (int i = 0; i < 3; i++)
             {
                 // Buttons add 1, 10 and 100 puzzles (10^0, 10^1, 10^2).
@@ -320,7 +320,7 @@ public class APIController : MVP.INetworkRetryConfirmer
                     // Puzzle item ids are 4000 plus the 1-based character number. Character 3 gets
                     // item 4003.
                     querying = NetworkCheats.Instance
-                        .AddItemCheat(NetworkManager.Instance.loginId, 4000 + charSlotNum, amount)
+                        .AddItemCheat(NetworkManager.Instance.loginId, 4000 + characterId, amount)
                         .Subscribe(
                             (ack) => {Debug.Log("Done");},
                             (ex) => {
@@ -364,7 +364,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 	{
         FriendTabNames = FriendTabNames ?? Enum.GetNames(typeof(FriendTabs));
 		CurrentFriendTab = (FriendTabs)GUILayout.SelectionGrid((int)CurrentFriendTab, FriendTabNames, 2,
-			GUILayout.Height((int)(_buttonHeight * FriendTabNames.Length / 2)));
+			GUILayout.Height(_buttonHeight * FriendTabNames.Length / 2));
         GUILayout.Label(CurrentFriendTab.ToString());
 		switch (CurrentFriendTab)
 		{
@@ -1049,8 +1049,7 @@ public class APIController : MVP.INetworkRetryConfirmer
     {
         // The epoch has an unspecified kind and DateTime subtraction ignores kind, so the result
         // is correct only because the value was converted to UTC first.
-        TimeSpan span = (value - new DateTime(1970, 1, 1, 0, 0, 0, 0));
-        return (double)span.TotalSeconds;
+        return (value - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds;
     }
 
     /// <summary>
@@ -1123,7 +1122,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         // The active slot is 0-based and the compare below uses 1-based numbers on both sides, so
         // the result matches comparing slots directly.
         var currentCharacterSlot = (int)Models.ActiveCharacterSlot.Value;
-        var currentCharacterSlotNum = (int)(currentCharacterSlot + 1);
+        var currentCharacterSlotNum = currentCharacterSlot + 1;
         GUILayout.Label("Change Character");
         foreach (var charaPair in MVP.ModelManager.Instance.CharacterStatusRecords)
         {
@@ -1242,9 +1241,9 @@ public class APIController : MVP.INetworkRetryConfirmer
                                 }
                             }
 
-                            // Divides by the 100 button-width constant. A mileage basis point of
+                            // Divides by 100. A mileage basis point of
                             // 2500 gives 25.
-                            weightedMileageBasisPriceForUI = (ModelManager.Instance.ItemEnhanceMileageBasisPoint.Value / _buttonWidth);
+                            weightedMileageBasisPriceForUI = (ModelManager.Instance.ItemEnhanceMileageBasisPoint.Value / 100);
 
                             requiredLucci = (itemIndex <= 0) ? 0 : Galnetix.ItemEnhanceRequiredLucciMasterController.GetRequiredLucciByItemInventoryIndex(MVP.Singleton<MVP.ModelManager>.Instance.ItemEnhanceRequiredLucciesMaster, itemIndex);
                         }
@@ -1308,36 +1307,36 @@ public class APIController : MVP.INetworkRetryConfirmer
         {
             // Integer Random.Range excludes the upper bound, so amounts run from 100 to 9999.
             MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
-                1001,
-                UnityEngine.Random.Range(_buttonWidth, 10000), 1
+                (int)BnbItemType.Lucci,
+                UnityEngine.Random.Range(100, 10000), 1
             ), null);
         }
         if (GUILayout.Button("Cheat random Clover Mail"))
         {
             MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
-                1101,
-                UnityEngine.Random.Range(_buttonWidth, 10000), 1
+                (int)BnbItemType.Clover,
+                UnityEngine.Random.Range(100, 10000), 1
             ), null);
         }
         if (GUILayout.Button("Cheat random friendship coin Mail"))
         {
             MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
-                1003,
-                UnityEngine.Random.Range(_buttonWidth, 10000), 1
+                (int)BnbItemType.FriendShipCoin,
+                UnityEngine.Random.Range(100, 10000), 1
             ), null);
         }
         if (GUILayout.Button("Cheat random cash coin Mail"))
         {
             MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
-                1002,
-                UnityEngine.Random.Range(_buttonWidth, 10000), 1
+                (int)BnbItemType.Cash,
+                UnityEngine.Random.Range(100, 10000), 1
             ), null);
         }
         if (GUILayout.Button("Cheat random ladder coin Mail"))
         {
             MainThreadDispatcher.Post(_ => _cheatSpecifyItemByMail(
-                1004,
-                UnityEngine.Random.Range(_buttonWidth, 10000), 1
+                (int)BnbItemType.LadderCoin,
+                UnityEngine.Random.Range(100, 10000), 1
             ), null);
         }
         if (GUILayout.Button("Cheat random bubble Mail"))
@@ -1951,9 +1950,9 @@ public class APIController : MVP.INetworkRetryConfirmer
                 GUILayout.BeginHorizontal();
 
                 var ratio = (float)entity.count.Value / (float)mission.mission_count;
-                // Capped at 100% (the button width constant is 100). Counts past the goal still
+                // Capped at 100%. Counts past the goal still
                 // show 100.
-                var ratioAsPercentage = Mathf.Clamp(Mathf.CeilToInt(ratio * 100), 0, _buttonWidth);
+                var ratioAsPercentage = Mathf.Clamp(Mathf.CeilToInt(ratio * 100), 0, 100);
 
                 GUILayout.Label(entity.id.ToString(), GUILayout.Width(150));
                 GUILayout.Label("(" + entity.count + "/" + mission.mission_count + " : " + ratioAsPercentage + "%)", GUILayout.Width(150));
@@ -2017,7 +2016,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         // PlayerPrefs.GetInt returns 0 for a missing key, so the fallback stage is used on first
         // run.
         if (selectingMapId <= 0) {
-            selectingMapId = PlayerPrefs.GetInt(PVP_MAP_TYPE_STORE);
+            selectingMapId = PlayerPrefs.GetInt(PVP_MAP_ID_STORE);
         }
         if (selectingMapId <= 0)
         {
@@ -2029,7 +2028,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         if (selectingMapType <= 0)
         {
             // The default 7 is the Clover entry in pvpMapTypeIds.
-            selectingMapType = 7;
+            selectingMapType = (int)GalvaTor.Map_Mode.User_Clover;
         }
         // Each map list is built once from master data: distinct stage ids sorted ascending, with
         // labels "name(id)" in the same order.
@@ -2082,13 +2081,13 @@ public class APIController : MVP.INetworkRetryConfirmer
         // 6, 7 and 8 select the Betting, Clover and Revival lists. Anything else, including Normal
         // (5), uses the normal list.
         switch (selectingMapType) {
-			case 7:
+			case (int)GalvaTor.Map_Mode.User_Clover:
 				selectingMapId = MVP.EditorTools.IntPopup("Map", selectingMapId, pvpCloverMapListKeys, pvpCloverMapListIds);
 				break;
-			case 6:
+			case (int)GalvaTor.Map_Mode.User_Betting:
 				selectingMapId = MVP.EditorTools.IntPopup("Map", selectingMapId, pvpBettingMapListKeys, pvpBettingMapListIds);
 				break;
-			case 8:
+			case (int)GalvaTor.Map_Mode.User_Revival:
 				selectingMapId = MVP.EditorTools.IntPopup("Map", selectingMapId, pvpRevivalMapListKeys, pvpRevivalMapListIds);
 				break;
 			default:
@@ -2837,7 +2836,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         LogOnTabsNames = LogOnTabsNames ?? Enum.GetNames(typeof(LogOnTab));
         // Grid height is 40 * 12 tabs / 5 columns, which is 96 in integer math. It covers the
         // three rows the 12 tabs wrap into.
-        CurrentTab = (LogOnTab)GUILayout.SelectionGrid((int)CurrentTab, LogOnTabsNames, 5, GUILayout.Height((int)(_buttonHeight * LogOnTabsNames.Length / 5)));
+        CurrentTab = (LogOnTab)GUILayout.SelectionGrid((int)CurrentTab, LogOnTabsNames, 5, GUILayout.Height(_buttonHeight * LogOnTabsNames.Length / 5));
 		GUILayout.Label("Lucci: " + ModelManager.Instance.UserStatusRecord.lucci.ToString());
 		GUILayout.Label("FriendCoin: " + ModelManager.Instance.UserStatusRecord.friend_coin.ToString());
 		GUILayout.Label("Cash: " + ModelManager.Instance.UserStatusRecord.cash.ToString());
@@ -2873,7 +2872,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         etcTabNames = etcTabNames ?? Enum.GetNames(typeof(EtcTabs));
 
         // Height is 40 * 2 / 2 = 40, giving one row of two tabs.
-        _selectingEtcTab = (EtcTabs)GUILayout.SelectionGrid((int)_selectingEtcTab, etcTabNames, 2, GUILayout.Height((int)(_buttonHeight * etcTabNames.Length / 2)));
+        _selectingEtcTab = (EtcTabs)GUILayout.SelectionGrid((int)_selectingEtcTab, etcTabNames, 2, GUILayout.Height(_buttonHeight * etcTabNames.Length / 2));
         switch (this._selectingEtcTab)
         {
             case EtcTabs.VIBRATION:
@@ -3324,7 +3323,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         this.MSDKTabNames = this.MSDKTabNames ?? Enum.GetNames(typeof(MSDKTabType));
         // Height is 40 * 3 / 3 = 40, giving one row of three tabs.
         this.CurrentMSDKTab = (MSDKTabType)GUILayout.SelectionGrid((int)this.CurrentMSDKTab, this.MSDKTabNames, 3,
-            GUILayout.Height((int)(_buttonHeight * this.MSDKTabNames.Length / 3)));
+            GUILayout.Height(_buttonHeight * this.MSDKTabNames.Length / 3));
         switch (this.CurrentMSDKTab)
         {
             case MSDKTabType.QQ: _onDrawMSDKQQ(); break;
@@ -3361,8 +3360,8 @@ public class APIController : MVP.INetworkRetryConfirmer
         // Peek rather than Dequeue: the entry stays at the head of the queue while its retry is in
         // flight, so the "request failed" UI keeps listing it. It is removed only once the retry
         // reports a response or a notified error.
-        var DEQUEUED = queue.Peek();
-        return DEQUEUED.retryDelegate(
+        var head = queue.Peek();
+        return head.retryDelegate(
             (ack) => {
                 queue.Dequeue();
                 if (onResponse != null) {
@@ -3534,7 +3533,7 @@ public class APIController : MVP.INetworkRetryConfirmer
         // twice.
         if(!this._hasInitialized)
         {
-            this._monoHealSizeOnStartup = UnityEngine.Profiler.GetMonoHeapSize().ToString("N0");
+            this._monoHeapSizeOnStartup = UnityEngine.Profiler.GetMonoHeapSize().ToString("N0");
             this._totalAllocOnStartup = UnityEngine.Profiler.GetTotalAllocatedMemory().ToString("N0");
             this._totalReservedOnStartup = UnityEngine.Profiler.GetTotalReservedMemory().ToString("N0");
             this._totalUnusedReservedOnStartup = UnityEngine.Profiler.GetTotalUnusedReservedMemory().ToString("N0");
@@ -3561,9 +3560,9 @@ public class APIController : MVP.INetworkRetryConfirmer
             GUILayout.BeginVertical();
             GUILayout.Label(bootexception.GetType().Name);
             GUILayout.Label(bootexception.Message);
-            // Height is the screen height minus 100 (the button width constant is reused here). On
+            // Height is the screen height minus 100. On
             // a 1920-pixel-high screen the stack trace field is 1820 pixels.
-            GUILayout.TextField(bootexception.StackTrace, GUILayout.Height(UnityEngine.Screen.height - _buttonWidth));
+            GUILayout.TextField(bootexception.StackTrace, GUILayout.Height(UnityEngine.Screen.height - 100));
             GUILayout.EndVertical();
             GUILayout.EndHorizontal();
             return;
@@ -3578,7 +3577,7 @@ public class APIController : MVP.INetworkRetryConfirmer
 			this._tabNames = this._tabNames ?? Enum.GetNames(typeof(TabType));
 			this._tabSelection = GUILayout.SelectionGrid(this._tabSelection, this._tabNames, 3, GUILayout.Width(UnityEngine.Screen.width), GUILayout.Height(_buttonHeight));
 
-			GUILayout.Label("Mono Heap : " + UnityEngine.Profiler.GetMonoHeapSize().ToString("N0") + " from " + this._monoHealSizeOnStartup);
+			GUILayout.Label("Mono Heap : " + UnityEngine.Profiler.GetMonoHeapSize().ToString("N0") + " from " + this._monoHeapSizeOnStartup);
 			GUILayout.Label("Total alloc memory : " + UnityEngine.Profiler.GetTotalAllocatedMemory().ToString("N0") + " from " + this._totalAllocOnStartup + " ");
 			GUILayout.Label("Total reserved memory : " + UnityEngine.Profiler.GetTotalReservedMemory().ToString("N0") + " from " + this._totalReservedOnStartup + " ");
 			GUILayout.Label("Total unused reserved memory : " + UnityEngine.Profiler.GetTotalUnusedReservedMemory().ToString("N0") + " from " + this._totalUnusedReservedOnStartup);

@@ -585,11 +585,9 @@ public class ChatLobbyPresenter : AnimatorPresenterBase, GalvaTor.ICustom_Scroll
         switch (chatType)
         {
             case CHATPOPUP_SELECT_TOPBUTTON.NORMAL:
-                LobbyChatData normalData = normalList[dataIndex];
-                return normalData.cellHeight;
+                return normalList[dataIndex].cellHeight;
             case CHATPOPUP_SELECT_TOPBUTTON.SYNTHESIS:
-                LobbyChatData synthesisData = chatDataList[dataIndex];
-                return synthesisData.cellHeight;
+                return chatDataList[dataIndex].cellHeight;
             case CHATPOPUP_SELECT_TOPBUTTON.SYSTEM:
                 return systemList[dataIndex].cellHeight;
             default:

@@ -165,8 +165,7 @@ public class CookieObject024 : MAnimationObject
 
         // Rounds the world position to the nearest tile, so 3.5 goes to 4 under Unity's
         // banker-like rounding rules for halves.
-        Point2D position = new Point2D(Mathf.RoundToInt(posX), Mathf.RoundToInt(posY));
-        m_position = position;
+        m_position = new Point2D(Mathf.RoundToInt(posX), Mathf.RoundToInt(posY));
     }
 
     void OnFinishAction()

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class CookieTile139 : MAnimationTile
 {
-    int m_isEnterCount;
+    int m_enterCount;
     bool m_isEnterButton;
 
     /// <summary>
@@ -14,9 +14,9 @@ public class CookieTile139 : MAnimationTile
     {
         if( obj is MItem )  return;
 
-        ++m_isEnterCount;
+        ++m_enterCount;
 
-        if (m_isEnterCount <= 0) return;
+        if (m_enterCount <= 0) return;
 
         OnSetButton(true);
     }
@@ -25,9 +25,9 @@ public class CookieTile139 : MAnimationTile
     {
         if( obj is MItem )  return;
 
-        --m_isEnterCount;
+        --m_enterCount;
 
-        if (m_isEnterCount > 0) return;
+        if (m_enterCount > 0) return;
 
         OnSetButton(false);
     }

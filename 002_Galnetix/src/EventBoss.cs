@@ -16,42 +16,42 @@ public class EventBoss
         int nPage = (int)eventline.m_Target[1];
 
         // The target holds the serial number, page and object index in that order.
-        int m_Target_index = (int)eventline.m_Target[2];
+        int targetIndex = (int)eventline.m_Target[2];
 
         switch (eventline.m_Action.info.eInfoEnum)
         {
             case Script_Action.Spawn:
-                int customIndex0 = (int)eventline.m_Action[0];
-                int count1 = (int)eventline.m_Action[1];
-                MScriptManager.Instance.Spawn(ObjectManager.ObjectType.Boss, nSerialnum, nPage, m_Target_index, customIndex0, count1);
+                int spawnX = (int)eventline.m_Action[0];
+                int spawnY = (int)eventline.m_Action[1];
+                MScriptManager.Instance.Spawn(ObjectManager.ObjectType.Boss, nSerialnum, nPage, targetIndex, spawnX, spawnY);
                 break;
 
             case Script_Action.Move:
                 int sub1 = (int)eventline.m_Action[0];
                 int sub2 = (int)eventline.m_Action[1];
-                MScriptManager.Instance.Move(nSerialnum,  nPage, m_Target_index, sub1, sub2);
+                MScriptManager.Instance.Move(nSerialnum,  nPage, targetIndex, sub1, sub2);
                 break;
 
             case Script_Action.Speech:
                 int speechIdx = (int)eventline.m_Action[0];
                 float speechValue = (float)eventline.m_Action[1];
-                MScriptManager.Instance.Speech( nSerialnum, nPage, m_Target_index, speechIdx, speechValue);
+                MScriptManager.Instance.Speech( nSerialnum, nPage, targetIndex, speechIdx, speechValue);
                 break;
 
             case Script_Action.Teleport:
-                int idx1 = (int)eventline.m_Action[0];
-                int depth = (int)eventline.m_Action[1];
-                MScriptManager.Instance.Teleport( nSerialnum, nPage, m_Target_index, idx1, depth);
+                int teleportX = (int)eventline.m_Action[0];
+                int teleportY = (int)eventline.m_Action[1];
+                MScriptManager.Instance.Teleport( nSerialnum, nPage, targetIndex, teleportX, teleportY);
                 break;
 
             case Script_Action.Emoticon:
                 int emoticonIdx = (int)eventline.m_Action[0];
                 float emoticonValue = (float)eventline.m_Action[1];
-                MScriptManager.Instance.Emoticon( nSerialnum, nPage, m_Target_index, emoticonIdx, emoticonValue);
+                MScriptManager.Instance.Emoticon( nSerialnum, nPage, targetIndex, emoticonIdx, emoticonValue);
                 break;
 
             case Script_Action.Action:
-                MScriptManager.Instance.Action( nSerialnum, nPage, m_Target_index);
+                MScriptManager.Instance.Action( nSerialnum, nPage, targetIndex);
                 break;
             case Script_Action.SetRange:
                 {
@@ -61,7 +61,7 @@ public class EventBoss
                     // indexes the map's range array directly, so it must be a valid index.
                     if (bundleIndex == -1)
                     {
-                        MScriptManager.Instance.SetRange( nSerialnum, nPage, m_Target_index, null);
+                        MScriptManager.Instance.SetRange( nSerialnum, nPage, targetIndex, null);
                     }
                     else
                     {
@@ -70,11 +70,11 @@ public class EventBoss
                         // takes.
                         List<Point2D> array = list.ConvertAll(GalvaTor.Point.PointToPoint2D);
 
-                        MScriptManager.Instance.SetRange( nSerialnum, nPage, m_Target_index, array);
+                        MScriptManager.Instance.SetRange( nSerialnum, nPage, targetIndex, array);
                     }
 
                     // Completion is reported with the bundle index as given, including -1.
-                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.SetRange, nSerialnum, nPage, m_Target_index, bundleIndex);
+                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.SetRange, nSerialnum, nPage, targetIndex, bundleIndex);
                 }
                 break;
             case Script_Action.SetMoveAi:
@@ -85,7 +85,7 @@ public class EventBoss
                     // must be a valid index into the map's AI move array.
                     if (bundleIndex == -1)
                     {
-                        MScriptManager.Instance.SetMoveAI( nSerialnum, nPage, m_Target_index, null);
+                        MScriptManager.Instance.SetMoveAI( nSerialnum, nPage, targetIndex, null);
                     }
                     else
                     {
@@ -114,10 +114,10 @@ public class EventBoss
                             Debug.Log("forceMoveAIList.Count : " + forceMoveAIList.Count);
                         }
 
-                        MScriptManager.Instance.SetMoveAI( nSerialnum, nPage, m_Target_index, forceMoveAIList);
+                        MScriptManager.Instance.SetMoveAI( nSerialnum, nPage, targetIndex, forceMoveAIList);
                     }
 
-                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.SetMoveAi, nSerialnum, nPage, m_Target_index, bundleIndex);
+                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.SetMoveAi, nSerialnum, nPage, targetIndex, bundleIndex);
                 }
                 break;
 
@@ -126,49 +126,49 @@ public class EventBoss
                     // The raw action value is cast straight to the recognize enum without any
                     // range check.
                     MMonster.MonsterRecognizeType recognizeType = (MMonster.MonsterRecognizeType)((int)eventline.m_Action[0]);
-                    MScriptManager.Instance.Recognize( nSerialnum, nPage, m_Target_index, recognizeType);
+                    MScriptManager.Instance.Recognize( nSerialnum, nPage, targetIndex, recognizeType);
 
-                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.Recognize, nSerialnum, nPage, m_Target_index, (int)recognizeType);
+                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.Recognize, nSerialnum, nPage, targetIndex, (int)recognizeType);
                 }
                 break;
 
             case Script_Action.Die:
                 // Die and RemoveAi do not report completion from here.
-                MScriptManager.Instance.Die( nSerialnum, nPage, m_Target_index);
+                MScriptManager.Instance.Die( nSerialnum, nPage, targetIndex);
                 break;
 
             case Script_Action.RemoveAi:
-                MScriptManager.Instance.RemoveAI( nSerialnum, nPage, m_Target_index);
+                MScriptManager.Instance.RemoveAI( nSerialnum, nPage, targetIndex);
                 break;
 
             case Script_Action.Direction:
                 {
-                    int direction = (int)eventline.m_Action[0];
+                    int directionIndex = (int)eventline.m_Action[0];
                     // The action value is cast to the direction enum and is reported back as the
                     // original int.
-                    PririRix.MDirection.Direction bTrue = (PririRix.MDirection.Direction)direction;
+                    PririRix.MDirection.Direction direction = (PririRix.MDirection.Direction)directionIndex;
 
-                    MScriptManager.Instance.Direction( nSerialnum, nPage, m_Target_index, bTrue);
-                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.Direction, nSerialnum, nPage, m_Target_index, direction);
+                    MScriptManager.Instance.Direction( nSerialnum, nPage, targetIndex, direction);
+                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.Direction, nSerialnum, nPage, targetIndex, directionIndex);
                 }
                 break;
             case Script_Action.MoveSpeed:
                 {
                     // Speed is read as a float and reported back as a float.
                     float speed = (float)eventline.m_Action[0];
-                    MScriptManager.Instance.SetMoveSpeed(nSerialnum, nPage, m_Target_index, speed);
-                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.MoveSpeed, nSerialnum, nPage, m_Target_index, speed);
+                    MScriptManager.Instance.SetMoveSpeed(nSerialnum, nPage, targetIndex, speed);
+                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.MoveSpeed, nSerialnum, nPage, targetIndex, speed);
                 }
                 break;
             case Script_Action.CameraFollow:
                 {
                     int shotEffect = (int)eventline.m_Action[0];
                     // Only a value of 1 turns camera following on.
-                    bool bTrue = shotEffect == 1 ? true : false;
+                    bool isImmediately = shotEffect == 1 ? true : false;
 
-                    MScriptManager.Instance.ScreenSetTarget(m_Target_index, bTrue);
+                    MScriptManager.Instance.ScreenSetTarget(targetIndex, isImmediately);
 
-                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.CameraFollow, nSerialnum, nPage, m_Target_index, shotEffect);
+                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Boss, Script_Action.CameraFollow, nSerialnum, nPage, targetIndex, shotEffect);
                 }
                 break;
         }

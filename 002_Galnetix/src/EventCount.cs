@@ -9,24 +9,24 @@ public class EventCount
 {
     public void RunEvent(LineEvent eventline)
     {
-        int m_Target_index = (int)eventline.m_Target[0];
+        int targetIndex = (int)eventline.m_Target[0];
 
         switch (eventline.m_Action.info.eInfoEnum)
         {
             case Script_Action.Minus:
                 int value_0 = (int)eventline.m_Action[0];
                 // Minus, Set and Plus differ only in which ManagerScript counter call they make.
-                ManagerScript.m_Instance.CountMinus(m_Target_index, value_0);
+                ManagerScript.m_Instance.CountMinus(targetIndex, value_0);
                 break;
 
             case Script_Action.Set:
                 int value_1 = (int)eventline.m_Action[0];
-                ManagerScript.m_Instance.CountSet(m_Target_index, value_1);
+                ManagerScript.m_Instance.CountSet(targetIndex, value_1);
                 break;
 
             case Script_Action.Plus:
                 int value_2 = (int)eventline.m_Action[0];
-                ManagerScript.m_Instance.CountPlus(m_Target_index, value_2);
+                ManagerScript.m_Instance.CountPlus(targetIndex, value_2);
                 break;
         }
     }

@@ -12,62 +12,62 @@ public class EventItem
     {
         int nSerialnum = (int)eventline.m_Target[0];
         int nPage = (int)eventline.m_Target[1];
-        int m_Target_index = (int)eventline.m_Target[2];
+        int targetIndex = (int)eventline.m_Target[2];
 
         switch (eventline.m_Action.info.eInfoEnum)
         {
             case Script_Action.Spawn:
-                int customIndex0 = (int)eventline.m_Action[0];
-                int count1 = (int)eventline.m_Action[1];
-                MScriptManager.Instance.Spawn(ObjectManager.ObjectType.Item, nSerialnum, nPage, m_Target_index, customIndex0, count1);
+                int spawnX = (int)eventline.m_Action[0];
+                int spawnY = (int)eventline.m_Action[1];
+                MScriptManager.Instance.Spawn(ObjectManager.ObjectType.Item, nSerialnum, nPage, targetIndex, spawnX, spawnY);
                 // Item spawn reports completion immediately, unlike the bubble, block and boss
                 // spawns.
-                ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Item, Script_Action.Spawn, nSerialnum, nPage, m_Target_index, customIndex0, count1);
+                ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Item, Script_Action.Spawn, nSerialnum, nPage, targetIndex, spawnX, spawnY);
                 break;
 
             case Script_Action.Die:
                 // Die, Move, Speech, Emoticon and Spray do not report completion from here.
-                MScriptManager.Instance.Die( nSerialnum, nPage, m_Target_index);
+                MScriptManager.Instance.Die( nSerialnum, nPage, targetIndex);
                 break;
 
             case Script_Action.Move:
                 int sub1 = (int)eventline.m_Action[0];
                 int sub2 = (int)eventline.m_Action[1];
-                MScriptManager.Instance.Move( nSerialnum, nPage, m_Target_index, sub1, sub2);
+                MScriptManager.Instance.Move( nSerialnum, nPage, targetIndex, sub1, sub2);
                 break;
 
             case Script_Action.Speech:
                 int speechIdx = (int)eventline.m_Action[0];
                 float speechValue = (float)eventline.m_Action[1];
-                MScriptManager.Instance.Speech( nSerialnum, nPage, m_Target_index, speechIdx, speechValue);
+                MScriptManager.Instance.Speech( nSerialnum, nPage, targetIndex, speechIdx, speechValue);
                 break;
 
             case Script_Action.Emoticon:
                 int emoticonIdx = (int)eventline.m_Action[0];
                 float emoticonValue = (float)eventline.m_Action[1];
-                MScriptManager.Instance.Emoticon( nSerialnum, nPage, m_Target_index, emoticonIdx, emoticonValue);
+                MScriptManager.Instance.Emoticon( nSerialnum, nPage, targetIndex, emoticonIdx, emoticonValue);
                 break;
 
             case Script_Action.CameraFollow:
                 {
                     int shotEffect = (int)eventline.m_Action[0];
                     // Only a value of 1 turns camera following on; any other value turns it off.
-                    bool bTrue = shotEffect == 1 ? true : false;
+                    bool isImmediately = shotEffect == 1 ? true : false;
 
-                    MScriptManager.Instance.ScreenSetTarget(m_Target_index, bTrue);
+                    MScriptManager.Instance.ScreenSetTarget(targetIndex, isImmediately);
 
-                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Item, Script_Action.CameraFollow, nSerialnum, nPage, m_Target_index, shotEffect);
+                    ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Item, Script_Action.CameraFollow, nSerialnum, nPage, targetIndex, shotEffect);
                 }
                 break;
 
             case Script_Action.SetTakenEffect:
                 {
-                    int shopEffect = (int)eventline.m_Action[0];
+                    int takenEffectIndex = (int)eventline.m_Action[0];
 
                     // Only the object index is passed here, not the serial number or page.
-                    MScriptManager.Instance.SetTakenEffect(m_Target_index, shopEffect);
+                    MScriptManager.Instance.SetTakenEffect(targetIndex, takenEffectIndex);
 
-					ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Item, Script_Action.SetTakenEffect, nSerialnum, nPage, m_Target_index, shopEffect);
+					ManagerScript.m_Instance.ImmediatelyComplete(Script_Target.Item, Script_Action.SetTakenEffect, nSerialnum, nPage, targetIndex, takenEffectIndex);
                 }
                 break;
 
@@ -79,7 +79,7 @@ public class EventItem
                 int delayMax = (int)eventline.m_Action[2];
                 int delayMin = (int)eventline.m_Action[3];
 
-                MScriptManager.Instance.ItemSpray(nSerialnum, nPage, m_Target_index, itemIndex, spawnCount, delayMax, delayMin);
+                MScriptManager.Instance.ItemSpray(nSerialnum, nPage, targetIndex, itemIndex, spawnCount, delayMax, delayMin);
                 break;
         }
     }

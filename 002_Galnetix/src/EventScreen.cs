@@ -17,14 +17,14 @@ public class EventScreen
             // Area needs four int parameters, passed in order to ScreenArea and echoed back
             // unchanged on completion.
             case GalvaTor.Script_Action.Area:
-                int FollowGet1 = (int)eventline.m_Action[0];
-                int FollowGet2 = (int)eventline.m_Action[1];
-                int FollowGet3 = (int)eventline.m_Action[2];
-                int FollowGet4 = (int)eventline.m_Action[3];
+                int startX = (int)eventline.m_Action[0];
+                int startY = (int)eventline.m_Action[1];
+                int endX = (int)eventline.m_Action[2];
+                int endY = (int)eventline.m_Action[3];
 
-                MScriptManager.Instance.ScreenArea(FollowGet1, FollowGet2, FollowGet3, FollowGet4);
+                MScriptManager.Instance.ScreenArea(startX, startY, endX, endY);
 
-                GalvaTor.ManagerScript.m_Instance.ImmediatelyComplete(GalvaTor.Script_Target.Screen, GalvaTor.Script_Action.Area, new object[] { FollowGet1, FollowGet2, FollowGet3, FollowGet4 });
+                GalvaTor.ManagerScript.m_Instance.ImmediatelyComplete(GalvaTor.Script_Target.Screen, GalvaTor.Script_Action.Area, new object[] { startX, startY, endX, endY });
                 break;
             case GalvaTor.Script_Action.Follow:
                 int CameraFollowGet1 = (int)eventline.m_Action[0];

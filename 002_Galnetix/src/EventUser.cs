@@ -26,9 +26,9 @@ public class EventUser
                 break;
             case GalvaTor.Script_Action.Teleport:
                 // Parameter 0 and parameter 1 are passed as the two teleport arguments.
-                int TeleportGet2 = (int)eventline.m_Action[0];
-                int TeleportGet4 = (int)eventline.m_Action[1];
-                MScriptManager.Instance.Teleport(TeleportGet2, TeleportGet4);
+                int teleportX = (int)eventline.m_Action[0];
+                int teleportY = (int)eventline.m_Action[1];
+                MScriptManager.Instance.Teleport(teleportX, teleportY);
                 break;
             case GalvaTor.Script_Action.Control:
                 int ControlIndex = (int)eventline.m_Action[0];

@@ -101,8 +101,7 @@ public struct StructParts
     int GetSkillMasterValue(int skill_id, int skill_level = 1)
     {
         int master_id = int.Parse(string.Format("{0}{1}", skill_id, skill_level));
-        int returnValue = ModelManager.Instance.SkillMaster[master_id].value;
-        return returnValue;
+        return ModelManager.Instance.SkillMaster[master_id].value;
     }
 
     /// <summary>

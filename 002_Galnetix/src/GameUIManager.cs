@@ -340,7 +340,7 @@ public class GameUIManager : MonoBehaviour
         rectTransform.gameObject.SetActive(true);
         rectTransform.gameObject.name = popupName.ToString();
 
-        m_popupUI.GetComponent<RectTransform>().SetAsLastSibling();
+        m_popupUI.SetAsLastSibling();
         rectTransform.SetParent(m_popupUI);
         rectTransform.localPosition = Vector3.zero;
     }
@@ -394,11 +394,11 @@ public class GameUIManager : MonoBehaviour
         // The last quest count uses a different move, MoveFromNot, instead of MoveFrom.
         if (ManagerGame.m_Instance.Is_Quest_LastCount())
         {
-            questParticle.GetComponent<QuestParticle>().MoveFromNot(space);
+            questParticle.MoveFromNot(space);
         }
         else
         {
-            questParticle.GetComponent<QuestParticle>().MoveFrom(space);
+            questParticle.MoveFrom(space);
         }
     }
 
@@ -414,20 +414,20 @@ public class GameUIManager : MonoBehaviour
 
     private LucciParticle MakeLucciParticle()
     {
-        Transform lucciParticle = Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/LucciParticle"), Vector3.zero, Quaternion.identity).transform;
+        Transform lucciParticleTransform = Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/LucciParticle"), Vector3.zero, Quaternion.identity).transform;
 
-        lucciParticle.SetParent(MGameManager.Instance.m_UICamera.transform);
-        lucciParticle.localPosition = new Vector3(0, 0, 10);
+        lucciParticleTransform.SetParent(MGameManager.Instance.m_UICamera.transform);
+        lucciParticleTransform.localPosition = new Vector3(0, 0, 10);
 
-        LucciParticle lucciPaticleTemp = lucciParticle.GetComponent<LucciParticle>();
-        lucciPaticleTemp.SetRecycleDelegate(RecycleLucciParticle);
+        LucciParticle lucciParticle = lucciParticleTransform.GetComponent<LucciParticle>();
+        lucciParticle.SetRecycleDelegate(RecycleLucciParticle);
 
-        return lucciPaticleTemp;
+        return lucciParticle;
     }
 
-    public void RecycleLucciParticle(LucciParticle questParticle)
+    public void RecycleLucciParticle(LucciParticle lucciParticle)
     {
-        m_lucciParticlePool.Add(questParticle);
+        m_lucciParticlePool.Add(lucciParticle);
     }
 
     /// <summary>
@@ -441,7 +441,7 @@ public class GameUIManager : MonoBehaviour
             lucciParticle = MakeLucciParticle();
         }
 
-        lucciParticle.GetComponent<LucciParticle>().MoveFrom(space);
+        lucciParticle.MoveFrom(space);
     }
 
 	public GameObject m_AutoMoveTag;

@@ -41,7 +41,7 @@ public class GoalBubbleAvoid : ComposeGoal
             return this;
         }
 
-        bool anyhScass = false;
+        bool anySafePath = false;
         // Only paths that stay clear of the same danger reason that threatens the current cell are
         // kept for scoring.
         foreach (KeyValuePair<Point2D, MSearchNode> pair in paths)
@@ -49,11 +49,11 @@ public class GoalBubbleAvoid : ComposeGoal
             if(m_playerAi.IsDangerPath(pair.Value, danger) == false)
             {
                 scorePaths.Add(pair.Key, pair.Value);
-                anyhScass = true;
+                anySafePath = true;
             }
         }
 
-        if (anyhScass == false)
+        if (anySafePath == false)
         {
             m_state = GoalState.Fail;
             return this;

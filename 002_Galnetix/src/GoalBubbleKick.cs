@@ -61,8 +61,7 @@ public class GoalBubbleKick : ComposeGoal
             if (pushResultCount <= m_playerAi.m_bubblePower)
                 continue;
             
-            bool isCan = m_playerAi.CanAttackEnemyFromBubble(pushOrigin);
-            if (isCan)
+            if (m_playerAi.CanAttackEnemyFromBubble(pushOrigin))
             {
                 anyPushKill = true;
                 break;

@@ -76,8 +76,7 @@ public class GoalBubbleThrow : Goal
         }
         
 
-        bool isAble = m_playerAi.CanAttackEnemyFromBubble(targetPos);
-        if (isAble == false)
+        if (m_playerAi.CanAttackEnemyFromBubble(targetPos) == false)
         {
             m_state = GoalState.Fail;
             return;

@@ -156,14 +156,14 @@ public class GoalMove : Goal
                         }
 
                         
-                        Point2D length = m_path.position - m_playerAi.m_position;
+                        Point2D step = m_path.position - m_playerAi.m_position;
                         // The next node must be an orthogonal neighbour. Otherwise GetDirection
                         // gives None and the move fails.
-                        direction = MDirection.GetDirection(length);
+                        direction = MDirection.GetDirection(step);
 
                         if (direction == MDirection.Direction.None)
                         {
-                            Debug.Log($"{length} = {m_path.position} - {m_playerAi.m_position} 방향이 None 이라 이동실패");
+                            Debug.Log($"{step} = {m_path.position} - {m_playerAi.m_position} 방향이 None 이라 이동실패");
                             m_state = GoalState.Fail;
                         }
                     }

@@ -74,8 +74,7 @@ public class GoalUtilObject : ComposeGoal
                 // The safe path is searched toward the object's action point, not toward the
                 // landing cell, so the landing cell only decides whether the object is worth
                 // using.
-                bool result = m_playerAi.GetSafePathToPoint(startPoint, PlayerAI.DangerReason.None, ref path);
-                if (result == false) continue;
+                if (m_playerAi.GetSafePathToPoint(startPoint, PlayerAI.DangerReason.None, ref path) == false) continue;
 
                 AddSubGoal(m_playerAi.m_goalMove.Init(m_playerAi, path), m_playerAi.m_goalMakeBubble.Init(m_playerAi));
                 return true;

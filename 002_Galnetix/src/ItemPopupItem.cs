@@ -77,7 +77,7 @@ public class ItemPopupItem : MonoBehaviour
 
             // These three IDs keep their native icon size. InitItem puts the size back to 90 by 90
             // for the next item.
-            if (_itemData.m_itemID == 1001 || _itemData.m_itemID == 1002 || _itemData.m_itemID == 1101) //(按描述Sheet而定) 親密度 , 花精神 , 經驗值 需要原始大小
+            if (_itemData.m_itemID == (int)BnbItemType.Lucci || _itemData.m_itemID == (int)BnbItemType.Cash || _itemData.m_itemID == (int)BnbItemType.Clover) //(按描述Sheet而定) 親密度 , 花精神 , 經驗值 需要原始大小
                 m_icon.SetNativeSize();
 
             // A star count above the length of m_star throws an index error.

@@ -221,8 +221,8 @@ public class LadderResultPlayerPrefab : MonoBehaviour
             case ixtaro.MatchType.MT_INDIVIDUAL_4:
                 // Individual modes alternate the first two backgrounds by row index, striping even
                 // and odd rows.
-                img_background_01.gameObject.SetActive(index % 2 == 0);
-                img_background_02.gameObject.SetActive(index % 2 == 1);
+                img_background_01.SetActive(index % 2 == 0);
+                img_background_02.SetActive(index % 2 == 1);
                 img_background_03.SetActive(false);
                 break;
         }
@@ -397,9 +397,9 @@ public class LadderResultPlayerPrefab : MonoBehaviour
     {
         // The order matches the CombineLatest arguments in SetPlayerResult: available,
         // availableSpecified, stay. Reordering either side changes which state is shown.
-        var available = Convert.ToBoolean(state[0]);
-        var availableSpecified = Convert.ToBoolean(state[1]);
-        var stay = Convert.ToBoolean(state[2]);
+        var available = state[0];
+        var availableSpecified = state[1];
+        var stay = state[2];
 
         if (available == true && availableSpecified != false && stay == false)
         {

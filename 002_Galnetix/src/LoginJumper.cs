@@ -39,7 +39,7 @@ public class LoginJumper : MonoBehaviour
 
     // Uses the first MonoBehaviour on the prefab root as the presenter to deploy, so component
     // order on the prefab matters.
-    var newInstance = Instantiate(prefab) as GameObject;
+    var newInstance = Instantiate(prefab);
     var newComponents = newInstance.GetComponents<MonoBehaviour>();
     UIManager.Instance.Deploy(newComponents.First(), deployLayer);
   }

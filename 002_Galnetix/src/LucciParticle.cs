@@ -59,7 +59,7 @@ public class LucciParticle : MonoBehaviour
         GoTweenConfig gotweenConfig2 = new GoTweenConfig()
            .position(new Vector3(targetPosition.x, targetPosition.y, 0.0f))
            .setEaseType(GoEaseType.SineIn)
-           .onComplete(OnFinishQuestParticleMove);
+           .onComplete(OnFinishMove);
 
         //기존 0.75f에서  0.25 , 0.35 바꿈  파티클 수정으로 인한 
         GoTween tween1 = new GoTween(m_moveParticle.transform, 0.25f, goTweenConfig);
@@ -73,14 +73,14 @@ public class LucciParticle : MonoBehaviour
     }
 
 
-    private void OnFinishQuestParticleMove(AbstractGoTween o = null)
+    private void OnFinishMove(AbstractGoTween o = null)
     {
         m_bombParticle.transform.position = m_moveParticle.transform.position;
 
         SetActiveBomb(true);
         SetActiveMove(false);
 
-        SendScriptManager();
+        ReturnToPool();
     }
 
     // ----- 상태 변환 -----
@@ -98,8 +98,8 @@ public class LucciParticle : MonoBehaviour
         m_bombParticle.SetActive(value);
     }
 
-    // 스크립트 매니져에게 이 이펙트가 끝났다는것을 알림
-    private void SendScriptManager()
+    // Hands this effect back to the pool once it has finished.
+    private void ReturnToPool()
     {
         // Throws if no recycle delegate was set, so SetRecycleDelegate must be called before
         // MoveFrom.
