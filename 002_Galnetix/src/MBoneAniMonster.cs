@@ -113,15 +113,15 @@ public class MBoneAniMonster : MMonster {
     /// </summary>
     protected override void SetMoveAnimationSpeed(float moveSpeed)
     {
-        float moveSpeed2 = m_moveAnimationFPS * moveSpeed;
-        if (_moveAniFPS == moveSpeed2)
+        float moveAniFPS = m_moveAnimationFPS * moveSpeed;
+        if (_moveAniFPS == moveAniFPS)
         {
             return;
         }
-        _moveAniFPS = moveSpeed2;
+        _moveAniFPS = moveAniFPS;
         for (int i = 0; i < m_moveAnimationStateSMList.Count; i++)
         {
-            m_moveAnimationStateSMList[i].fps = moveSpeed2;
+            m_moveAnimationStateSMList[i].fps = moveAniFPS;
         }
     }
 }

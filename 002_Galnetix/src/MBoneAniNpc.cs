@@ -77,7 +77,7 @@ public class MBoneAniNpc : MNpc
     /// </summary>
     public override void MakeGlitterParticle()
     {
-        m_glitterParticle = (GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/ef_glitter"), Vector3.zero, Quaternion.identity);
+        m_glitterParticle = Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/ef_glitter"), Vector3.zero, Quaternion.identity);
         m_glitterParticle.transform.parent = m_visualObject.transform;
         m_glitterParticle.transform.localPosition = new Vector3(0, 0.5f, -0.1f);
     }

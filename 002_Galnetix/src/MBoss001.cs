@@ -57,7 +57,7 @@ public class MBoss001 : MBoss
 	{
 		base.Init();
 
-		m_sonicBoom = Instantiate(m_sonicBoomPrefab) as GameObject;
+		m_sonicBoom = Instantiate(m_sonicBoomPrefab);
 		m_sonicBoom.transform.parent = m_visualObject.transform;
 		m_sonicBoom.transform.localPosition = new Vector3(0,0,0);
 
@@ -845,8 +845,8 @@ public class MBoss001 : MBoss
 	#region Parts
 	MBoss001Parts MakeParts()
 	{
-		GameObject partsPrefab = Instantiate(m_partsPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-		MBoss001Parts parts = partsPrefab.GetComponent<MBoss001Parts>(); 
+		GameObject partsObject = Instantiate(m_partsPrefab, Vector3.zero, Quaternion.identity);
+		MBoss001Parts parts = partsObject.GetComponent<MBoss001Parts>(); 
 		parts.SetRecycleDelegate(RecycleParts);
 		return parts;
 	}

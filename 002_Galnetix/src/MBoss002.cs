@@ -336,8 +336,8 @@ public class MBoss002 : MBoss
                     direction = MDirection.Direction.Down;
                 }
 
-                int dis = Mathf.Abs(m_position.Y - p.Y);
-                for (int j = 0; j < dis; j++)
+                int distance = Mathf.Abs(m_position.Y - p.Y);
+                for (int j = 0; j < distance; j++)
                 {
                     tempPosition = tempPosition + MDirection.GetPoint(direction);
                     MAIManager.Instance.AddDangerDirection(tempPosition, direction);
@@ -356,8 +356,8 @@ public class MBoss002 : MBoss
                     direction = MDirection.Direction.Left;
                 }
 
-                int dir = Mathf.Abs(m_position.X - p.X);
-                for (int j = 0; j < dir; j++)
+                int distance = Mathf.Abs(m_position.X - p.X);
+                for (int j = 0; j < distance; j++)
                 {
                     tempPosition = tempPosition + MDirection.GetPoint(direction);
                     MAIManager.Instance.AddDangerDirection(tempPosition, direction);
@@ -988,8 +988,8 @@ public class MBoss002 : MBoss
                             }
                         case Boss002AI.RushTargetType.Target:
                             {
-                                MSpace m_target = (MSpace)param[1];
-                                target = m_target.m_position;
+                                MSpace targetSpace = (MSpace)param[1];
+                                target = targetSpace.m_position;
                                 break;
                             }
                     }
@@ -1203,7 +1203,7 @@ public class MBoss002 : MBoss
     }
     MBoss002Parts MakeParts()
     {
-        MBoss002Parts parts = ((GameObject)Instantiate(m_partsPrefab, Vector3.zero, Quaternion.identity)).GetComponent<MBoss002Parts>();
+        MBoss002Parts parts = Instantiate(m_partsPrefab, Vector3.zero, Quaternion.identity).GetComponent<MBoss002Parts>();
         parts.SetRecycleDelegate(RecycleParts);
         return parts;
     }

@@ -433,8 +433,7 @@ public class MBoss003 : MBoss
 	/// </summary>
 	private bool IsCanCheckArrived(Vector2 nextPosition, PririRix.MDirection.Direction direction)
 	{
-		PririRix.MDirection.Direction direction2 = direction;
-		switch (direction2)
+		switch (direction)
 		{
 		case PririRix.MDirection.Direction.Left:
 			if (nextPosition.x <= this.m_position.X)
@@ -876,15 +875,15 @@ public class MBoss003 : MBoss
 			// The direction is stored boxed inside object[], so it is unboxed as int and then cast
 			// back to the enum.
 			PririRix.MDirection.Direction direction = (PririRix.MDirection.Direction)((int)array[0]);
-			int distance2 = (int)array[1];
-			this.SkillRush(direction, distance2);
+			int distance = (int)array[1];
+			this.SkillRush(direction, distance);
 			return;
 		}
 		case Boss003AI.AIType.RushPlayer:
 		{
-			int distance3 = (int)boss003AI.m_param;
+			int distance = (int)boss003AI.m_param;
 			PririRix.MDirection.Direction directionFromTarget = this.GetDirectionFromTarget(this.GetPlayer());
-			this.SkillRush(directionFromTarget, distance3);
+			this.SkillRush(directionFromTarget, distance);
 			return;
 		}
 		case Boss003AI.AIType.Berserk:
@@ -900,33 +899,33 @@ public class MBoss003 : MBoss
 		}
 		case Boss003AI.AIType.TankBomb:
 		{
-			object[] array2 = (object[])boss003AI.m_param;
-			PririRix.MDirection.Direction direction2 = (PririRix.MDirection.Direction)((int)array2[0]);
-			int count = (int)array2[1];
-			this.SkillTankBomb(direction2, count);
+			object[] array = (object[])boss003AI.m_param;
+			PririRix.MDirection.Direction direction = (PririRix.MDirection.Direction)((int)array[0]);
+			int count = (int)array[1];
+			this.SkillTankBomb(direction, count);
 			return;
 		}
 		case Boss003AI.AIType.TankBombPlayer:
 		{
-			int count2 = (int)boss003AI.m_param;
-			PririRix.MDirection.Direction directionFromTarget2 = this.GetDirectionFromTarget(this.GetPlayer());
-			this.SkillTankBomb(directionFromTarget2, count2);
+			int count = (int)boss003AI.m_param;
+			PririRix.MDirection.Direction directionFromTarget = this.GetDirectionFromTarget(this.GetPlayer());
+			this.SkillTankBomb(directionFromTarget, count);
 			return;
 		}
 		case Boss003AI.AIType.BigBomb:
 		{
-			int count3 = (int)boss003AI.m_param;
-			this.SkillBigBomb(count3);
+			int count = (int)boss003AI.m_param;
+			this.SkillBigBomb(count);
 			return;
 		}
 		case Boss003AI.AIType.BigBombPoints:
 		{
-			object[] array3 = (object[])boss003AI.m_param;
+			object[] array = (object[])boss003AI.m_param;
 			// Each entry is unboxed from the object[] into a typed Point2D array.
 			List<Point2D> list = new List<Point2D>();
-			for (int i = 0; i < array3.Length; i++)
+			for (int i = 0; i < array.Length; i++)
 			{
-				list.Add((Point2D)array3[i]);
+				list.Add((Point2D)array[i]);
 			}
 			this.SkillBigBombPoints(list.ToArray());
 			return;
@@ -936,8 +935,8 @@ public class MBoss003 : MBoss
 			return;
 		case Boss003AI.AIType.AirDropBomb:
 		{
-			int count4 = (int)boss003AI.m_param;
-			this.SkillAirDropBomb(count4);
+			int count = (int)boss003AI.m_param;
+			this.SkillAirDropBomb(count);
 			return;
 		}
 		default:
@@ -981,7 +980,7 @@ public class MBoss003 : MBoss
 
 	private MBoss003Parts MakeParts()
 	{
-		MBoss003Parts mboss003Parts = ((GameObject)UnityEngine.Object.Instantiate(this.m_partsPrefab, Vector3.zero, Quaternion.identity)).GetComponent<MBoss003Parts>();
+		MBoss003Parts mboss003Parts = UnityEngine.Object.Instantiate(this.m_partsPrefab, Vector3.zero, Quaternion.identity).GetComponent<MBoss003Parts>();
 		// The recycle delegate sends the part back to this boss's pool when it finishes.
 		mboss003Parts.SetRecycleDelegate(new MWeapon.OnRecycleDelegate(this.RecycleParts));
 		return mboss003Parts;

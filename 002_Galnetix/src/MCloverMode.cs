@@ -51,7 +51,7 @@ public class MCloverMode : MonoBehaviour
         MDropCloverEffect dropCloverEffect = m_dropCloverEffectPool.Get();
         if (dropCloverEffect == null)
         {
-            dropCloverEffect = ((GameObject)Instantiate(m_cloverDropEffectPrefab, Vector3.zero, Quaternion.identity)).GetComponent<MDropCloverEffect>();
+            dropCloverEffect = Instantiate(m_cloverDropEffectPrefab, Vector3.zero, Quaternion.identity).GetComponent<MDropCloverEffect>();
         }
 
         dropCloverEffect.SetPosition(position);

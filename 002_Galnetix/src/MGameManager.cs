@@ -64,7 +64,7 @@ public class MGameManager : MonoBehaviour
 	/// Spaces are kept by server ID in online versus play only. A duplicate ID keeps the first
 	/// space. GetSpace throws if the ID is missing.
 	/// </summary>
-	private Dictionary<int, MSpace> m_serverSpaceList = new Dictionary<int, MSpace>();
+	private Dictionary<int, MSpace> m_serverSpaceMap = new Dictionary<int, MSpace>();
 	public void AddSpace(MSpace space)
 	{
 		if (isReal == false)
@@ -73,15 +73,15 @@ public class MGameManager : MonoBehaviour
 		if (isPVP == false)
 			return;
 
-		if (m_serverSpaceList.ContainsKey(space.m_spaceID))
+		if (m_serverSpaceMap.ContainsKey(space.m_spaceID))
 			return;
 
-		m_serverSpaceList.Add(space.m_spaceID, space);
+		m_serverSpaceMap.Add(space.m_spaceID, space);
 	}
 
 	public MSpace GetSpace(int id)
 	{
-		return m_serverSpaceList[id];
+		return m_serverSpaceMap[id];
 	}
 
 	private Dictionary<int , MBubble> m_bubbleDictionary = new Dictionary<int, MBubble>();
@@ -1706,7 +1706,7 @@ public class MGameManager : MonoBehaviour
 
         if (!isPVP)
         {
-            m_levelEffect = (GameObject)GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/Levelup"), Vector3.zero, Quaternion.identity);
+            m_levelEffect = GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/Levelup"), Vector3.zero, Quaternion.identity);
         }
 
         yield return StartCoroutine(ObjectManager.Instance.LoadResources());
@@ -2101,17 +2101,17 @@ public class MGameManager : MonoBehaviour
                     m_owner.m_slot.AddItemActive(MItem.GetSlotIndex((MItem.Item)data.active_gacha_id), (MItem.Item)data.active_gacha_id, true, data.active_gacha_count);
                 }
 
-                int scpSelectBuffGachaItemID = ModelManager.Instance.BuffGachaItemID.Value;
-                if (scpSelectBuffGachaItemID != 0)
+                int buffGachaItemID = ModelManager.Instance.BuffGachaItemID.Value;
+                if (buffGachaItemID != 0)
                 { 
-                    MItem.Item scpSelectBuffGachaItem = (MItem.Item)scpSelectBuffGachaItemID;
-                    if (MItem.IsCanAddBuffSlot(scpSelectBuffGachaItem))
+                    MItem.Item buffGachaItem = (MItem.Item)buffGachaItemID;
+                    if (MItem.IsCanAddBuffSlot(buffGachaItem))
                     {
-                        m_owner.m_slot.AddItemBuff(scpSelectBuffGachaItem);
+                        m_owner.m_slot.AddItemBuff(buffGachaItem);
                     }
                     else
                     {
-                        m_owner.OnUseGameStartBuffItem(scpSelectBuffGachaItem);
+                        m_owner.OnUseGameStartBuffItem(buffGachaItem);
                     }
                 }
 

@@ -23,18 +23,18 @@ public class MItemManager : MonoBehaviour
 	}
 
 	public delegate void OnAddItemDelegate (MItem item);
-	private OnAddItemDelegate ddr;
+	private OnAddItemDelegate _onAddItemDelegate;
 	public event OnAddItemDelegate m_onAddItemDelegate
 	{
 		add
 		{
 			lock(this)
-				ddr += value;
+				_onAddItemDelegate += value;
 		}
 		remove
 		{
 			lock(this)
-				ddr -= value;
+				_onAddItemDelegate -= value;
 		}
 	}
 
@@ -100,9 +100,9 @@ public class MItemManager : MonoBehaviour
 	{
 		AddMap(Item);
 
-		if(ddr != null)
+		if(_onAddItemDelegate != null)
 		{
-			ddr(Item);
+			_onAddItemDelegate(Item);
 		}
 	}
 

@@ -1473,14 +1473,14 @@ public class MMapManager : MonoBehaviour
         // cells that only touch the shared edge are not returned.
         Vector2 AreaStart = Point2D.GetVector(origin);
         AreaStart += new Vector2(0.1f, 0.1f);
-        Vector2 EndStart = AreaStart + new Vector2(0.8f, 0.8f);
+        Vector2 AreaEnd = AreaStart + new Vector2(0.8f, 0.8f);
 
-        return GetCollider(AreaStart, EndStart, layerMask);
+        return GetCollider(AreaStart, AreaEnd, layerMask);
     }
 
-    public Collider2D[] GetCollider(Vector2 AreaStart, Vector2 EndStart, int layerMask)
+    public Collider2D[] GetCollider(Vector2 AreaStart, Vector2 AreaEnd, int layerMask)
     {
-        return Physics2D.OverlapAreaAll(AreaStart, EndStart, layerMask);
+        return Physics2D.OverlapAreaAll(AreaStart, AreaEnd, layerMask);
     }
 
     public void MarkWall(Point2D realAreaStart, Point2D realAreaEnd)

@@ -1680,14 +1680,14 @@ public class MPlayer : MUnit
         }
         else if (tagHashCode == MSettings.Monster)
         {
-            MUnit monstrt = other.GetComponentInParent<MUnit>();
+            MUnit monster = other.GetComponentInParent<MUnit>();
             if (gameObjectLayer == MSettings.Layer_Action)
             {
-                monstrt.OnEnterAction(this);
+                monster.OnEnterAction(this);
             }
             else if (gameObjectLayer == MSettings.Layer_Monster)
             {
-                monstrt.OnEnterPlayer(this);
+                monster.OnEnterPlayer(this);
             }
             else if (gameObjectLayer == MSettings.Layer_Move)
             {
@@ -2652,7 +2652,7 @@ public class MPlayer : MUnit
             case State.Spawn:
                 if (MGameManager.Instance.isPVP && MGameManager.Instance.IsOwner(this))
                 {
-                    GameObject revivalEffect = (GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/ef_revival"), Vector3.zero, Quaternion.identity);
+                    GameObject revivalEffect = Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/ef_revival"), Vector3.zero, Quaternion.identity);
                     revivalEffect.transform.position = m_transform.position + new Vector3(0.5f, 0.0f, 0.0f);
                     revivalEffect.SetActive(true);
                 }
@@ -2662,7 +2662,7 @@ public class MPlayer : MUnit
             case State.Revival:
                 SoundManager.Instance.PlaySound("cha_ef_005");
 
-                GameObject revival_effect = (GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/ef_revival"), Vector3.zero, Quaternion.identity);
+                GameObject revival_effect = Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/ef_revival"), Vector3.zero, Quaternion.identity);
                 revival_effect.transform.position = m_transform.position + new Vector3(0.5f, 0.0f, 0.0f);
                 revival_effect.SetActive(true);
                 PlayAnimation(MCharacterAnimation.BodyMotion.Revival, OnFinishRevival);
@@ -3008,7 +3008,7 @@ public class MPlayer : MUnit
         {
             // Server-side consumption is requested while the local buff is removed at once,
             // without waiting for the reply.
-            MonoSingleton<NetworkManager>.Instance.GameItemUse(new CSGameItemUse() { item_id = 2102 }, (ack) =>
+            MonoSingleton<NetworkManager>.Instance.GameItemUse(new CSGameItemUse() { item_id = (int)MItem.Item.ReviverTicket }, (ack) =>
             {
 				if (ack.result == -5004)
 				{

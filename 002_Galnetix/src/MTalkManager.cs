@@ -38,7 +38,7 @@ public class MTalkManager : MonoBehaviour
         {
             // When the pool is empty, a new instance is created and parented into the live game
             // UI.
-            hitPoint = ((GameObject)Instantiate(m_hitPointPrefab, Vector3.zero, Quaternion.identity)).GetComponent<MHitPoint>();
+            hitPoint = Instantiate(m_hitPointPrefab, Vector3.zero, Quaternion.identity).GetComponent<MHitPoint>();
             GameUIManager.Instance.AttachLiveGameUI(hitPoint.GetComponent<RectTransform>());
         }
         hitPoint.ShowMHitPoint(target, damage, time);
@@ -49,7 +49,7 @@ public class MTalkManager : MonoBehaviour
         MTalkSpeech talkSpeech = m_speechPool.Get();
         if (talkSpeech == null)
         {
-            talkSpeech = ((GameObject)Instantiate(m_speechPrefab, Vector3.zero, Quaternion.identity)).GetComponent<MTalkSpeech>();
+            talkSpeech = Instantiate(m_speechPrefab, Vector3.zero, Quaternion.identity).GetComponent<MTalkSpeech>();
             GameUIManager.Instance.AttachLiveGameUI(talkSpeech.GetComponent<RectTransform>());
         }
 
@@ -67,7 +67,7 @@ public class MTalkManager : MonoBehaviour
         MItemSpeech talkSpeech = m_itemSpeechPool.Get();
         if (talkSpeech == null)
         {
-            talkSpeech = ((GameObject)Instantiate(m_itemSpeechPrefab, Vector3.zero, Quaternion.identity)).GetComponent<MItemSpeech>();
+            talkSpeech = Instantiate(m_itemSpeechPrefab, Vector3.zero, Quaternion.identity).GetComponent<MItemSpeech>();
             GameUIManager.Instance.AttachLiveGameUI(talkSpeech.GetComponent<RectTransform>());
         }
 
@@ -80,7 +80,7 @@ public class MTalkManager : MonoBehaviour
         if (emoticon == null)
         {
             // Emoticons are not attached to the game UI, since they are placed in world space.
-            emoticon = ((GameObject)Instantiate(m_emoticonPrefab, Vector3.zero, Quaternion.identity)).GetComponent<MEmoticon>();
+            emoticon = Instantiate(m_emoticonPrefab, Vector3.zero, Quaternion.identity).GetComponent<MEmoticon>();
         }
 
         emoticon.ShowEmoticon(target, emoticonID, time);

@@ -319,13 +319,13 @@ public class MUnit : MSpace
 			m_tween.play();
 		}
 	}
-	IEnumerator lastMoveCompleteDelegate;
+	IEnumerator m_stayCoroutine;
 	public void ClearStayCoroutine()
 	{
-		if(lastMoveCompleteDelegate != null)
+		if(m_stayCoroutine != null)
 		{
-			StopCoroutine(lastMoveCompleteDelegate);
-			lastMoveCompleteDelegate = null;
+			StopCoroutine(m_stayCoroutine);
+			m_stayCoroutine = null;
 		}
 	}
 	public void OnCanNotMoveMotion(int time, OnMoveCompleteDelegate onMoveCompleteDelegate)
@@ -336,8 +336,8 @@ public class MUnit : MSpace
 		// callback never runs.
 		if(onMoveCompleteDelegate != null && m_gameObject.activeSelf == true)
 		{
-			lastMoveCompleteDelegate = CanNotMoveMotion(time, onMoveCompleteDelegate);
-			StartCoroutine(lastMoveCompleteDelegate);
+			m_stayCoroutine = CanNotMoveMotion(time, onMoveCompleteDelegate);
+			StartCoroutine(m_stayCoroutine);
 		}
 	}
 
@@ -351,8 +351,8 @@ public class MUnit : MSpace
 		
 		if(onMoveCompleteDelegate != null && m_gameObject.activeSelf == true)
 		{
-			lastMoveCompleteDelegate = CanNotMoveMotion(time, onMoveCompleteDelegate);
-			StartCoroutine(lastMoveCompleteDelegate);
+			m_stayCoroutine = CanNotMoveMotion(time, onMoveCompleteDelegate);
+			StartCoroutine(m_stayCoroutine);
 		}
 
 		return true;

@@ -132,7 +132,7 @@ public class MoveEffect : MonoBehaviour
         // One particle instance is created lazily and reused on every call.
         if (m_moveParticle == null)
         {
-            m_moveParticle = ((GameObject)Instantiate(m_moveParticlePrafab, Vector3.zero, Quaternion.identity)).GetComponent<MoveParticle>();
+            m_moveParticle = Instantiate(m_moveParticlePrafab, Vector3.zero, Quaternion.identity).GetComponent<MoveParticle>();
             m_moveParticle.Init(m_player);
         }
         m_moveParticle.Play(m_player.m_currentDirection, m_liveTime);

@@ -50,11 +50,11 @@ public class NetworkErrorReactor : MonoBehaviour
         MonoSingleton<UIManager>.Instance.GetAsync<CharacterLoaderPresenter>(UIManager.UILayer.MODAL_WINDOW)
                                         .Do((loader) => characterLoader = loader)
                                         .SelectMany((_) => MonoSingleton<NetworkManager>.Instance.Relogin(),
-                                                    (ob, ev) => ob)
+                                                    (loader, reloginAck) => loader)
                                         .SelectMany(loader => MonoSingleton<UIManager>.Instance.RemoveAsync(loader))
                                         .First()
                                         .Subscribe(_ => _subscribe(),
-                                                    (exx) =>
+                                                    (error) =>
                                                     {
                                                         MonoSingleton<UIManager>.Instance.Remove(characterLoader);
 

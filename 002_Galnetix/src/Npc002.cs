@@ -170,12 +170,12 @@ public class Npc002 : MBoneAniNpc
 		for (int j = 0; j < itemPoints.Count; j++)
 		{
 			Point2D point2D2 = itemPoints[j];
-			// Each collected cell gets item 3030 with a 20% chance, otherwise 3029.
+			// Each collected cell gets a silver Lucci with a 20% chance, otherwise a bronze one.
 			float random = MSettings.Random(0f, 1f);
-			int itemID = 3029;
+			int itemID = (int)MItem.Item.LucciBronze;
 			if (random < 0.2f)
 			{
-				itemID = 3030;
+				itemID = (int)MItem.Item.LucciSilver;
 			}
 			global::MScriptManager.Instance.ItemSpray(itemID, 0, 0, m_position.X, m_position.Y, point2D2.X, point2D2.Y);
 		}

@@ -317,7 +317,7 @@ public class ObjectManager : MonoBehaviour
 			return null;
 		}
 
-		GameObject effect = (GameObject)Instantiate(prefab, new Vector3(point.X, point.Y, MSettings.Depth_Effect + point.Y * 10f), Quaternion.identity);
+		GameObject effect = Instantiate(prefab, new Vector3(point.X, point.Y, MSettings.Depth_Effect + point.Y * 10f), Quaternion.identity);
 		Destroy(effect, BlockBrokenEffectTime);
 		return effect;
 	}

@@ -40,7 +40,7 @@ public class PatritObjectBomb : MObject
 	
 	MBoss003Parts MakeParts()
 	{
-		MBoss003Parts parts = ((GameObject)Instantiate( m_partsPrefab, Vector3.zero, Quaternion.identity )).GetComponent<MBoss003Parts>();
+		MBoss003Parts parts = Instantiate( m_partsPrefab, Vector3.zero, Quaternion.identity ).GetComponent<MBoss003Parts>();
 		// Used parts come back through this delegate, so the pool is reused instead of growing on
 		// every drop.
 		parts.SetRecycleDelegate( RecycleParts );

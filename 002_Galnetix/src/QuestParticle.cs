@@ -24,7 +24,7 @@ public class QuestParticle : MonoBehaviour
     public void MoveFromNot(MSpace space)
     {
         Check_Quest(space, ref m_type, ref m_id);
-        SendScriptManager();
+        ReturnToPool();
     }
 
     /// <summary>
@@ -45,7 +45,7 @@ public class QuestParticle : MonoBehaviour
         {
               // This Dm01 instance is not tracked here, so nothing in this class recycles or
               // destroys it.
-              Transform body = (Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/Dm01"), Vector3.zero, Quaternion.identity) as GameObject).transform;
+              Transform body = Instantiate(ObjectManager.Instance.GetResource("MPrefab/Effect/Dm01"), Vector3.zero, Quaternion.identity).transform;
               body.transform.position = space.m_visualObejctTransform.position;
              position = MGameManager.Instance.GetUIPosition(space.m_visualObejctTransform.position + new Vector3(0.0f, 0.5f, 0.0f));
         }
@@ -77,7 +77,7 @@ public class QuestParticle : MonoBehaviour
         GoTweenConfig gotweenConfig2 = new GoTweenConfig()
            .position(new Vector3(targetPosition.x, targetPosition.y, 0.0f))
            .setEaseType(GoEaseType.SineIn)
-           .onComplete(OnFinishQuestParticleMove);
+           .onComplete(OnFinishMove);
 
         //기존 0.75f에서  0.25 , 0.35 바꿈  파티클 수정으로 인한 
         GoTween tween1 = new GoTween(m_moveParticle.transform, 0.25f , goTweenConfig);
@@ -91,14 +91,14 @@ public class QuestParticle : MonoBehaviour
     }
 
 
-    private void OnFinishQuestParticleMove(AbstractGoTween o = null)
+    private void OnFinishMove(AbstractGoTween o = null)
     {
         m_bombParticle.transform.position = m_moveParticle.transform.position;
 
         SetActiveBomb(true);
         SetActiveMove(false);
 
-        SendScriptManager();
+        ReturnToPool();
     }
 
     // ----- 상태 변환 -----
@@ -116,8 +116,8 @@ public class QuestParticle : MonoBehaviour
         m_bombParticle.SetActive(value);
     }
 
-    // 스크립트 매니져에게 이 이펙트가 끝났다는것을 알림
-    private void SendScriptManager()
+    // Hands this effect back to the pool once it has finished.
+    private void ReturnToPool()
     {
         m_onRecycleDeleagte(this);
     }

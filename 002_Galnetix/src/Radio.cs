@@ -164,7 +164,7 @@ public class Radio : ToggleGroup
 
 	public void CreateToggle(string path, int index, string name = "")
 	{
-		Transform t = Instantiate(Resources.Load<GameObject>(path).transform) as Transform;
+		Transform t = Instantiate(Resources.Load<GameObject>(path).transform);
 		t.name = name;
 		t.SetParent(m_transform);
 		GalvaTor.Util.m_Instance.Set_RectTransform_Scale(t.GetComponent<RectTransform>(), 1.0f, 1.0f);

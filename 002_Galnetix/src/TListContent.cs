@@ -99,7 +99,7 @@ public class TListContent : MonoBehaviour
         // highlighted.
         if(m_centerItem != null)
         {
-            if (m_centerItem.m_data.IsInPosition(m_centerPos) != 0)
+            if (m_centerItem.m_data.ComparePosition(m_centerPos) != 0)
             {
                 m_centerItem.GetComponent<Image>().color = Color.white;
                 m_centerItem = null;
@@ -148,7 +148,7 @@ public class TListContent : MonoBehaviour
         {
             for (int i = 0; i < m_uselistItems.Count; i++)
             {
-                if (m_uselistItems[i].m_data.IsInPosition(m_centerPos) == 0)
+                if (m_uselistItems[i].m_data.ComparePosition(m_centerPos) == 0)
                 {
                     m_centerItem = m_uselistItems[i];
                     m_centerItem.GetComponent<Image>().color = Color.blue;

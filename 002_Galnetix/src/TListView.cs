@@ -231,8 +231,7 @@ public class TListView : MonoBehaviour {
 
     public GameObject MakePrefab(int type)
     {
-        GameObject obj = Instantiate(m_ItemPrefabs[type], Vector3.zero, Quaternion.identity) as GameObject;
-        return obj;
+        return Instantiate(m_ItemPrefabs[type], Vector3.zero, Quaternion.identity);
     }
 
     public Vector2 GetItemSize(ListContentItem item)
@@ -292,7 +291,7 @@ public class TListView : MonoBehaviour {
     { 
         for(int i=0; i<list.Count; i++)
         {
-            if (list[i].IsInPosition(pos) == 0)
+            if (list[i].ComparePosition(pos) == 0)
             {
                 return list[i];
             }
@@ -315,11 +314,11 @@ public class TListView : MonoBehaviour {
         int mid = (IndexLow+IndexHigh)/2;
         // A result of 1 means the position lies past this entry, yet the search goes to the lower
         // half.
-        if(list[mid].IsInPosition(pos) == 1)
+        if(list[mid].ComparePosition(pos) == 1)
         {
             return BinarySearch(list, pos, IndexLow, mid-1);
         }
-        else if (list[mid].IsInPosition(pos) == -1)
+        else if (list[mid].ComparePosition(pos) == -1)
         {
             return BinarySearch(list, pos, mid+1, IndexHigh);
         }

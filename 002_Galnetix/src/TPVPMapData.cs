@@ -27,7 +27,7 @@ public class TPVPMapData
     // 1 : 시작지점이 오른쪽에 존재함.
     // 0 : 범위안으로 들어옴.
     // -1 : 시작점이 왼쪽에 존재함.
-    public int IsInPosition(Vector2 pos)
+    public int ComparePosition(Vector2 pos)
     {
         if (pos.x < m_relativePositionStart.x)
             return -1;

@@ -11,7 +11,7 @@ public class TestRx : MonoBehaviour {
 
   void Start() {
     this.showCounts
-      .Subscribe(isPausing => Debug.Log("showState : " + isPausing))
+      .Subscribe(isShowing => Debug.Log("showState : " + isShowing))
       .AddTo(this);
 
     int i = 0;

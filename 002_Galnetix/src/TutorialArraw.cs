@@ -67,7 +67,7 @@ public class TutorialArraw : MonoBehaviour
 
         if (arrawPiece == null)
         {
-            arrawPiece = ((GameObject)Instantiate(m_piecePrefab, Vector3.zero, Quaternion.identity)).GetComponent<TuturialArrawPiece>();
+            arrawPiece = Instantiate(m_piecePrefab, Vector3.zero, Quaternion.identity).GetComponent<TuturialArrawPiece>();
             // New pieces return themselves to the pool through this callback when finished.
             arrawPiece.InitFinishDelegate(RecycleArrawtPiece);
             arrawPiece.m_rectTransform.SetParent(m_visualObject.GetComponent<RectTransform>());

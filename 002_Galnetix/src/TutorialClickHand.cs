@@ -45,7 +45,7 @@ public class TutorialClickHand : MonoBehaviour
         }
     }
 
-    bool m_isFlowing = false;
+    bool m_isFollowing = false;
 
     public GameObject m_visualObject;
 
@@ -54,7 +54,7 @@ public class TutorialClickHand : MonoBehaviour
     public void ShowGameObject(Vector2 position)
     {
         // Clearing the flag ends any running follow loop at its next frame.
-        m_isFlowing = false;
+        m_isFollowing = false;
         m_rectTransform.localPosition = position;
 
         m_visualObject.SetActive(true);
@@ -69,7 +69,7 @@ public class TutorialClickHand : MonoBehaviour
             m_followCorutine = null;
         }
 
-        m_isFlowing = true;
+        m_isFollowing = true;
         m_rectTransform.localScale = scale;
 
         m_visualObject.SetActive(true);
@@ -88,7 +88,7 @@ public class TutorialClickHand : MonoBehaviour
 
     public void Show(Vector2 position, Vector2 scale)
     {
-        m_isFlowing = false;
+        m_isFollowing = false;
 
         m_rectTransform.localPosition = position;
         m_rectTransform.localScale = scale;
@@ -98,17 +98,17 @@ public class TutorialClickHand : MonoBehaviour
 
     public void Close()
     {
-        m_isFlowing = false;
+        m_isFollowing = false;
         m_visualObject.SetActive(false);
     }
 
     /// <summary>
-    /// Runs until m_isFlowing is cleared by Show, ShowGameObject or Close.
+    /// Runs until m_isFollowing is cleared by Show, ShowGameObject or Close.
     /// </summary>
     IEnumerator FollowTargetCoroutine(MSpace space, Vector3 relativePosition)
     {
      
-        while(m_isFlowing)
+        while(m_isFollowing)
         {
             Vector3 pos = UITutorial.Instance.GetUIPosition(space.m_transform.position + relativePosition);
             pos -= UITutorial.Instance.m_tutorialCamera.transform.position;

@@ -10,7 +10,7 @@ public class TutorialFocusCircle : MonoBehaviour
     /// True while the follow coroutine should keep running; Show and Close clear it so the loop
     /// exits on its next frame.
     /// </summary>
-    private bool m_isFlowing;
+    private bool m_isFollowing;
 
     public GameObject m_visualObject;
 
@@ -61,7 +61,7 @@ public class TutorialFocusCircle : MonoBehaviour
             m_followCorutine = null;
         }
 
-        m_isFlowing = true;
+        m_isFollowing = true;
         m_rectTransform.localScale = scale;
         m_visualObject.SetActive(true);
         m_followCorutine = StartCoroutine(FollowTargetCoroutine(space, relativePosition));
@@ -80,7 +80,7 @@ public class TutorialFocusCircle : MonoBehaviour
 
     public void Show(Vector2 position, Vector2 scale)
     {
-        m_isFlowing = false;
+        m_isFollowing = false;
         m_rectTransform.localPosition = position;
         m_rectTransform.localScale = scale;
         m_visualObject.SetActive(true);
@@ -88,13 +88,13 @@ public class TutorialFocusCircle : MonoBehaviour
 
     public void Close()
     {
-        m_isFlowing = false;
+        m_isFollowing = false;
         m_visualObject.SetActive(false);
     }
 
     IEnumerator FollowTargetCoroutine(MSpace space, Vector3 relativePosition)
     {
-        while (m_isFlowing == true)
+        while (m_isFollowing == true)
         {
             Vector3 pos = UITutorial.Instance.GetUIPosition(space.m_transform.position + relativePosition);
             pos -= UITutorial.Instance.m_tutorialCamera.transform.position;

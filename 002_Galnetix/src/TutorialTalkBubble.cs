@@ -27,7 +27,7 @@ public class TutorialTalkBubble : MonoBehaviour
     public TMPro.TextMeshProUGUI m_textMesh;
     private MDirection.Direction m_tailDirection;
 
-    private bool m_isFlowing;
+    private bool m_isFollowing;
 
     /// <summary>
     /// Speech tables cached by file name hash, so each file is loaded only once.
@@ -72,7 +72,7 @@ public class TutorialTalkBubble : MonoBehaviour
 
     /// <summary>
     /// Each call starts a new coroutine without stopping the old one; all of them end only when
-    /// Close clears m_isFlowing.
+    /// Close clears m_isFollowing.
     /// </summary>
     public void FollowTarget(string fileName, int textID, MSpace space, Vector2 relativePosition, MDirection.Direction direction = MDirection.Direction.Down)
     {
@@ -80,7 +80,7 @@ public class TutorialTalkBubble : MonoBehaviour
         SetTailDirection(direction);
 
         m_visualObject.SetActive(true);
-        m_isFlowing = true;
+        m_isFollowing = true;
         StartCoroutine(FollowTargetCoroutine(space, relativePosition));
     }
 
@@ -89,7 +89,7 @@ public class TutorialTalkBubble : MonoBehaviour
         SetText(fileName, textID);
         SetTailDirection(tailDirection);
 
-        // Show does not clear m_isFlowing, so a follow that is still running will overwrite this
+        // Show does not clear m_isFollowing, so a follow that is still running will overwrite this
         // position.
         m_transform.localPosition = position;
         m_visualObject.SetActive(true);
@@ -98,13 +98,13 @@ public class TutorialTalkBubble : MonoBehaviour
     void SetText(string fileName, int textID)
     {
         // Keyed by the hash only, so two file names with the same hash would share one table.
-        int inx = fileName.GetHashCode();
+        int fileNameHash = fileName.GetHashCode();
         Speech[] speech;
-        if (m_speechDictionary.TryGetValue(inx, out speech) == false)
+        if (m_speechDictionary.TryGetValue(fileNameHash, out speech) == false)
         {
             DataManager dataManager = new DataManager();
             speech = dataManager.LoadJson<Speech[]>("Data/Table/Speech/Tutorial/" + fileName);
-            m_speechDictionary.Add(inx, speech);
+            m_speechDictionary.Add(fileNameHash, speech);
         }
 
         // textID indexes the array directly and must be between 0 and its length minus 1.
@@ -113,7 +113,7 @@ public class TutorialTalkBubble : MonoBehaviour
 
     IEnumerator FollowTargetCoroutine(MSpace space, Vector3 relativePosition)
     {
-        while (m_isFlowing == true)
+        while (m_isFollowing == true)
         {
             Vector3 pos = UITutorial.Instance.GetUIPosition(space.m_transform.position + relativePosition);
             pos -= UITutorial.Instance.m_tutorialCamera.transform.position;
@@ -162,7 +162,7 @@ public class TutorialTalkBubble : MonoBehaviour
 
     public void Close()
     {
-        m_isFlowing = false;
+        m_isFollowing = false;
         m_visualObject.SetActive(false);
     }
 }

@@ -262,13 +262,13 @@ public class TutorialTalkDialog : MonoBehaviour
         }
         else
         {
-            int inx = characterName.GetHashCode();
+            int characterNameHash = characterName.GetHashCode();
             // Sprites are cached by name hash for the dialog's lifetime.
-            if (m_characterSprite.ContainsKey(inx) == false)
+            if (m_characterSprite.ContainsKey(characterNameHash) == false)
             {
-                m_characterSprite.Add(inx, GalvaTor.Util.m_Instance.Get_Sprite(string.Format("Icon/{0}", GetSpriteTalkDialogImage(characterName))));
+                m_characterSprite.Add(characterNameHash, GalvaTor.Util.m_Instance.Get_Sprite(string.Format("Icon/{0}", GetSpriteTalkDialogImage(characterName))));
             }
-            return m_characterSprite[inx];
+            return m_characterSprite[characterNameHash];
         }
     }
 

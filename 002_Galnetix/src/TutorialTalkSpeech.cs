@@ -14,7 +14,7 @@ public class TutorialTalkSpeech : MonoBehaviour
 
     public GameObject m_visualObject;
 
-    private bool m_isFlowing;
+    private bool m_isFollowing;
 
     public Image m_background;
     public Text m_text;
@@ -66,7 +66,7 @@ public class TutorialTalkSpeech : MonoBehaviour
         // The bubble is moved back to the canvas if it was reparented, then placed at position.
         OutSideTarget();
         m_rectTransform.localPosition = position;
-        m_isFlowing = false;
+        m_isFollowing = false;
         SetText(text);
         m_visualObject.SetActive(true);
     }
@@ -77,7 +77,7 @@ public class TutorialTalkSpeech : MonoBehaviour
     public void ShowFollow(string text, Transform followTarget, Vector2 relativePositon)
     {
         OutSideTarget();
-        m_isFlowing = true;
+        m_isFollowing = true;
         SetText(text);
         // Any running follow coroutine is stopped first, so only one loop moves the bubble.
         StopAllCoroutines();
@@ -87,7 +87,7 @@ public class TutorialTalkSpeech : MonoBehaviour
 
     public void ShowInsideTarget(string text, Transform followTarget, Vector2 relativePositon)
     {
-        m_isFlowing = false;
+        m_isFollowing = false;
         // Reparenting makes the bubble move with the target without a coroutine; OutSideTarget
         // undoes this.
         m_rectTransform.SetParent(followTarget.GetComponent<RectTransform>());
@@ -125,7 +125,7 @@ public class TutorialTalkSpeech : MonoBehaviour
 
     IEnumerator FollowTargetCoroutine(Transform followTarget, Vector3 relativePosition)
     {
-        while (m_isFlowing == true)
+        while (m_isFollowing == true)
         {
             Vector3 pos = followTarget.position + relativePosition;
             pos -= UITutorial.Instance.m_tutorialCamera.transform.position;
@@ -141,7 +141,7 @@ public class TutorialTalkSpeech : MonoBehaviour
         // Moved back to the canvas so that closing does not leave the bubble attached to its last
         // target.
         OutSideTarget();
-        m_isFlowing = false;
+        m_isFollowing = false;
         m_visualObject.SetActive(false);
     }
 }

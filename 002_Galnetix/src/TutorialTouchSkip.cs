@@ -68,8 +68,7 @@ public class TutorialTouchSkip : MonoBehaviour
 
 	void SetTouchType( TouchType type, bool isActive )
 	{
-		TouchType dummyType = type;
-		switch( dummyType )
+		switch( type )
 		{
 		case TouchType.FullScreen:
 			m_fullScreen.SetActive( isActive );

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 public class TuturialArrawPiece : MonoBehaviour 
 {
-    private bool m_isFlowing;
+    private bool m_isFollowing;
     private Coroutine m_followCorutine;
     private UnityAction<TuturialArrawPiece> m_finishDelegate;
 
@@ -52,7 +52,7 @@ public class TuturialArrawPiece : MonoBehaviour
             m_followCorutine = null;
         }
 
-        m_isFlowing = true;
+        m_isFollowing = true;
         m_animator.Play( "fade", 0, 0 );
         // The offset of 0.5 on x and y is added to the target before it is converted to a UI
         // position.
@@ -65,7 +65,7 @@ public class TuturialArrawPiece : MonoBehaviour
     /// </summary>
     IEnumerator FollowTargetCoroutine( Vector3 vector, Vector3 relativePosition )
     {
-        while ( m_isFlowing )
+        while ( m_isFollowing )
         {
             Vector3 pos = UITutorial.Instance.GetUIPosition( vector + relativePosition );
             pos -= UITutorial.Instance.m_tutorialCamera.transform.position;
@@ -81,7 +81,7 @@ public class TuturialArrawPiece : MonoBehaviour
     /// </summary>
     public void OnFinishAnimation()
     {
-        m_isFlowing = false;
+        m_isFollowing = false;
         this.gameObject.SetActive( false );
         
         if ( m_finishDelegate != null )

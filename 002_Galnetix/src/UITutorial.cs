@@ -405,7 +405,7 @@ public class UITutorial : MonoBehaviour
         yield return null;
         onTutorialScriptDelegate();
     }
-    public IEnumerator TutorialNANANA(PresenterLadderMatchSetting_Item_Map item,UnityAction onTutorialScriptDelegate)
+    public IEnumerator TutorialLadderMapItem(PresenterLadderMatchSetting_Item_Map item,UnityAction onTutorialScriptDelegate)
     {
         m_isTutorial = true;
         m_originalObject = item.m_GameObject;
@@ -433,8 +433,8 @@ public class UITutorial : MonoBehaviour
             {
                 item.ClickAction();
                 // The original object is cleared before it can be shown again, so
-                // FinishTutorialNANANA leaves the map item hidden or shown as it was.
-                FinishTutorialNANANA();
+                // FinishTutorialLadderMapItem leaves the map item hidden or shown as it was.
+                FinishTutorialLadderMapItem();
             }
         );
 
@@ -446,7 +446,7 @@ public class UITutorial : MonoBehaviour
         yield return null;
         onTutorialScriptDelegate();
     }
-    public IEnumerator TutorialNANANA2(Switch item, UnityAction onTutorialScriptDelegate)
+    public IEnumerator TutorialSwitch(Switch item, UnityAction onTutorialScriptDelegate)
     {
         m_isTutorial = true;
         m_originalObject = item.gameObject;
@@ -556,7 +556,7 @@ public class UITutorial : MonoBehaviour
         ClearCopyObject();
         m_isTutorial = false;
     }
-    void FinishTutorialNANANA()
+    void FinishTutorialLadderMapItem()
     {
         m_tutorialClickHand.Close();
         m_originalObject = null;
@@ -2479,7 +2479,7 @@ public class UITutorial : MonoBehaviour
                 Debug.LogError("시발 이딴 모드 없잖아!!!");
             }
 
-            MVP.MonoSingleton<Galnetix.UIManager>.Instance.GetFloatingPresenter<PresenterLadderMatchSetting>(UIManager.UILayer.GROUND).m_Custom_Scrollrect_Main_Changing_MapList.Get_Item(mode_idx, (test) =>
+            MVP.MonoSingleton<Galnetix.UIManager>.Instance.GetFloatingPresenter<PresenterLadderMatchSetting>(UIManager.UILayer.GROUND).m_Custom_Scrollrect_Main_Changing_MapList.Get_Item(mode_idx, (scrollItem) =>
             {
                 StartCoroutine(WaitForSceonds(2, () =>
                 {
@@ -2511,13 +2511,13 @@ public class UITutorial : MonoBehaviour
                 Debug.LogError("시발 이딴 모드 없잖아!!!");
             }
 
-            MVP.MonoSingleton<Galnetix.UIManager>.Instance.GetFloatingPresenter<PresenterLadderMatchSetting>(UIManager.UILayer.GROUND).m_Custom_Scrollrect_Main_Changing_MapList.Get_Item(mode_idx, (test) =>
+            MVP.MonoSingleton<Galnetix.UIManager>.Instance.GetFloatingPresenter<PresenterLadderMatchSetting>(UIManager.UILayer.GROUND).m_Custom_Scrollrect_Main_Changing_MapList.Get_Item(mode_idx, (scrollItem) =>
             {
                 SetBackground(true);
 
-                PresenterLadderMatchSetting_Item_Map item = test.m_GameObject.GetComponent<PresenterLadderMatchSetting_Item_Map>();
+                PresenterLadderMatchSetting_Item_Map item = scrollItem.m_GameObject.GetComponent<PresenterLadderMatchSetting_Item_Map>();
 
-                StartCoroutine(TutorialNANANA(item, delegate
+                StartCoroutine(TutorialLadderMapItem(item, delegate
                 {
                     PlayForcePVPTutorialScript();
                 }));

@@ -319,8 +319,8 @@ public class XMLTable<TYPE, T> : XML_Hader where T : new()
 			// key is searched [0] index automatic. Caution:key field must be [0] index and uniqe key
 			if (i == 0 )
 			{
-				string fanal = "_ROOT/instance[@" + name + "='" + infos[i].GetValue(data) + "']";
-				node = xmlDoc.SelectSingleNode(fanal);
+				string keyXPath = "_ROOT/instance[@" + name + "='" + infos[i].GetValue(data) + "']";
+				node = xmlDoc.SelectSingleNode(keyXPath);
 			}
 
 			if (node != null)

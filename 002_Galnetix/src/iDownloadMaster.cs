@@ -56,7 +56,7 @@ public class iDownloadMaster : MonoBehaviour
 		DownloadTable = new Dictionary<string, iDownload_AssetBundle>();
 		assetsVersionTable = gameObject.AddComponent (typeof(AssetsVersionTable)) as AssetsVersionTable;
 		// In offline mode the version table is read from streaming assets instead of the server.
-		if ((int)WWWPATH.Instance.wwwMODE == (int)WWWPATH.WWW_MODE.FTP_OFF) {
+		if (WWWPATH.Instance.wwwMODE == WWWPATH.WWW_MODE.FTP_OFF) {
 			assetsVersionTable.path_type = XML_Hader.PATH_TYPE.STREAMING;
 		}
 		
@@ -483,7 +483,7 @@ public class iDownloadMaster : MonoBehaviour
 				while(!www.isDone) {
 					// Overall fraction is finished files plus the current file's progress over the
 					// total, e.g. 2 done, 0.5 through the third, 4 files gives 2.5 / 4 = 0.625.
-					fAccumProgress_Background = (float)(CountDownloaded + www.progress) / CountDownloading;
+					fAccumProgress_Background = (CountDownloaded + www.progress) / CountDownloading;
 
 					if(wwwTimer > 10.0f) {
 						Debug.LogError("Disconnect Networkd or Change Networkd (Wi-fi,3G):" + path);
@@ -571,7 +571,7 @@ public class iDownloadMaster : MonoBehaviour
 				{
 					// Each active entry overwrites the value, so it ends as the last entry's
 					// share, e.g. 3 active, last at 0.4 gives (2 + 0.4) / 3 = 0.8.
-					fAccumProgress_Front = (float)(CurDownload + iDown.PROGRESS) / ActiveDownload;		
+					fAccumProgress_Front = (CurDownload + iDown.PROGRESS) / ActiveDownload;		
 					CurDownload ++;
 					
 					// A completed bundle stops counting as active, so it drops out of the total on
@@ -602,7 +602,6 @@ public class iDownloadMaster : MonoBehaviour
 			yield return null;
 		}
 		IsRun = true;
-		var SaveCheckNetwork = bCheckNetwork;
 		
 		var haders = go.GetComponentsInChildren<XML_Hader> ();
 		foreach (var hader in haders) {
@@ -646,7 +645,7 @@ public class iDownloadMaster : MonoBehaviour
 		}
 		// The network wait happens only after all tables are loaded, so COMPLETE is also delayed
 		// until a connection exists.
-		if (SaveCheckNetwork) {
+		if (bCheckNetwork) {
 			while (!iNetworkCommon.IsConnected ()) {
 				yield return new WaitForSeconds (iUtil.yieldTime);
 			}

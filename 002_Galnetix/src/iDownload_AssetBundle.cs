@@ -125,7 +125,7 @@ public class iDownload_AssetBundle : MonoBehaviour
 		if (prefab == null)
 			return null;
 
-		return (GameObject)Instantiate(prefab);
+		return Instantiate(prefab);
 	}
 
 	public IEnumerator DestroyObject()
