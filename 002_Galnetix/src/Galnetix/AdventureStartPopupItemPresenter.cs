@@ -389,7 +389,7 @@ namespace Galnetix
                 NetworkManager.Instance.ShopBuy(new CSShopBuy()
                 {
                     id = shop.Value.id
-                }, sprite =>
+                }, ack =>
                 {
                     SoundManager.Instance.PlaySound("ef_003");
                     Debug.Log("Purchased done");

@@ -86,40 +86,40 @@ namespace Galnetix
             }
             var attend_rewarded = MVP.Singleton<MVP.ModelManager>.Instance.attend_rewarded;
             // The model count is one-based; a count of 3 marks slot index 2.
-            var attend_count = MVP.Singleton<MVP.ModelManager>.Instance.attend_count - 1;
+            var todayIndex = MVP.Singleton<MVP.ModelManager>.Instance.attend_count - 1;
             // A count of zero means no attendance yet, so nothing is marked.
-            if (attend_count < 0)
+            if (todayIndex < 0)
             {
                 yield break;
             }
             // Hides the back and check on the current day and every later day, leaving earlier
             // days as laid out.
-            for (var index = attend_count; index < grayImage.Length; index++)
+            for (var index = todayIndex; index < grayImage.Length; index++)
             {
                 grayImage[index].gameObject.SetActive(false);
                 cheakImage[index].gameObject.SetActive(false);
             }
             // The current day is then shown again, so only today and earlier days keep their
             // marks.
-            grayImage[attend_count].gameObject.SetActive(true);
-            cheakImage[attend_count].gameObject.SetActive(true);
+            grayImage[todayIndex].gameObject.SetActive(true);
+            cheakImage[todayIndex].gameObject.SetActive(true);
             // The animation plays only once per grant; both flags are cleared below so reopening
             // the screen shows the mark without replaying it.
             if (attend_rewarded)
             {
                 // Starts fully transparent and at zero scale so the tweens below animate from
                 // nothing.
-                grayImage[attend_count].color = Color.clear;
-                cheakImage[attend_count].transform.localScale = Vector3.zero;
+                grayImage[todayIndex].color = Color.clear;
+                cheakImage[todayIndex].transform.localScale = Vector3.zero;
                 var colorConfig = new GoTweenConfig()
                     .colorProp("color", new Color(0f, 0f, 0f, 0.85f), false)
                     .setEaseType(GoEaseType.SineIn);
-                Go.to(grayImage[attend_count], 1f, colorConfig);
+                Go.to(grayImage[todayIndex], 1f, colorConfig);
                 var scaleConfig = new GoTweenConfig()
                     .scale(Vector3.one)
                     .setDelay(0.8f)
                     .setEaseType(GoEaseType.ElasticInOut);
-                Go.to(cheakImage[attend_count].transform, 0.5f, scaleConfig);
+                Go.to(cheakImage[todayIndex].transform, 0.5f, scaleConfig);
                 MVP.Singleton<MVP.ModelManager>.Instance.attend_rewarded = false;
                 MVP.Singleton<MVP.ModelManager>.Instance.IsAttendance = false;
             }

@@ -114,8 +114,7 @@ namespace Galnetix
             // and marks the UI half done.
             Observable.EveryUpdate()
                 .Where(_ => {
-                    bool isLoadedSprites = true;
-                    return MVP.MonoSingleton<MItemSpriteManager>.Instance.m_isFinishLoad == isLoadedSprites;
+                    return MVP.MonoSingleton<MItemSpriteManager>.Instance.m_isFinishLoad;
                 })
                 .First()
                 .Subscribe(_ => {

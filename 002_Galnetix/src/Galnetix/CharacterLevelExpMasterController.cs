@@ -24,8 +24,7 @@ public static class CharacterLevelExpMasterController
         var query = from table in self where table.Value.accureexp_min <= totalExp && totalExp <= table.Value.accureexp_max select table;
 
         if(query.Any()) {
-            var result = query.First();
-            return result.Value;
+            return query.First().Value;
         }
 
         // If exp greater than limitation then just return last item of records
@@ -36,8 +35,8 @@ public static class CharacterLevelExpMasterController
         var query = from table in self where table.Value.accureexp_min <= totalExp && totalExp <= table.Value.accureexp_max select table;
 
         if(query.Any()) {
-            var exp = query.First().Value;
-            var ratio = (float)(totalExp - exp.accureexp_min) / (exp.accureexp_max - exp.accureexp_min);
+            var levelRow = query.First().Value;
+            var ratio = (float)(totalExp - levelRow.accureexp_min) / (levelRow.accureexp_max - levelRow.accureexp_min);
             if(float.IsNaN(ratio)) {
                 ratio = 0.0f;
             }

@@ -678,17 +678,17 @@ namespace Galnetix
 
             // Cast both sides to float so the ratio isn't truncated to 0 by integer division. For
             // example, 30 / 120 gives 0.25, shown as "25%" and as a quarter-filled gauge.
-            float expPersent = (float)_nowExp / (float)_maxExp;
-            var _value = Mathf.RoundToInt(expPersent * 100);
-            expLabel.text = string.Format("{0}%", _value);
-            expSlider.value = expPersent;
+            float expRatio = (float)_nowExp / (float)_maxExp;
+            var expPercent = Mathf.RoundToInt(expRatio * 100);
+            expLabel.text = string.Format("{0}%", expPercent);
+            expSlider.value = expRatio;
 
-            var mstcache = Singleton<ModelManager>.Instance.CharactersPuzzleGrowthsMaster;
+            var puzzleGrowthMaster = Singleton<ModelManager>.Instance.CharactersPuzzleGrowthsMaster;
             // The current level row drives the stat ranges. The next level row only supplies the
             // piece cost.
-            var levelInfo = mstcache.Get(characterId, characterEnhancedLv);
+            var levelInfo = puzzleGrowthMaster.Get(characterId, characterEnhancedLv);
 
-            var nextLvInfo = mstcache.Get(characterId, characterEnhancedNextLv);
+            var nextLvInfo = puzzleGrowthMaster.Get(characterId, characterEnhancedNextLv);
 
             int puzzleCount = this._getPuzzleCount(characterId);
 
@@ -802,10 +802,10 @@ namespace Galnetix
             var characterEnhancedLv = record.char_enhanced_level.Value;
             var characterEnhancedNextLv = characterEnhancedLv + 1;
 
-            var mstcache = Singleton<ModelManager>.Instance.CharactersPuzzleGrowthsMaster;
-            var levelInfo = mstcache.Get(characterId, characterEnhancedLv);
+            var puzzleGrowthMaster = Singleton<ModelManager>.Instance.CharactersPuzzleGrowthsMaster;
+            var levelInfo = puzzleGrowthMaster.Get(characterId, characterEnhancedLv);
 
-            var nextLvInfo = mstcache.Get(characterId, characterEnhancedNextLv);
+            var nextLvInfo = puzzleGrowthMaster.Get(characterId, characterEnhancedNextLv);
 
             int puzzleCount = this._getPuzzleCount(characterId);
             int needPuzzle = 0;

@@ -12,8 +12,8 @@ namespace Galnetix
 {
 public static class CharacterPuzzleGrowthMasterController
 {
-	public static CharacterPuzzleGrowthMaster Get(this Dictionary<int, Dictionary<int, CharacterPuzzleGrowthMaster>> self, int characterId, int level) { Dictionary<int, CharacterPuzzleGrowthMaster> intVal; CharacterPuzzleGrowthMaster record;
-		if(self.TryGetValue(characterId, out intVal)) { if(intVal.TryGetValue(level, out record)) { return record; } }
+	public static CharacterPuzzleGrowthMaster Get(this Dictionary<int, Dictionary<int, CharacterPuzzleGrowthMaster>> self, int characterId, int level) { Dictionary<int, CharacterPuzzleGrowthMaster> levelRows; CharacterPuzzleGrowthMaster record;
+		if(self.TryGetValue(characterId, out levelRows)) { if(levelRows.TryGetValue(level, out record)) { return record; } }
 		Debug.LogError("Unable to reach character_id : " + characterId + "/ level: " + level);
 		return null;
 	}

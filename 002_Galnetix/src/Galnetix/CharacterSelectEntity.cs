@@ -89,8 +89,7 @@ namespace Galnetix
                 expSlider.gameObject.SetActive(true);
                 // The float cast avoids integer division: 30 of 120 gives 0.25; a maxExp of 0
                 // gives infinity or NaN for the slider.
-                var percent = (float)nowExp / maxExp;
-                expSlider.value = percent;
+                expSlider.value = (float)nowExp / maxExp;
             }
         }
 

@@ -90,26 +90,26 @@ namespace Galnetix
 				// Tied to the layout's lifetime through DisposeLayoutWith. Without it, each reopen
 				// would add another subscriber writing to the same texts.
 				Models.AcceptableFriends.ObserveCountChanged()
-					.Select(num => string.Format("{0} / {1}", num, 30U)).Subscribe(delegate(string num)
+					.Select(num => string.Format("{0} / {1}", num, 30U)).Subscribe(delegate(string countText)
 				{
-					foreach (UnityEngine.UI.Text text3 in this.acceptNumberTexts)
+					foreach (UnityEngine.UI.Text numberText in this.acceptNumberTexts)
 					{
-						text3.text = num;
+						numberText.text = countText;
 					}
 				}).DisposeLayoutWith(this);
 			}
 			if (this.awaitingNumberTexts != null)
 			{
-				foreach (UnityEngine.UI.Text text2 in this.awaitingNumberTexts)
+				foreach (UnityEngine.UI.Text numberText in this.awaitingNumberTexts)
 				{
-					text2.text = string.Format("{0} / {1}", Singleton<ModelManager>.Instance.AwaitingAcceptionFriends.Count, 30U);
+					numberText.text = string.Format("{0} / {1}", Singleton<ModelManager>.Instance.AwaitingAcceptionFriends.Count, 30U);
 				}
 				Models.AwaitingAcceptionFriends.ObserveCountChanged()
-					.Select(num => string.Format("{0} / {1}", num, 30U)).Subscribe(delegate(string num)
+					.Select(num => string.Format("{0} / {1}", num, 30U)).Subscribe(delegate(string countText)
 				{
-					foreach (UnityEngine.UI.Text text5 in this.awaitingNumberTexts)
+					foreach (UnityEngine.UI.Text numberText in this.awaitingNumberTexts)
 					{
-						text5.text = num;
+						numberText.text = countText;
 					}
 				}).DisposeLayoutWith(this);
 			}

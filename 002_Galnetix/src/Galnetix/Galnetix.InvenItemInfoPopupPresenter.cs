@@ -208,9 +208,9 @@ namespace Galnetix
 		/// Guards the sell, equip and unequip handlers so a second tap cannot start another request
 		/// while one is pending. Every success and failure path resets it.
 		/// </summary>
-		private bool isButton = false;
+		private bool isRequesting = false;
 
-		private ReactivePbItem backupItem;
+		private ReactivePbItem shownItem;
 		private ReactivePbCharacter _showCharacter;
 
 		private List<InvenItemSkillEntityPresenter> _skillList = new List<InvenItemSkillEntityPresenter>();
@@ -228,7 +228,7 @@ namespace Galnetix
 		{
 			// Sha items fall into the equipped check below, but their panel comes from the
 			// material branch of Init. Types not listed leave all three buttons as they were.
-			ItemType _type = ReactivePbItemController.GetMaster(backupItem).type_enum;
+			ItemType _type = ReactivePbItemController.GetMaster(shownItem).type_enum;
 			switch (_type)
 			{
 				case ItemType.bubble:
@@ -237,10 +237,10 @@ namespace Galnetix
 				case ItemType.sha:					
 					// The item counts as worn if its index matches any of the four slots of the
 					// shown character, not just the slot of its own type.
-					if (ReactivePbCharacterController.GetBubbleItemIndex(_showCharacter) == backupItem.item_idx ||
-						ReactivePbCharacterController.GetHatItemIndex(_showCharacter) == backupItem.item_idx ||
-						ReactivePbCharacterController.GetWingItemIndex(_showCharacter) == backupItem.item_idx ||
-					    ReactivePbCharacterController.GetShashashaItemIndex(_showCharacter) == backupItem.item_idx)
+					if (ReactivePbCharacterController.GetBubbleItemIndex(_showCharacter) == shownItem.item_idx ||
+						ReactivePbCharacterController.GetHatItemIndex(_showCharacter) == shownItem.item_idx ||
+						ReactivePbCharacterController.GetWingItemIndex(_showCharacter) == shownItem.item_idx ||
+					    ReactivePbCharacterController.GetShashashaItemIndex(_showCharacter) == shownItem.item_idx)
 					{
 						sellButton.gameObject.SetActive(false);
 						equipButton.gameObject.SetActive(false);
@@ -276,7 +276,7 @@ namespace Galnetix
 						}
 
 			// Kept for the button handlers, which run after Init has returned.
-			backupItem = _item;
+			shownItem = _item;
 
 			ItemType _type = ReactivePbItemController.GetMaster(_item).type_enum;
 
@@ -328,18 +328,18 @@ namespace Galnetix
 						// A negative value shows the down label with its minus sign, and zero
 						// hides both labels. For example, attack 120 against a worn 150 shows
 						// "-30".
-						int attackCC = attack - equipAttack;
-						if(attackCC < 0)
+						int attackDiff = attack - equipAttack;
+						if(attackDiff < 0)
 						{
 							attackUpValueLabel.gameObject.SetActive(false);
 							attackDownValueLabel.gameObject.SetActive(true);
-							attackDownValueLabel.text = string.Format("{0}", attackCC);
+							attackDownValueLabel.text = string.Format("{0}", attackDiff);
 						}
-						else if (attackCC > 0)
+						else if (attackDiff > 0)
 						{
 							attackUpValueLabel.gameObject.SetActive(true);
 							attackDownValueLabel.gameObject.SetActive(false);
-							attackUpValueLabel.text = string.Format("{0}", attackCC);
+							attackUpValueLabel.text = string.Format("{0}", attackDiff);
 						}
 						else
 						{
@@ -347,18 +347,18 @@ namespace Galnetix
 							attackDownValueLabel.gameObject.SetActive(false);
 						}
 
-						int hpCC = hp - equipHp;
-						if (hpCC < 0)
+						int hpDiff = hp - equipHp;
+						if (hpDiff < 0)
 						{
 							hpUpValueLabel.gameObject.SetActive(false);
 							hpDownValueLabel.gameObject.SetActive(true);
-							hpDownValueLabel.text = string.Format("{0}", hpCC);
+							hpDownValueLabel.text = string.Format("{0}", hpDiff);
 						}
-						else if (hpCC > 0)
+						else if (hpDiff > 0)
 						{
 							hpUpValueLabel.gameObject.SetActive(true);
 							hpDownValueLabel.gameObject.SetActive(false);
-							hpUpValueLabel.text = string.Format("{0}", hpCC);
+							hpUpValueLabel.text = string.Format("{0}", hpDiff);
 						}
 						else
 						{
@@ -388,14 +388,14 @@ namespace Galnetix
 								int id = _item.skills[i];
 								// Skill ids start at 1 and icon indices at 0. SetData clamps the
 								// result into the icon array.
-								int master = id - 1;
-								GameObject _skillObject = (GameObject)Instantiate(entityPrefab);
+								int iconIndex = id - 1;
+								GameObject _skillObject = Instantiate(entityPrefab);
 								_skillObject.transform.SetParent(content);
 								_skillObject.transform.localPosition = Vector3.zero;
 								_skillObject.transform.localScale = Vector3.one;
 								
 								InvenItemSkillEntityPresenter _skill = _skillObject.GetComponent<InvenItemSkillEntityPresenter>();	
-								_skill.SetData(InvenItemSkillEntityPresenter.SkillEntityType.ItemInformation, master, 
+								_skill.SetData(InvenItemSkillEntityPresenter.SkillEntityType.ItemInformation, iconIndex, 
 								               string.Format(Singleton<ModelManager>.Instance.SkillDescMaster[id].desc, GetSkillMasterValue(id)));
 								_skillList.Add(_skill);
 							}
@@ -409,7 +409,7 @@ namespace Galnetix
 								scrollView.enabled = false;							
 								for (int i = skillSize;i < 5;i++)
 								{
-									GameObject _skillObject = (GameObject)Instantiate(entityPrefab);
+									GameObject _skillObject = Instantiate(entityPrefab);
 									_skillObject.transform.SetParent(content);
 									_skillObject.transform.localPosition = Vector3.zero;
 									_skillObject.transform.localScale = Vector3.one;
@@ -456,9 +456,9 @@ namespace Galnetix
 						
 							// Class ids start at 1. A class_id of 0 or below is clamped to the
 							// first sprite.
-							int master = _item.class_id - 1;
-							if(master < 0) master = 0;
-							materialClassImage.sprite = InventoryManager.Instance.materialClassSprite[master];
+							int classIndex = _item.class_id - 1;
+							if(classIndex < 0) classIndex = 0;
+							materialClassImage.sprite = InventoryManager.Instance.materialClassSprite[classIndex];
 							materialCountLabel.text = string.Format("{0}", _item.item_count);
 						}
 						ItemDescMaster itemDescMaster;
@@ -473,7 +473,7 @@ namespace Galnetix
 				break;
 			}
 
-			// Runs after backupItem and _showCharacter are set, because it reads both.
+			// Runs after shownItem and _showCharacter are set, because it reads both.
 			ButtonSettings();
 
 			nameLabel.text = ReactivePbItemController.GetMaster(_item).name;
@@ -525,9 +525,9 @@ namespace Galnetix
 
 		private IEnumerator _onClickClear()
 		{
-			if (!isButton)
+			if (!isRequesting)
 			{
-				isButton = true;
+				isRequesting = true;
 				SoundManager.Instance.PlaySound("ef_002");
 
 				// Sending the default slot value asks the server to unequip the item at this
@@ -535,7 +535,7 @@ namespace Galnetix
 				CSItemEquip req = new CSItemEquip()
 				{
 					char_slot = _showCharacter.char_slot.Value,
-					item_idx = backupItem.item_idx,
+					item_idx = shownItem.item_idx,
 					equipslot = default(SlotType)
 				};
 
@@ -555,12 +555,12 @@ namespace Galnetix
 						{
 							// After an unequip, the stand view is redrawn for every type except
 							// bubble and sha, with false passed to Refresh. Equip passes true.
-							if(ReactivePbItemController.GetMaster(backupItem).type_enum != ItemType.bubble &&
-							   ReactivePbItemController.GetMaster(backupItem).type_enum != ItemType.sha)
+							if(ReactivePbItemController.GetMaster(shownItem).type_enum != ItemType.bubble &&
+							   ReactivePbItemController.GetMaster(shownItem).type_enum != ItemType.sha)
 								presenter.Refresh(false);
 						}
 
-						isButton = false;
+						isRequesting = false;
 						InventoryManager.Instance.Check();
 					},
 					ex =>
@@ -574,29 +574,29 @@ namespace Galnetix
 							text = string.Format("INVENTORY:ITEM_EXCESS");
 						}
 						MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(text)).Subscribe();
-						isButton = false;
+						isRequesting = false;
 					});
 			}
 		}
 
 		private IEnumerator _onClickSell()
 		{
-			if (!isButton)
+			if (!isRequesting)
 			{
-				isButton = true;
+				isRequesting = true;
 				SoundManager.Instance.PlaySound("ef_001");
-				Sprite tempSprite = null;
+				Sprite itemSprite = null;
 				// The sell popup gets whichever icon the panel in use is showing. Material and sha
 				// items use the material panel.
-				if(ReactivePbItemController.GetMaster(backupItem).type_enum == ItemType.material ||
-				   ReactivePbItemController.GetMaster(backupItem).type_enum == ItemType.sha)
-					tempSprite = materialItemImage.sprite;
+				if(ReactivePbItemController.GetMaster(shownItem).type_enum == ItemType.material ||
+				   ReactivePbItemController.GetMaster(shownItem).type_enum == ItemType.sha)
+					itemSprite = materialItemImage.sprite;
 				else
-					tempSprite = itemImage.sprite;
+					itemSprite = itemImage.sprite;
 				yield return MonoSingleton<UIManager>.Instance.GetAsync<InvenSellPopupPresenter>(UIManager.UILayer.MODAL_WINDOW)
 					.Do(presenter =>
 				    {
-						presenter.Init(backupItem, priceValueLabel.text, tempSprite, materialClassImage.sprite);
+						presenter.Init(shownItem, priceValueLabel.text, itemSprite, materialClassImage.sprite);
 					}).WaitForClose()
 					.StartAsCoroutine(presenter =>
 					{
@@ -607,23 +607,23 @@ namespace Galnetix
 							isRefresh = true;
 							Close();
 						}
-						isButton = false;
+						isRequesting = false;
 					});
 			}
 		}
 
 		private IEnumerator _onClickEquip()
 		{
-			if (!isButton)
+			if (!isRequesting)
 			{
-				isButton = true;
+				isRequesting = true;
 				SoundManager.Instance.PlaySound("ef_001");
 
 				CSItemEquip req = new CSItemEquip()
 				{
 					char_slot = _showCharacter.char_slot.Value,
-					item_idx = backupItem.item_idx,
-					equipslot = GetEquipTypeValue(ReactivePbItemController.GetMaster(backupItem).type_enum)
+					item_idx = shownItem.item_idx,
+					equipslot = GetEquipTypeValue(ReactivePbItemController.GetMaster(shownItem).type_enum)
 				};
 
 				yield return Observable.Create<SCItemEquip>(ob => MonoSingleton<NetworkManager>.Instance.EquipItem(req, ob.OnNext, ob.OnError, true))
@@ -637,19 +637,19 @@ namespace Galnetix
 							?? MonoSingleton<UIManager>.Instance.GetFloatingPresenter<CharacterStandPresenter>(UIManager.UILayer.MODAL_WINDOW);
 						if (presenter != null)
 						{
-							if(ReactivePbItemController.GetMaster(backupItem).type_enum != ItemType.bubble &&
-							   ReactivePbItemController.GetMaster(backupItem).type_enum != ItemType.sha)
+							if(ReactivePbItemController.GetMaster(shownItem).type_enum != ItemType.bubble &&
+							   ReactivePbItemController.GetMaster(shownItem).type_enum != ItemType.sha)
 								presenter.Refresh(true);
 						}
 
-				isButton = false;
+				isRequesting = false;
 				InventoryManager.Instance.Check();
 					},
 				ex =>
 				{
 					SoundManager.Instance.PlaySound("ef_032");
 					MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString())).Subscribe();
-					isButton = false;
+					isRequesting = false;
 				});
 			}
 		}
@@ -702,9 +702,8 @@ namespace Galnetix
 		/// </summary>
 		public int GetSkillMasterValue(int skill_id, int skill_level = 1)
 		{
-			int value = int.Parse(string.Format("{0}{1}", skill_id, skill_level));
-			int calValue = Singleton<ModelManager>.Instance.SkillMaster[value].value;
-			return calValue;
+			int skillKey = int.Parse(string.Format("{0}{1}", skill_id, skill_level));
+			return Singleton<ModelManager>.Instance.SkillMaster[skillKey].value;
 		}
 
 	}

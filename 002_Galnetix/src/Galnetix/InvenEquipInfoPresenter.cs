@@ -247,16 +247,16 @@ namespace Galnetix
         private void SliderRefresh(ReactivePbCharacter _char)
         {
             // 最大値を8で勝手に決め打ち
-            var max = 0.125f;
+            var graphScale = 0.125f;
 
             #region Bubble
             bubbleMinValue = ReactivePbCharacterController.GetMinBubble(_char);
             bubbleSkillValue = ReactivePbCharacterController.GetSkillValue(_char, SkillType.BUBBLE);
             bubbleMaxValue = ReactivePbCharacterController.GetMaxBubble(_char);
 
-            bubbleMaxSlider.value = bubbleMaxValue * max;
-            bubbleCurrentSlider.value = bubbleMinValue * max;
-            bubbleAddSlider.value = (bubbleMinValue + bubbleSkillValue) * max;
+            bubbleMaxSlider.value = bubbleMaxValue * graphScale;
+            bubbleCurrentSlider.value = bubbleMinValue * graphScale;
+            bubbleAddSlider.value = (bubbleMinValue + bubbleSkillValue) * graphScale;
 
             // The skill bar never exceeds the stat ceiling, e.g. min 6, skill 3 and max 7 gives
             // 0.875, not 1.125.
@@ -269,9 +269,9 @@ namespace Galnetix
             speedSkillValue = ReactivePbCharacterController.GetSkillValue(_char, SkillType.SPEED);
             speedMaxValue = ReactivePbCharacterController.GetMaxSpeed(_char);
 
-            speedMaxSlider.value = speedMaxValue * max;
-            speedCurrentSlider.value = speedMinValue * max;
-            speedAddSlider.value = (speedMinValue + speedSkillValue) * max;
+            speedMaxSlider.value = speedMaxValue * graphScale;
+            speedCurrentSlider.value = speedMinValue * graphScale;
+            speedAddSlider.value = (speedMinValue + speedSkillValue) * graphScale;
 
             if (speedAddSlider.value >= speedMaxSlider.value) 
                 speedAddSlider.value = speedMaxSlider.value;
@@ -282,9 +282,9 @@ namespace Galnetix
             powerSkillValue = ReactivePbCharacterController.GetSkillValue(_char, SkillType.POWER);
             powerMaxValue = ReactivePbCharacterController.GetMaxWaterRange(_char);
 
-            powerMaxSlider.value = powerMaxValue * max;
-            powerCurrentSlider.value = powerMinValue * max;
-            powerAddSlider.value = (powerMinValue + powerSkillValue) * max;
+            powerMaxSlider.value = powerMaxValue * graphScale;
+            powerCurrentSlider.value = powerMinValue * graphScale;
+            powerAddSlider.value = (powerMinValue + powerSkillValue) * graphScale;
 
             if (powerAddSlider.value >= powerMaxSlider.value)
                 powerAddSlider.value = powerMaxSlider.value;
@@ -371,13 +371,13 @@ namespace Galnetix
             foreach (var pair in dic)
             {
                 var _skillType = (int)pair.Key;
-                // Item type is taken as skill type minus 1, so skill types are expected to start
+                // Icon index is taken as skill type minus 1, so skill types are expected to start
                 // at 1.
-                var _itemType = _skillType - 1;
+                var iconIndex = _skillType - 1;
 
                 if (skillEntityDic.ContainsKey(pair.Key))
                 {
-                    skillEntityDic[pair.Key].SetData(InvenItemSkillEntityPresenter.SkillEntityType.UserInformation, _itemType, string.Format(MVP.Singleton<MVP.ModelManager>.Instance.SkillDescMaster[_skillType].desc, pair.Value));
+                    skillEntityDic[pair.Key].SetData(InvenItemSkillEntityPresenter.SkillEntityType.UserInformation, iconIndex, string.Format(MVP.Singleton<MVP.ModelManager>.Instance.SkillDescMaster[_skillType].desc, pair.Value));
                 }
                 else
                 {
@@ -389,7 +389,7 @@ namespace Galnetix
                     entity.transform.localScale = Vector3.one;
 
                     var entityPresenter = entity.GetComponent<InvenItemSkillEntityPresenter>();
-                    entityPresenter.SetData(InvenItemSkillEntityPresenter.SkillEntityType.UserInformation, _itemType, string.Format(MVP.Singleton<MVP.ModelManager>.Instance.SkillDescMaster[_skillType].desc, pair.Value));
+                    entityPresenter.SetData(InvenItemSkillEntityPresenter.SkillEntityType.UserInformation, iconIndex, string.Format(MVP.Singleton<MVP.ModelManager>.Instance.SkillDescMaster[_skillType].desc, pair.Value));
 
                     skillEntityDic.Add(pair.Key, entityPresenter);
                 }
@@ -402,9 +402,7 @@ namespace Galnetix
             // 121; skill 1 at level 21 also gives 121.
             var keyId = int.Parse(string.Format("{0}{1}", skill_id, skill_level));
 
-            var addValue = Singleton<ModelManager>.Instance.SkillMaster[keyId].value;
-
-            return addValue;
+            return Singleton<ModelManager>.Instance.SkillMaster[keyId].value;
         }
     }
 }

@@ -155,7 +155,7 @@ namespace Galnetix
 
             //! 탭버튼 선택시 사운드 재생
             topToggleGroup.ObserveToggleChanged()
-            .Subscribe(oder =>
+            .Subscribe(selectedToggle =>
            {
                //! 첫 사운드 시 재생 안함
                if (!isFirstSound)
@@ -168,19 +168,19 @@ namespace Galnetix
                }
 
                //! 타입을 받아옴
-               if (oder == allToggle)
+               if (selectedToggle == allToggle)
                {
                    invenType = InvenType.ALL;
                }
-               else if (oder == equipToggle)
+               else if (selectedToggle == equipToggle)
                {
                    invenType = InvenType.EQUIP;
                }
-               else if (oder == materialToggle)
+               else if (selectedToggle == materialToggle)
                {
                    invenType = InvenType.MATERIAL;
                }
-               else if (oder == specialEquipToggle)
+               else if (selectedToggle == specialEquipToggle)
                {
                    invenType = InvenType.SPECIALEQUIP;
                }
@@ -328,7 +328,7 @@ namespace Galnetix
         {
             // Unused; the returned list is built from the LINQ results.
             ReactiveCollection<ixtaro.ReactivePbItem> sortList = new ReactiveCollection<ixtaro.ReactivePbItem>();
-            ReactiveCollection<ixtaro.ReactivePbItem> intoList = MVP.Singleton<MVP.ModelManager>.Instance.InventoryRecords.Values.ToReactiveCollection();
+            ReactiveCollection<ixtaro.ReactivePbItem> inventoryItems = MVP.Singleton<MVP.ModelManager>.Instance.InventoryRecords.Values.ToReactiveCollection();
 
             ReactiveCollection<ixtaro.ReactivePbItem> tempList = null;
 
@@ -338,7 +338,7 @@ namespace Galnetix
                     // Entries with non-positive item_id or item_idx are dropped on every tab. The
                     // ALL tab places equipment first, then sha items, then materials, each group
                     // in its own order.
-                    tempList = intoList.Where(item => item.item_id > 0 && item.item_idx > 0 &&
+                    tempList = inventoryItems.Where(item => item.item_id > 0 && item.item_idx > 0 &&
                         ReactivePbItemController.GetMaster(item).type_enum != ItemType.sha &&
                         ReactivePbItemController.GetMaster(item).type_enum != ItemType.material)
                              .OrderByDescending(item =>
@@ -372,7 +372,7 @@ namespace Galnetix
 
                     // Sha and material items are only ordered by class_id; ties keep inventory
                     // dictionary order.
-                    var sortShaList = intoList.Where(item => item.item_id > 0 && item.item_idx > 0 &&
+                    var sortShaList = inventoryItems.Where(item => item.item_id > 0 && item.item_idx > 0 &&
                         ReactivePbItemController.GetMaster(item).type_enum == ItemType.sha)
                                 .OrderByDescending(item => item.class_id).ToReactiveCollection();
 
@@ -382,7 +382,7 @@ namespace Galnetix
                             tempList.Add(sortShaList[i]);
                     }
 
-                    var sortMaterialList = intoList.Where(item => item.item_id > 0 && item.item_idx > 0 &&
+                    var sortMaterialList = inventoryItems.Where(item => item.item_id > 0 && item.item_idx > 0 &&
                         ReactivePbItemController.GetMaster(item).type_enum == ItemType.material)
                                 .OrderByDescending(item => item.class_id).ToReactiveCollection();
 
@@ -395,7 +395,7 @@ namespace Galnetix
                 case InvenType.EQUIP:
                     // Equipment tab holds bubble, wing and hat only, using the same packed key as
                     // ALL.
-                    tempList = intoList.Where(item => item.item_id > 0 && item.item_idx > 0 &&
+                    tempList = inventoryItems.Where(item => item.item_id > 0 && item.item_idx > 0 &&
                     (ReactivePbItemController.GetMaster(item).type_enum == ItemType.bubble ||
                      ReactivePbItemController.GetMaster(item).type_enum == ItemType.wing ||
                      ReactivePbItemController.GetMaster(item).type_enum == ItemType.hat))
@@ -422,12 +422,12 @@ namespace Galnetix
                          }).ToReactiveCollection();
                     break;
                 case InvenType.MATERIAL:
-                    tempList = intoList.Where(item => item.item_id > 0 && item.item_idx > 0 &&
+                    tempList = inventoryItems.Where(item => item.item_id > 0 && item.item_idx > 0 &&
                         ReactivePbItemController.GetMaster(item).type_enum == ItemType.material)
                               .OrderByDescending(item => item.class_id).ToReactiveCollection();
                     break;
                 case InvenType.SPECIALEQUIP:
-                    tempList = intoList.Where(item => item.item_id > 0 && item.item_idx > 0 &&
+                    tempList = inventoryItems.Where(item => item.item_id > 0 && item.item_idx > 0 &&
                         ReactivePbItemController.GetMaster(item).type_enum == ItemType.sha)
                               .OrderByDescending(item => item.class_id).ToReactiveCollection();
                     break;
@@ -457,9 +457,9 @@ namespace Galnetix
             int maxInven = MVP.Singleton<MVP.ModelManager>.Instance.UserStatusRecord.inventory_capacity.Value + 5;
             // One shared blank item fills every empty slot; all padding entries are the same
             // instance.
-            ixtaro.ReactivePbItem tempItem = new ixtaro.ReactivePbItem();
-            var tempEnumer = Enumerable.Repeat(tempItem, maxInven);
-            InventoryManager.Instance.InvenList = new ReactiveCollection<ixtaro.ReactivePbItem>(tempEnumer);
+            ixtaro.ReactivePbItem emptySlotItem = new ixtaro.ReactivePbItem();
+            var emptySlots = Enumerable.Repeat(emptySlotItem, maxInven);
+            InventoryManager.Instance.InvenList = new ReactiveCollection<ixtaro.ReactivePbItem>(emptySlots);
 
             //! 탭에 맞는 리스트를 가져온다.
             ReactiveCollection<ixtaro.ReactivePbItem> gotList = GetSortList(invenType);

@@ -22,7 +22,6 @@ namespace Galnetix
 
         public void Init(int _idx)
         {
-            int index = _idx;
             // Indexing assumes the list length is a multiple of this count, or the last row reads
             // past the end.
             int entityCount = _entity.Length;          // 5개
@@ -32,10 +31,10 @@ namespace Galnetix
             for (int i = 0; i < entityCount; i++)
             {
                 //! 열 5개가 전제이므로 5개씩 건너 뛰면 서 값을 넣는다.
-                int nCount = index * entityCount + i;
+                int slotIndex = _idx * entityCount + i;
 
                 //! 넘버와 리스트 갯수를 전달한다 아이템 엔터티에 넘겨준다.
-                _entity[i].Init(nCount, invenListCount, InventoryManager.Instance.InvenList[nCount]);
+                _entity[i].Init(slotIndex, invenListCount, InventoryManager.Instance.InvenList[slotIndex]);
             }
         }
     }

@@ -89,9 +89,9 @@ namespace Galnetix
         /// <summary>
         /// 중복 터치 방지
         /// </summary>
-        private bool isOkayButton;
+        private bool isSelling;
 
-        private ReactivePbItem backupItem;
+        private ReactivePbItem shownItem;
 
         #endregion
 
@@ -101,7 +101,7 @@ namespace Galnetix
         /// </summary>
         public void Init(ReactivePbItem _item, string _price,  Sprite _itemSprite, Sprite _materialClassSprite)
         {
-            backupItem = _item;
+            shownItem = _item;
 
             titleLabel.text = string.Format("{0}", ReactivePbItemController.GetMaster(_item).name);
 
@@ -194,15 +194,15 @@ namespace Galnetix
 
             // Blocks repeat taps while a sell request is in flight; every callback path clears it
             // again.
-            if (isOkayButton)
+            if (isSelling)
             {
                 yield break;
             }
 
-            isOkayButton = true;
+            isSelling = true;
             SoundManager.Instance.PlaySound("ef_003");
 
-			yield return NetworkManager.Instance.SellItem(new CSItemSell { item_idx = backupItem.item_idx },
+			yield return NetworkManager.Instance.SellItem(new CSItemSell { item_idx = shownItem.item_idx },
 
 				ack => {
 
@@ -214,7 +214,7 @@ namespace Galnetix
                         Close();
                     }
 
-                    isOkayButton = false;
+                    isSelling = false;
                     // Runs for any ack, successful or not.
                     InventoryManager.Instance.Check();
                     
@@ -224,7 +224,7 @@ namespace Galnetix
                     //! 처리 도중 에러 발생시 알림을 띄운다
                     UIManager.Instance.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString())).Subscribe();
 
-                    isOkayButton = false;
+                    isSelling = false;
 				}
 			);
         }

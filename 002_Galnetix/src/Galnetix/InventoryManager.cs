@@ -48,14 +48,14 @@ namespace Galnetix
         [TransformPath(new string[] { "EquipSlot" })]
         public InvenEquipSlotPresenter invenEquipSlotPresenter;                       
 
-        bool bClick = false;                                       
-        InvenItemEntityPresenter backupEntity = null;               
-        int backup_idx = -1;                                        
+        bool isOpeningSlot = false;                                       
+        InvenItemEntityPresenter selectedEntity = null;               
+        int selectedIndex = -1;                                        
         public int BackupIdx
         {
             get
             {
-                return backup_idx;
+                return selectedIndex;
             }
         }
         /// <summary>
@@ -65,14 +65,14 @@ namespace Galnetix
         public void onClickSlot(int _idx, InvenItemEntityPresenter _entity)                    
         {        
             MonoSingleton<UIManager>.Instance.Lock_UILayer(UIManager.UILayer.MODAL_WINDOW);
-            // bClick keeps a second tap from starting another coroutine while one is still
+            // isOpeningSlot keeps a second tap from starting another coroutine while one is still
             // running.
-            if (bClick || _entity == null)
+            if (isOpeningSlot || _entity == null)
             {            
                 MonoSingleton<UIManager>.Instance.UnLock_UILayer(UIManager.UILayer.MODAL_WINDOW);
                 return;
             }        
-            bClick = true;
+            isOpeningSlot = true;
             SoundManager.Instance.PlaySound("ef_001");
             MainThreadDispatcher.StartCoroutine(_onClickSlot(_idx, _entity));   
         }
@@ -85,15 +85,15 @@ namespace Galnetix
                 yield return MonoSingleton<UIManager>.Instance.GetAsync<InventorySlotPopUp>(UIManager.UILayer.MODAL_WINDOW)
                                     .Do(_=>MonoSingleton<UIManager>.Instance.UnLock_UILayer(UIManager.UILayer.MODAL_WINDOW))
                                     .StartAsCoroutine();            
-                bClick = false;
+                isOpeningSlot = false;
             } else
             {                                  
                 // Only one entity is outlined at a time.
-                if (backupEntity != null)                                 
-                    backupEntity.OutLine = false;           
+                if (selectedEntity != null)                                 
+                    selectedEntity.OutLine = false;           
                 _entity.OutLine = true;
-                backupEntity = _entity;
-                backup_idx = _idx;
+                selectedEntity = _entity;
+                selectedIndex = _idx;
                                           
                 yield return MonoSingleton<UIManager>.Instance.GetAsync<InvenItemInfoPopupPresenter>(UIManager.UILayer.MODAL_WINDOW)
                                 .Do(presenter => presenter.Init(_invenList[_idx]))
@@ -108,13 +108,13 @@ namespace Galnetix
                                             if(_entity!=null)
                                             {
                                                 _entity.OutLine = false;
-                                                backupEntity = null;
-                                                backup_idx = -1;
+                                                selectedEntity = null;
+                                                selectedIndex = -1;
                                             }                                        
                                         }
                                         // The lock is released only after the info popup closes.
                                         MonoSingleton<UIManager>.Instance.UnLock_UILayer(UIManager.UILayer.MODAL_WINDOW);
-                                        bClick = false;
+                                        isOpeningSlot = false;
                                     })
                                 .StartAsCoroutine();
             }
@@ -124,10 +124,10 @@ namespace Galnetix
         /// </summary>
         public void ListRefresh()                           
         {
-            if (backupEntity != null)                     
-                backupEntity.OutLine = false;
-            backupEntity = null;
-            backup_idx = -1;
+            if (selectedEntity != null)                     
+                selectedEntity.OutLine = false;
+            selectedEntity = null;
+            selectedIndex = -1;
         }
 
         

@@ -18,7 +18,7 @@ namespace Galnetix
             {
                 // Only srcs[0] is read. A repeated grade and level pair makes ToDictionary throw
                 // ArgumentException.
-                result = JsonMapper.ToObject<ItemEnhanceRequiredLucciMaster[]>(srcs[0]).ToDictionary((ItemEnhanceRequiredLucciMaster prob) => new ItemEnhanceRequiredLucciMaster.Key(prob.item_grade, prob.enhance));
+                result = JsonMapper.ToObject<ItemEnhanceRequiredLucciMaster[]>(srcs[0]).ToDictionary((ItemEnhanceRequiredLucciMaster entity) => new ItemEnhanceRequiredLucciMaster.Key(entity.item_grade, entity.enhance));
             }
             catch (Exception ex)
             {
@@ -28,7 +28,7 @@ namespace Galnetix
                 {
                     // Parses again so every repeated key is collected into one comma-separated log
                     // line.
-                    IEnumerable<ItemEnhanceRequiredLucciMaster.Key> enumerable = Duplication.Duplicate(JsonMapper.ToObject<ItemEnhanceRequiredLucciMaster[]>(srcs[0]), (ItemEnhanceRequiredLucciMaster prob) => new ItemEnhanceRequiredLucciMaster.Key(prob.item_grade, prob.enhance));
+                    IEnumerable<ItemEnhanceRequiredLucciMaster.Key> enumerable = Duplication.Duplicate(JsonMapper.ToObject<ItemEnhanceRequiredLucciMaster[]>(srcs[0]), (ItemEnhanceRequiredLucciMaster entity) => new ItemEnhanceRequiredLucciMaster.Key(entity.item_grade, entity.enhance));
                     Debug.LogError("key duplicated: " + enumerable.Aggregate(string.Empty, (string merged, ItemEnhanceRequiredLucciMaster.Key src) => merged + ((!(merged == string.Empty)) ? "," : string.Empty) + src));
                 }
                 throw ex;

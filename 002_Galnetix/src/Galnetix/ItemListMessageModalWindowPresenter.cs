@@ -97,7 +97,7 @@ namespace Galnetix
 				// Ids of zero or less are skipped and get no entry.
 				if(_itemIds[i] > 0)
 				{
-					var entityObject = Instantiate(entityPrefab) as GameObject;
+					var entityObject = Instantiate(entityPrefab);
 
 					var entityComponent = entityObject.GetComponent<ItemListMessageModalWindowEntity>();
 

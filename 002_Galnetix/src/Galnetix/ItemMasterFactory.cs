@@ -26,14 +26,14 @@ namespace Galnetix
 					i++;
 				}
 				// Keyed by id; a repeated id throws and is listed by the catch.
-				result = array.ToDictionary((ItemMaster json) => json.id);
+				result = array.ToDictionary((ItemMaster entity) => entity.id);
 			}
 			catch (Exception ex)
 			{
 				Debug.LogError("JSON Parsing Failing (" + base.GetType().Name + ")");
 				if (ex is ArgumentException && ex.Message == "An element with the same key already exists in the dictionary.")
 				{
-					IEnumerable<int> enumerable = Duplication.Duplicate(JsonConvert.DeserializeObject<Dictionary<string, ItemMaster[]>>(srcs[0])["item"], (ItemMaster json) => json.id);
+					IEnumerable<int> enumerable = Duplication.Duplicate(JsonConvert.DeserializeObject<Dictionary<string, ItemMaster[]>>(srcs[0])["item"], (ItemMaster entity) => entity.id);
 					Debug.LogError("key duplicated: " + enumerable.Aggregate(string.Empty, (string merged, int src) => merged + ((!(merged == string.Empty)) ? "," : string.Empty) + src));
 				}
 				throw ex;

@@ -78,7 +78,7 @@ namespace Galnetix
         /// A null record leaves the popup untouched. SetResultState must run first, because every
         /// later setter indexes the card arrays by resultType.
         /// </summary>
-        public void Set(ReactivePbItem _record, bool isState, System.Action resetAction)
+        public void Set(ReactivePbItem _record, bool isSuccess, System.Action resetAction)
         {
             if (_record == null)
             {
@@ -89,7 +89,7 @@ namespace Galnetix
             this.info = Singleton<ModelManager>.Instance.ItemsMaster[_record.item_id];
             this.resetAction = resetAction;
 
-            this.SetResultState(isState);
+            this.SetResultState(isSuccess);
             this.SetItemImage();
             this.SetAddSuccessPoint();
             this.SetReinforceLevel();
@@ -112,10 +112,10 @@ namespace Galnetix
         /// <summary>
         /// 강화 성공 or 실패.
         /// </summary>
-        private void SetResultState(bool isstate)
+        private void SetResultState(bool isSuccess)
         {
-            Debug.LogWarning("isstate : " + isstate);
-            if (isstate)
+            Debug.LogWarning("isstate : " + isSuccess);
+            if (isSuccess)
             {
                 aniMator.SetBool("UpgradeAni", true);
                 this.resultType = ResultType.Success;
@@ -136,11 +136,11 @@ namespace Galnetix
             // is already shown.
             if (this.cardItemInfoList[(int)this.resultType].addSuccessPoint != null)
             {
-                NetworkManager.Instance.UpdateItemEnhanceBonusMileage(new CSEnhanceItemMileage(), delegate (SCEnhanceItemMileage info)
+                NetworkManager.Instance.UpdateItemEnhanceBonusMileage(new CSEnhanceItemMileage(), delegate (SCEnhanceItemMileage mileageAck)
                 {
                     // The server value is in hundredths of a percent, for example 1250 becomes
                     // "12.5%".
-                    this.cardItemInfoList[(int)this.resultType].addSuccessPoint.text = (info.enhance_mileage * 0.01).ToString() + "%";
+                    this.cardItemInfoList[(int)this.resultType].addSuccessPoint.text = (mileageAck.enhance_mileage * 0.01).ToString() + "%";
                 });
             }
         }

@@ -42,7 +42,7 @@ namespace Galnetix
 		/// </summary>
 		protected override IEnumerator _onClickPurchase(int id)
 		{
-			Coroutine e = MonoSingleton<UIManager>.Instance.ObserveConfirm (string.Format(I18N.Get ("SHOP:ARE_YOU_SURE_TO_PURCHASE?")))
+			yield return MonoSingleton<UIManager>.Instance.ObserveConfirm (string.Format(I18N.Get ("SHOP:ARE_YOU_SURE_TO_PURCHASE?")))
 				.StartAsCoroutine(
 					isAccepted =>
 					{
@@ -78,7 +78,6 @@ namespace Galnetix
 						UnholdControl ();
 					}
 				);
-				yield return e;
 
 		}
 
@@ -88,9 +87,9 @@ namespace Galnetix
 			(
 				UIManager.UILayer.MODAL_WINDOW
 			)
-				.Subscribe(go => 
+				.Subscribe(popup => 
 					{
-						go.SetCardIcon(GetCardOrderValue(id), ack);
+						popup.SetCardIcon(GetCardOrderValue(id), ack);
 					}, 
 						ex =>
 					   	{

@@ -13,19 +13,19 @@ namespace Galnetix
 			try
 			{
 				Dictionary<string, ItemStatMaster[]> dictionary = JsonConvert.DeserializeObject<Dictionary<string, ItemStatMaster[]>>(srcs[0]);
-				Dictionary<int, ItemStatMaster> dictionary2 = new Dictionary<int, ItemStatMaster>();
+				Dictionary<int, ItemStatMaster> records = new Dictionary<int, ItemStatMaster>();
 				ItemStatMaster[] array = dictionary["ca_item_stat"];
 				for (int i = 0; i < array.Length; i++)
 				{
 					ItemStatMaster itemStatMaster = array[i];
 					// Key is the type digit followed by class_id as text, e.g. "hat" and class 15
 					// give "215". An unknown type gives 0, so "015" parses to 15.
-					string text = string.Format("{0}{1}", this.GetItemTypeValue(itemStatMaster.type), itemStatMaster.class_id);
+					string keyText = string.Format("{0}{1}", this.GetItemTypeValue(itemStatMaster.type), itemStatMaster.class_id);
 					// The indexer overwrites, so a later row with the same key silently replaces
 					// the earlier one.
-					dictionary2[int.Parse(text)] = itemStatMaster;
+					records[int.Parse(keyText)] = itemStatMaster;
 				}
-				result = dictionary2;
+				result = records;
 			}
 			catch (Exception ex)
 			{

@@ -13,16 +13,16 @@ namespace Galnetix
 			try
 			{
 				Dictionary<string, ItemUpgradeMaster[]> dictionary = JsonConvert.DeserializeObject<Dictionary<string, ItemUpgradeMaster[]>>(srcs[0]);
-				Dictionary<int, ItemUpgradeMaster> dictionary2 = new Dictionary<int, ItemUpgradeMaster>();
+				Dictionary<int, ItemUpgradeMaster> records = new Dictionary<int, ItemUpgradeMaster>();
 				ItemUpgradeMaster[] array = dictionary["ca_item_upgrade"];
 				for (int i = 0; i < array.Length; i++)
 				{
 					ItemUpgradeMaster itemUpgradeMaster = array[i];
 					// Keyed by skills; the indexer overwrites, so a repeated value keeps only the
 					// last row.
-					dictionary2[itemUpgradeMaster.skills] = itemUpgradeMaster;
+					records[itemUpgradeMaster.skills] = itemUpgradeMaster;
 				}
-				result = dictionary2;
+				result = records;
 			}
 			catch (Exception ex)
 			{

@@ -13,16 +13,16 @@ namespace Galnetix
 			try
 			{
 				Dictionary<string, ItemUpgradeSkillMaster[]> dictionary = JsonConvert.DeserializeObject<Dictionary<string, ItemUpgradeSkillMaster[]>>(srcs[0]);
-				Dictionary<int, ItemUpgradeSkillMaster> dictionary2 = new Dictionary<int, ItemUpgradeSkillMaster>();
+				Dictionary<int, ItemUpgradeSkillMaster> records = new Dictionary<int, ItemUpgradeSkillMaster>();
 				// The property name must be spelled "ca_item_upgrade_skil" to match the source.
 				ItemUpgradeSkillMaster[] array = dictionary["ca_item_upgrade_skil"];
 				for (int i = 0; i < array.Length; i++)
 				{
 					ItemUpgradeSkillMaster itemUpgradeSkillMaster = array[i];
 					// Keyed by skill_id; repeated ids overwrite silently instead of throwing.
-					dictionary2[itemUpgradeSkillMaster.skill_id] = itemUpgradeSkillMaster;
+					records[itemUpgradeSkillMaster.skill_id] = itemUpgradeSkillMaster;
 				}
-				result = dictionary2;
+				result = records;
 			}
 			catch (Exception ex)
 			{

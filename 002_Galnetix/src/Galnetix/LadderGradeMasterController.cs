@@ -14,8 +14,7 @@ public static class LadderGradeMasterController
     public static LadderGradeMaster LookupByLadderScore(this Dictionary<int, LadderGradeMaster> self, int score) {
         var query = from entity in self where entity.Value.max_score >= score && entity.Value.min_score <= score select entity;
         if(query.Any()) {
-            var found = query.First();
-            return found.Value;
+            return query.First().Value;
         }
 
         return (from entity in self where entity.Value.min_score == -1 select entity.Value).First();

@@ -29,19 +29,19 @@ namespace Galnetix
                     else
                     {
                         // The last grade has no upper bound, so it takes int.MaxValue.
-                        array[i].max_score = 2147483647;
+                        array[i].max_score = int.MaxValue;
                     }
                     i++;
                 }
                 // Keyed by id; a repeated id throws and the catch lists every repeat.
-                result = array.ToDictionary((LadderGradeMaster json) => json.id);
+                result = array.ToDictionary((LadderGradeMaster entity) => entity.id);
             }
             catch (Exception ex)
             {
                 Debug.LogError("JSON Parsing Failing (" + base.GetType().Name + ")");
                 if (ex is ArgumentException && ex.Message == "An element with the same key already exists in the dictionary.")
                 {
-                    IEnumerable<int> enumerable = Duplication.Duplicate(JsonMapper.ToObject<LadderGradeMaster[]>(srcs[0]), (LadderGradeMaster json) => json.id);
+                    IEnumerable<int> enumerable = Duplication.Duplicate(JsonMapper.ToObject<LadderGradeMaster[]>(srcs[0]), (LadderGradeMaster entity) => entity.id);
                     Debug.LogError("key duplicated: " + enumerable.Aggregate(string.Empty, (string merged, int src) => merged + ((!(merged == string.Empty)) ? "," : string.Empty) + src));
                 }
                 throw ex;

@@ -17,7 +17,7 @@ namespace Galnetix
             try
             {
                 // Only srcs[0] is read; a repeated id makes ToDictionary throw ArgumentException.
-                result = JsonMapper.ToObject<LadderLeagueRewardMaster[]>(srcs[0]).ToDictionary((LadderLeagueRewardMaster json) => json.id);
+                result = JsonMapper.ToObject<LadderLeagueRewardMaster[]>(srcs[0]).ToDictionary((LadderLeagueRewardMaster entity) => entity.id);
             }
             catch (Exception ex)
             {
@@ -26,7 +26,7 @@ namespace Galnetix
                 // text.
                 if (ex is ArgumentException && ex.Message == "An element with the same key already exists in the dictionary.")
                 {
-                    IEnumerable<int> enumerable = Duplication.Duplicate(JsonMapper.ToObject<LadderLeagueRewardMaster[]>(srcs[0]), (LadderLeagueRewardMaster json) => json.id);
+                    IEnumerable<int> enumerable = Duplication.Duplicate(JsonMapper.ToObject<LadderLeagueRewardMaster[]>(srcs[0]), (LadderLeagueRewardMaster entity) => entity.id);
                     Debug.LogError("key duplicated: " + enumerable.Aggregate(string.Empty, (string merged, int src) => merged + ((!(merged == string.Empty)) ? "," : string.Empty) + src));
                 }
                 // Rethrows after logging, so a bad reward table always fails the load.

@@ -75,7 +75,7 @@ namespace Galnetix
         /// Expiry instant of the winning streak, read from the user status record. It is compared
         /// against ServerTime.UtcNow, not the local clock.
         /// </summary>
-        DateTime _striaghtUnixTime;
+        DateTime _straightWinExpireTime;
 
         private void Update()
         {
@@ -360,7 +360,7 @@ namespace Galnetix
                 slider_staightWin.value = winCount / 3f;
                 text_straightWinCount.text = $"{winCount} / {3}";
                 text_straightWinScore.text = $"{striaghtWinScore:D2}";
-                _striaghtUnixTime = ((uint)MonoPresenter.Models.UserStatusRecord.winning_streak_expire_ts.Value).FromUtcTimestamp();
+                _straightWinExpireTime = ((uint)MonoPresenter.Models.UserStatusRecord.winning_streak_expire_ts.Value).FromUtcTimestamp();
                 _isAbleStriaghtTime = true;
             }
         }
@@ -532,7 +532,7 @@ namespace Galnetix
         {
             // Minutes and Seconds drop whole hours, so a remaining time of 1 h 2 min shows as "02
             // : 00".
-            TimeSpan _time = _striaghtUnixTime - ServerTime.UtcNow;
+            TimeSpan _time = _straightWinExpireTime - ServerTime.UtcNow;
             text_straightWinMaintimeValue.text = $"{_time.Minutes:D2} : {_time.Seconds:D2}";
 
             // Once less than a second remains, the streak is shown as reset to zero.

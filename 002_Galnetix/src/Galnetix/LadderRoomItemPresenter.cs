@@ -18,7 +18,7 @@ namespace Galnetix
 	public class LadderRoomItemPresenter : AnimatorPresenterBase
 	{
         /// <summary>
-        /// These indices must match the Item/4 and Item/8 roller views and the hardcoded 3 and 7
+        /// These indices must match the Item/4 and Item/8 roller views and the slot
         /// checks used in opening and purchase.
         /// </summary>
         public const int ACTIVE_GACHA_INDEX = 3;
@@ -102,7 +102,7 @@ namespace Galnetix
             {
                 // Gacha slots get their icon from the last rolled item further down, not from the
                 // fixed sale table.
-                if (iItemIndex == 3 || iItemIndex == 7)
+                if (iItemIndex == ACTIVE_GACHA_INDEX || iItemIndex == BUFF_GACHA_INDEX)
                     continue;
                 itemImages[iItemIndex].sprite = _getItemImage(this.SlotSellingItemId[iItemIndex]);
             }
@@ -119,11 +119,11 @@ namespace Galnetix
             // The gacha slot counter shows 1 only when a rolled item exists, meaning the count is
             // nonzero and the id is positive. Otherwise it shows 0. It updates on id changes only,
             // so a change to the count alone does not refresh it.
-            ModelManager.Instance.UserStatusRecord.ladder_active_gacha_id.Select(id => ModelManager.Instance.UserStatusRecord.ladder_active_gacha_count.Value != 0 ? ( id > 0 ? 1 : 0 ) : 0).SubscribeToText(itemCountTexts[3]).DisposeLayoutWith(this);
+            ModelManager.Instance.UserStatusRecord.ladder_active_gacha_id.Select(id => ModelManager.Instance.UserStatusRecord.ladder_active_gacha_count.Value != 0 ? ( id > 0 ? 1 : 0 ) : 0).SubscribeToText(itemCountTexts[ACTIVE_GACHA_INDEX]).DisposeLayoutWith(this);
             ModelManager.Instance.UserStatusRecord.ginseng_buff.SubscribeToText (itemCountTexts[4]).DisposeLayoutWith (this);
             ModelManager.Instance.UserStatusRecord.ladderbonus_buff.SubscribeToText (itemCountTexts[5]).DisposeLayoutWith (this);
             ModelManager.Instance.UserStatusRecord.winnersteak_buff.SubscribeToText (itemCountTexts[6]).DisposeLayoutWith (this);
-            ModelManager.Instance.UserStatusRecord.ladder_buff_gacha_id.Select(id => ModelManager.Instance.UserStatusRecord.ladder_buff_gacha_count.Value != 0 ? (id > 0 ? 1 : 0) : 0).SubscribeToText (itemCountTexts[7]).DisposeLayoutWith (this);
+            ModelManager.Instance.UserStatusRecord.ladder_buff_gacha_id.Select(id => ModelManager.Instance.UserStatusRecord.ladder_buff_gacha_count.Value != 0 ? (id > 0 ? 1 : 0) : 0).SubscribeToText (itemCountTexts[BUFF_GACHA_INDEX]).DisposeLayoutWith (this);
 
             // A zero count means nothing is held, so the stored id is ignored and the roller keeps
             // its default sprite.
@@ -234,23 +234,23 @@ namespace Galnetix
         {
             SoundManager.Instance.PlaySound("ef_001");
             var item_index = selectingItemIndex.Value;
-            if (item_index == 3 || item_index == 7)
+            if (item_index == ACTIVE_GACHA_INDEX || item_index == BUFF_GACHA_INDEX)
             {
                 // The active flag is true for slot 3 and false for slot 7. The server picks the
                 // resulting item.
-                yield return Observable.Create<SCGachaShopBuy>(ob => MonoSingleton<NetworkManager>.Instance.GachaShopBuy(new CSGachaShopBuy() { mode = ShopMaster.ShopType.ladder.ToString(), active = item_index == 3}, ob.OnNext, ob.OnError))  // actve == true -> 기대, false -> 강화
+                yield return Observable.Create<SCGachaShopBuy>(ob => MonoSingleton<NetworkManager>.Instance.GachaShopBuy(new CSGachaShopBuy() { mode = ShopMaster.ShopType.ladder.ToString(), active = item_index == ACTIVE_GACHA_INDEX}, ob.OnNext, ob.OnError))  // actve == true -> 기대, false -> 강화
                .First()
                .SelectMany(ack =>
                 {
                     // Reads the selection again after the server reply, although clicks are not
                     // blocked until the roll starts.
-                    if (selectingItemIndex.Value == 3)
+                    if (selectingItemIndex.Value == ACTIVE_GACHA_INDEX)
                     {
                         m_IsGachaRolling = true;
                         return activeGachaRollerView.PlayGachaRoll(_getItemImage(ack.gacha_itemid), gachaItemCandidates);
                     }
 
-                    if (selectingItemIndex.Value == 7)
+                    if (selectingItemIndex.Value == BUFF_GACHA_INDEX)
                     {
                         m_IsGachaRolling = true;
                         return buffGachaRollerView.PlayGachaRoll(_getItemImage(ack.gacha_itemid), gachaItemCandidates);
@@ -279,11 +279,11 @@ namespace Galnetix
                 var query = ModelManager.Instance.ShopsMaster.Where(entity => entity.Value.shop_type_enum == ShopMaster.ShopType.ladder && entity.Value.order == order);
                 // First throws if no ladder row has this order, and the error escapes this
                 // coroutine.
-                var shop_request_id = query.First();
+                var shop = query.First();
                 // observable이 끝난후 코루틴 실행된다.
-                yield return Observable.Create<SCShopBuy>(ob => MonoSingleton<NetworkManager>.Instance.ShopBuy(new CSShopBuy() { id = shop_request_id.Value.id }, ob.OnNext, ob.OnError))
+                yield return Observable.Create<SCShopBuy>(ob => MonoSingleton<NetworkManager>.Instance.ShopBuy(new CSShopBuy() { id = shop.Value.id }, ob.OnNext, ob.OnError))
                     .First()
-                    .StartAsCoroutine(sprite =>
+                    .StartAsCoroutine(ack =>
                     {
                         SoundManager.Instance.PlaySound("ef_003");
                     }, ex =>

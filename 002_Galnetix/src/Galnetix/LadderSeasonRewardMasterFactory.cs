@@ -24,7 +24,7 @@ namespace Galnetix
 			{
 				// Only srcs[0] is read; any further strings are ignored. ToDictionary throws
 				// ArgumentException on a repeated id.
-				records = JsonMapper.ToObject<LadderSeasonRewardMaster[]>(srcs[0]).ToDictionary(json => json.id);
+				records = JsonMapper.ToObject<LadderSeasonRewardMaster[]>(srcs[0]).ToDictionary(entity => entity.id);
 			}
 			catch (System.Exception ex)
 			{
@@ -35,7 +35,7 @@ namespace Galnetix
 					// when the runtime's wording is this English string.
 					if(ex.Message == "An element with the same key already exists in the dictionary.")
 					{
-						var xs = JsonMapper.ToObject<LadderSeasonRewardMaster[]>(srcs[0]).Duplicate(json => json.id);
+						var xs = JsonMapper.ToObject<LadderSeasonRewardMaster[]>(srcs[0]).Duplicate(entity => entity.id);
 						UnityEngine.Debug.LogError("key duplicated: " + xs.Aggregate(string.Empty, (merged, src) => merged + (merged != string.Empty ? "," : string.Empty) + src));
 					}
 				}

@@ -194,7 +194,7 @@ namespace Galnetix {
 			// moment of opening. First() ends the subscription after that.
 			Observable.EveryUpdate().Select(_ => UI.GetFloatingPresenter<TencentLoginPresenter>(UIManager.UILayer.MODAL_WINDOW) == null)
 			.StartWith(UI.GetFloatingPresenter<TencentLoginPresenter>(UIManager.UILayer.MODAL_WINDOW) == null)
-			.Where(isAs =>  isAs == true).First().Subscribe(_ =>{
+			.Where(isLoginWindowClosed =>  isLoginWindowClosed == true).First().Subscribe(_ =>{
 				SoundManager.Instance.PlayBGM("bg_main_002");
 			}).DisposeLayoutWith(this);
 			yield return MainThreadDispatcher.StartCoroutine(base.OnLayoutBeforeOpen(asInstant));

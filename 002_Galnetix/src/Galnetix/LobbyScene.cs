@@ -236,7 +236,7 @@ namespace Galnetix
 			// Camera and sky background children are kept; every other child of the UI root is
 			// removed one by one.
 			var floatingLayouts= MonoSingleton<UIManager>.Instance.MainUIRoot.gameObject.Children()
-					.Where(go => go.GetComponent<Camera>() == null && go.GetComponent<SkyBackgroundPresenter>() == null);// PD-1750 
+					.Where(go => go.GetComponent<Camera>() == null && go.GetComponent<SkyBackgroundPresenter>() == null);
 			if (floatingLayouts.Any())
 			{
 				foreach (var layoutGameObject in floatingLayouts)
@@ -287,7 +287,7 @@ namespace Galnetix
 			}
 			
 			// Runs after the header and footer exist and before the base initialization.
-			MonoSingleton<UIManager>.Instance.UserLevelUpCheck( ((MonoBehaviour)this) );
+			MonoSingleton<UIManager>.Instance.UserLevelUpCheck(this);
 
 
             yield return MainThreadDispatcher.StartCoroutine(base.OnSceneInitialize(args));
@@ -346,7 +346,7 @@ namespace Galnetix
             // 初期画面
             SceneManager.Instance.IsInTransition
                 .DelayFrame(1, FrameCountType.Update)
-                .Where(isInit => !isInit)
+                .Where(isInTransition => !isInTransition)
                 .First()
                 .Subscribe((_ =>
                 {

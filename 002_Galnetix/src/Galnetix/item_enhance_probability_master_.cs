@@ -74,25 +74,25 @@ public static class ItemEnhanceProbabilityMasterController
 	/// ItemRecordのItemInventoryIndexを指定して等級比較する
 	/// </summary>
 	public static float GetProbabilityRatioByItemInventoryIndex(this Dictionary<ItemEnhanceProbabilityMaster.Key, ItemEnhanceProbabilityMaster> self, int baseItemIdx, int materialItemIdx) {
-		int baseItemGrade = 0;
+		int baseItemId = 0;
 		var itemRecord = Singleton<ModelManager>.Instance.InventoryRecords.Get(baseItemIdx);
 		if(itemRecord != null) {
-			baseItemGrade = itemRecord.item_id;
+			baseItemId = itemRecord.item_id;
 		}
 		else { 
 			return 0;
 		}
 
-		int matItemGrade = 0;
+		int materialItemId = 0;
 		var matItemRecord = Singleton<ModelManager>.Instance.InventoryRecords.Get(materialItemIdx);
 		if(matItemRecord != null) {
-			matItemGrade = matItemRecord.item_id;
+			materialItemId = matItemRecord.item_id;
 		}
 		else { 
 			return 0;
 		}
 
-		return self.GetProbabiltyRatioByItemId(baseItemGrade, matItemGrade);
+		return self.GetProbabiltyRatioByItemId(baseItemId, materialItemId);
 	}
 }
 
