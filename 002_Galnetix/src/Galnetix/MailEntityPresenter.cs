@@ -37,7 +37,7 @@ namespace Galnetix
 
         public override IEnumerator OnLayoutBeforeOpen(bool asInstant)
         {
-            this.AddOnClickCoroutine(this.receiveButton, new Func<IEnumerator>(this._onClickReceive));
+            this.AddOnClickCoroutine(this.receiveButton, this._onClickReceive);
             yield return MainThreadDispatcher.StartCoroutine(base.OnLayoutBeforeOpen(asInstant));
             if (this != null)
             {
@@ -63,29 +63,29 @@ namespace Galnetix
         private string _formatTheTime(TimeSpan timeSpan, string means = "REMAINDER", string soon = "SOON")
         {
             string str = string.Empty;
-            bool soonTime = false;
+            bool hasTimeLeft = false;
             // Only the largest non-zero unit is shown, for example 1 day 5 hours gives just the
             // day text followed by the "remaining" text.
-            if ((soonTime = timeSpan.Days > 0))
+            if ((hasTimeLeft = timeSpan.Days > 0))
             {
                 str = string.Format(I18N.Get("{0}_DAY"), timeSpan.Days);
             }
-            else if (soonTime || (soonTime = timeSpan.Hours > 0))
+            else if (hasTimeLeft || (hasTimeLeft = timeSpan.Hours > 0))
             {
                 str = string.Format(I18N.Get("{0}_HOUR"), timeSpan.Hours);
             }
-            else if (soonTime || (soonTime = timeSpan.Minutes > 0))
+            else if (hasTimeLeft || (hasTimeLeft = timeSpan.Minutes > 0))
             {
                 str = string.Format(I18N.Get("{0}_MINUTE"), timeSpan.Minutes);
             }
-            else if (soonTime || (soonTime = timeSpan.Seconds > 0))
+            else if (hasTimeLeft || (hasTimeLeft = timeSpan.Seconds > 0))
             {
                 // Under a minute this still formats the minutes, which are 0 here.
                 str = string.Format(I18N.Get("{0}_MINUTE"), timeSpan.Minutes);
             }
             // When every unit is zero or negative, including already expired, the text ends with
             // the "soon" string instead of "remaining".
-            str = string.Format("{0} {1}", str, !soonTime ? I18N.Get(soon) : I18N.Get(means));
+            str = string.Format("{0} {1}", str, !hasTimeLeft ? I18N.Get(soon) : I18N.Get(means));
             return str;
         }
 

@@ -152,10 +152,10 @@ namespace Galnetix
                 characterStandPresenter.gameObject.SetActive(true);
                 characterStandPresenter.Refresh(true);
             }
-            var cankPresenter = UI.GetFloatingPresenter<RankPresenter>(UIManager.UILayer.MODAL_WINDOW);
-            if(cankPresenter != null)
+            var rankPresenter = UI.GetFloatingPresenter<RankPresenter>(UIManager.UILayer.MODAL_WINDOW);
+            if(rankPresenter != null)
             {
-                cankPresenter.gameObject.SetActive(true);
+                rankPresenter.gameObject.SetActive(true);
             }
 
         }

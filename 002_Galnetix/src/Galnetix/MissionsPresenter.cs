@@ -94,7 +94,7 @@ namespace Galnetix
 
 				// The exception message is used as an I18N key for the notice shown to the player.
 				MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(
-					I18N.Get(ex.Message.ToString())
+					I18N.Get(ex.Message)
 				).Subscribe();
 				_hasError = true;
 			});

@@ -180,9 +180,9 @@ namespace Galnetix
 			}, null).DisposeLayoutWith(this);
 
 			// The class medal comes from the player-level table row for the profile's level.
-			var info2 = PlayerLevelMasterController.Get(MonoPresenter.Models.PlayerLevelsMaster, _profile.level);
+			var levelInfo = PlayerLevelMasterController.Get(MonoPresenter.Models.PlayerLevelsMaster, _profile.level);
 			this.AddCloseButton (closeButton, true, true);
-			userClassMedalImage.sprite = classMedalSprites.Get (info2.class_id);
+			userClassMedalImage.sprite = classMedalSprites.Get (levelInfo.class_id);
 		}
 
 		/// <summary>
@@ -197,8 +197,7 @@ namespace Galnetix
 		private void _onLastStageChanged(int stage_id) {
 			int chapterNum = MonoPresenter.Models.GetChapterNumber (stage_id);
 			int stageNum = MonoPresenter.Models.GetStageNumber (stage_id);
-			string text = string.Format ("{0}-{1}", chapterNum, stageNum);
-			lastAdventureModeStageText.text = text;
+			lastAdventureModeStageText.text = string.Format ("{0}-{1}", chapterNum, stageNum);
 		}
 
 		/// <summary>

@@ -144,11 +144,11 @@ namespace Galnetix
 
                     if (toggle == controllerLeverToggle)
                     {
-                        Global.g_Controller = 1;
+                        Global.g_Controller = (int)EnumController.Skin.AnalogueKey;
                     }
                     else if (toggle == controllerPadToggle)
                     {
-                        Global.g_Controller = 0;
+                        Global.g_Controller = (int)EnumController.Skin.None;
                     }
 
                     // The controller type is sent to the server on every accepted change, not when
@@ -295,11 +295,11 @@ namespace Galnetix
             // they were.
             switch (Global.g_Skin)
             {
-                case 0:
+                case (int)EnumController.Skin.None:
                     controllerPadToggle.isOn = true;
                     controllerLeverToggle.isOn = false;
                     break;
-                case 1:
+                case (int)EnumController.Skin.AnalogueKey:
                     controllerPadToggle.isOn = false;
                     controllerLeverToggle.isOn = true;
                     break;

@@ -66,27 +66,27 @@ namespace Galnetix
         public override IEnumerator OnLayoutBeforeOpen(bool asInstant)
         {
             var shopView = Parent.m_currentType;
-            Sprite[] tempSprite;
+            Sprite[] slotSprites;
             switch (shopView)
             {
                 case ShopPresenter.ShopViewType.CLOVER_SHOP:
                     ShopType = ShopMaster.ShopType.clover;
-                    tempSprite = cloverSprite;
+                    slotSprites = cloverSprite;
                     itemLength = 5;
                     break;
                 case ShopPresenter.ShopViewType.ITEM_SHOP:
                     ShopType = ShopMaster.ShopType.treasure_gacha;
-                    tempSprite = itemSprite;
+                    slotSprites = itemSprite;
                     itemLength = 4;
                     break;
                 case ShopPresenter.ShopViewType.LUCCI_SHOP:
                     ShopType = ShopMaster.ShopType.lucci;
-                    tempSprite = lucciSprite;
+                    slotSprites = lucciSprite;
                     itemLength = 5;
                     break;
                 default:
                     ShopType = ShopMaster.ShopType.clover;
-                    tempSprite = cloverSprite;
+                    slotSprites = cloverSprite;
                     itemLength = 5;
                     break;
             }
@@ -97,8 +97,6 @@ namespace Galnetix
                 .AsSafeEnumerable()
                 .Where(stuff => stuff.Value.shop_type_enum == ShopType)
                 .ToDictionary(stuff => stuff.Value.order, stuff => stuff.Value);
-
-            var userRecord = MVP.Singleton<ModelManager>.Instance.UserStatusRecord;
 
             if (this.Parent == null)
                 throw new InvalidOperationException("this.Parent");
@@ -123,7 +121,7 @@ namespace Galnetix
             // five, since index 4 is always touched above.
             for(int i = 0; i < itemLength; i++)
             {
-                shopEntityPresenter[i].OnEntityChanged(shopView, tempSprite[i], items[i + 1]);
+                shopEntityPresenter[i].OnEntityChanged(shopView, slotSprites[i], items[i + 1]);
             }
 
             for (int i = 0; i < itemLength; i++)
@@ -182,7 +180,7 @@ namespace Galnetix
                 ex =>
                 {
                     SoundManager.Instance.PlaySound("ef_032");
-                    UI.MessageWindow(I18N.Get(ex.Message.ToString()), () => UnholdControl());
+                    UI.MessageWindow(I18N.Get(ex.Message), () => UnholdControl());
                 });
         }
     }

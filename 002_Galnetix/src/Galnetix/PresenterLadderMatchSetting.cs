@@ -388,16 +388,16 @@ namespace Galnetix
             StartCoroutine(Process_KeepTime(((uint)Models.UserStatusRecord.winning_streak_expire_ts.Value).FromUtcTimestamp()));
         }
 
-        private IEnumerator Process_KeepTime(DateTime datatime)
+        private IEnumerator Process_KeepTime(DateTime expireTime)
         {
-            TimeSpan _passTime;
+            TimeSpan _remainTime;
             do
             {
-                _passTime = datatime - ServerTime.UtcNow;
-                m_Text_BottomBar_Changing_KeepTime.text = string.Format("{0:D2} : {1:D2}", _passTime.Minutes, _passTime.Seconds);
+                _remainTime = expireTime - ServerTime.UtcNow;
+                m_Text_BottomBar_Changing_KeepTime.text = string.Format("{0:D2} : {1:D2}", _remainTime.Minutes, _remainTime.Seconds);
                 yield return null;
             }
-            while (Models.UserStatusRecord.ladder_winnig_streaks.Value != 0 && (_passTime.Minutes > 0 || _passTime.Seconds > 0));
+            while (Models.UserStatusRecord.ladder_winnig_streaks.Value != 0 && (_remainTime.Minutes > 0 || _remainTime.Seconds > 0));
             m_Text_BottomBar_Changing_KeepTime.text = "-- : --"; Models.UserStatusRecord.ladder_winnig_streaks.Value = 0;
         }
 

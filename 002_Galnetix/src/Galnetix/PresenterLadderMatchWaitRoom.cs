@@ -569,10 +569,10 @@ namespace Galnetix {
 			}
 			
 			MonoSingleton<UIManager>.Instance.GetAsync<PresenterLadderMatchWaitRoomSlot>(UIManager.UILayer.GROUND)
-			.Subscribe(gameobject_slot => {
+			.Subscribe(slot => {
 				// Each slot reports its state changes back with its own index.
-				gameobject_slot.Init(m_Transform_Parent_Slot[index], index, m_I18N);
-				gameobject_slot.Set_OnChangeState(state => {
+				slot.Init(m_Transform_Parent_Slot[index], index, m_I18N);
+				slot.Set_OnChangeState(state => {
 					Set_State(state_index, state);
 				});
 
@@ -582,7 +582,7 @@ namespace Galnetix {
 				if( slot_count == 2 && index == 1 || slot_count == 4 && (index == 2 || index == 3) ) {
 					m_IsOpenItemShop
 					.DistinctUntilChanged()
-					.Subscribe(is_open => gameobject_slot.On_OpenShopInGameItem(is_open))
+					.Subscribe(is_open => slot.On_OpenShopInGameItem(is_open))
 					.DisposeLayoutWith(this);
 				}
 			})
@@ -605,7 +605,7 @@ namespace Galnetix {
 			m_Button_BottomBar_Button_Ready.interactable = isReady == false;
 					
 			// Any empty slot shows the Infinity_Idle animation; otherwise the normal Idle plays.
-			if( Is_OnceState( LadderWaitRoomSlotState.Empty ) == true ) {
+			if( Is_AnyState( LadderWaitRoomSlotState.Empty ) == true ) {
 				m_Animator_BottomBar_Changing_Time.Play("Infinity_Idle");
 			}
 			else {
@@ -616,7 +616,7 @@ namespace Galnetix {
 		/// <summary>
 		/// True if any slot has the state; false for an empty array.
 		/// </summary>
-		bool Is_OnceState( LadderWaitRoomSlotState state ) {
+		bool Is_AnyState( LadderWaitRoomSlotState state ) {
 			bool ret = false;
 			for( int i = 0; i < m_Slot_State.Length; i++ ) {
 				if( m_Slot_State[i] == state ) {

@@ -81,7 +81,7 @@ namespace Galnetix
             MonoSingleton<NetworkManager>.Instance.ObserveTcpConnection()
                 .Where(isConnected => isConnected == false)
                 .DistinctUntilChanged()
-                .Subscribe(test =>
+                .Subscribe(_ =>
                 {
                     ReactivePVPGameStateController.Set(ModelManager.Instance.PVPGameState, PVPGameState.MATCHING_QUIT);
                     MonoSingleton<UIManager>.Instance.Lock_UILayer(UIManager.UILayer.MODAL_WINDOW);

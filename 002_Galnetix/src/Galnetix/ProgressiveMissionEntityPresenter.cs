@@ -58,8 +58,6 @@ namespace Galnetix
 		{
 			receiveRewardButton.interactable = false;
 			missionProceedSlider.interactable = false;
-			var progressiveMissionRecords = MVP.Singleton<ModelManager>.Instance.ProgressiveMissionRecords;
-
 			missionRewardXMark.text = "x";
 
 			this.AddOnClickCoroutine(receiveRewardButton, _onClickReceiveRewardButton);
@@ -190,7 +188,7 @@ namespace Galnetix
 				}
 				else
 				{
-					yield return MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(takenException.Message.ToString())).StartAsCoroutine();
+					yield return MonoSingleton<UIManager>.Instance.ObserveNotificationAccepted(I18N.Get(takenException.Message)).StartAsCoroutine();
 				}
 
 				// refresh entry list

@@ -114,8 +114,8 @@ namespace Galnetix
                                             // the requirement to obtain it.
                                             if (isAvailabel)
                                                 characterFragmentLevel = ReactivePbCharacterController.Get(Singleton<ModelManager>.Instance.CharacterStatusRecords, characterSlot).char_enhanced_level.Value + 1;
-                                            CharacterPuzzleGrowthMaster xxx = CharacterPuzzleGrowthMasterController.Get(Singleton<ModelManager>.Instance.CharactersPuzzleGrowthsMaster, id, characterFragmentLevel);
-                                            int _need_count = xxx.need_puzzle;
+                                            CharacterPuzzleGrowthMaster puzzleGrowth = CharacterPuzzleGrowthMasterController.Get(Singleton<ModelManager>.Instance.CharactersPuzzleGrowthsMaster, id, characterFragmentLevel);
+                                            int _need_count = puzzleGrowth.need_puzzle;
                                             puzzleCountLabel.text = string.Format("{0} / {1}", _puzzle_count , _need_count);
                                             CharacterPresenter _characterPresenter = FindObjectOfType<CharacterPresenter>();
                                             if (!isAvailabel)

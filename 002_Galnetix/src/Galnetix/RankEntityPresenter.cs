@@ -74,7 +74,7 @@ namespace Galnetix
 		/// Ranks 1 to 3 use medal images and 4 and above use a text number; a rank of 0 or below
 		/// shows neither.
 		/// </summary>
-		private void _setMyRank(int rank) {
+		private void _setRank(int rank) {
 			firstRankImage.enabled = false;
 			firstRankImage.gameObject.SetActive (rank == 1);
 			firstRankImage.enabled = true;
@@ -97,7 +97,7 @@ namespace Galnetix
 		{
 			// Index is zero-based, so index 0 is rank 1.
 			int rank = index + 1;
-			_setMyRank (rank);
+			_setRank (rank);
 			// Even indices get the translucent colour, so the stripes alternate starting from the
 			// first row.
 			if (index % 2 == 0) {

@@ -62,7 +62,7 @@ namespace Galnetix
 		/// Ranks 1 to 3 use icon sprites. Any other value, including 0 or a negative one, shows the
 		/// raw number as text.
 		/// </summary>
-		private void _setMyRank(int rank)
+		private void _setRank(int rank)
 		{
 			lowerRank.SetActive(false);
 			switch (rank)
@@ -96,7 +96,7 @@ namespace Galnetix
 		{
 			// Index is zero-based, so index 0 displays as rank 1.
 			int rank = index + 1;
-			_setMyRank(rank);
+			_setRank(rank);
 			if (_buttonSubscription != null)
 			{
 				_buttonSubscription.CancelDisposeLayoutWith(this);

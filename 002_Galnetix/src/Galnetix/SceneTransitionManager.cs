@@ -58,7 +58,7 @@ namespace Galnetix {
 			// This stage always retries at level 1, whatever level was played.
 			if(Models.GetUnleveledStageID(current_stage_id) == 2020200) {
 				// Baguy のみ特別処理。level に意味がないものは、nextRetry の場合 1 固定としている
-				next_stage_id = Models.GetLeveledStageId(2020200, 1);
+				next_stage_id = Models.GetLeveledStageId(2020200, (int)ixtaro.StageLevel.EASY);
 			} else {
 				// Every other stage moves to the stage id returned for the current one.
 				next_stage_id = Models.GetOpenStageIdFromStageId(current_stage_id);
@@ -107,7 +107,7 @@ namespace Galnetix {
 		}
 
 		public IEnumerator TransitToStoryResultCoroutine(bool asCleared) {
-			ResultIntroPresenter predirections = null;
+			ResultIntroPresenter resultIntro = null;
 			StoryResultPresenter results = null;
 			// The result presenter is fetched first, so it already exists under the intro overlay
 			// when the popup is opened.
@@ -129,16 +129,16 @@ namespace Galnetix {
 			}
 
 			yield return UI.GetAsync<ResultIntroPresenter>(UIManager.UILayer.GROUND, null, prefabpath).WaitForOpen().StartAsCoroutine(presenter => {
-				predirections = presenter;
+				resultIntro = presenter;
 			});
 			// ポップアップオープン
 				results.OpenPopup();
 
 			// レイヤを優先度を無視して最上段にセット
-			predirections.transform.SetAsLastSibling();
+			resultIntro.transform.SetAsLastSibling();
 
 			// result-next への遷移を getAsync の TUIAfter での遷移に指定したが，"親の消滅時に再帰的に削除する" という方針はこの場合では強制すぎるので削除
-			MainThreadDispatcher.StartCoroutine(predirections.OnLayoutBeforeClose(false, false));
+			MainThreadDispatcher.StartCoroutine(resultIntro.OnLayoutBeforeClose(false, false));
 		}
 
 		public IEnumerator TransitToLadderPlayScene() {
@@ -308,7 +308,7 @@ namespace Galnetix {
 			// list throws here, before any result screen is built.
 			var my_result = results[ModelManager.Instance.PVPMyMatchingSlotIndex.Value];
 
-			ResultIntroPresenter predirections = null;
+			ResultIntroPresenter resultIntro = null;
 			LadderResultPresenter ladderResultPresenter = null;
 			// 同時勝利の場合のランキングの場合は、勝ち演出にしておく
 
@@ -325,7 +325,7 @@ namespace Galnetix {
                     SoundManager.Instance.PlaySound("ef_011");
 
                     yield return UI.GetAsync<ResultIntroPresenter>(UIManager.UILayer.GROUND, null, "LadderDrawingPresenter").WaitForOpen().StartAsCoroutine(p => {
-						predirections = p;
+						resultIntro = p;
 					});
 
 					break;
@@ -335,7 +335,7 @@ namespace Galnetix {
                     SoundManager.Instance.PlaySound("ef_010");
                     
                     yield return UI.GetAsync<ResultIntroPresenter>(UIManager.UILayer.GROUND, null, "LadderLosingPresenter").WaitForOpen().StartAsCoroutine(p => {
-						predirections = p;
+						resultIntro = p;
 					});
 
 					break;
@@ -346,7 +346,7 @@ namespace Galnetix {
                     SoundManager.Instance.PlaySound("ef_009");
                     
                     yield return UI.GetAsync<ResultIntroPresenter>(UIManager.UILayer.GROUND, null, "LadderWinningPresenter").WaitForOpen().StartAsCoroutine(p => {
-						predirections = p;
+						resultIntro = p;
 					});
 
 					break;
@@ -363,7 +363,7 @@ namespace Galnetix {
                 MGameManager.Instance.SetRank(results);
 
                 yield return UI.GetAsync<ResultIntroPresenter>(UIManager.UILayer.GROUND, null, "LadderRanking" + (my_result.grade.Value + 1) + "Presenter").WaitForOpen().StartAsCoroutine(p => {
-					predirections = p;
+					resultIntro = p;
 				});
 			}
 
@@ -373,10 +373,10 @@ namespace Galnetix {
 			}
 
 			// レイヤを優先度を無視して最上段にセット
-			predirections.transform.SetAsLastSibling();
+			resultIntro.transform.SetAsLastSibling();
 
 			// result-next への遷移を getAsync の TUIAfter での遷移に指定したが，"親の消滅時に再帰的に削除する" という方針はこの場合では強制すぎるので削除
-			MainThreadDispatcher.StartCoroutine(predirections.OnLayoutBeforeClose(false, false));
+			MainThreadDispatcher.StartCoroutine(resultIntro.OnLayoutBeforeClose(false, false));
 
             IsTransitionallyIdle.Value = true;
         }

@@ -102,7 +102,7 @@ namespace Galnetix
                             {
                                 CharacterObtainingReactor.IsAbleToShow.Value = true;
                                 SoundManager.Instance.PlaySound("ef_032");
-                                UI.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString())).Subscribe();
+                                UI.ObserveNotificationAccepted(I18N.Get(ex.Message)).Subscribe();
                             }, true);
                     }
                     // Runs straight after the request is sent, and also when the prompt is
@@ -112,7 +112,7 @@ namespace Galnetix
                 ex =>
                 {
                     SoundManager.Instance.PlaySound("ef_032");
-                    UI.ObserveNotificationAccepted(I18N.Get(ex.Message.ToString())).Subscribe();
+                    UI.ObserveNotificationAccepted(I18N.Get(ex.Message)).Subscribe();
                     UnholdControl();
                 });
         }
@@ -129,9 +129,9 @@ namespace Galnetix
             if (ack.treasures.Count > 1)
             {
                 UI.GetAsync<EquipItemDirectPopUpPresenter>(UIManager.UILayer.MODAL_WINDOW)
-                    .Subscribe(go =>
+                    .Subscribe(popup =>
                     {
-                        go.SetCardIcon(id, GetCardOrderValue(id), ack);
+                        popup.SetCardIcon(id, GetCardOrderValue(id), ack);
                     }
                     , (ex) =>
                     {
@@ -256,8 +256,7 @@ namespace Galnetix
                 priceType[i].SetActive(false);
             }
             
-            var type = shopMaster.price_type;
-            switch (type)
+            switch (shopMaster.price_type)
             {
                 case "krw":
                     priceType[2].SetActive(true);

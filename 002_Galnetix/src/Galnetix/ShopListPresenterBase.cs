@@ -151,7 +151,7 @@ namespace Galnetix
                 ex =>
                 {
                     SoundManager.Instance.PlaySound("ef_032");
-                    UI.MessageWindow(I18N.Get(ex.Message.ToString()), () => UnholdControl());
+                    UI.MessageWindow(I18N.Get(ex.Message), () => UnholdControl());
                 });
         }
 

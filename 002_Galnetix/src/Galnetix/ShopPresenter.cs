@@ -135,7 +135,7 @@ namespace Galnetix
                         // The error message is used as an I18N key, so server error texts need
                         // matching localisation entries. Control is released only after the window
                         // is dismissed.
-                        UI.MessageWindow(I18N.Get(ex.Message.ToString()), () =>
+                        UI.MessageWindow(I18N.Get(ex.Message), () =>
                         {
                             UnholdControl();
                         }, null);

@@ -25,7 +25,6 @@ namespace Galnetix
         /// </summary>
         public void OnLayoutOpen()
         {
-            float start = Time.realtimeSinceStartup;
             Resources.UnloadUnusedAssets();
             System.GC.Collect(0, System.GCCollectionMode.Forced);
         }

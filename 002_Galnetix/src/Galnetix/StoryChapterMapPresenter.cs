@@ -124,20 +124,19 @@ namespace Galnetix
             {
                 spotLoaders[i] = UI.GetAsync<StoryChapterMapSpotPresenter>(UIManager.UILayer.GROUND, this);
             }
-            // WhenAll keeps the order of spotLoaders, so spots1[i] lands under
+            // WhenAll keeps the order of spotLoaders, so loadedSpots[i] lands under
             // stagePointsTransform[i] and gets stage number i + 1.
-            yield return Observable.WhenAll(spotLoaders).StartAsCoroutine((spots1) =>
+            yield return Observable.WhenAll(spotLoaders).StartAsCoroutine((loadedSpots) =>
                 {
                     for (var i = 0; i < 19; i++)
                     {
-                        var spot = spots1[i];
-                        int inside_i = i;
-                        spot.StageID.Value = Models.GetStageID(Map_Mode.Story, mapset, inside_i + 1, 0);
-                        spot.transform.SetParent(stagePointsTransform[inside_i], false);
+                        var spot = loadedSpots[i];
+                        spot.StageID.Value = Models.GetStageID(Map_Mode.Story, mapset, i + 1, 0);
+                        spot.transform.SetParent(stagePointsTransform[i], false);
                         // First sibling puts the spot behind the pin's other children, such as the
                         // moved stage pointer.
                         spot.transform.SetAsFirstSibling();
-                        spots[inside_i] = spot;
+                        spots[i] = spot;
                     }
                 });
 
@@ -320,7 +319,7 @@ namespace Galnetix
         {
 
             // Level 1 is used here, while the spots are bound with level 0.
-            int stageId = Singleton<ModelManager>.Instance.GetStageID(Map_Mode.Story, mapset, index + 1, 1);
+            int stageId = Singleton<ModelManager>.Instance.GetStageID(Map_Mode.Story, mapset, index + 1, (int)ixtaro.StageLevel.EASY);
             // @note: if not available, return
             if (!Singleton<ModelManager>.Instance.IsStageAvailable(stageId))
             {
@@ -381,7 +380,7 @@ namespace Galnetix
             _lastStageIndex = index;
 
             // Only the chosen pin hides its unselected objects; all others show them.
-            for (int i = 0, on = stagePointSpotPresenter.Length; i < on; ++i)
+            for (int i = 0, count = stagePointSpotPresenter.Length; i < count; ++i)
             {
                 stagePointSpotPresenter[i].SetSelection(i == index);
             }
@@ -401,9 +400,9 @@ namespace Galnetix
 
             var warpDistance = centerPointToFocusWaypoint.transform.position - stagePointSpotPresenter[index].transform.position;
             // Keeps only the x part of the offset; y and z of the content stay as they are.
-            var keptSign = Vector3.Scale(Vector3.right, warpDistance);
+            var xOffset = Vector3.Scale(Vector3.right, warpDistance);
 
-            var destination = scrollContent.transform.position + keptSign;
+            var destination = scrollContent.transform.position + xOffset;
             // Fixed x bounds in world units that limit how far the map can scroll.
             destination.x = Mathf.Clamp(destination.x, -2920f, -1640f);
 

@@ -67,7 +67,7 @@ namespace Galnetix
         public override void OnDestroy()
         {
             base.OnDestroy();
-            for (int i = 0, on = starSprites.Length; i < on; ++i)
+            for (int i = 0, count = starSprites.Length; i < count; ++i)
                 starSprites[i] = null;
             starSprites = null;
         }
@@ -85,7 +85,7 @@ namespace Galnetix
         {
             // The record is looked up by the unleveled id, while the label comes from the given
             // id.
-            var unlocked_stage_id = Singleton<ModelManager>.Instance.GetUnleveledStageID(stageId);
+            var unleveled_stage_id = Singleton<ModelManager>.Instance.GetUnleveledStageID(stageId);
             var chapter_number = Singleton<ModelManager>.Instance.GetChapterNumber(stageId);
             var stage_number = Singleton<ModelManager>.Instance.GetStageNumber(stageId);
             this.stageNumberLabel.text = string.Format("{0}-{1}", chapter_number, stage_number);
@@ -96,7 +96,7 @@ namespace Galnetix
                 stageIdDisposable.CancelDisposeLayoutWith(this);
                 stageIdDisposable.Dispose();
             }
-            stageIdDisposable = Singleton<ModelManager>.Instance.StageProceedRecords.ObserveTouchWithCurrent(unlocked_stage_id).Subscribe((stageInfo) =>
+            stageIdDisposable = Singleton<ModelManager>.Instance.StageProceedRecords.ObserveTouchWithCurrent(unleveled_stage_id).Subscribe((stageInfo) =>
             {
                 // A stage without a record is shown as locked and without stars.
                 var isJustLocked = stageInfo.Value == null;

@@ -236,9 +236,6 @@ namespace Galnetix
             ModelManager.Instance.ObserveCurrentCharacterInfo().Subscribe(_onCharacterChanged).DisposeLayoutWith(this);
             this.AddOnClickCoroutine(this.startButton, _onStartClicked);
 
-            ixtaro.ReactivePbStage_Entry record;
-            ModelManager.Instance.StageProceedRecords.TryGetValue(StageId.Value, out record);
-
             // Every difficulty change rewrites StageId to the leveled variant of the current
             // stage. Through the subscription above, this refreshes rewards, title and toggle
             // availability for that variant.
@@ -434,7 +431,7 @@ namespace Galnetix
             HeaderPresenter headerPresenter = (SceneManager.Instance.CurrentScene as LobbyScene).headerPresenter;
             int maxClover = MonoPresenter.Models.UserStatusRecord.max_clover.Value;
             int currentClover = MonoPresenter.Models.UserStatusRecord.clover.Value;
-            int needClover = 0;
+            int cloverDelta = 0;
 
             // Truncate play object
             HashedComponentPool.Instance.Truncate(typeof(MPlayer));
@@ -474,11 +471,11 @@ namespace Galnetix
                 .First()
                 .StartAsCoroutine(ack =>
                 {
-                    // needClover stays 0 when the server sends no delta, and the header then shows
+                    // cloverDelta stays 0 when the server sends no delta, and the header then shows
                     // the unchanged count.
                     if (ack.clover_deltaSpecified)
                     {
-                        needClover = ack.clover_deltaSpecified ? ack.clover_delta : 0;
+                        cloverDelta = ack.clover_deltaSpecified ? ack.clover_delta : 0;
                     }
                 }, (ex) =>
                 {
@@ -508,7 +505,7 @@ namespace Galnetix
             useClover.showAni = true;
             // The header gets the count after the delta. For example, 10 clovers with a delta of
             // -2 shows 8 out of max.
-            headerPresenter.EnterStoryClover(currentClover + needClover, maxClover);
+            headerPresenter.EnterStoryClover(currentClover + cloverDelta, maxClover);
 
             // showAni is cleared by the clover animation when it finishes, and the scene change
             // waits for that.

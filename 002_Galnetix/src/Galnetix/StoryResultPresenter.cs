@@ -335,7 +335,7 @@ namespace Galnetix
 
 			// The fill speed per second is what is left of the current level, so the first bar
 			// takes about one second whatever the start ratio.
-			float sumvalue = 1 - char_exp_ratio;
+			float fillSpeed = 1 - char_exp_ratio;
 
 			m_level_value.text = string.Format("{0}", char_level);
 			m_experience_value.text = string.Format("{0}%", (int)(char_exp_ratio * 100));
@@ -351,7 +351,7 @@ namespace Galnetix
 				if (char_level < char_level_after) 
 				{
 					if (char_exp_ratio < 1f)
-						char_exp_ratio += sumvalue * Time.deltaTime;
+						char_exp_ratio += fillSpeed * Time.deltaTime;
 					else
 					{
 						// On reaching a full bar the ratio wraps to 0 and a level is added; middle
@@ -362,10 +362,10 @@ namespace Galnetix
 						char_level += 1;
 
 						if (char_level < char_level_after)
-							sumvalue = 1f;
+							fillSpeed = 1f;
 						else
 						{
-							sumvalue = char_after_level_partial_ratio;
+							fillSpeed = char_after_level_partial_ratio;
 							// Clamps in case the level would pass the after value.
 							char_level = char_level_after;
 						}
@@ -383,11 +383,11 @@ namespace Galnetix
 					// If the level is not below the after value, only the remaining ratio is
 					// filled up to its target.
 					if (char_exp_ratio < char_after_level_partial_ratio) 
-						char_exp_ratio += sumvalue * Time.deltaTime;
+						char_exp_ratio += fillSpeed * Time.deltaTime;
 					else
 					{
 						char_exp_ratio = char_after_level_partial_ratio;
-						sumvalue = 0;
+						fillSpeed = 0;
 					}
 				}
 

@@ -162,7 +162,7 @@ namespace Galnetix
 			var chapterCount = ModelManager.Instance.ChaptersMaster.Count;
 			// The loop runs to the master's chapter count, so chapters needs at least that many
 			// entries.
-			for (int i = 0, iend = chapterCount; i < iend; i++)
+			for (int i = 0; i < chapterCount; i++)
 			{
 				this.chapters[i].HasFocus.Value = (i == activeIndex);
 			}

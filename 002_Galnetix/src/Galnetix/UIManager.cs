@@ -27,7 +27,7 @@ namespace Galnetix
 
         private Camera[] mainUICameras;
         private Camera[] modalWindowCameras;
-        private RectTransform[] _GameObject_LockUILayer;
+        private RectTransform[] _lockOverlays;
 
         private Dictionary<UILayer, HashSet<MonoBehaviour>> _floatingBehaviours = new Dictionary<UILayer, HashSet<MonoBehaviour>>();
         private Dictionary<int, UILayer> _behavioursLayer = new Dictionary<int, UILayer>();
@@ -766,17 +766,17 @@ namespace Galnetix
             }
         }
 
-        private RectTransform[] m_GameObject_LockUILayer
+        private RectTransform[] m_LockOverlays
         {
             get
             {
-                if (_GameObject_LockUILayer == null)
+                if (_lockOverlays == null)
                 {
                     // One slot per UILayer, indexed by the enum value (MODAL_WINDOW 0, GROUND 1).
                     // Adding an enum member needs a larger array.
-                    _GameObject_LockUILayer = new RectTransform[2];
+                    _lockOverlays = new RectTransform[2];
                 }
-                return _GameObject_LockUILayer;
+                return _lockOverlays;
             }
         }
 
@@ -784,31 +784,31 @@ namespace Galnetix
         {
             int index = (int)layer;
             // At most one lock overlay per layer, so repeated calls do nothing.
-            if (m_GameObject_LockUILayer[index] != null)
+            if (m_LockOverlays[index] != null)
             {
                 return;
             }
 
-            m_GameObject_LockUILayer[index] = Object.Instantiate<RectTransform>(Resources.Load<GameObject>("UILayerLock").GetComponent<RectTransform>());
-            Set_Layer(m_GameObject_LockUILayer[index], layer);
-            GalvaTor.Util.m_Instance.Set_RectTransform_Default_Stretch(m_GameObject_LockUILayer[index]);
+            m_LockOverlays[index] = Object.Instantiate<RectTransform>(Resources.Load<GameObject>("UILayerLock").GetComponent<RectTransform>());
+            Set_Layer(m_LockOverlays[index], layer);
+            GalvaTor.Util.m_Instance.Set_RectTransform_Default_Stretch(m_LockOverlays[index]);
             // Moved to the last sibling so the overlay draws above every screen already on that
             // layer.
-            m_GameObject_LockUILayer[index].SetSiblingIndex(m_GameObject_LockUILayer[index].parent.childCount - 1);
+            m_LockOverlays[index].SetSiblingIndex(m_LockOverlays[index].parent.childCount - 1);
         }
 
         public void UnLock_UILayer(UILayer layer)
         {
             int index = (int)layer;
-            if (m_GameObject_LockUILayer[index] == null)
+            if (m_LockOverlays[index] == null)
             {
                 return;
             }
 
             // Destroyed immediately and the slot cleared, so a later Lock_UILayer can create a new
             // overlay in the same frame.
-            Object.DestroyImmediate(m_GameObject_LockUILayer[index].gameObject);
-            m_GameObject_LockUILayer[index] = null;
+            Object.DestroyImmediate(m_LockOverlays[index].gameObject);
+            m_LockOverlays[index] = null;
         }
 
         private void Set_Layer(RectTransform recttransform, UILayer layer)

@@ -94,9 +94,8 @@ namespace Galnetix
         private void _onLastStageChanged(int stage_id)
         {
             int chapterNumber = Models.GetChapterNumber(stage_id);
-            int num2 = Models.GetStageNumber(stage_id);
-            string text = string.Format("{0}-{1}", chapterNumber, num2);
-            this.lastStageText.text = text;
+            int stageNumber = Models.GetStageNumber(stage_id);
+            this.lastStageText.text = string.Format("{0}-{1}", chapterNumber, stageNumber);
         }
 
         private void _onPlayerExpChanged(int partial_exp, int required_exp)
@@ -141,7 +140,7 @@ namespace Galnetix
             Models.ObserveTotalAdventureModeStars().Subscribe<int>(delegate (int stars) {
                 this.storyModeStarsText.text = stars.ToString();
             }).DisposeLayoutWith(this);
-            Models.CurrentLadderLeague.Subscribe<int>(new Action<int>(this._onLadderGradeChanged)).DisposeLayoutWith(this);
+            Models.CurrentLadderLeague.Subscribe<int>(this._onLadderGradeChanged).DisposeLayoutWith(this);
             Models.UserStatusRecord.vip_level.Subscribe<int>(delegate (int viplevel) {
                 // The format argument is the constant 0, not the observed level, so this label
                 // never changes with the VIP level.
@@ -178,22 +177,20 @@ namespace Galnetix
             Models.StageProceedRecords.ObserveCountChanged().Where<int>(delegate (int count) {
                 return count > 0;
             }).StartWith<int>(Models.StageProceedRecords.Count).Subscribe<int>(delegate (int _) {
-                int num = 0;
-                IEnumerable<KeyValuePair<int, ReactivePbStage_Entry>> enumerable = Singleton<ModelManager>.Instance.StageProceedRecords.AsSafeEnumerable<KeyValuePair<int, ReactivePbStage_Entry>>();
-                bool flag = enumerable.Any<KeyValuePair<int, ReactivePbStage_Entry>>();
-                if (flag)
+                int lastStageId = 0;
+                IEnumerable<KeyValuePair<int, ReactivePbStage_Entry>> stageRecords = Singleton<ModelManager>.Instance.StageProceedRecords.AsSafeEnumerable<KeyValuePair<int, ReactivePbStage_Entry>>();
+                if (stageRecords.Any<KeyValuePair<int, ReactivePbStage_Entry>>())
                 {
                     // The highest stage key counts as the last cleared stage.
-                    num = enumerable.Max<KeyValuePair<int, ReactivePbStage_Entry>>(delegate (KeyValuePair<int, ReactivePbStage_Entry> pair) {
+                    lastStageId = stageRecords.Max<KeyValuePair<int, ReactivePbStage_Entry>>(delegate (KeyValuePair<int, ReactivePbStage_Entry> pair) {
                         return pair.Key;
                     });
                 }
-                this._onLastStageChanged(num);
+                this._onLastStageChanged(lastStageId);
             }).DisposeLayoutWith(this);
             // The base opening runs only after every binding is in place, so the screen opens
             // already filled in.
-            IEnumerator routine = base.OnLayoutBeforeOpen(asInstant);
-            yield return MainThreadDispatcher.StartCoroutine(routine);
+            yield return MainThreadDispatcher.StartCoroutine(base.OnLayoutBeforeOpen(asInstant));
         }
     }
 }
