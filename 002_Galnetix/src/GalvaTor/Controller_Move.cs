@@ -244,8 +244,8 @@ namespace GalvaTor
 						// 캐릭터 이동 시작 시간 초기화
 						m_MoveStartTime				= 0.0f;
 
-						// 임시 예전 방향 체크
-						PririRix.MDirection.Direction tmpOldDirection	= m_Direction;
+						// 누른 방향 저장
+						PririRix.MDirection.Direction tappedDirection	= m_Direction;
 
 						// 옵션에 설정한 값의 시간까지 반복
 						while ( true )
@@ -259,7 +259,7 @@ namespace GalvaTor
 									// MGameManager Instance
 									// MGameOwner owner 변수에 OnShotTouch로 방향 설정
 									MGameManager.Instance.m_owner.OnShotTouch(
-										tmpOldDirection );
+										tappedDirection );
 
 
 									// 방향 초기화

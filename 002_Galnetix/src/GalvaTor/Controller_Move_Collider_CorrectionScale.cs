@@ -71,10 +71,10 @@ namespace GalvaTor
 			// Hysteresis band. The edge moves out once the touch is more than 60 units past it,
 			// and back in once the touch is more than 30 units inside it; between those values
 			// nothing changes.
-			int spaceRight			= 60; 
+			int outerMargin			= 60; 
 			// Example: if the right edge sits at 100 and the touch x is 170, then 70 > 60, so the
 			// right side is offset by 170 - base - 60.
-			int spaceLeft			= 30; 
+			int innerMargin			= 30; 
 
 
 			// 카피 콜라이더 체크
@@ -89,18 +89,18 @@ namespace GalvaTor
 				// The offset is measured from the copy's current edge, but the new offset is
 				// computed from the base m_Collider edge, so the stretch is absolute rather than
 				// cumulative.
-				if ( direction.x - m_Copy_Colloder[ 4 ].m_AreaPath[ right ].x > spaceRight )
-					Set_Scale_Right( direction.x - m_Collider[ 4 ].m_AreaPath[ right ].x - spaceRight );
-				else if ( direction.x - m_Copy_Colloder[ 4 ].m_AreaPath[ right ].x < -spaceLeft )
-					Set_Scale_Right( direction.x - m_Collider[ 4 ].m_AreaPath[ right ].x + spaceLeft );
+				if ( direction.x - m_Copy_Colloder[ 4 ].m_AreaPath[ right ].x > outerMargin )
+					Set_Scale_Right( direction.x - m_Collider[ 4 ].m_AreaPath[ right ].x - outerMargin );
+				else if ( direction.x - m_Copy_Colloder[ 4 ].m_AreaPath[ right ].x < -innerMargin )
+					Set_Scale_Right( direction.x - m_Collider[ 4 ].m_AreaPath[ right ].x + innerMargin );
 			}
 			// 콜리전 가로 스케일 설정
 			else if ( direction.x < 0 )
 			{
-				if ( direction.x - m_Copy_Colloder[ 4 ].m_AreaPath[ left ].x < -spaceRight )
-					Set_Scale_Left( direction.x - m_Collider[ 4 ].m_AreaPath[ left ].x + spaceRight );
-				else if ( direction.x - m_Copy_Colloder[ 4 ].m_AreaPath[ left ].x > spaceLeft )
-					Set_Scale_Left( direction.x - m_Collider[ 4 ].m_AreaPath[ left ].x - spaceLeft );
+				if ( direction.x - m_Copy_Colloder[ 4 ].m_AreaPath[ left ].x < -outerMargin )
+					Set_Scale_Left( direction.x - m_Collider[ 4 ].m_AreaPath[ left ].x + outerMargin );
+				else if ( direction.x - m_Copy_Colloder[ 4 ].m_AreaPath[ left ].x > innerMargin )
+					Set_Scale_Left( direction.x - m_Collider[ 4 ].m_AreaPath[ left ].x - innerMargin );
 			}
 
 
@@ -108,18 +108,18 @@ namespace GalvaTor
 			if ( direction.y > 0 )
 			{
 				// The vertical axis uses the same 60/30 band as the horizontal one.
-				if ( direction.y - m_Copy_Colloder[ 4 ].m_AreaPath[ top ].y > spaceRight )
-					Set_Scale_Top( direction.y - m_Collider[ 4 ].m_AreaPath[ top ].y - spaceRight );
-				else if ( direction.y - m_Copy_Colloder[ 4 ].m_AreaPath[ top ].y < -spaceLeft )
-					Set_Scale_Top( direction.y - m_Collider[ 4 ].m_AreaPath[ top ].y + spaceLeft );
+				if ( direction.y - m_Copy_Colloder[ 4 ].m_AreaPath[ top ].y > outerMargin )
+					Set_Scale_Top( direction.y - m_Collider[ 4 ].m_AreaPath[ top ].y - outerMargin );
+				else if ( direction.y - m_Copy_Colloder[ 4 ].m_AreaPath[ top ].y < -innerMargin )
+					Set_Scale_Top( direction.y - m_Collider[ 4 ].m_AreaPath[ top ].y + innerMargin );
 			}
 			// 콜리전 세로 스케일 설정
 			else if ( direction.y < 0  )
 			{
-				if ( direction.y - m_Copy_Colloder[ 4 ].m_AreaPath[ down ].y < -spaceRight )
-					Set_Scale_Bottom( direction.y - m_Collider[ 4 ].m_AreaPath[ down ].y + spaceRight );
-				else if ( direction.y - m_Copy_Colloder[ 4 ].m_AreaPath[ down ].y > spaceLeft )
-					Set_Scale_Bottom( direction.y - m_Collider[ 4 ].m_AreaPath[ down ].y - spaceLeft );
+				if ( direction.y - m_Copy_Colloder[ 4 ].m_AreaPath[ down ].y < -outerMargin )
+					Set_Scale_Bottom( direction.y - m_Collider[ 4 ].m_AreaPath[ down ].y + outerMargin );
+				else if ( direction.y - m_Copy_Colloder[ 4 ].m_AreaPath[ down ].y > innerMargin )
+					Set_Scale_Bottom( direction.y - m_Collider[ 4 ].m_AreaPath[ down ].y - innerMargin );
 			}
 
 

@@ -36,16 +36,16 @@ namespace GalvaTor
 
             // Each button is its own prefab instance parented under this panel; the second
             // argument of Init is its local position.
-            m_Item[0] = ((GameObject)GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot_Item"), Vector3.zero, Quaternion.identity)).GetComponent<Controller_Slot_Item>();
+            m_Item[0] = GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot_Item"), Vector3.zero, Quaternion.identity).GetComponent<Controller_Slot_Item>();
             m_Item[0].Init(m_Transform, new Vector2(-107.0f, -110.0f));
 
-            m_Item[1] = ((GameObject)GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot_Item"), Vector3.zero, Quaternion.identity)).GetComponent<Controller_Slot_Item>();
+            m_Item[1] = GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot_Item"), Vector3.zero, Quaternion.identity).GetComponent<Controller_Slot_Item>();
             m_Item[1].Init(m_Transform, new Vector2(-97.0f, 4.0f));
 
-            m_Item[2] = ((GameObject)GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot_Item"), Vector3.zero, Quaternion.identity)).GetComponent<Controller_Slot_Item>();
+            m_Item[2] = GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot_Item"), Vector3.zero, Quaternion.identity).GetComponent<Controller_Slot_Item>();
             m_Item[2].Init(m_Transform, new Vector2(-12.0f, 93.0f));
 
-            m_Item[3] = ((GameObject)GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot_Item"), Vector3.zero, Quaternion.identity)).GetComponent<Controller_Slot_Item>();
+            m_Item[3] = GameObject.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot_Item"), Vector3.zero, Quaternion.identity).GetComponent<Controller_Slot_Item>();
             m_Item[3].Init(m_Transform, new Vector2(107.0f, 109.0f));
         }
 

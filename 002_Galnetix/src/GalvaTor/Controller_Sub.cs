@@ -46,8 +46,8 @@ namespace GalvaTor
 				if (Global.g_Stage > 20)
 				{
 					Global.g_Stage = 1;
-					Global.g_Mapset = (Map_Mapset)((int)Global.g_Mapset + 1);
-					if ((int)Global.g_Mapset > 2)
+					Global.g_Mapset = Global.g_Mapset + 1;
+					if (Global.g_Mapset > Map_Mapset.Patrit)
 					{
 						Global.g_Mapset = Map_Mapset.Floopy;
 						Global.g_Stage = 1;
@@ -649,7 +649,7 @@ namespace GalvaTor
 
 		private void Init_Select()
 		{
-			m_Select = (UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Select"), UnityEngine.Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Controller_Select>();
+			m_Select = UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Select"), UnityEngine.Vector3.zero, Quaternion.identity).GetComponent<Controller_Select>();
 			m_Select.Init(m_Transform);
 		}
 
@@ -663,7 +663,7 @@ namespace GalvaTor
 			Reload_ControllerFollow();
 			
 			// skin_type 에 맞는 이동 컨트롤러를 가져와 화면에 출력
-			m_Move = (UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Move"), UnityEngine.Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Controller_Move>();
+			m_Move = UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Move"), UnityEngine.Vector3.zero, Quaternion.identity).GetComponent<Controller_Move>();
 			// m_Position is indexed by the skin enum's integer value, so it needs an entry for
 			// every skin type, or this throws when the prefab is placed.
 			m_Move.Init(m_Transform, m_Option.m_Move.m_Position[(int)m_Option.m_Move.m_Skin.m_Type]);
@@ -671,7 +671,7 @@ namespace GalvaTor
 		
 		private void Init_Bomb()
 		{
-			m_Bomb = (UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Bomb"), UnityEngine.Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Controller_Bomb>();
+			m_Bomb = UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Bomb"), UnityEngine.Vector3.zero, Quaternion.identity).GetComponent<Controller_Bomb>();
 			m_Bomb.Init(m_Transform);
 		}
 		
@@ -681,7 +681,7 @@ namespace GalvaTor
 			if (MGameManager.Instance.isPVP)
 				return;
 
-			m_PauseButton = (UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_PauseButton"), UnityEngine.Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Controller_PauseButton>();
+			m_PauseButton = UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_PauseButton"), UnityEngine.Vector3.zero, Quaternion.identity).GetComponent<Controller_PauseButton>();
 			m_PauseButton.Init(m_Transform);
 		}
 
@@ -691,7 +691,7 @@ namespace GalvaTor
             if (MGameManager.Instance.isPVP)
                 return;
 
-            m_Auto = (UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Auto"), UnityEngine.Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Controller_Auto>();
+            m_Auto = UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Auto"), UnityEngine.Vector3.zero, Quaternion.identity).GetComponent<Controller_Auto>();
             m_Auto.Init(m_Transform);
 			// Init_Move and Init_Bomb must run before this, since both the listener and the
 			// initial state below use m_Move and m_Bomb.
@@ -724,7 +724,7 @@ namespace GalvaTor
 		
 		public void Init_Slot()
 		{
-			m_Slot = (UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot"), UnityEngine.Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Controller_Slot>();
+			m_Slot = UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Slot"), UnityEngine.Vector3.zero, Quaternion.identity).GetComponent<Controller_Slot>();
 			m_Slot.Init(m_Transform);
 		}
 		
@@ -732,7 +732,7 @@ namespace GalvaTor
 		{
 			if (!View_Exit()) return;
 
-			m_Exit = (UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Exit"), UnityEngine.Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Controller_Exit>();
+			m_Exit = UnityEngine.Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Controller/Controller_Exit"), UnityEngine.Vector3.zero, Quaternion.identity).GetComponent<Controller_Exit>();
 			m_Exit.Init(m_Transform);
             // The exit button is created hidden; something else has to show it.
             m_Exit.m_GameObject.SetActive(false);
@@ -837,8 +837,8 @@ namespace GalvaTor
 		public void Set_Vibrate(bool value)
 		{
             // Turning vibration on gives a short test buzz; turning it off plays a sound instead.
-            bool state = GameUIManager.Instance.m_Controller.m_Option.m_Bomb.m_Vibrate = value;
-            if (state) Vibration.Vibrate(20);
+            GameUIManager.Instance.m_Controller.m_Option.m_Bomb.m_Vibrate = value;
+            if (value) Vibration.Vibrate(20);
             else SoundManager.Instance.PlaySound("ef_002");
         }
 		

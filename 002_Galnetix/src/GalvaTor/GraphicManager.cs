@@ -60,32 +60,27 @@ namespace GalvaTor
 
 		public int DrawIntfield(float width, float height, int value, DRAWDIR drawdir)
 		{
-			int out0 = 0;
-			return out0;
+			return 0;
 		}
 		
 		public int DrawIntfield(float width, float height, string lable, int value, DRAWDIR drawdir)
 		{
-			int out0 = 0;
-			return out0;
+			return 0;
 		}
 		
 		public bool	DrawToggle(float width, float height, string lable, bool value, DRAWDIR drawdir)
 		{
-			bool out0 = false;
-			return out0;
+			return false;
 		}
 
 		public int DrawPopup(float width, float height, string lable, int value, string[] content, DRAWDIR drawdir)
 		{
-			int out0 = 0;
-			return out0;
+			return 0;
 		}
 
 		public bool DrawButton(float width, float height, string lable, DRAWDIR drawdir)
 		{
-			bool out0 = false;
-			return out0;
+			return false;
 		}
 
 		/// <summary>

@@ -20,14 +20,14 @@ namespace GalvaTor
 
         public InfoFieldEnum(DataManager datamanager, int ver)
         {
-            m_sName = (string)datamanager.readString();
+            m_sName = datamanager.readString();
             // Length is read from the stream before any value, so an empty list reads back as a
             // zero-length array.
-            m_Array_EnumValue = new InfoFieldEnum_Value[(int)datamanager.readInt()];
+            m_Array_EnumValue = new InfoFieldEnum_Value[datamanager.readInt()];
             for (int i = 0; i < m_Array_EnumValue.Length; i++)
             {
                 m_Array_EnumValue[i] = new InfoFieldEnum_Value();
-                m_Array_EnumValue[i].sInfoName = (string)datamanager.readString();
+                m_Array_EnumValue[i].sInfoName = datamanager.readString();
             }
         }
 
@@ -50,7 +50,7 @@ namespace GalvaTor
     { 
         public InfoFieldEnum_Value()
         {
-            sInfoName = Enum.ToObject(typeof(FieldType), 0).ToString();
+            sInfoName = FieldType.Int.ToString();
         }
 
         public InfoFieldEnum_Value(InfoFieldEnum_Value optionfield)
@@ -63,7 +63,7 @@ namespace GalvaTor
     {
         public InfoFieldType()
         {
-            sInfoName = Enum.ToObject(typeof(FieldType), 0).ToString();
+            sInfoName = FieldType.Int.ToString();
         }
 
         public InfoFieldType(InfoFieldType optionfield)
@@ -78,7 +78,7 @@ namespace GalvaTor
         {
             if (ver >= 1)
             {
-                sInfoName = (string)datamanager.readString();
+                sInfoName = datamanager.readString();
             }
         }
 

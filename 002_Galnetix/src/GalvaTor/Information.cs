@@ -24,7 +24,7 @@ namespace GalvaTor {
         /// Returns null outside modes that show the marker. The marker is created once, but Init
         /// runs again on every read, so each access re-parents and re-lays it out.
         /// </summary>
-        public Information_Mine  m_Mine { get { if (!View_Mine()) return null; if (_Mine == null) { _Mine = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Mine"))).GetComponent<Information_Mine>(); } _Mine.Init(m_Transform); return _Mine; } }
+        public Information_Mine  m_Mine { get { if (!View_Mine()) return null; if (_Mine == null) { _Mine = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Mine")).GetComponent<Information_Mine>(); } _Mine.Init(m_Transform); return _Mine; } }
         #endregion
 
 		#region Function
@@ -51,12 +51,12 @@ namespace GalvaTor {
 			m_CountPlayer = new Information_CountPlayer[MGameManager.Instance.m_players.Count];
 			
 			int i = 0;
-			foreach ( KeyValuePair<int, MPlayer> player in MGameManager.Instance.m_players ) {
-				MPlayer p 	= player.Value;
-				int     slot= player.Key;
+			foreach ( KeyValuePair<int, MPlayer> entry in MGameManager.Instance.m_players ) {
+				MPlayer player 	= entry.Value;
+				int     slot= entry.Key;
 
-				Vector2 vec2 	= Vector2.zero;
-				int src_idx 	= 0;
+				Vector2 position 	= Vector2.zero;
+				int background 	= 0;
 
 				switch ( MGameManager.Instance.m_matchType ) {
 					// Team modes stack up to four counters at fixed heights. Outside Clover, the
@@ -66,70 +66,70 @@ namespace GalvaTor {
 					case ixtaro.MatchType.MT_INDIVIDUAL_3:
 					case ixtaro.MatchType.MT_INDIVIDUAL_4:
 						if ( i == 0 ) {
-							vec2.Set(-380.0f, 322f);
-							src_idx = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 0 : MGameManager.Instance.IsOwner(p) == false ? 0 : 1;
+							position.Set(-380.0f, 322f);
+							background = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 0 : MGameManager.Instance.IsOwner(player) == false ? 0 : 1;
 						}
 						
 						if ( i == 1 ) {
-							vec2.Set(-380.0f, 252f);
-							src_idx = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 1 : MGameManager.Instance.IsOwner(p) == false ? 0 : 1;
+							position.Set(-380.0f, 252f);
+							background = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 1 : MGameManager.Instance.IsOwner(player) == false ? 0 : 1;
 						}
 						
 						if ( i == 2 ) {
-							vec2.Set(-380.0f, 184f);
-							src_idx = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 2 : MGameManager.Instance.IsOwner(p) == false ? 0 : 1;
+							position.Set(-380.0f, 184f);
+							background = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 2 : MGameManager.Instance.IsOwner(player) == false ? 0 : 1;
 						}
 		
 						if ( i == 3 ) {
-							vec2.Set(-380.0f, 114f);
-							src_idx = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 3 : MGameManager.Instance.IsOwner(p) == false ? 0 : 1;
+							position.Set(-380.0f, 114f);
+							background = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 3 : MGameManager.Instance.IsOwner(player) == false ? 0 : 1;
 						}
 						break ;
 					case ixtaro.MatchType.MT_TEAM_SOLO :
 					case ixtaro.MatchType.MT_TEAM_PAIR :
-						// Other player counts in these modes leave the position at zero and the
+						// Other entry counts in these modes leave the position at zero and the
 						// background index at 0.
 						if ( MGameManager.Instance.m_players.Count == 2 ) {
 							if ( i == 0 ) {
-								vec2.Set(-380.0f, 322f);
-								src_idx = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 0 : MGameManager.Instance.IsOwner(p) == false ? 0 : 1;
+								position.Set(-380.0f, 322f);
+								background = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 0 : MGameManager.Instance.IsOwner(player) == false ? 0 : 1;
 							}
 							
 							if ( i == 1 ) {
-								vec2.Set(-380.0f, 247f);
-								src_idx = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 1 : MGameManager.Instance.IsOwner(p) == false ? 0 : 1;
+								position.Set(-380.0f, 247f);
+								background = ManagerStage.m_Instance.Get_Stage_Mode() != Map_Mode.User_Clover ? 1 : MGameManager.Instance.IsOwner(player) == false ? 0 : 1;
 							}
 						} else if ( MGameManager.Instance.m_players.Count == 4) {
 							// With four players, the first two in order get background 0 and the
 							// last two get background 1.
 							if ( i == 0 ) {
-								vec2.Set(-380.0f, 322f);
-								src_idx = 0;
+								position.Set(-380.0f, 322f);
+								background = 0;
 							}
 							
 							if ( i == 1 ) {
-								vec2.Set(-380.0f, 257f);
-								src_idx = 0;
+								position.Set(-380.0f, 257f);
+								background = 0;
 							}
 							
 							if ( i == 2 ) {
-								vec2.Set(-380.0f, 179f);
-								src_idx = 1;
+								position.Set(-380.0f, 179f);
+								background = 1;
 							}
 							
 							if ( i == 3 ) {
-								vec2.Set(-380.0f, 114f);
-								src_idx = 1;
+								position.Set(-380.0f, 114f);
+								background = 1;
 							}
 							
 						}
 						break;
 				}
 				
-				m_CountPlayer[i] = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/CountPlayer"))).GetComponent<Information_CountPlayer>();
+				m_CountPlayer[i] = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/CountPlayer")).GetComponent<Information_CountPlayer>();
 				// The slot key is passed so Sum_PlayerCount can later find this counter by slot
 				// rather than by array position.
-				m_CountPlayer[i].Init(m_Transform, vec2, src_idx, slot);
+				m_CountPlayer[i].Init(m_Transform, position, background, slot);
 				
 				i++;
       }
@@ -139,7 +139,7 @@ namespace GalvaTor {
 		{
 			if ( !View_PlayerList() ) return ; 
 			
-			m_PlayerList = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/PlayerList"))).GetComponent<Information_PlayerList>();
+			m_PlayerList = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/PlayerList")).GetComponent<Information_PlayerList>();
 			m_PlayerList.Init(m_Transform);
     }
 		
@@ -147,7 +147,7 @@ namespace GalvaTor {
 		{
 			if ( !View_Quest() ) return ;
 			
-			m_Quest = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Quest"))).GetComponent<Information_Quest>();
+			m_Quest = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Quest")).GetComponent<Information_Quest>();
 			m_Quest.Init(m_Transform);
 		}
 		
@@ -155,7 +155,7 @@ namespace GalvaTor {
 		{
 			if ( !View_Passive() ) return ;
 			
-			m_Passive = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Passive"))).GetComponent<Information_Passive>();
+			m_Passive = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Passive")).GetComponent<Information_Passive>();
 			m_Passive.Init(m_Transform);
 		}
 		
@@ -163,7 +163,7 @@ namespace GalvaTor {
 		{
 			if ( !View_Time() ) return ;
 			
-			m_Time = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Time"))).GetComponent<Information_Time>();
+			m_Time = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Time")).GetComponent<Information_Time>();
 			m_Time.Init(m_Transform);
 		}
 
@@ -171,7 +171,7 @@ namespace GalvaTor {
 		{
 			if ( !View_TeamCount() ) return ;
 			
-			m_CountTeam = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/CountTeam"))).GetComponent<Information_CountTeam>();
+			m_CountTeam = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/CountTeam")).GetComponent<Information_CountTeam>();
 			m_CountTeam.Init(m_Transform);
 		}
 
@@ -179,7 +179,7 @@ namespace GalvaTor {
         {
             if (!View_Ping()) return;
 
-            m_Ping = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/CountTeam"))).GetComponent<Information_Ping>();
+            m_Ping = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/CountTeam")).GetComponent<Information_Ping>();
             m_Ping.Init(m_Transform);
         }
 

@@ -60,7 +60,7 @@ namespace GalvaTor {
 		{
 			// The new item's index is the old array length, read before Array_Add grows the array.
 			int index = m_Item.Length; 
-			Util.m_Instance.Array_Add(ref m_Item, ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Passive_Item"))).GetComponent<Information_Passive_Item>());
+			Util.m_Instance.Array_Add(ref m_Item, Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Passive_Item")).GetComponent<Information_Passive_Item>());
 			m_Item[index].Init(m_Transform, enum_item);
 		}
 		

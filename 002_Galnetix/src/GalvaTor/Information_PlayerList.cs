@@ -32,11 +32,11 @@ namespace GalvaTor
             m_Item = new Information_PlayerList_Item[MGameManager.Instance.m_players.Count];
 
             int index = 0;
-            foreach (KeyValuePair<int, MPlayer> dic in MGameManager.Instance.m_players)
+            foreach (KeyValuePair<int, MPlayer> entry in MGameManager.Instance.m_players)
             {
                 // The dictionary key, not the loop position, is passed on as the slot, so a row
                 // always reads the matching room slot even if keys are not 0..n-1.
-                int tmpIndex = dic.Key;
+                int slot = entry.Key;
 
                 Vector2 tmpPos = Vector2.zero;
 
@@ -134,10 +134,10 @@ namespace GalvaTor
 
                 }
 
-                m_Item[index] = (Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/PlayerList_Item")) as GameObject).
+                m_Item[index] = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/PlayerList_Item")).
                                 GetComponent<Information_PlayerList_Item>();
 
-                m_Item[index].Init(m_Transform, tmpPos, tmpIndex, tmpBackground);
+                m_Item[index].Init(m_Transform, tmpPos, slot, tmpBackground);
 
                 index++;
             }

@@ -33,7 +33,7 @@ namespace GalvaTor
             {
                 case EnumQuest.TimeMode.Limit:
                     {
-                        m_ValueCount = (Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Quest_ValueCount")) as GameObject).
+                        m_ValueCount = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Quest_ValueCount")).
                                         GetComponent<Information_Quest_ValueCount>();
 
                         m_ValueCount.Init(m_Transform);
@@ -41,7 +41,7 @@ namespace GalvaTor
                     break;
                 case EnumQuest.TimeMode.Survive:
                     {
-                        m_ValueTime = (Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Quest_ValueTime")) as GameObject).
+                        m_ValueTime = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Quest_ValueTime")).
                                             GetComponent<Information_Quest_ValueTime>();
 
                         m_ValueTime.Init(m_Transform);
@@ -51,7 +51,7 @@ namespace GalvaTor
 
             if (ManagerGame.m_Instance.Is_Quest_TimeView() == true)
             {
-                m_Time = (Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Quest_Time")) as GameObject).
+                m_Time = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Infomation/Quest_Time")).
                                             GetComponent<Information_Quest_Time>();
 
                 m_Time.Init(m_Transform);

@@ -116,26 +116,26 @@ namespace GalvaTor
 		{
 			int index = m_List_DataListContentItem.Count;
 			
-			ListContentItem item_list = m_ListView.Get_Item( type_index );
+			ListContentItem template = m_ListView.Get_Item( type_index );
 			
 			// Each row gets its own clone of the template's data, carrying the type index and the
 			// new row index.
-			m_List_DataListContentItem.Add( item_list.Get_Data().Clone(index) ); //꼼수 === 리스램은 확장이 불가능해서 클래스에 내용채움
+			m_List_DataListContentItem.Add( template.Get_Data().Clone(index) ); //꼼수 === 리스램은 확장이 불가능해서 클래스에 내용채움
 			
 			Data.List.Content.Item item = m_List_DataListContentItem[index];
-			item.m_Size = item_list.Get_Size();
+			item.m_Size = template.Get_Size();
 			item.m_Position = Get_Item_Postion(index);
 			
 			Set_ItemView( index );
 			
 			//사이즈 수정
-			if( m_Size.x < (item.m_Position.x + item_list.Get_Size().x) + m_ListView.m_Padding.right )
+			if( m_Size.x < (item.m_Position.x + template.Get_Size().x) + m_ListView.m_Padding.right )
 			{
-				m_Size.x = (item.m_Position.x + item_list.Get_Size().x) + m_ListView.m_Padding.right;
+				m_Size.x = (item.m_Position.x + template.Get_Size().x) + m_ListView.m_Padding.right;
 			}
-			if( m_Size.y < (item.m_Position.y + item_list.Get_Size().y) + m_ListView.m_Padding.bottom )
+			if( m_Size.y < (item.m_Position.y + template.Get_Size().y) + m_ListView.m_Padding.bottom )
 			{
-				m_Size.y = (item.m_Position.y + item_list.Get_Size().y) + m_ListView.m_Padding.bottom;
+				m_Size.y = (item.m_Position.y + template.Get_Size().y) + m_ListView.m_Padding.bottom;
 			}
 			Util.m_Instance.Set_RectTransform_Size( m_RectTransform, m_Size );
 			Util.m_Instance.Set_RectTransform_Position( m_RectTransform, Define.Edge.Left, new Vector2(m_RectTransform.localPosition.x,0f) );

@@ -72,7 +72,7 @@ namespace GalvaTor
 				item = m_Array_List_Item[type_index][last];
 				m_Array_List_Item[type_index].RemoveAt(last);
 			} else {
-				item = MonoBehaviour.Instantiate( m_ListView.Get_Item(type_index) ) as ListContentItem;
+				item = MonoBehaviour.Instantiate( m_ListView.Get_Item(type_index) );
 			}
 			
 			item.m_Transform.SetParent( m_ListView.m_ListContent.m_Transform );
@@ -87,7 +87,6 @@ namespace GalvaTor
 		{
 			int type_index = item.Get_Data().m_Type_Index;
 			
-			int count = m_Array_List_Item[type_index].Count;
 			m_Array_List_Item[type_index].Add( item );
 			
 			item.m_Transform.SetParent(m_Transform);

@@ -454,107 +454,106 @@ namespace GalvaTor
         /// </summary>
         public void Sort_Map_View()
         {
-            int nCountArea = 0;
-            int nCountIndex = 0;
-            int nCountIndex2 = 0;
-            // nCountArea counts the spaces that are not areas, despite its name.
+            int nCountNonArea = 0;
+            int nonAreaIndex = 0;
+            int areaIndex = 0;
             for (int nIndex = 0; nIndex < m_Data.m_Map.m_Array_Space.Length; nIndex++)
             {
                 if (m_Data.m_Map.m_Array_Space[nIndex].m_LayerInfo.eInfoEnum == Map_Layer.Area)
                     continue;
-                nCountArea++;
+                nCountNonArea++;
             }
 
-            Data.Map.Space[] space_n = new Data.Map.Space[nCountArea];
-            Data.Map.Space[] space_a = new Data.Map.Space[m_Data.m_Map.m_Array_Space.Length - nCountArea];
+            Data.Map.Space[] nonAreaSpaces = new Data.Map.Space[nCountNonArea];
+            Data.Map.Space[] areaSpaces = new Data.Map.Space[m_Data.m_Map.m_Array_Space.Length - nCountNonArea];
 
-            nCountIndex = 0;
-            nCountIndex2 = 0;
+            nonAreaIndex = 0;
+            areaIndex = 0;
 
             for (int nIndex = 0; nIndex < m_Data.m_Map.m_Array_Space.Length; nIndex++)
             {
                 if (m_Data.m_Map.m_Array_Space[nIndex].m_LayerInfo.eInfoEnum == Map_Layer.Area)
                 {
-                    space_a[nCountIndex2] = m_Data.m_Map.m_Array_Space[nIndex];
-                    nCountIndex2++;
+                    areaSpaces[areaIndex] = m_Data.m_Map.m_Array_Space[nIndex];
+                    areaIndex++;
                 }
                 else
                 {
-                    space_n[nCountIndex] = m_Data.m_Map.m_Array_Space[nIndex];
-                    nCountIndex++;
+                    nonAreaSpaces[nonAreaIndex] = m_Data.m_Map.m_Array_Space[nIndex];
+                    nonAreaIndex++;
                 }
             }
 
             // Non-area and area spaces are sorted apart and written back into the slots each kind
             // already held, so the positions of area spaces in the array never change.
-            System.Array.Sort(space_n, Compare_Map_View);
-            System.Array.Sort(space_a, Compare_Map_Area);
+            System.Array.Sort(nonAreaSpaces, Compare_Map_View);
+            System.Array.Sort(areaSpaces, Compare_Map_Area);
 
-            nCountIndex = 0;
-            nCountIndex2 = 0;
+            nonAreaIndex = 0;
+            areaIndex = 0;
             for (int nIndex = 0; nIndex < m_Data.m_Map.m_Array_Space.Length; nIndex++)
             {
                 if (m_Data.m_Map.m_Array_Space[nIndex].m_LayerInfo.eInfoEnum == Map_Layer.Area)
                 {
-                    m_Data.m_Map.m_Array_Space[nIndex] = space_a[nCountIndex2];
-                    nCountIndex2++;
+                    m_Data.m_Map.m_Array_Space[nIndex] = areaSpaces[areaIndex];
+                    areaIndex++;
                 }
                 else
                 {
-                    m_Data.m_Map.m_Array_Space[nIndex] = space_n[nCountIndex];
-                    nCountIndex++;
+                    m_Data.m_Map.m_Array_Space[nIndex] = nonAreaSpaces[nonAreaIndex];
+                    nonAreaIndex++;
                 }
             }
         }
 
         public void Sort_Map_Save()
         {
-            int nCountArea = 0;
-            int nCountIndex = 0;
-            int nCountIndex2 = 0;
+            int nCountNonArea = 0;
+            int nonAreaIndex = 0;
+            int areaIndex = 0;
             for (int nIndex = 0; nIndex < m_Data.m_Map.m_Array_Space.Length; nIndex++)
             {
                 if (m_Data.m_Map.m_Array_Space[nIndex].m_LayerInfo.eInfoEnum == Map_Layer.Area)
                     continue;
-                nCountArea++;
+                nCountNonArea++;
             }
 
-            Data.Map.Space[] space_n = new Data.Map.Space[nCountArea];
-            Data.Map.Space[] space_a = new Data.Map.Space[m_Data.m_Map.m_Array_Space.Length - nCountArea];
+            Data.Map.Space[] nonAreaSpaces = new Data.Map.Space[nCountNonArea];
+            Data.Map.Space[] areaSpaces = new Data.Map.Space[m_Data.m_Map.m_Array_Space.Length - nCountNonArea];
 
-            nCountIndex = 0;
-            nCountIndex2 = 0;
+            nonAreaIndex = 0;
+            areaIndex = 0;
 
             for (int nIndex = 0; nIndex < m_Data.m_Map.m_Array_Space.Length; nIndex++)
             {
                 if (m_Data.m_Map.m_Array_Space[nIndex].m_LayerInfo.eInfoEnum == Map_Layer.Area)
                 {
-                    space_a[nCountIndex2] = m_Data.m_Map.m_Array_Space[nIndex];
-                    nCountIndex2++;
+                    areaSpaces[areaIndex] = m_Data.m_Map.m_Array_Space[nIndex];
+                    areaIndex++;
                 }
                 else
                 {
-                    space_n[nCountIndex] = m_Data.m_Map.m_Array_Space[nIndex];
-                    nCountIndex++;
+                    nonAreaSpaces[nonAreaIndex] = m_Data.m_Map.m_Array_Space[nIndex];
+                    nonAreaIndex++;
                 }
             }
 
-            System.Array.Sort(space_n, Compare_Map_Save);
-            System.Array.Sort(space_a, Compare_Map_Area);
+            System.Array.Sort(nonAreaSpaces, Compare_Map_Save);
+            System.Array.Sort(areaSpaces, Compare_Map_Area);
 
-            nCountIndex = 0;
-            nCountIndex2 = 0;
+            nonAreaIndex = 0;
+            areaIndex = 0;
             for (int nIndex = 0; nIndex < m_Data.m_Map.m_Array_Space.Length; nIndex++)
             {
                 if (m_Data.m_Map.m_Array_Space[nIndex].m_LayerInfo.eInfoEnum == Map_Layer.Area)
                 {
-                    m_Data.m_Map.m_Array_Space[nIndex] = space_a[nCountIndex2];
-                    nCountIndex2++;
+                    m_Data.m_Map.m_Array_Space[nIndex] = areaSpaces[areaIndex];
+                    areaIndex++;
                 }
                 else
                 {
-                    m_Data.m_Map.m_Array_Space[nIndex] = space_n[nCountIndex];
-                    nCountIndex++;
+                    m_Data.m_Map.m_Array_Space[nIndex] = nonAreaSpaces[nonAreaIndex];
+                    nonAreaIndex++;
                 }
             }
         }
@@ -921,8 +920,8 @@ namespace GalvaTor
             PbDropItems.LucciDrop lucciDrop = Singleton<ModelManager>.Instance.m_dropItems.Value.lucci;
 
             int nlucciCount = 0;
-            float fAddLucciPercent = 0;
-            int countLucci;
+            float fPlacedLucciCount = 0;
+            int queuedLucciCount;
             Dictionary<int, int> lucci = lucciDrop.values.ToDictionary(entity => 
             {
                 // Server names may have an "m_" prefix in front of the numeric id; any name that
@@ -944,18 +943,18 @@ namespace GalvaTor
                 int value = 0;
                 if (lucci.TryGetValue(id, out value))
                 {
-                    // fAddLucciPercent is 80% of the server value and countLucci the rest: for 10
+                    // fPlacedLucciCount is 80% of the server value and queuedLucciCount the rest: for 10
                     // it gives 8.0 and 2, so 8 are placed on spaces and 2 are queued for monsters.
-                    fAddLucciPercent = value - (value * 0.2f);
-                    countLucci = value - (int)fAddLucciPercent;
+                    fPlacedLucciCount = value - (value * 0.2f);
+                    queuedLucciCount = value - (int)fPlacedLucciCount;
 
                     //(서버에서 20%적게 오기때문에 루치 양 맞추기위해)
-                    for (int i = 0; i < fAddLucciPercent; i++)
+                    for (int i = 0; i < fPlacedLucciCount; i++)
                     {
                         if (nlucciCount < arraylucci.Length)
                         {
                             // A space already holding an item is skipped without moving
-                            // nCountNumber, so the same space is checked again on the next pass of
+                            // nlucciCount, so the same space is checked again on the next pass of
                             // i and that unit is dropped.
                             if (arraylucci[nlucciCount].m_Item.m_Res_ID > 0)
                                 continue;
@@ -968,7 +967,7 @@ namespace GalvaTor
                             m_SpawnMonsterItem.Add(id);
                         }
                     }
-                    for (int i = 0; i < countLucci; i++)
+                    for (int i = 0; i < queuedLucciCount; i++)
                     {
                         m_SpawnMonsterItem.Add(id);
                     }

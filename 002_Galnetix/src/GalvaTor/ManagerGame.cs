@@ -173,8 +173,8 @@ namespace GalvaTor
 				{				
 					// Title comes only from the first success goal; the key is LIMIT_ plus
 					// upper-cased target and action enum names.
-					string target = ((Script_Target)m_Quest_Values_Success [0].m_Target.info.eInfoEnum).ToString ();
-					string action = ((Script_Action)m_Quest_Values_Success [0].m_Action.info.eInfoEnum).ToString ();
+					string target = m_Quest_Values_Success [0].m_Target.info.eInfoEnum.ToString ();
+					string action = m_Quest_Values_Success [0].m_Action.info.eInfoEnum.ToString ();
 
 					value = string.Format ("LIMIT_{0}_{1}",target.ToUpper (), action.ToUpper());		
 				}
@@ -407,7 +407,7 @@ namespace GalvaTor
 			}
 			// The player dying always fails the quest, in addition to any fail goal above.
 			if (target == Script_Target.User) {
-				switch ((Script_Action)action) {
+				switch (action) {
 				case Script_Action.Die:
 					MGameManager.Instance.ShowQusetFail ();
 					break;

@@ -66,7 +66,7 @@ namespace GalvaTor
 		/// Screen position of a finger handed off from the pad; FindTouch skips any touch at
 		/// exactly this position so that finger is not picked up again.
 		/// </summary>
-		private Vector2 m_bugPosition = Vector2.zero;
+		private Vector2 m_handedOffTouchPosition = Vector2.zero;
 
 		public void Init()
 		{
@@ -203,18 +203,18 @@ namespace GalvaTor
 			}
 		}
 
-		void SetBugPosition(int pingerID)
+		void SetHandedOffTouchPosition(int fingerId)
 		{
 			for (int i=0; i<Input.touchCount; ++i) 
 			{
 				Touch touch = Input.GetTouch (i);
-				if (touch.fingerId == pingerID) 
+				if (touch.fingerId == fingerId) 
 				{
-					m_bugPosition = touch.position;
+					m_handedOffTouchPosition = touch.position;
 					return ;
 				}			
 			}
-			m_bugPosition = Vector2.zero;
+			m_handedOffTouchPosition = Vector2.zero;
 		}
 
 		public void Process_Mobile()
@@ -235,7 +235,7 @@ namespace GalvaTor
 				// A new touch inside the pad with a lower fingerId takes over; the old finger's
 				// position is stored so FindTouch ignores it.
 				if(touch.phase == TouchPhase.Began && Input.touchCount >=2 && m_Control_Move_ID >= 0 && GameUIManager.Instance.m_Controller.m_Move.Is_Inside(position) && m_Control_Move_ID > touch.fingerId){					
-					SetBugPosition (m_Control_Move_ID);
+					SetHandedOffTouchPosition (m_Control_Move_ID);
 					m_Control_Move_ID = touch.fingerId;
 				}
 
@@ -288,7 +288,7 @@ namespace GalvaTor
 				Touch touch = Input.GetTouch (i);
 				// Exact Vector2 equality: if the skipped finger moves at all, it can be picked up
 				// again.
-				if (m_bugPosition == touch.position) {
+				if (m_handedOffTouchPosition == touch.position) {
 					continue;
 				}
 

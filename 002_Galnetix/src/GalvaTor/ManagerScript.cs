@@ -581,9 +581,9 @@ namespace GalvaTor
             RunEvent    runevent;
             Type        type;
 
-            this.m_Array_RunEvent = new RunEvent[14];
+            this.m_Array_RunEvent = new RunEvent[(int)Script_Target.Max];
 
-            for(Script_Target target = Script_Target.None;(int)target < 14;target = target + 1) {
+            for(Script_Target target = Script_Target.None;target < Script_Target.Max;target = target + 1) {
                 type = Assembly.GetExecutingAssembly().GetType("Event" + target);
 
                 if (type == null) {
@@ -773,25 +773,19 @@ namespace GalvaTor
 
             for (int i = 0; i < ManagerData.m_Instance.m_Data.m_Script.m_BundleConditionalList.Length; i++) {
                 for (int j = 0; j < ManagerData.m_Instance.m_Data.m_Script.m_BundleConditionalList[i].m_Array_Line.Length; j++) {
-                    int TempBundle = i;
-                    int TempLine_Index = j;
-
                     // Type 1 marks conditional lines; Check sends Script_End only for this type.
                     ManagerData.m_Instance.m_Data.m_Script.m_BundleConditionalList[i].m_Array_Line[j].m_Type = 1; // bundle conditional
-                    ManagerData.m_Instance.m_Data.m_Script.m_BundleConditionalList[i].m_Array_Line[j].m_Bundle = TempBundle;
-                    ManagerData.m_Instance.m_Data.m_Script.m_BundleConditionalList[i].m_Array_Line[j].m_Line_Index = TempLine_Index;
+                    ManagerData.m_Instance.m_Data.m_Script.m_BundleConditionalList[i].m_Array_Line[j].m_Bundle = i;
+                    ManagerData.m_Instance.m_Data.m_Script.m_BundleConditionalList[i].m_Array_Line[j].m_Line_Index = j;
                 }
             }
 
             for (int i = 0; i < ManagerData.m_Instance.m_Data.m_Script.m_BundleEventList.Length; i++) {
                 for (int j = 0; j < ManagerData.m_Instance.m_Data.m_Script.m_BundleEventList[i].m_Array_Line.Length; j++) {
-                    int TempBundle = i;
-                    int TempLine_Index = j;
-
                     // Type 2 marks event lines; Implement sends Script_End with this type.
                     ManagerData.m_Instance.m_Data.m_Script.m_BundleEventList[i].m_Array_Line[j].m_Type = 2; // bundle event
-                    ManagerData.m_Instance.m_Data.m_Script.m_BundleEventList[i].m_Array_Line[j].m_Bundle = TempBundle;
-                    ManagerData.m_Instance.m_Data.m_Script.m_BundleEventList[i].m_Array_Line[j].m_Line_Index = TempLine_Index;
+                    ManagerData.m_Instance.m_Data.m_Script.m_BundleEventList[i].m_Array_Line[j].m_Bundle = i;
+                    ManagerData.m_Instance.m_Data.m_Script.m_BundleEventList[i].m_Array_Line[j].m_Line_Index = j;
                 }
             }
         }
@@ -1017,7 +1011,7 @@ namespace GalvaTor
             /// order: target fields first, then action fields.
             /// </summary>
             private bool Check(Data.Script.LineConditional lineconditional, Script_Target target, Script_Action action, object[] arg) {
-                int         count   = 0;
+                int         argIndex   = 0;
                 bool        check   = true;
 
                 if (lineconditional.m_Target.info.eInfoEnum != target) {
@@ -1032,16 +1026,16 @@ namespace GalvaTor
                 case    Script_Target.Count: {
                         // For Count, the first argument is the counter index and the second is its
                         // current value, compared against the line's threshold.
-                        if ((int)arg[count++] != (int)lineconditional.m_Target[0]) {
+                        if ((int)arg[argIndex++] != (int)lineconditional.m_Target[0]) {
                             return false;
                         }
 
                         switch  (lineconditional.m_Action.info.eInfoEnum) {
-                        case    Script_Action.Equal:        return (int)arg[count++] == (int)lineconditional.m_Action[0];
-                        case    Script_Action.Under:        return (int)arg[count++] < (int)lineconditional.m_Action[0];
-                        case    Script_Action.UnderEqual:   return (int)arg[count++] <= (int)lineconditional.m_Action[0];
-                        case    Script_Action.Over:         return (int)arg[count++] > (int)lineconditional.m_Action[0];
-                        case    Script_Action.OverEqual:    return (int)arg[count++] >= (int)lineconditional.m_Action[0];
+                        case    Script_Action.Equal:        return (int)arg[argIndex++] == (int)lineconditional.m_Action[0];
+                        case    Script_Action.Under:        return (int)arg[argIndex++] < (int)lineconditional.m_Action[0];
+                        case    Script_Action.UnderEqual:   return (int)arg[argIndex++] <= (int)lineconditional.m_Action[0];
+                        case    Script_Action.Over:         return (int)arg[argIndex++] > (int)lineconditional.m_Action[0];
+                        case    Script_Action.OverEqual:    return (int)arg[argIndex++] >= (int)lineconditional.m_Action[0];
                         default:                            return true;
                         }
                     }
@@ -1059,7 +1053,7 @@ namespace GalvaTor
                                 int[] values = new int[3];
                                 
                                 for (int i = 0; i < 3; i++) {
-                                    values[i] = (int)arg[count++];
+                                    values[i] = (int)arg[argIndex++];
                                     
                                     if (lineconditional.m_Target[i].Equals(0)) {
                                         continue;
@@ -1077,7 +1071,7 @@ namespace GalvaTor
                                     // Other target layouts need an exact match on every field,
                                     // compared as boxed values, so the reported type must also
                                     // match.
-                                    if (lineconditional.m_Target[i].Equals(arg[count++])) {
+                                    if (lineconditional.m_Target[i].Equals(arg[argIndex++])) {
                                         continue;
                                     }
 
@@ -1097,11 +1091,11 @@ namespace GalvaTor
                                     continue;
                                 }
 
-                                if (arg.Length <= count) {
+                                if (arg.Length <= argIndex) {
                                     break;
                                 }
 
-                                if (lineconditional.m_Action[i].Equals(arg[count++]) == false) {
+                                if (lineconditional.m_Action[i].Equals(arg[argIndex++]) == false) {
                                     return false;
                                 }
                             }

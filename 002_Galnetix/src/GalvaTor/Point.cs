@@ -42,8 +42,8 @@ namespace GalvaTor
         /// </summary>
         public Point(DataManager datamanager, int ver)
         {
-            iX = (int)datamanager.readInt();
-            iY = (int)datamanager.readInt();
+            iX = datamanager.readInt();
+            iY = datamanager.readInt();
 
             Init();
         }

@@ -30,7 +30,7 @@ namespace GalvaTor
 			
 			if( m_Quest == null )
 			{
-				m_Quest = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Quest/Main"))).GetComponent<Popup_Quest>();
+				m_Quest = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Quest/Main")).GetComponent<Popup_Quest>();
 			} else {
 				m_Quest.m_GameObject.SetActive( true );
 			}
@@ -46,7 +46,7 @@ namespace GalvaTor
 			
 			if( m_Waiting == null )
 			{
-				m_Waiting = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main"))).GetComponent<Popup_Waiting>();
+				m_Waiting = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main")).GetComponent<Popup_Waiting>();
 			} else {
 				m_Waiting.m_GameObject.SetActive( true );
 			}
@@ -64,7 +64,7 @@ namespace GalvaTor
 			{
 				// Init runs only when the control-option popup is first created; later opens just
 				// reactivate and Open it.
-				m_ControllOption = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/ControllOption/Main"))).GetComponent<Popup_ControllOption>();
+				m_ControllOption = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/ControllOption/Main")).GetComponent<Popup_ControllOption>();
 				m_ControllOption.Init( m_Transform );
 			} else {
 				m_ControllOption.m_GameObject.SetActive( true );
@@ -84,7 +84,7 @@ namespace GalvaTor
 			
 			if( m_Pause == null )
 			{
-				m_Pause = ((GameObject)Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Popup_Pause"))).GetComponent<Popup_Pause>();
+				m_Pause = Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Popup_Pause")).GetComponent<Popup_Pause>();
 			} else {
 				m_Pause.m_GameObject.SetActive( true );
 			}

@@ -38,7 +38,7 @@ namespace GalvaTor
 			{
 				// Stepping left from the first chapter wraps to Patrit.
 				_Mapset--;
-				if((int)_Mapset < 0)
+				if(_Mapset < Map_Mapset.Floopy)
 				{
 					_Mapset = Map_Mapset.Patrit;
 				}
@@ -48,7 +48,7 @@ namespace GalvaTor
 			{
 				// Stepping right past value 2 wraps back to Floopy.
 				_Mapset++;
-				if((int)_Mapset > 2)
+				if(_Mapset > Map_Mapset.Patrit)
 				{
 					_Mapset = Map_Mapset.Floopy;
 				}

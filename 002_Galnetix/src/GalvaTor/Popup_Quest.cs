@@ -46,7 +46,7 @@ namespace GalvaTor
 			}
 
 			// Creates a new instance each time this runs. It is parented under this popup by Init.
-			m_Target = ((GameObject)Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Quest/Target"))).GetComponent<Popup_Quest_Target>();
+			m_Target = Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Quest/Target")).GetComponent<Popup_Quest_Target>();
 			m_Target.Init(m_Transform);
 		}
 		public void Init_Count()
@@ -57,7 +57,7 @@ namespace GalvaTor
 				return;
 			}
 
-			m_Count = ((GameObject)Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Quest/Count"))).GetComponent<Popup_Quest_Count>();
+			m_Count = Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Quest/Count")).GetComponent<Popup_Quest_Count>();
 			m_Count.Init(m_Transform);
 		}
 		public void Init_Time()
@@ -68,7 +68,7 @@ namespace GalvaTor
 				return;
 			}
 
-			m_Time = ((GameObject)Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Quest/Time"))).GetComponent<Popup_Quest_Time>();
+			m_Time = Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Quest/Time")).GetComponent<Popup_Quest_Time>();
 			m_Time.Init(m_Transform);
 		}
 	}

@@ -49,7 +49,7 @@ namespace GalvaTor
 			// The form is created only the first time. Later calls reactivate the existing one.
 			if(m_FormBetting == null)
 			{
-				m_FormBetting = ((GameObject)Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main"))).GetComponent<Popup_Waiting_FormBetting>();
+				m_FormBetting = Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main")).GetComponent<Popup_Waiting_FormBetting>();
 			}
 			else
 			{
@@ -62,7 +62,7 @@ namespace GalvaTor
 		{
 			if(m_FormClover == null)
 			{
-				m_FormClover = ((GameObject)Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main"))).GetComponent<Popup_Waiting_FormClover>();
+				m_FormClover = Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main")).GetComponent<Popup_Waiting_FormClover>();
 			}
 			else
 			{
@@ -74,7 +74,7 @@ namespace GalvaTor
 		{
 			if(m_FormNomal == null)
 			{
-				m_FormNomal = ((GameObject)Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main"))).GetComponent<Popup_Waiting_FormNomal>();
+				m_FormNomal = Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main")).GetComponent<Popup_Waiting_FormNomal>();
 			}
 			else
 			{
@@ -87,7 +87,7 @@ namespace GalvaTor
 		{
 			if(m_FormRevival == null)
 			{
-				m_FormRevival = ((GameObject)Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main"))).GetComponent<Popup_Waiting_FormRevival>();
+				m_FormRevival = Object.Instantiate(ObjectManager.Instance.GetResource("MPrefab/UI/Popup/Waiting/Main")).GetComponent<Popup_Waiting_FormRevival>();
 			}
 			else
 			{

@@ -16,13 +16,13 @@ namespace GalvaTor
 			Util.m_Instance.Set_RectTransform_Rect(m_RectTransform, 0f, 0f, 0f, 0f);
 
 			// Sprite index 0 is shared by all three rank lines.
-			int r = 0;
-			int r1 = 10000;
-			int r2 = 5000;
-			int r3 = 200;
+			int rankSprite = 0;
+			int firstPrize = 10000;
+			int secondPrize = 5000;
+			int thirdPrize = 200;
 
 			// Three reward lines follow the sprite tag format of TextMesh Pro.
-			m_Childs["Value"].m_TextMeshProUGUI.text = string.Format("1위는 <sprite={0}> {1}\n2위는 <sprite={0}> {2}\n3위는 <sprite={0}> {3}\n4위는 없어 T.T", r, r1, r2, r3);
+			m_Childs["Value"].m_TextMeshProUGUI.text = string.Format("1위는 <sprite={0}> {1}\n2위는 <sprite={0}> {2}\n3위는 <sprite={0}> {3}\n4위는 없어 T.T", rankSprite, firstPrize, secondPrize, thirdPrize);
 		}
 	}
 }

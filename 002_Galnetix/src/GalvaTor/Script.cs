@@ -126,7 +126,7 @@ namespace GalvaTor
 				{ }
 
 				public Target( Target target )
-					:base( target as Value< InfoTarget > )
+					:base( target )
 				{
 				}
 			}
@@ -137,7 +137,7 @@ namespace GalvaTor
 				{ }
 
 				public Action( Action infoaction )
-					:base( infoaction as Value< InfoAction > )
+					:base( infoaction )
 				{
 				}
 			}
@@ -254,7 +254,7 @@ namespace GalvaTor
 				}
 
 				public LineConditional( LineConditional lineconditional )
-					:base( lineconditional as LineScript )
+					:base( lineconditional )
 				{
 					this.m_iEventLinkerList = new int[ lineconditional.m_iEventLinkerList.Length ];
 					for(int a = 0; a < this.m_iEventLinkerList.Length; a++)
@@ -282,7 +282,7 @@ namespace GalvaTor
 				}
 
 				public LineEvent( LineEvent lineevent )
-					:base( lineevent as LineScript )
+					:base( lineevent )
 				{
 					// A copy always starts with index -1 instead of the source's index.
 					this.m_Index = -1;
@@ -337,7 +337,7 @@ namespace GalvaTor
                 public InfoTarget()
                 {
                     // The default name is the name of FieldType's value 0.
-                    this.sInfoName = Enum.ToObject(typeof(FieldType), 0).ToString();
+                    this.sInfoName = FieldType.Int.ToString();
                     this.m_InfoFieldList = new Common.InfoField[0];
                     this.m_UsingHashList = new int[0];
                     this.m_UsingList = new InfoAction[0];
@@ -365,7 +365,7 @@ namespace GalvaTor
 
                 public InfoAction()
                 {
-                    this.sInfoName = Enum.ToObject(typeof(FieldType), 0).ToString();
+                    this.sInfoName = FieldType.Int.ToString();
                     this.m_InfoFieldList = new Common.InfoField[0];
                     this.m_UsingHashList = new int[0];
                     this.m_eScriptDivision = ScriptDivision.All;

@@ -154,7 +154,7 @@ namespace Gokit
             // Instantiate because they copy the inactive state.
             buttonToClone.SetActive(false);
             
-            var button = Instantiate(buttonToClone) as GameObject;
+            var button = Instantiate(buttonToClone);
             button.SetActive(true);
             button.name = "Button (" + label + ")";
             // Passing false keeps the clone's local layout values instead of its world position,
@@ -171,7 +171,7 @@ namespace Gokit
         /// </summary>
         public static void Show(ButtonType type, string title, System.Action<ClickResult> callback) 
         {            
-            var messageBox = ((GameObject)Instantiate(Resources.Load<GameObject>("GoMessageBox"))).GetComponent<GoMessageBox>();
+            var messageBox = Instantiate(Resources.Load<GameObject>("GoMessageBox")).GetComponent<GoMessageBox>();
             messageBox.transform.name = "GoMessageBox";
             messageBox.SetUpButtons(type, title, callback);        
         }

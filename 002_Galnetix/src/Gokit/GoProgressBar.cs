@@ -14,7 +14,7 @@ namespace Gokit
 
         public static GoProgressBar Show()
         {
-            var progressBar = ((GameObject)Instantiate(Resources.Load<GameObject>("GoProgressBar"))).GetComponent<GoProgressBar>();
+            var progressBar = Instantiate(Resources.Load<GameObject>("GoProgressBar")).GetComponent<GoProgressBar>();
             progressBar.transform.name = "GoProgressBar";
             progressBar.UpdateLoadingProgress(string.Empty, 0);
             return progressBar;

@@ -74,7 +74,7 @@ namespace Gokit
                 }
             }
 
-            Debug.Log(GokitUtil.String.Format("[DownloadList (", downloadList.Count, ")]"));
+            Debug.Log(string.Concat("[DownloadList (", downloadList.Count, ")]"));
 
             foreach (var bundleName in downloadList)
             {

@@ -3,20 +3,6 @@ using UnityEngine;
 namespace GokitUtil
 {
     /// <summary>
-    /// Text helper for the patch logs.
-    /// </summary>
-    public static class String
-    {
-        /// <summary>
-        /// Joins the parts as text, in order: ("[List (", 3, ")]") gives "[List (3)]".
-        /// </summary>
-        public static string Format(params object[] parts)
-        {
-            return string.Concat(parts);
-        }
-    }
-
-    /// <summary>
     /// Screen helper for the patcher's debug menu (OnGUI).
     /// </summary>
     public static class GUIScreen

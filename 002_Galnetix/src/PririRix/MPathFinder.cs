@@ -88,8 +88,7 @@ namespace PririRix
 				{
 					//이미 간길을 가져온것이니 메모리 아낌.
 					MSearchNode pathNode = pathWorld.GetPath(position);
-					MSearchNode result = pathNode.AddTailCopy(node.next);
-					return result;
+					return pathNode.AddTailCopy(node.next);
 				}
 				
 				for(int i = 0; i < surrounding.Length; i++)
@@ -102,10 +101,10 @@ namespace PririRix
 
 					if( pathWorld.IsCheckPosition(newPosition) )
 					{
-						MSearchNode m = pathWorld.GetPath(newPosition);
+						MSearchNode storedPath = pathWorld.GetPath(newPosition);
 						
 						// A neighbour recorded with a null path leads nowhere and is skipped.
-						if( m == null )
+						if( storedPath == null )
 							continue;
 					}
 						

@@ -109,13 +109,13 @@ namespace PririRix
 			return DirectionIsFree(position.X, position.Y, direction, canMoveCollider);
 		}
 		
-		public bool DirectionIsFree(int x, int y, MDirection.Direction direction, int height)
+		public bool DirectionIsFree(int x, int y, MDirection.Direction direction, int canMoveCollider)
 		{
 			if(!IsinWorld(x, y))
 				return false; 
 			
 			// Same mask rule as PositionIsFree, applied to the edge on that side of the cell.
-			return ( height | worldDirectionBlocked[x, y, (int)direction] ) == height;
+			return ( canMoveCollider | worldDirectionBlocked[x, y, (int)direction] ) == canMoveCollider;
 		}
 		
 		public bool IsinWorld(int x, int y)

@@ -67,10 +67,10 @@ namespace QuariNex
         /// </summary>
         public void SetScale(float scale)
         {
-            Vector3 getScale = m_RectTransform.localScale;
-            getScale.x = scale;
-            getScale.y = scale;
-            m_RectTransform.localScale = getScale;
+            Vector3 localScale = m_RectTransform.localScale;
+            localScale.x = scale;
+            localScale.y = scale;
+            m_RectTransform.localScale = localScale;
         }
 
         public void SetPosition(float x, float y)
@@ -152,11 +152,11 @@ namespace QuariNex
         /// <summary>
         /// Background 사분면을 벗어났을때 Background 이미지를 재조정합니다.
         /// </summary>
-        /// <param name="figure"></param>
-        protected void SetAlphaBackground(float color)
+        /// <param name="alpha"></param>
+        protected void SetAlphaBackground(float alpha)
         {
             Color col = m_ImageBackground.color;
-            col.a = color;
+            col.a = alpha;
             m_ImageBackground.color = col;
         }
 
@@ -295,18 +295,18 @@ namespace QuariNex
         /// <summary>
         /// Background 특정 알파값을 직접 넣습니다.
         /// </summary>
-        /// <param name="figure"></param>
-        private void SetAlphaStick(float color)
+        /// <param name="alpha"></param>
+        private void SetAlphaStick(float alpha)
         {
             Color col = m_ImageStick.color;
-            col.a = color;
+            col.a = alpha;
             m_ImageStick.color = col;
         }
 
         /// <summary>
         /// Background 특정 알파값을 더하거나 뺍니다.
         /// </summary>
-        /// <param name="figure"></param>
+        /// <param name="value"></param>
         private void MinusAlphaStick(float value)
         {
             Color col = m_ImageStick.color;
@@ -461,62 +461,62 @@ namespace QuariNex
         /// <summary>
         /// Background 특정 알파값을 직접 넣습니다.
         /// </summary>
-        /// <param name="figure"></param>
-        private void SetAlphaLeft(float color)
+        /// <param name="alpha"></param>
+        private void SetAlphaLeft(float alpha)
         {
             Color col = m_ImageLeft.color;
             // Skips the write when the alpha is already set, to avoid touching the Image colour
             // every frame.
-            if (col.a == color)
+            if (col.a == alpha)
             {
                 return;
             }
-            col.a = color;
+            col.a = alpha;
             m_ImageLeft.color = col;
         }
 
         /// <summary>
         /// Background 특정 알파값을 직접 넣습니다.
         /// </summary>
-        /// <param name="figure"></param>
-        private void SetAlphaTop(float color)
+        /// <param name="alpha"></param>
+        private void SetAlphaTop(float alpha)
         {
             Color col = m_ImageTop.color;
-            if (col.a == color)
+            if (col.a == alpha)
             {
                 return;
             }
-            col.a = color;
+            col.a = alpha;
             m_ImageTop.color = col;
         }
 
         /// <summary>
         /// Background 특정 알파값을 직접 넣습니다.
         /// </summary>
-        /// <param name="figure"></param>
-        private void SetAlphaRight(float color)
+        /// <param name="alpha"></param>
+        private void SetAlphaRight(float alpha)
         {
             Color col = m_ImageRight.color;
-            if (col.a == color)
+            if (col.a == alpha)
             {
                 return;
             }
-            col.a = color;
+            col.a = alpha;
             m_ImageRight.color = col;
         }
 
         /// <summary>
         /// Background 특정 알파값을 직접 넣습니다.
         /// </summary>
-        /// <param name="figure"></param>
-        private void SetAlphaBottom(float color)
+        /// <param name="alpha"></param>
+        private void SetAlphaBottom(float alpha)
         {
             Color col = m_ImageBottom.color;
-            if (col.a == color)
+            if (col.a == alpha)
             {
                 return;
             }
-            col.a = color;
+            col.a = alpha;
             m_ImageBottom.color = col;
         }
     }
