@@ -238,20 +238,20 @@ public class FunapiConnection : DisposableBase
     {
         //Fun.FunapiNetworkは単一ハンドラしか登録出来ないので、なるべくここで管理しなくてはならない
         List<FunapiNetwork.MessageEventHandler> storedHandlers;
-        bool flag = false;
-        bool flag2 = false;
-        TransportProtocol transport;
-        // Short-circuit evaluation matters: when no handler list exists, flag2 is never assigned
+        bool hasHandlerList = false;
+        bool hasProtocolEntry = false;
+        TransportProtocol registeredProtocol;
+        // Short-circuit evaluation matters: when no handler list exists, hasProtocolEntry is never assigned
         // and stays false, so the protocol-bound delegate is registered. Nothing in this class
         // writes _messageProtocols, so that lookup never succeeds and the Funapi registration is
         // repeated on every call.
-        if ((!(flag = _messageHandlers.TryGetValue(type, out storedHandlers))) || (!(flag2 = _messageProtocols.TryGetValue(type, out transport))))
+        if ((!(hasHandlerList = _messageHandlers.TryGetValue(type, out storedHandlers))) || (!(hasProtocolEntry = _messageProtocols.TryGetValue(type, out registeredProtocol))))
         {
-            if (!flag)
+            if (!hasHandlerList)
             {
                 _messageHandlers[type] = storedHandlers = new List<FunapiNetwork.MessageEventHandler>(); ;
             }
-            if (!flag2)
+            if (!hasProtocolEntry)
             {
                 // The delegate captures storedHandlers, so handlers appended after this
                 // registration are still dispatched.
@@ -384,9 +384,9 @@ public class FunapiConnection : DisposableBase
             funapi.network.fun_message.FunMessage fun_message = this.Network.CreateFunMessage(request, msgType);
             // The request type and the expected reply type are both turned into strings through
             // MessageTable before going to the string-based SendMessage.
-            string responseTypeString = MessageTable.Lookup(msgType);
+            string requestTypeString = MessageTable.Lookup(msgType);
             string expectReplyMsgString = MessageTable.Lookup(expectReplyMsgType);
-            return this.SendMessage(responseTypeString, fun_message, protocol, isHttps, bufferType, expectReplyMsgString, expectReplyTime);
+            return this.SendMessage(requestTypeString, fun_message, protocol, isHttps, bufferType, expectReplyMsgString, expectReplyTime);
         });
     }
     public System.IObservable<FunMessageRes> SendMessage(string msgType, object request,
@@ -470,10 +470,10 @@ public class FunapiConnection : DisposableBase
         return this.SolveConnection().SelectMany(_ =>
         {
             FunapiTransportIdentity identity = new FunapiTransportIdentity(bufferType, protocol, isHttps);
-            FunapiTransportAdapter connection;
-            if (this.Transports.TryGetValue(identity, out connection))
+            FunapiTransportAdapter transport;
+            if (this.Transports.TryGetValue(identity, out transport))
             {
-                return connection.SendMessageWithoutReply(msgType, request);
+                return transport.SendMessageWithoutReply(msgType, request);
             }
             else
             {

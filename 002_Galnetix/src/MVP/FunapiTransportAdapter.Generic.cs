@@ -490,8 +490,7 @@ namespace MVP
         {
             base.Dispose(disposing);
 
-            var oops = new System.Exception("Transport has disposed");
-            _disposeAllQueuedRequests(oops);
+            _disposeAllQueuedRequests(new System.Exception("Transport has disposed"));
 
             _disposable.Dispose();
 

@@ -98,16 +98,12 @@ namespace MVP
                 .Cast<GalvaTor.Map_Mapset>()
                 .Where(mapset => mapset != GalvaTor.Map_Mapset.Max))
             {
-                // The loop variable is copied so that each lambda closes over its own mapset
-                // value.
-                var key__ = mapset;
-
                 Func<KeyValuePair<int, ReactivePbStage_Entry>, bool> isInMapset = info => 
-                    GetMapset(info.Key) == key__;
+                    GetMapset(info.Key) == mapset;
 
                 // Stars are taken as the sum of stage_level across the records whose id falls in
                 // this mapset; the Max sentinel is skipped.
-                AdventureModeStarCounts[key__] = StageProceedRecords
+                AdventureModeStarCounts[mapset] = StageProceedRecords
                     .Where(isInMapset)
                     .Sum(info => info.Value.stage_level.Value);
             }
@@ -119,12 +115,10 @@ namespace MVP
                 .Cast<GalvaTor.Map_Mapset>()
                 .Where(mapset => mapset != GalvaTor.Map_Mapset.Max))
             {
-                var key__ = mapset;
-
                 Func<KeyValuePair<int, ReactivePbStage_Entry>, bool> isInMapset = info =>
-                    GetMapset(info.Key) == key__;
+                    GetMapset(info.Key) == mapset;
 
-                AdventureModeChapterAvailable[key__] = StageProceedRecords
+                AdventureModeChapterAvailable[mapset] = StageProceedRecords
                     .Where(isInMapset)
                     .Any();
             }
@@ -528,10 +522,10 @@ namespace MVP
 
         public int GetOpenStageIdFromStageId(int stageId)
         {
-            int unleveledStageId = this.GetLeveledStageId(stageId, 1);
+            int levelOneStageId = this.GetLeveledStageId(stageId, 1);
             // The level-1 entry is looked up because open_stage_id is read from the first level of
             // the stage.
-            Galnetix.StageMaster master; if (this.StagesMaster.TryGetValue(unleveledStageId, out master))
+            Galnetix.StageMaster master; if (this.StagesMaster.TryGetValue(levelOneStageId, out master))
             {
                 return master.open_stage_id;
             }
@@ -1445,9 +1439,9 @@ namespace MVP
             {
                 // This is ModelManager's runtime type, so the DefaultValue lookup below finds the
                 // attribute declared on the property of that name.
-                var clearAttr = this.GetType();
+                var modelType = this.GetType();
                 DefaultValue defaultValueAttr = Attributes<DefaultValue>
-                    .LookupFirst(clearAttr, BindingFlags.Public | BindingFlags.Instance, propInfo.Name);
+                    .LookupFirst(modelType, BindingFlags.Public | BindingFlags.Instance, propInfo.Name);
 
                 // Generic containers are reset in place rather than replaced, so subscriptions
                 // made on the existing ReactiveProperty or ReactiveDictionary instances survive a

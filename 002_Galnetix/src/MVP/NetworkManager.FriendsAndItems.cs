@@ -378,7 +378,7 @@ namespace MVP
 					ReceiveMail,
 					( SCMailReceive ack ) => {
 
-						_diverseMails( ack );
+						_applyReceivedMails( ack );
 
 						if(onResponse != null)
 							onResponse( ack );
@@ -393,7 +393,7 @@ namespace MVP
 							var nex = ex as BnbNetworkException;
 							if(nex.ErrorNum == protocolib.ErrorNum.ECMAILBOXPARTIALLYRECEIVED)
 							{
-								_diverseMails( nex.Ack as SCMailReceive );
+								_applyReceivedMails( nex.Ack as SCMailReceive );
 							}
 						}
 
@@ -404,14 +404,14 @@ namespace MVP
 					withRetryOnFailure );
 		}
 
-		private void _diverseMails( SCMailReceive ack )
+		private void _applyReceivedMails( SCMailReceive ack )
 		{
 			// Mail ids are read from the list before the null check below, so a null mail_list
 			// throws here.
 			var receivedList = ack.mail_list.Select( mail => mail.mail_id ).Distinct().ToHashSet();
 			// This query is lazy. It runs against MailsRecord only when Any and ToArray are called
 			// below.
-			var encombents = Models.MailsRecord.Where( seek => !receivedList.Contains( seek.mail_id ) );
+			var remainingMails = Models.MailsRecord.Where( seek => !receivedList.Contains( seek.mail_id ) );
 
 			// The count drops by the number of entries in the reply, duplicates included.
 			if(ack.mail_list != null)
@@ -422,8 +422,8 @@ namespace MVP
 
 			// Only mails the server did not report as received are kept. When none remain, the
 			// record is cleared instead of mapped.
-			if(encombents.Any())
-				ReactiveMapperTools.MapList( encombents.ToArray(), Models.MailsRecord );
+			if(remainingMails.Any())
+				ReactiveMapperTools.MapList( remainingMails.ToArray(), Models.MailsRecord );
 			else
 				Models.MailsRecord.Clear();
 		}

@@ -359,7 +359,7 @@ namespace MVP
 				MItem item = null;
                 var item_id = ack.items[i].item_id;
                 // 02-01 take spray item
-                if (item_id == 3901u && MCloverMode.Instance == null)
+                if (item_id == (uint)MItem.Item.Quest_CloverMode && MCloverMode.Instance == null)
 				{
                     item = MScriptManager.Instance.ItemSpray(
                     (int)ack.items[i].item_id,
@@ -500,7 +500,6 @@ namespace MVP
             , Action<Exception> onError = null
             , bool withRetryOnFailure = true)
         {
-            bool _withRetryOnFailure = withRetryOnFailure;
             return
                 SimpleTcpExpectPacketBnb<CSTutorial, SCTutorial>(
                     MessageType.cs_tutorial
@@ -514,7 +513,7 @@ namespace MVP
                     }
                     , onError
                     , isMustBeLoggedIn: true
-                    , withRetryOnFailure: _withRetryOnFailure
+                    , withRetryOnFailure: withRetryOnFailure
                 );
 		}
 		
@@ -524,14 +523,14 @@ namespace MVP
 
             if (ack.reward_cashSpecified)
             {
-                // Cash reward uses item id 1002 for both the inventory add and the popup.
+                // Cash reward uses item id BnbItemType.Cash for both the inventory add and the popup.
                 var getItemHaving = new GetItemPopupData[]{
-                     new GetItemPopupData( 1002, ack.reward_cash )
+                     new GetItemPopupData( (int)BnbItemType.Cash, ack.reward_cash )
                 };
 
                 ReactivePbUserController.AddItem(
                     Singleton<ModelManager>.Instance.UserStatusRecord
-                    , 1002
+                    , (int)BnbItemType.Cash
                     , ack.reward_cash );
 
                 Galnetix.UIManager.Instance.GetItemWindow(

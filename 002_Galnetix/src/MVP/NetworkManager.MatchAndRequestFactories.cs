@@ -471,12 +471,11 @@ namespace MVP
 		public DelegateRetry CreateRetryHttpFunc<TReq, TAck>(DelegateHTTPRequest<TReq, TAck> requestMethod, TReq request, System.Threading.CancellationToken canceller, System.Action<TAck> onResponse, System.Action<Exception> onError)
             where TReq : protocolib.Req where TAck : protocolib.Ack
 		{
-            var stack_request = request;
             // The retry wrapper receives each ack through yield before the cancel check. A
             // cancelled request is still reported to the retry logic, but onResponse is not
             // called.
-            var res = new DelegateRetry((yield, errorThrow, errorIgnored) => requestMethod(
-                stack_request, (ack) =>
+            return new DelegateRetry((yield, errorThrow, errorIgnored) => requestMethod(
+                request, (ack) =>
                 {
                 yield(ack);
 
@@ -523,16 +522,13 @@ namespace MVP
                 },
                 false
             ));
-
-            return res;
 		}
 
         public DelegateRetry CreateRetryTcpFunc<TReq, TAck>(DelegateBnbTCPRequest<TReq, TAck> requestMethod, TReq request, System.Threading.CancellationToken canceller, System.Action<TAck> onResponse, System.Action<Exception> onError)
             where TReq : class, new() where TAck : class, new()
         {
-            var stack_request = request;
             return new DelegateRetry((yield, errorThrow, errorIgnored) => requestMethod(
-                stack_request, (ack) =>
+                request, (ack) =>
                 {
                     yield(ack);
 
@@ -580,12 +576,11 @@ namespace MVP
         public DelegateRetry CreateRetryTcpFunc<TReq>(DelegateTCPRequest<TReq> requestMethod, TReq request, System.Threading.CancellationToken canceller, System.Action onComplete, System.Action<Exception> onError)
             where TReq : class, new()
         {
-            var stack_request = request;
             return new DelegateRetry((yield, errorThrow, errorIgnored) => requestMethod(
-                stack_request, () =>
+                request, () =>
                 {
                     // Requests without an ack yield the request object itself as the result.
-                    yield(stack_request);
+                    yield(request);
 
                 /* check to cancel */
                 if (canceller != null)
@@ -631,10 +626,9 @@ namespace MVP
         public DelegateRetry CreateRetryTcpFunc<TReq, TAck, TErrorAck>(DelegateBnbTCPRequestWithErrorAck<TReq, TAck, TErrorAck> requestMethod, TReq request, System.Threading.CancellationToken canceller, System.Action<TAck> onResponse, System.Action<Exception> onError)
             where TReq : class, new() where TAck : class, new() where TErrorAck : class, new()
         {
-            var stack_request = request;
             // A successful ack goes to yield, then to onResponse unless the request was cancelled.
             return new DelegateRetry((yield, errorThrow, errorIgnored) => requestMethod(
-                stack_request, (ack) =>
+                request, (ack) =>
                 {
                     yield(ack);
 

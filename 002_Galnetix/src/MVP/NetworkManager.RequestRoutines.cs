@@ -764,7 +764,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 
 			if(isUnknownAck)
 			{
-				// When the ack is null, the lookup at 820 reports OK. In that case the message is
+				// When the ack is null, _extractResultCodeFromPacket reports OK. In that case the message is
 				// parsed as TErrorAck and its result is read through resultMemberName.
 				var result = this._extractResultCodeFromPacket(ack);
 				if(result == protocolib.ErrorNum.OK)
@@ -777,7 +777,7 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 						throw new BnbNetworkException("Not expacted result passed. But cannot understand and miss fatal exception", protocolib.ErrorNum.INVALD_PACKET, null);
 					}
 					
-					var errorResult = (protocolib.ErrorNum)(this._extractResultCodeFromPacket(errorAck, resultMemberName));
+					var errorResult = this._extractResultCodeFromPacket(errorAck, resultMemberName);
 					throw new BnbNetworkException(result.ToString(), errorResult, errorAck);
 				}
 				else

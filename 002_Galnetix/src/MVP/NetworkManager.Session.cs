@@ -234,8 +234,6 @@ public partial class NetworkManager
 
 	public IDisposable Logout(ixtaro.CSLogout req, Action onComplete, Action<Exception> onError, bool withRetryOnFailure = true)
 	{
-		// The retry flag is passed on as ignoreTransient.
-		var ignoreTransient = withRetryOnFailure;
 		return SimpleTcpDontExpectPacket<ixtaro.CSLogout>(
 			Fun.MessageType.cs_logout, req, Logout,
 			delegate {
@@ -251,7 +249,7 @@ public partial class NetworkManager
 					onError(ex);
 				}
 			},
-			true, ignoreTransient);
+			true, withRetryOnFailure);
 	}
 
 	public IDisposable NotifyApplicationResume(ixtaro.CSApplicationResume req, Action<ixtaro.SCApplicationResume> onResponse,
@@ -290,10 +288,9 @@ public partial class NetworkManager
 
 	public IDisposable CheckAlive(ixtaro.CSCheckAlive req, Action onComplete = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
 	{
-		var ignoreTransient = withRetryOnFailure;
 		return SimpleTcpDontExpectPacket<ixtaro.CSCheckAlive>(
 			Fun.MessageType.cs_check_alive, req, CheckAlive,
-			onComplete, onError, true, ignoreTransient);
+			onComplete, onError, true, withRetryOnFailure);
 	}
 
 	[PacketBind(Fun.MessageType.sc_force_quit, Fun.TransportProtocol.kTcp)]
@@ -494,11 +491,11 @@ public partial class NetworkManager
 		connection.State.Where(
 			(Fun.FunNetworkState state) => state == Fun.FunNetworkState.SESSION_INITIATED || state == Fun.FunNetworkState.SESSION_CLOSED)
 			.Subscribe((_) => {
-				foreach (var __ in protocolMessages.Where(info => info.Attr.Protocol == Fun.TransportProtocol.kUdp)) {
-					_bindPacketHandler(connection, __.Attr, __.Method);
+				foreach (var binding in protocolMessages.Where(info => info.Attr.Protocol == Fun.TransportProtocol.kUdp)) {
+					_bindPacketHandler(connection, binding.Attr, binding.Method);
 				}
-				foreach (var __ in protocolMessages.Where(info => info.Attr.Protocol == Fun.TransportProtocol.kTcp)) {
-					_bindPacketHandler(connection, __.Attr, __.Method);
+				foreach (var binding in protocolMessages.Where(info => info.Attr.Protocol == Fun.TransportProtocol.kTcp)) {
+					_bindPacketHandler(connection, binding.Attr, binding.Method);
 				}
 			});
 	}
@@ -694,29 +691,26 @@ public partial class NetworkManager
 
 	public IDisposable ChatJoin(ixtaro.CSChatJoin request, Action onSent = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
 	{
-		var ignoreTransient = withRetryOnFailure;
 		return SendTcpMessage(
 			Fun.MessageType.cs_chat_join,
 			request, onSent, onError,
-			true, ignoreTransient);
+			true, withRetryOnFailure);
 	}
 
 	public IDisposable ChatLeave(ixtaro.CSChatLeave request, Action onSent = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
 	{
-		var ignoreTransient = withRetryOnFailure;
 		return SendTcpMessage(
 			Fun.MessageType.cs_chat_leave,
 			request, onSent, onError,
-			true, ignoreTransient);
+			true, withRetryOnFailure);
 	}
 
 	public IDisposable SendChatMessage(ixtaro.CSChatMessage request, Action onSent = null, Action<Exception> onError = null, bool withRetryOnFailure = true)
 	{
-		var ignoreTransient = withRetryOnFailure;
 		return SendTcpMessage(
 			Fun.MessageType.cs_chat_message,
 			request, onSent, onError,
-			true, ignoreTransient);
+			true, withRetryOnFailure);
 	}
 
 	[PacketBind(Fun.MessageType.sc_chat_message, Fun.TransportProtocol.kTcp)]

@@ -124,13 +124,13 @@ namespace MVP
 
                     // The previous character exp and level must be read before the record is
                     // overwritten further down, or every delta would come out as zero.
-                    var characterExp = ixtaro.ReactivePbCharacterController.Get(Models.CharacterStatusRecords, ack.character.char_slot);
-                    if (characterExp != null)
+                    var characterRecord = ixtaro.ReactivePbCharacterController.Get(Models.CharacterStatusRecords, ack.character.char_slot);
+                    if (characterRecord != null)
                     {
                         // Deltas are new minus old, e.g. server exp 1500 against local 1200 gives
                         // a char_exp_delta of 300.
-                        ackEx.char_exp_delta = ackEx.character.char_exp - characterExp.char_exp.Value;
-                        ackEx.char_level_delta = ackEx.character.char_level - characterExp.char_level.Value;
+                        ackEx.char_exp_delta = ackEx.character.char_exp - characterRecord.char_exp.Value;
+                        ackEx.char_level_delta = ackEx.character.char_level - characterRecord.char_level.Value;
                     }
                     else
                     {
@@ -150,11 +150,11 @@ namespace MVP
 
                     Models.LastAdventureModeLeaveInfo.Value = ackEx;
 
-                    if (Models.CharacterStatusRecords.TryGetValue(ack.character.char_slot, out characterExp))
+                    if (Models.CharacterStatusRecords.TryGetValue(ack.character.char_slot, out characterRecord))
                     {
-                        characterExp.char_exp.Value = ack.character.char_exp;
-                        characterExp.char_level.Value = ack.character.char_level;
-                        characterExp.char_enhanced_level.Value = ack.character.char_enhanced_level;
+                        characterRecord.char_exp.Value = ack.character.char_exp;
+                        characterRecord.char_level.Value = ack.character.char_level;
+                        characterRecord.char_enhanced_level.Value = ack.character.char_enhanced_level;
                     }
 
                     // The active gacha and buff item ids are cleared both on success and in the

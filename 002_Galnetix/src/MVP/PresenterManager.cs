@@ -171,10 +171,10 @@ namespace MVP
 			foreach (var distinctType in distinctTypes) {
 				// For each type and prefab pair, the largest requested amount wins; requests of 2
 				// and 5 give 5.
-				var tPromises = requiredPresenters.Where (p => p.Type == distinctType).Select (p => new {PrefabName = p.PrefabName, Amount = p.Amount});
-				var prefabNames = tPromises.Select (p => p.PrefabName).Distinct ();
+				var requestsOfType = requiredPresenters.Where (p => p.Type == distinctType).Select (p => new {PrefabName = p.PrefabName, Amount = p.Amount});
+				var prefabNames = requestsOfType.Select (p => p.PrefabName).Distinct ();
 				foreach (var prefabName in prefabNames) {
-					var amount = tPromises.Where (p => p.PrefabName == prefabName).Max (p=>p.Amount);
+					var amount = requestsOfType.Where (p => p.PrefabName == prefabName).Max (p=>p.Amount);
 					yield return new RequirePresenter (distinctType, prefabName, amount);
 				}
 			}

@@ -61,10 +61,10 @@ namespace MVP
 		{
 			this.Presenter = presenter;
 
-			var stateBased = typeof(State<TPresenter>);
+			var stateBaseType = typeof(State<TPresenter>);
 			// Every public nested type deriving from State is instantiated once with its
 			// parameterless constructor; a nested state without one makes Activator throw.
-			var availableStates = presenter.GetType().GetNestedTypes().Where(a=>stateBased.IsAssignableFrom(a));
+			var availableStates = presenter.GetType().GetNestedTypes().Where(a=>stateBaseType.IsAssignableFrom(a));
 			foreach (var a in availableStates) {
 				AvailableStates[a] = Activator.CreateInstance (a) as State<TPresenter>;
 			}
@@ -76,12 +76,12 @@ namespace MVP
 		{
 			// Emits on each transition end, and also on subscription while idle because the
 			// reactive property replays its current value.
-			return this.IsInTransition.Where (isAs => !isAs).Select (_ => CurrentStateType);
+			return this.IsInTransition.Where (inTransition => !inTransition).Select (_ => CurrentStateType);
 		}
 
 		public IObservable<Type> ObserveStateChanging ()
 		{
-			return this.IsInTransition.Where (isAs => isAs).Select (_ => CurrentStateType);
+			return this.IsInTransition.Where (inTransition => inTransition).Select (_ => CurrentStateType);
 		}
 
 		/// <summary>
@@ -179,7 +179,7 @@ namespace MVP
 						.ObserveOnMainThread ()
 						.Subscribe (nextState => {
 							_setState(nextState);
-							_disposables.Add (IsInTransition.Where (isAs => !isAs).First ().Subscribe (_ => _transitionSequence.Value++));
+							_disposables.Add (IsInTransition.Where (inTransition => !inTransition).First ().Subscribe (_ => _transitionSequence.Value++));
 						},
 							ex => {
 								Debug.LogException (ex);
@@ -250,7 +250,7 @@ namespace MVP
 			// Waits a frame so the transition a command triggers has time to begin before checking
 			// for idle.
 			return Observable.NextFrame (FrameCountType.Update)
-				.SelectMany (_ => this.IsInTransition.Where (isAs => !isAs))
+				.SelectMany (_ => this.IsInTransition.Where (inTransition => !inTransition))
 				.First ()
 				.AsUnitObservable ();
 		}

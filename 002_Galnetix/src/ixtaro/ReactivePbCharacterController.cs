@@ -337,11 +337,11 @@ namespace ixtaro
         {
             int value = 0;
 
-            var effect = self.bubble.Value;
-            if (effect != null) {
-                int count1 = effect.skills.Count;
+            var bubble = self.bubble.Value;
+            if (bubble != null) {
+                int count1 = bubble.skills.Count;
                 for (int i = 0; i < count1; i++)
-                    if (effect.skills[i] == _type) value += GetSkillMasterValue(_type);
+                    if (bubble.skills[i] == _type) value += GetSkillMasterValue(_type);
             }
             var hat = self.hat.Value;
             if (hat != null) {
@@ -363,11 +363,11 @@ namespace ixtaro
             int value = 0;
             int ntype = (int)_type;
 
-            var effect = self.bubble.Value;
-            if (effect != null) {
-                int count1 = effect.skills.Count;
+            var bubble = self.bubble.Value;
+            if (bubble != null) {
+                int count1 = bubble.skills.Count;
                 for (int i = 0; i < count1; i++)
-                    if (effect.skills[i] == ntype) value += GetSkillMasterValue(ntype);
+                    if (bubble.skills[i] == ntype) value += GetSkillMasterValue(ntype);
             }
             var hat = self.hat.Value;
             if (hat != null) {
@@ -671,11 +671,11 @@ namespace ixtaro
 		{
 			switch (type)
 			{
-			case 2: return self.hat.Value != null ? self.hat.Value.item_idx : 0;
-			case 4: return self.bubble.Value != null ? self.bubble.Value.item_idx : 0;
-			case 5: return self.background.Value != null ? self.background.Value.item_idx : 0;
-			case 3: return self.wing.Value != null ? self.wing.Value.item_idx : 0;
-			case 6: return self.sha.Value != null ? self.sha.Value.item_idx : 0;
+			case (int)SlotType.ST_HAT: return self.hat.Value != null ? self.hat.Value.item_idx : 0;
+			case (int)SlotType.ST_BUBBLE: return self.bubble.Value != null ? self.bubble.Value.item_idx : 0;
+			case (int)SlotType.ST_BACKGROUND: return self.background.Value != null ? self.background.Value.item_idx : 0;
+			case (int)SlotType.ST_WING: return self.wing.Value != null ? self.wing.Value.item_idx : 0;
+			case (int)SlotType.ST_SHA: return self.sha.Value != null ? self.sha.Value.item_idx : 0;
 			default: return 0;
 			}
 		}

@@ -112,10 +112,9 @@ namespace ixtaro {
 			if (self.class_id == 0) return 0;
 
 			var typevalue = GetItemTypeValue(ItemMasterController.Get(Singleton<ModelManager>.Instance.ItemsMaster, self.item_id).type);
-			var slotidx = self.class_id;
 			// The stat key is the type digit followed by class_id, e.g. hat (2) with class_id 3
 			// gives 23, and class_id 12 gives 212.
-			var id = string.Format("{0}{1}", typevalue, slotidx);
+			var id = string.Format("{0}{1}", typevalue, self.class_id);
 			// Indexing throws when the key is absent; only GetSellingPrice falls back to 0.
 			var atk = Singleton<ModelManager>.Instance.ItemStatMaster[int.Parse(id)].atk;
 
@@ -129,8 +128,7 @@ namespace ixtaro {
 			if (self.class_id == 0) return 0;
 
 			var typevalue = GetItemTypeValue(ItemMasterController.Get(Singleton<ModelManager>.Instance.ItemsMaster, self.item_id).type);
-			var slotidx = self.class_id;
-			var id = string.Format("{0}{1}", typevalue, slotidx);
+			var id = string.Format("{0}{1}", typevalue, self.class_id);
 			var atk = Singleton<ModelManager>.Instance.ItemStatMaster[int.Parse(id)].atk;
 
 			// Adds the per-item bonus on top of the base attack.
@@ -152,8 +150,7 @@ namespace ixtaro {
 			if (self.class_id == 0) return 0;
 
 			var typevalue = GetItemTypeValue(ItemMasterController.Get(Singleton<ModelManager>.Instance.ItemsMaster, self.item_id).type);
-			var slotidx = self.class_id;
-			var id = string.Format("{0}{1}", typevalue, slotidx);
+			var id = string.Format("{0}{1}", typevalue, self.class_id);
 			var hp = Singleton<ModelManager>.Instance.ItemStatMaster[int.Parse(id)].hp;
 
 			return hp;
@@ -166,8 +163,7 @@ namespace ixtaro {
 			if (self.class_id == 0) return 0;
 
 			var typevalue = GetItemTypeValue(ItemMasterController.Get(Singleton<ModelManager>.Instance.ItemsMaster, self.item_id).type);
-			var slotidx = self.class_id;
-			var id = string.Format("{0}{1}", typevalue, slotidx);
+			var id = string.Format("{0}{1}", typevalue, self.class_id);
 			var hp = Singleton<ModelManager>.Instance.ItemStatMaster[int.Parse(id)].hp;
 
 			return hp + self.hp_bonus.Value;
@@ -201,8 +197,7 @@ namespace ixtaro {
 			// Uses the same type-plus-class key as the stat getters, but an absent key gives 0
 			// here instead of throwing.
 			var typevalue = GetItemTypeValue(self.GetMaster().type);
-			var slotidx = self.class_id;
-			var id = string.Format("{0}{1}", typevalue, slotidx);
+			var id = string.Format("{0}{1}", typevalue, self.class_id);
 
 			ItemStatMaster result;
 
@@ -288,7 +283,7 @@ namespace ixtaro {
 		{
 			int value = 0;
 			int skill_type = (int)_type;
-			for (int i = 0, FAMC = self.skills.Count; i < FAMC; i++)
+			for (int i = 0, skillCount = self.skills.Count; i < skillCount; i++)
 			{
 				if (self.skills[i] == skill_type)
 				{

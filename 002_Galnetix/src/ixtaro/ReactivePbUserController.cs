@@ -8,8 +8,8 @@ using Galnetix;
 namespace ixtaro {
 	public static class ReactivePbUserController
 	{
-		static int? _minCharacterIndex;
-		static int? _maxCharacterIndex;
+		static int? _minCharacterId;
+		static int? _maxCharacterId;
 
 		static ReactivePbUserController()
 		{
@@ -205,14 +205,14 @@ namespace ixtaro {
 			int index;
 
 			// The enum range is worked out once and cached in the static fields for later calls.
-			_minCharacterIndex = _minCharacterIndex ?? Enum.GetValues(typeof(BnbCharacterType)).Cast<int>().Min();
-			_maxCharacterIndex = _maxCharacterIndex ?? Enum.GetValues(typeof(BnbCharacterType)).Cast<int>().Max();
+			_minCharacterId = _minCharacterId ?? Enum.GetValues(typeof(BnbCharacterType)).Cast<int>().Min();
+			_maxCharacterId = _maxCharacterId ?? Enum.GetValues(typeof(BnbCharacterType)).Cast<int>().Max();
 
 			// as we use a collection, we need to subtract 1 to get the correct index for the puzzle.
 			index = character_id - 1;
 
 			// The id is checked against the enum min and max, not against the list size.
-			if (_minCharacterIndex.Value <= character_id && _maxCharacterIndex is int && character_id <= _maxCharacterIndex.Value)
+			if (_minCharacterId.Value <= character_id && _maxCharacterId is int && character_id <= _maxCharacterId.Value)
 			{
 				user.character_puzzle[index] = i_puzzle_count;
 				return true;
@@ -229,13 +229,13 @@ namespace ixtaro {
 		{
 			int index;
 
-			_minCharacterIndex = _minCharacterIndex ?? Enum.GetValues(typeof(BnbCharacterType)).Cast<int>().Min();
-			_maxCharacterIndex = _maxCharacterIndex ?? Enum.GetValues(typeof(BnbCharacterType)).Cast<int>().Max();
+			_minCharacterId = _minCharacterId ?? Enum.GetValues(typeof(BnbCharacterType)).Cast<int>().Min();
+			_maxCharacterId = _maxCharacterId ?? Enum.GetValues(typeof(BnbCharacterType)).Cast<int>().Max();
 
 			// as we use a collection, we need to subtract 1 to get the correct index for the puzzle.
 			index = character_id - 1;
 
-			if (_minCharacterIndex.Value <= character_id && _maxCharacterIndex is int && character_id <= _maxCharacterIndex.Value)
+			if (_minCharacterId.Value <= character_id && _maxCharacterId is int && character_id <= _maxCharacterId.Value)
 			{
 				return user.character_puzzle[index];
 			}

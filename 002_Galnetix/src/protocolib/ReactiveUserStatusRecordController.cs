@@ -11,21 +11,21 @@ namespace protocolib {
 		/// </summary>
 		public static IObservable<short> ObservePuzzleCount(this ReactiveUserStatusRecord user, int character_id) {
 			switch (character_id) {
-				case 1:
+				case (int)BnbCharacterType.CT_BAZZY:
 					return user.character_puzzle_1;
-				case 2:
+				case (int)BnbCharacterType.CT_DAO:
 					return user.character_puzzle_2;
-				case 3:
+				case (int)BnbCharacterType.CT_MARID:
 					return user.character_puzzle_3;
-				case 4:
+				case (int)BnbCharacterType.CT_WOONEY:
 					return user.character_puzzle_4;
-				case 5:
+				case (int)BnbCharacterType.CT_BEE_BAZZY:
 					return user.character_puzzle_5;
-				case 6:
+				case (int)BnbCharacterType.CT_WARRIOR_DAO:
 					return user.character_puzzle_6;
-				case 7:
+				case (int)BnbCharacterType.CT_ICECREAM_MARID:
 					return user.character_puzzle_7;
-				case 8:
+				case (int)BnbCharacterType.CT_CUTE_WOONEY:
 					return user.character_puzzle_8;
 				default:
 					return Observable.Throw<short>(new IndexOutOfRangeException("character_id(" + character_id + ")"));
