@@ -38,6 +38,8 @@ public class MBoss001 : MBoss
 	PririRix.MDirection.Direction m_rootAttackDirection;
 
 	List<Point2D> m_breedPoints = new List<Point2D>();
+	// Random draws for one breed cell; the area holds at most (2 * m_base_breedArea)^2 cells.
+	const int MaxBreedPointTries = 200;
 	int m_acidBombCount;
 
 	Point2D m_spawnPoint = Point2D.zero;
@@ -583,7 +585,8 @@ public class MBoss001 : MBoss
 		int remain = m_base_breedCount - GetCurrentBreedCount();
 		
 		// m_base_breedArea squared is taken as the number of candidate cells. realCount is kept
-		// within it so that GetBreedPoint can find distinct cells.
+		// within it so that GetBreedPoint can find distinct cells; where blocks and units fill
+		// the area, a cell it cannot find is left out.
 		int maxCount = m_base_breedArea * m_base_breedArea;
 		maxCount = (maxCount >= remain)?remain:maxCount;
 		
@@ -594,7 +597,9 @@ public class MBoss001 : MBoss
 			m_breedPoints.Clear();
 			for(int i=0; i<realCount; ++i)
 			{
-				m_breedPoints.Add(GetBreedPoint());
+				Point2D point = GetBreedPoint(0);
+				if(point != null)
+					m_breedPoints.Add(point);
 			}
 			
 			SoundManager.Instance.PlaySound("boss_flower_004");
@@ -628,18 +633,22 @@ public class MBoss001 : MBoss
 	
 	/// <summary>
 	/// Picks a random cell that is not already chosen and has no move or block collider. It
-	/// recurses until one is found, so it never returns if the area has no such cell.
+	/// draws again until one is found, and gives null after MaxBreedPointTries draws, when the
+	/// area may have no such cell.
 	/// </summary>
-	Point2D GetBreedPoint()
+	Point2D GetBreedPoint(int tries)
 	{
+		if(tries >= MaxBreedPointTries)
+			return null;
+
 		Point2D point = MMapManager.Instance.GetRandomPosition(m_position, m_base_breedArea);
 		if(m_breedPoints.Contains(point))
-			return GetBreedPoint();
+			return GetBreedPoint(tries + 1);
 
 		Collider2D[] colliders = MMapManager.Instance.GetCollider(point, MSettings.Shift_Layer_Move | MSettings.Shift_Layer_Block);
 		if(colliders.Length > 0)
 		{
-			return GetBreedPoint();
+			return GetBreedPoint(tries + 1);
 		}
 
 		return point;

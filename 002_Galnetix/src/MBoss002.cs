@@ -31,6 +31,8 @@ public class MBoss002 : MBoss
 
     #region Attribute AI
     List<Point2D> m_rainPoints = new List<Point2D>();
+    // Random draws for one rain cell; the area holds at most (2 * m_base_rainArea)^2 cells.
+    const int MaxRainPointTries = 200;
 
     Boss002AI m_currrentBoss002AI;
 
@@ -132,7 +134,9 @@ public class MBoss002 : MBoss
         m_rainPoints.Clear();
         for (int i = 0; i < count; i++)
         {
-            m_rainPoints.Add(GetRainPoint());
+            Point2D point = GetRainPoint(0);
+            if (point != null)
+                m_rainPoints.Add(point);
         }
 
         SoundManager.Instance.PlaySound("boss_choco_006");
@@ -150,22 +154,25 @@ public class MBoss002 : MBoss
 
     /// <summary>
     /// This picks a random cell in the rain area that is not already chosen and holds no move or
-    /// block collider, by retrying recursively. The area must contain at least as many free cells
-    /// as the requested count.
+    /// block collider, by retrying recursively. It gives null after MaxRainPointTries draws, when
+    /// the area may have fewer free cells than the requested count.
     /// </summary>
-    Point2D GetRainPoint()
+    Point2D GetRainPoint(int tries)
     {
+        if (tries >= MaxRainPointTries)
+            return null;
+
         Point2D point = MMapManager.Instance.GetRandomPosition(m_position, m_base_rainArea);
 
         if (m_rainPoints.Contains(point))
         {
-            return GetRainPoint();
+            return GetRainPoint(tries + 1);
         }
 
         Collider2D[] cols = MMapManager.Instance.GetCollider(point, MSettings.Shift_Layer_Move | MSettings.Shift_Layer_Block);
         if (cols.Length > 0)
         {
-            return GetRainPoint();
+            return GetRainPoint(tries + 1);
         }
         return point;
     }
