@@ -76,10 +76,13 @@ public class TListView : MonoBehaviour {
 
     /// <summary>
     /// Sizes must be loaded before entries are built, since each entry takes its size from the
-    /// prefab of its type.
+    /// prefab of its type. The entries are built on the first enable only; the content keeps them
+    /// while the component is disabled.
     /// </summary>
     void OnEnable()
     {
+        if (m_pvpMapData.Count > 0) return;
+
         OnLoadItemSize();
 
         m_pvpMapData.Add(new TPVPMapData(0, 1, 1, m_itemSizes[0]));
@@ -312,15 +315,15 @@ public class TListView : MonoBehaviour {
         }
 
         int mid = (IndexLow+IndexHigh)/2;
-        // A result of 1 means the position lies past this entry, yet the search goes to the lower
+        // A result of 1 means the position lies past this entry, so the search goes to the upper
         // half.
         if(list[mid].ComparePosition(pos) == 1)
         {
-            return BinarySearch(list, pos, IndexLow, mid-1);
+            return BinarySearch(list, pos, mid+1, IndexHigh);
         }
         else if (list[mid].ComparePosition(pos) == -1)
         {
-            return BinarySearch(list, pos, mid+1, IndexHigh);
+            return BinarySearch(list, pos, IndexLow, mid-1);
         }
         else
         {

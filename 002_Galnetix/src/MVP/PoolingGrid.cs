@@ -324,7 +324,7 @@ namespace MVP
 			if(asInfiniteScroll){
 				// Indices in the new window that were not inside the old one are passed on for
 				// appearance.
-				for(var i = Mathf.Min(centerBefore - showDiffsAfter, centerAfter - showDiffsAfter); i < Mathf.Max(centerBefore + showDiffsAfter, centerAfter + showDiffsAfter); i++){
+				for(var i = centerAfter - showDiffsAfter; i < centerAfter + showDiffsAfter; i++){
 					var minBefore = centerBefore - showDiffsBefore;
 					var maxBefore = centerBefore + showDiffsBefore;
 					if(i < minBefore || maxBefore <= i){
@@ -332,8 +332,8 @@ namespace MVP
 					}
 				}
 			}else{
-				for(var i = Mathf.Clamp(Mathf.Min(centerBefore - showDiffsAfter, centerAfter - showDiffsAfter), 0, totalCountAfter); 
-				    i < Mathf.Clamp(Mathf.Max(centerBefore + showDiffsAfter, centerAfter + showDiffsAfter), 0, totalCountAfter); 
+				for(var i = Mathf.Clamp(centerAfter - showDiffsAfter, 0, totalCountAfter); 
+				    i < Mathf.Clamp(centerAfter + showDiffsAfter, 0, totalCountAfter); 
 				    i++){
 					var minBefore = Mathf.Clamp(centerBefore - showDiffsBefore, 0, totalCountBefore);
 					var maxBefore = Mathf.Clamp(centerBefore + showDiffsBefore, 0, totalCountBefore);
