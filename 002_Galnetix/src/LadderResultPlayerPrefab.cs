@@ -346,7 +346,7 @@ public class LadderResultPlayerPrefab : MonoBehaviour
                 m_resultRoom.SetActive(false);
                 m_outRoom.SetActive(false);
 
-                text_playerState.text = Galnetix.I18N.Get("LADDERRESULT:RESULT_INFO_RESULTROOM");
+                text_playerState.text = Galnetix.I18N.Get("LADDERRESULT:RESULT_INFO_WAITINGROOM");
 
                 text_playerState.color = Util.m_Instance.HexColor2RGBA("E69400FF");
 
@@ -356,7 +356,7 @@ public class LadderResultPlayerPrefab : MonoBehaviour
                 m_resultRoom.SetActive(true);
                 m_outRoom.SetActive(false);
 
-                text_playerState.text = Galnetix.I18N.Get("LADDERRESULT:RESULT_INFO_WAITINGROOM");
+                text_playerState.text = Galnetix.I18N.Get("LADDERRESULT:RESULT_INFO_RESULTROOM");
 
                 text_playerState.color = Util.m_Instance.HexColor2RGBA("008DE6FF");
 

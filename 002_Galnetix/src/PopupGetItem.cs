@@ -42,7 +42,7 @@ public class PopupGetItem : AnimatorPresenterBase
 
     /// <summary>
     /// Clears state so the same instance can be reused. _isEnd is left as it is, and the next
-    /// SetItemData overwrites it.
+    /// OpenPopup overwrites it.
     /// </summary>
     void Release()
     {
@@ -61,18 +61,18 @@ public class PopupGetItem : AnimatorPresenterBase
 
     public void OpenPopup(GetItemPopupData[] itemDataArray, UnityAction closeCallback = null,string _titleText="", string _ribbonText="", GET_ITEM_SOUND_TYPE _soundType = GET_ITEM_SOUND_TYPE.NORMAL)
     {
-        // The listener is added before the empty-input checks. If the input is null or empty, the
-        // method returns with the listener still attached.
+        // The listener and the close callback are set before the empty-input checks. If the input
+        // is null or empty, or every entry has an ID of 0 or less, no pages are built and the
+        // confirm button closes the unfilled popup.
         button_Confirm.onClick.AddListener(OnClickEvent);
+        _actionClosePopup = closeCallback;
+        _isEnd = true;
 
         if (itemDataArray == null || itemDataArray.Length == 0)
             return;
-        // If every entry has an ID of 0 or less, no pages are built and the popup stays unfilled.
         SeparationData(itemDataArray);
         if (_dataArray.Length == 0)
             return;
-
-        _actionClosePopup = closeCallback;
 
         PlaySound(_soundType);
 

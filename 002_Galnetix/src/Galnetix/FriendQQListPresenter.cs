@@ -9,8 +9,7 @@ using UniRx.Triggers;
 
 namespace Galnetix {
 	/// <summary>
-	/// The grid is fed the platform-friends collection, but a refresh is triggered by changes in
-	/// the game-friend count.
+	/// The grid is fed the platform-friends collection and is refreshed when its count changes.
 	/// </summary>
 	[RequireComponent(typeof(FriendQQEntityGridController))]
 	public class FriendQQListPresenter : UIPresenter {
@@ -27,7 +26,7 @@ namespace Galnetix {
 				_gridController.List = MonoSingleton<MsdkManager>.Instance.CurrentMyFriendsInfo;
 			}
 
-			ModelManager.Instance.GameFriends
+			MonoSingleton<MsdkManager>.Instance.CurrentMyFriendsInfo
 				.ObserveCountChanged()
 				.Subscribe(_ => {
 					_gridController.MarkAsRefresh();

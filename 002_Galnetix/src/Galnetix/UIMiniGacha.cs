@@ -45,10 +45,10 @@ namespace Galnetix
 		{
 			// A null phase list falls back to the default phases.
 			directionPhase = directionPhase ?? DEFAULT_DIRECTION_PHASE;
-			return Observable.FromCoroutine<Sprite>(ob => _playGachaRoll(ob, rollSprites, lastSprite, directionPhase, progressNotifier));
+			return Observable.FromCoroutine<Sprite>(ob => _playGachaRoll(ob, target, rollSprites, lastSprite, directionPhase, progressNotifier));
 		}
 
-		IEnumerator _playGachaRoll(System.IObserver<Sprite> observer, Sprite[] rollSprites, Sprite lastSprite, GachaPlayPhase[] directionPhase, System.IProgress<float> progressNotifier = null)
+		IEnumerator _playGachaRoll(System.IObserver<Sprite> observer, Image target, Sprite[] rollSprites, Sprite lastSprite, GachaPlayPhase[] directionPhase, System.IProgress<float> progressNotifier = null)
 		{
 			int iSprite = 0;
 			int maxSprite = rollSprites.Length;

@@ -51,21 +51,21 @@ public partial class NetworkManager : MonoSingleton<NetworkManager> {
 			req,
 			DailyMissionPointReward,
 			(ack) => {
-                // The progressive mission list is only updated when a reward item came back.
-                // ProgressiveMissionReward updates the list whether or not an item is present.
+                // As in ProgressiveMissionReward, the progressive mission list is updated whether
+                // or not a reward item came back.
                 if (ack.rewarditem != null && ack.rewarditem.item_id > 0) {
                     ReactivePbUserController.AddItem(Models.UserStatusRecord, ack.rewarditem.item_id, ack.rewarditem.item_count);
-                    // Only the first entry with this id is removed; any duplicate entries with the
-                    // same id stay in the list.
-                    var matches = Models.ProgressiveMissionRecords.Where(mission => mission.id.Value == ack.mission_id);
-                    if (matches.Any()) {
-                        Models.ProgressiveMissionRecords.Remove(matches.First());
-                    }
-                    // An id of 0 or a null mission means there is no follow-up mission, so nothing
-                    // replaces the removed one.
-                    if (ack.mission != null && ack.mission.id > 0) {
-                        Models.ProgressiveMissionRecords.Add(new ReactivePbProgressMission_Entry(new PbProgressMission.Entry(){ id = ack.mission.id, count = ack.mission.count }));
-                    }
+                }
+                // Only the first entry with this id is removed; any duplicate entries with the
+                // same id stay in the list.
+                var matches = Models.ProgressiveMissionRecords.Where(mission => mission.id.Value == ack.mission_id);
+                if (matches.Any()) {
+                    Models.ProgressiveMissionRecords.Remove(matches.First());
+                }
+                // An id of 0 or a null mission means there is no follow-up mission, so nothing
+                // replaces the removed one.
+                if (ack.mission != null && ack.mission.id > 0) {
+                    Models.ProgressiveMissionRecords.Add(new ReactivePbProgressMission_Entry(new PbProgressMission.Entry(){ id = ack.mission.id, count = ack.mission.count }));
                 }
                 if (onResponse != null) {
                     onResponse(ack);

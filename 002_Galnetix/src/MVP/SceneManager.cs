@@ -113,9 +113,9 @@ namespace MVP
             TransitionLevel = typeof(TScene);
             var transit = new SceneTransition();
 
-            // The busy flag is set before the transition starts, and it is only cleared in the Do
-            // callback when a scene arrives. If the returned observable is never subscribed, or it
-            // fails, the flag stays true and every later load throws.
+            // The busy flag is set before the transition starts, and it is cleared when a scene
+            // arrives or the load fails. If the returned observable is never subscribed, the flag
+            // stays true and every later load throws.
             IsInTransition.Value = true;
             // This counts attempted transitions, not completed ones. It is incremented before the
             // load has succeeded.
@@ -131,7 +131,7 @@ namespace MVP
                     CurrentScene = newScene;
                     IsInTransition.Value = false;
                     m_onSceneChanged.Invoke(CurrentScene);
-                }).Select(newScene => newScene as TScene);
+                }).DoOnError(_ => IsInTransition.Value = false).Select(newScene => newScene as TScene);
         }
     }
 }
